@@ -1,0 +1,57 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_OpNudgeData : BrivaRo.GSRTParser {
+		private enum eParameters {
+			PuckId = 1,
+			NormalisedDirection = 2,
+			IsBotInput = 3
+		}
+		public RTData_OpNudgeData() { }
+		public RTData_OpNudgeData(GameSparks.RT.RTData lData) : base(lData) { }
+		public int PuckId {
+			get {
+				// A missing key reads as 0, so an absent PuckId cannot be told apart from puck 0.
+				return m_Data.GetInt(1).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(1, value);
+			}
+		}
+
+		public RTData_FpVector2 NormalisedDirection {
+			get {
+				var lData = m_Data.GetData(2);
+				// Returns null when key 2 is absent; ToMatchSocketType then throws on the null
+				// vector.
+				return (null == lData) ? null : new RTData_FpVector2(lData);
+			}
+			set {
+				// Assigning null throws, as ToRTData is called on the value.
+				m_Data.SetData(2, value.ToRTData());
+			}
+		}
+
+		public bool IsBotInput {
+			get {
+				// Only a stored 1 reads as true; 0, any other number and a missing key read as
+				// false.
+				return m_Data.GetInt(3).GetValueOrDefault() == 1;
+			}
+			set {
+				m_Data.SetInt(3, (value) ? 1 : 0);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+		public NudgeData ToMatchSocketType() {
+			return new NudgeData(
+			    PuckId,
+			    NormalisedDirection.ToFpVector2()
+			);
+		}
+
+	}
+
+}

@@ -1,0 +1,37 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_OpPing : BrivaRo.GSRTParser {
+		private enum eParameters {
+			PingId = 1,
+			DebugStatusData = 2
+		}
+		public RTData_OpPing() { }
+		public RTData_OpPing(GameSparks.RT.RTData lData) : base(lData) { }
+		public int PingId {
+			get {
+				// A missing key reads as 0.
+				return m_Data.GetInt(1).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(1, value);
+			}
+		}
+
+		public RTData_DebugStatusData DebugStatusData {
+			get {
+				var lData = m_Data.GetData(2);
+				// Returns null when key 2 is absent.
+				return (null == lData) ? null : new RTData_DebugStatusData(lData);
+			}
+			set {
+				// Assigning null throws, as ToRTData is called on the value.
+				m_Data.SetData(2, value.ToRTData());
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+	}
+
+}

@@ -1,0 +1,24 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_OpPong : BrivaRo.GSRTParser {
+		private enum eParameters {
+			PingId = 1
+		}
+		public RTData_OpPong() { }
+		public RTData_OpPong(GameSparks.RT.RTData lData) : base(lData) { }
+		public int PingId {
+			get {
+				// A missing key reads as 0, so a pong can be matched to a ping by this id.
+				return m_Data.GetInt(1).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(1, value);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+	}
+
+}

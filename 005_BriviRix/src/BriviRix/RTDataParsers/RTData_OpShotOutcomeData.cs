@@ -1,0 +1,36 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_OpShotOutcomeData : BrivaRo.GSRTParser {
+		private enum eParameters {
+			TurnIndex = 1,
+			StateData = 2
+		}
+		public RTData_OpShotOutcomeData() { }
+		public RTData_OpShotOutcomeData(GameSparks.RT.RTData lData) : base(lData) { }
+		public int TurnIndex {
+			get {
+				// A missing key reads as 0.
+				return m_Data.GetInt(1).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(1, value);
+			}
+		}
+
+		public string StateData {
+			get {
+				// Returns the raw string from key 2, as GameSparks gives it back for a missing
+				// key.
+				return m_Data.GetString(2);
+			}
+			set {
+				m_Data.SetString(2, value);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+	}
+
+}

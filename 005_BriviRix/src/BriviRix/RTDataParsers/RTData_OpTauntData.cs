@@ -1,0 +1,35 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_OpTauntData : BrivaRo.GSRTParser {
+		private enum eParameters {
+			TauntType = 1,
+			TauntIndex = 2
+		}
+		public RTData_OpTauntData() { }
+		public RTData_OpTauntData(GameSparks.RT.RTData lData) : base(lData) { }
+		public int TauntType {
+			get {
+				// A missing key reads as 0, the same as type 0.
+				return m_Data.GetInt(1).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(1, value);
+			}
+		}
+
+		public int TauntIndex {
+			get {
+				// A missing key reads as 0.
+				return m_Data.GetInt(2).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(2, value);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+	}
+
+}

@@ -1,0 +1,76 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_PlayerProfile : BrivaRo.GSRTParser {
+		private enum eParameters {
+			ManagerName = 1,
+			TeamName = 2,
+			BadgeType = 3,
+			BadgeColour = 4,
+			BadgeSymbol = 5
+		}
+		public RTData_PlayerProfile() { }
+		public RTData_PlayerProfile(GameSparks.RT.RTData lData) : base(lData) { }
+		public string ManagerName {
+			get {
+				// The five strings are read straight from keys 1 to 5 with no fallback.
+				return m_Data.GetString(1);
+			}
+			set {
+				m_Data.SetString(1, value);
+			}
+		}
+
+		public string TeamName {
+			get {
+				return m_Data.GetString(2);
+			}
+			set {
+				m_Data.SetString(2, value);
+			}
+		}
+
+		public string BadgeType {
+			get {
+				return m_Data.GetString(3);
+			}
+			set {
+				m_Data.SetString(3, value);
+			}
+		}
+
+		public string BadgeColour {
+			get {
+				return m_Data.GetString(4);
+			}
+			set {
+				m_Data.SetString(4, value);
+			}
+		}
+
+		public string BadgeSymbol {
+			get {
+				return m_Data.GetString(5);
+			}
+			set {
+				m_Data.SetString(5, value);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+		public OP_MATCH_DATA_DATA.ParticipantProfile ToMatchSocketType() {
+			// The argument order must match the ParticipantProfile constructor; all five are
+			// strings, so a swap still compiles.
+			return new OP_MATCH_DATA_DATA.ParticipantProfile(
+			    ManagerName,
+			    TeamName,
+			    BadgeType,
+			    BadgeColour,
+			    BadgeSymbol
+			);
+		}
+
+	}
+
+}

@@ -1,0 +1,53 @@
+namespace BriviRix.RTDataParsers {
+	public class RTData_VirtualGoodChange : BrivaRo.GSRTParser {
+		private enum eParameters {
+			ShortCode = 1,
+			Delta = 2,
+			Quantity = 3
+		}
+		public RTData_VirtualGoodChange() { }
+		public RTData_VirtualGoodChange(GameSparks.RT.RTData lData) : base(lData) { }
+		public string ShortCode {
+			get {
+				return m_Data.GetString(1);
+			}
+			set {
+				m_Data.SetString(1, value);
+			}
+		}
+
+		public int Delta {
+			get {
+				// A missing key reads as 0.
+				return m_Data.GetInt(2).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(2, value);
+			}
+		}
+
+		public int Quantity {
+			get {
+				return m_Data.GetInt(3).GetValueOrDefault();
+			}
+			set {
+				m_Data.SetInt(3, value);
+			}
+		}
+
+		public override GameSparks.RT.RTData ToRTData() {
+			return m_Data;
+		}
+
+		public OP_GAME_END_CONFIRM_DATA.VIRTUAL_GOOD_CHANGE ToMatchSocketType() {
+			// ShortCode may be null if key 1 is missing.
+			return new OP_GAME_END_CONFIRM_DATA.VIRTUAL_GOOD_CHANGE(
+			    ShortCode,
+			    Delta,
+			    Quantity
+			);
+		}
+
+	}
+
+}

@@ -1,0 +1,5 @@
+public sealed class CardInventoryItemExtraData : InventoryItemExtraData
+{
+    public Card.eTier cardTier;
+    public bool isPremium;
+}

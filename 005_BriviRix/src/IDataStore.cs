@@ -1,0 +1,11 @@
+#pragma warning disable 0114
+
+using UnityEngine;
+
+public interface IDataStore
+{
+    /// <summary>
+    /// Number of items the store currently holds.
+    /// </summary>
+    int ItemCount { get; }
+}

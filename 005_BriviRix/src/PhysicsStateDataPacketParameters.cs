@@ -1,0 +1,6 @@
+using BriviRix.FixedMath;
+
+public class PhysicsStateDataPacketParameters : IRTDataParameters
+{
+	public PhysicsStateData physicsState = new PhysicsStateData();
+}

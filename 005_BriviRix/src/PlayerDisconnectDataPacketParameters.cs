@@ -1,0 +1,8 @@
+public class PlayerDisconnectDataPacketParameters : IRTDataParameters
+{
+	public PlayerDisconnectDataPacketParameters()
+	{
+	}
+
+	public string playerId;
+}

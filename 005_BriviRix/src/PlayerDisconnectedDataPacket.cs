@@ -1,0 +1,32 @@
+using GameSparks.RT;
+using System;
+using UnityEngine;
+
+public class PlayerDisconnectedDataPacket : RTDataPacket<PlayerDisconnectDataPacketParameters>
+{
+	public PlayerDisconnectedDataPacket() : base((int)997)
+	{
+	}
+
+	/// <summary>
+	/// Only the server sends this packet, so sending it from the client is always refused.
+	/// </summary>
+	protected override bool CanSend()
+	{
+		return false;
+	}
+
+	protected override bool Deserialise(RTData lRTData)
+	{
+		this.parameters = new PlayerDisconnectDataPacketParameters();
+		bool result = RTDataPacketUtil.GetString(1u, lRTData, ref this.parameters.playerId);
+		return result;
+	}
+
+	protected override bool Serialise(RTData lRTData)
+	{
+		throw new NotImplementedException("[PlayerDisconnectedDataPacket]::Serialise - Not implemented because this packet only sent by the server");
+	}
+
+	public const int OP_CODE = 997;
+}

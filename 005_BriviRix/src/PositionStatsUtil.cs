@@ -1,0 +1,22 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+public static class PositionStatsUtil
+{
+	public static AnimationCurve ReconstructAnimationCurve(string lJson)
+	{
+		JObject jObject = JObject.Parse(lJson);
+		// Expects the JSON path m_StatsManager.m_Curve.keys; if any part is missing, the lookup
+		// throws.
+		JToken[] second = jObject["m_StatsManager"]["m_Curve"]["keys"].Children().ToList().ToArray();
+		AnimationCurve animationCurve = new AnimationCurve();
+		JToken[] array = second;
+		foreach (JToken jToken in array)
+		{
+			Keyframe keyframe = jToken.ToObject<Keyframe>();
+			animationCurve.AddKey(keyframe);
+		}
+		return animationCurve;
+	}
+}

@@ -1,0 +1,8 @@
+public class SingleNudgeDataPacketParameters : IRTDataParameters
+{
+	public SingleNudgeDataPacketParameters()
+	{
+	}
+
+	public NudgeData nudgeData;
+}

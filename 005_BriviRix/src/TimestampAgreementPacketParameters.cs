@@ -1,0 +1,10 @@
+public sealed class TimestampAgreementPacketParameters : IRTDataParameters
+{
+	public TimestampAgreementPacketParameters()
+	{
+	}
+
+	public bool requestTimestamp;
+
+	public long timestamp;
+}

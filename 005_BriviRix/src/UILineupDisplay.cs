@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UILineupDisplay : MonoBehaviour
+{
+    [SerializeField]
+    TweenGroupController m_TweenGroupController = null;
+
+    [SerializeField]
+    MatchmakingTile m_OpponentTile = null;
+
+    [SerializeField]
+    List<UIPlayerCardBasic> m_Players = new List<UIPlayerCardBasic>();
+
+    private List<Card> m_OpponentDeck = new List<Card>();
+
+    /// <summary>
+    /// Plays the intro tweens, sets the formation and tile, then fills each card slot from the
+    /// squad found by FindLocalPlayer.
+    /// </summary>
+    public void ShowLineup()
+    {
+        m_TweenGroupController.Reset(0);
+        m_TweenGroupController.PlayTweenGroupForward(0);
+
+        UIFormationDisplay formationDisplayParent = gameObject.GetComponent<UIFormationDisplay>();
+
+        PlayerBase localPlayer = null;
+        // FindLocalPlayer hands back the player who is not a PlayerLocal, so localPlayer holds the
+        // opponent here.
+        FindLocalPlayer(MatchController.Instance.ActiveGame, ref localPlayer);
+        formationDisplayParent.SetFormation(localPlayer.TeamFormation);
+
+        MenuFunctionalCommon.SetMatchMakingTile(localPlayer, m_OpponentTile);
+
+        if (m_Players != null)
+        {
+            // Slot i shows squad card i, so m_Players needs at least as many entries as the squad
+            // has cards.
+            List<PlayerDataPack.CardDataPack> lClubSquad = localPlayer.DataPack.CardDataPackList;
+
+            for (int i = 0; i < lClubSquad.Count; i++)
+            {
+                // Every card is built at COMMON tier, and only its level is copied from the pack.
+                m_OpponentDeck.Add(new Card(lClubSquad[i].CardID, lClubSquad[i].ClubID, Card.eTier.COMMON));
+                m_OpponentDeck[i].Level = lClubSquad[i].Level;
+            }
+
+            for (int i = 0; i < m_OpponentDeck.Count; i++)
+            {
+                // Null deck entries or null slots are logged and skipped rather than aborting the
+                // remaining slots.
+                if (m_OpponentDeck[i] != null && m_Players[i] != null)
+                {
+                    m_Players[i].Init(m_OpponentDeck[i]);
+                    m_Players[i].RefreshDisplay();
+                }
+                else
+                {
+                    if (m_OpponentDeck[i] == null)
+                    {
+                        Debug.LogError("m_OpponentDeck is null: " + i);
+                    }
+                    if (m_Players[i] == null)
+                    {
+                        Debug.LogError("m_Players is null: " + i);
+                    }
+                }
+            }
+        }
+        // The list is cleared after every call, so repeated calls never append onto a previous
+        // lineup.
+        m_OpponentDeck.Clear();
+    }
+
+    public void PlayerIntroTweens()
+    {
+        for (int i = 0; i < m_Players.Count; i++)
+        {
+        }
+    }
+
+    public void PlayContractTweens()
+    {
+        m_TweenGroupController.Reset(1);
+        m_TweenGroupController.PlayTweenGroupForward(1);
+    }
+
+    #region Utilties
+
+    /// <summary>
+    /// Despite the method name, the match side that is not a PlayerLocal is written to lOpponent.
+    /// </summary>
+    void FindLocalPlayer(MatchBase lMatch, ref PlayerBase lOpponent)
+    {
+        if (lMatch.PlayerOne is PlayerLocal)
+        {
+            lOpponent = lMatch.PlayerTwo;
+        }
+        else
+        {
+            lOpponent = lMatch.PlayerOne;
+        }
+    }
+    /// <summary>
+    /// Runs lAction after lDelay seconds, or in the same frame when lDelay is zero or negative; a
+    /// null action is ignored.
+    /// </summary>
+    private IEnumerator _DelayAction(float lDelay, Action lAction)
+    {
+        if (lDelay > 0f)
+        {
+            yield return new WaitForSeconds(lDelay);
+        }
+        if (lAction != null)
+        {
+            lAction();
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+
+namespace EvneDor.StaticDataAPI.Core
+{
+	public class GetStaticDataTimeStampRequest : SelnoRelRequest
+	{
+		public string DocumentName;
+		
+		protected override void SerialiseMembers(Dictionary<string, object> json)
+		{
+			base.SerialiseMembers(json);
+			
+			json["$classname"] = "EvneDor.StaticDataAPI.Core.GetStaticDataTimeStampRequest";
+			
+			json["DocumentName"] = DocumentName;
+			
+		}
+		
+		public override void Deserialise(Dictionary<string,object> json)
+		{
+			DocumentName = SafeDeserialisation.GetValueOrDefault<string>(json, "DocumentName");
+			base.Deserialise(json);
+		}
+		
+		public GetStaticDataTimeStampRequest()
+		{
+		}
+
+	}
+}
