@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using EvneDor;
 
 namespace EvneDor {
-	public class SessionAuthenticationError : SelnoRelError {
+	public class SessionAuthenticationError : FuzzNetError {
 
 		public bool sessionWasProvided;
 
@@ -24,7 +24,7 @@ namespace EvneDor {
 
 	}
 
-	public class MaintenanceModeActiveError : SelnoRelError {
+	public class MaintenanceModeActiveError : FuzzNetError {
 
 		public string localisedMessage;
 

@@ -12,5 +12,5 @@ namespace EvneDor {
 	/// whom will then be responsible of the reinterpretation of that data into the
 	/// appropriate actual type.
 	/// </summary>
-	public class EvneDorSerialisable : SelnoRelObject { }
+	public class EvneDorSerialisable : FuzzNetObject { }
 }

@@ -43,11 +43,11 @@ namespace EvneDor {
 		/// </summary>
 		public static object ConvertObject(object inputDictionary) {
 			if (inputDictionary is Dictionary<string, object>) {
-				SelnoRelObject converted = null;
+				FuzzNetObject converted = null;
 				Dictionary<string,object> dict = (Dictionary<string,object>)inputDictionary;
 
 				if (dict.ContainsKey ("$classname")) {
-					converted = SelnoRelObjectCreator.CreateObject((string)dict["$classname"]);
+					converted = FuzzNetObjectCreator.CreateObject((string)dict["$classname"]);
 				}
 
 				if (converted == null) {
@@ -68,7 +68,7 @@ namespace EvneDor {
 		/// <summary>
 		/// Converting dynamic array into a structured array of a specified type.
 		/// </summary>
-		public static TYPE[] ConvertArray<TYPE>(object[] array) {
+		public static TYPE[] ConvertArray<TYPE>(this object[] array) {
 			if (array == null) {
 				return null;
 			}

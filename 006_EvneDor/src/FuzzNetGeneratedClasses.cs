@@ -561,7 +561,7 @@ public class AuthenticatedFuzzNetter : EncryptedFuzzNetter
 	public AuthenticatedFuzzNetter(List<string> endPointUrls, Options defaultOptions) : base (endPointUrls, defaultOptions)
 		{ }
 		
-	public FuzzNetSession Session { get; set; }
+	public SelnoRelSession Session { get; set; }
 	
 	override public void PopulateRequestHeaders (Dictionary<string, string> headers, Options options)
 	{
@@ -612,7 +612,7 @@ public abstract class FuzzNetSerialisable
 			}
 			output.Append ("]");
 		} else if (value is EvneDorSerialisable) {
-			output.Append (FuzzNetFullSerialiserBridge.Serialise (value));
+			output.Append (SelnoRelFullSerialiserBridge.Serialise (value));
 		} else if (value is FuzzNetSerialisable) {
 			output.Append (((FuzzNetSerialisable)value).Serialise ());
 		} else if (value is Dictionary<string, object>) {

@@ -11,7 +11,7 @@ namespace EvneDor
         /// The returned object is empty; the caller must fill it, for example by calling
         /// Deserialise.
         /// </summary>
-        public static object CreateObject(string classname)
+        public static FuzzNetObject CreateObject(string classname)
         {
             // Every case string must equal the string that the class writes under "$classname". If
             // a class is renamed or moved to another namespace and only one of the two places is
@@ -20,8 +20,8 @@ namespace EvneDor
             {
                 //EvneDor
 
-                case "EvneDor.FuzzNetSession":
-                    return new FuzzNetSession();
+                case "EvneDor.SelnoRelSession":
+                    return new SelnoRelSession();
                 case "EvneDor.FuzzNetError":
                     return new FuzzNetError();
                 case "EvneDor.SessionAuthenticationError":

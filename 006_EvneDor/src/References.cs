@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using EvneDor;
 
 namespace EvneDor {
-	public class VoidResponse : SelnoRelResponse {
+	public class VoidResponse : FuzzNetResponse {
 
 		protected override void SerialiseMembers (Dictionary<string, object> json) {
 			base.SerialiseMembers (json);
@@ -18,7 +18,7 @@ namespace EvneDor {
 
 	}
 
-	public class SelnoRelSession : SelnoRelResponse {
+	public class SelnoRelSession : FuzzNetResponse {
 
 		public string SessionId;
 		public string SessionHandler;

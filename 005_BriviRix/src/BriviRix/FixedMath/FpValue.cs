@@ -28,6 +28,14 @@ namespace BriviRix.FixedMath
         }
 
         /// <summary>
+        /// Converts a float value (not a raw value), truncating toward zero like the float cast.
+        /// </summary>
+        public FpValue(float lValue)
+        {
+            m_RawValue = (int)((1 << ExponentSize) * lValue);
+        }
+
+        /// <summary>
         /// Initializes a new instance of the Fp1616 struct from the given decimal string.
         /// </summary>
         /// <exception cref="ArgumentNullException"><paramref name="lValue"/> is <see langword="null"/>.</exception>
@@ -159,6 +167,22 @@ namespace BriviRix.FixedMath
 
         #region properties
         public int rawValue { get { return m_RawValue; } }
+        public float FloatValue { get { return (float)this; } }
+        #endregion
+
+        #region factories
+        /// <summary>
+        /// Whole value when lShift is true, otherwise a raw 16.16 value: Create(409L, false) is
+        /// about 0.00624.
+        /// </summary>
+        public static FpValue Create(long lValue, bool lShift = true)
+        {
+            return lShift ? (FpValue)lValue : new FpValue((int)lValue);
+        }
+        public static FpValue Create(double lValue)
+        {
+            return (FpValue)lValue;
+        }
         #endregion
 
         #region operators
@@ -242,7 +266,8 @@ namespace BriviRix.FixedMath
         {
             return (ulong)(int) lValue;
         }
-        public static explicit operator float (FpValue lValue)
+        // Implicit so values pass straight to float (display) code.
+        public static implicit operator float (FpValue lValue)
         {
             return lValue.m_RawValue * grainf;
         }
@@ -252,7 +277,9 @@ namespace BriviRix.FixedMath
         }
 
         // Back from casting!
-        public static explicit operator FpValue(int lValue)
+        // int and float convert implicitly, so literals mix with FpValue. Mixed arithmetic still
+        // runs in FpValue, since C# picks user-defined operators before the built-in float ones.
+        public static implicit operator FpValue(int lValue)
         {
             // The int is shifted into the whole part, so only values from -32768 to 32767 fit.
             return new FpValue(lValue << ExponentSize);
@@ -265,7 +292,7 @@ namespace BriviRix.FixedMath
         {
             return (FpValue)(int)lValue;
         }
-        public static explicit operator FpValue(float lValue)
+        public static implicit operator FpValue(float lValue)
         {
             return new FpValue((int) (one.m_RawValue*lValue));
         }

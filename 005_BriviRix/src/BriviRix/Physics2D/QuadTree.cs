@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using BriviRix.Physics2D.Logging;
+using BriviRix.Physics2D.Pooling;
 
 using BriviRix.FixedMath;
 

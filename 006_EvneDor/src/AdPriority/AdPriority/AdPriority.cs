@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using EvneDor;
 
 namespace EvneDor.AdPriority.AdPriority {
-	public class AdSectorMetaData : SelnoRelObject {
+	public class AdSectorMetaData : FuzzNetObject {
 
 		public string sectorType;
 		public int impressionsCap;
@@ -43,7 +43,7 @@ namespace EvneDor.AdPriority.AdPriority {
 
 	}
 
-	public class AdSector : SelnoRelObject {
+	public class AdSector : FuzzNetObject {
 
 		public string Name;
 		public string[] _providers;
@@ -69,7 +69,7 @@ namespace EvneDor.AdPriority.AdPriority {
 
 	}
 
-	public class ProviderTier : SelnoRelObject {
+	public class ProviderTier : FuzzNetObject {
 
 		public string provider;
 		public int tier;
@@ -92,7 +92,7 @@ namespace EvneDor.AdPriority.AdPriority {
 
 	}
 
-	public class GetAdPriorityResponse : SelnoRelResponse {
+	public class GetAdPriorityResponse : FuzzNetResponse {
 
 		public int DataVersion = -1;
 		public string[] AllProviders = new string[0];

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Connect
 {
-	public class ChannelConnectionInfo : SelnoRelResponse
+	public class ChannelConnectionInfo : FuzzNetResponse
 	{
 		public string ChannelIdentifier;
 		public string Hostname;

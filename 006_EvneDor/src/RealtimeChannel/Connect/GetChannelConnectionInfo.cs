@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Connect
 {
-	public class GetChannelConnectionInfo : SelnoRelRequest
+	public class GetChannelConnectionInfo : FuzzNetRequest
 	{
 		public string ChannelIdentifier;
 		

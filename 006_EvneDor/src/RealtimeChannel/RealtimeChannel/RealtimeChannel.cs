@@ -22,7 +22,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
         #region DELEGATES
         public delegate void ClientChangeCallback(ClientListChange lClientChange);
         public delegate void ClientListCallback(string[] lClientIds);
-        public delegate void ErrorReceivedCallback(SelnoRelError lError);
+        public delegate void ErrorReceivedCallback(FuzzNetError lError);
         public delegate void ReceivedEventCallback(Event lMessage);
         public delegate void ReceivedMessageCallback(ClientMessageContainer lMessage);
         #endregion
@@ -162,11 +162,11 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
         public void SendData(ClientMessageContainer lData)
         {
             // Every outgoing container is stamped with the send time as an epoch value.
-            lData.SentTimestamp = SelnoRelTime.ConvertToEpoch(SelnoRelTime.UtcNow, true);
+            lData.SentTimestamp = FuzzNetTime.ConvertToEpoch(FuzzNetTime.UtcNow, true);
             _SendData(lData);
         }
 
-        private void _SendData(SelnoRelObject lData)
+        private void _SendData(FuzzNetObject lData)
         {
             if (m_Writer != null)
             {
@@ -253,12 +253,12 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
                     m_IncomingString = m_IncomingString.Substring(nextEOTindex + EOT_TAG.Length);
 
                     var messageDictionary = Json.Deserialize(messageString) as Dictionary<string, object>;
-                    SelnoRelObject message = null;
+                    FuzzNetObject message = null;
                     // Only JSON objects carrying "$classname" can be turned into a message.
                     // Anything else falls through to the parse-error log.
                     if (messageDictionary != null && messageDictionary.ContainsKey("$classname"))
                     {
-                        message = SelnoRelObjectCreator.CreateObject(messageDictionary["$classname"] as string) as SelnoRelObject;
+                        message = FuzzNetObjectCreator.CreateObject(messageDictionary["$classname"] as string) as FuzzNetObject;
                         if (message != null)
                         {
                             message.Deserialise(messageDictionary);
@@ -267,19 +267,19 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
 
                     if (message != null)
                     {
-                        if (message is SelnoRelError)
+                        if (message is FuzzNetError)
                         {
                             // With no error subscriber, server errors are logged so they are not
                             // lost silently.
                             if (m_OnErrorReceived != null)
                             {
-                                m_OnErrorReceived(message as SelnoRelError);
+                                m_OnErrorReceived(message as FuzzNetError);
                             }
                             else
                             {
                                 Debug.LogError(string.Format("[RealtimeChannel] {0}: Error received through channel: {1}",
                                     Info.ChannelIdentifier,
-                                    (message as SelnoRelError).message
+                                    (message as FuzzNetError).message
                                 ));
                             }
                         }
@@ -295,7 +295,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
                             var messageContainer = message as ClientMessageContainer;
                             // Stamped when Update dispatches the message, not when its bytes
                             // arrived, so the value can lag arrival by up to a frame.
-                            messageContainer.ReceivedTimestamp = SelnoRelTime.Convert(SelnoRelTime.UtcNow);
+                            messageContainer.ReceivedTimestamp = FuzzNetTime.Convert(FuzzNetTime.UtcNow);
                             if (m_OnMessageReceived != null)
                             {
                                 m_OnMessageReceived(messageContainer);

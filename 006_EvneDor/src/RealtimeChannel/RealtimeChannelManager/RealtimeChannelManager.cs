@@ -5,6 +5,7 @@ using UnityEngine;
 
 namespace EvneDor.RealtimeChannel.RealtimeChannelManager
 {
+    using RealtimeChannel = global::EvneDor.RealtimeChannel;
     /// <summary>
     /// Single persistent instance that owns all open channels and drives their Update each frame.
     /// </summary>
@@ -24,7 +25,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannelManager
 
         [SerializeField]
         private string m_SelnoRelterName;
-        private AuthenticatedSelnoRelter m_SelnoRel;
+        private AuthenticatedFuzzNetter m_SelnoRel;
 
         private void Awake()
         {
@@ -35,7 +36,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannelManager
                 UnityEngine.Object.DontDestroyOnLoad(gameObject);
 
                 // Set internal SelnoRelter instance
-                this.m_SelnoRel = SelnoRelterManager.Instance.GetSelnoRelter(this.m_SelnoRelterName);
+                this.m_SelnoRel = FuzzNetterManager.Instance.GetFuzzNetter(this.m_SelnoRelterName);
 
                 // Set up internal list
                 this.m_Channels = new List<RealtimeChannel.RealtimeChannel.RealtimeChannel>();
@@ -83,7 +84,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannelManager
             }
         }
 
-        public void SetSelnoRelter(AuthenticatedSelnoRelter lSelnoRel)
+        public void SetSelnoRelter(AuthenticatedFuzzNetter lSelnoRel)
         {
             this.m_SelnoRel = lSelnoRel;
         }
@@ -107,18 +108,18 @@ namespace EvneDor.RealtimeChannel.RealtimeChannelManager
             // Create a request for connection info
             var getChannelRequest = new GetChannelConnectionInfo(lChannelName);
             // Set what happens in the callback
-            getChannelRequest.selnorelRequestCompleteCallback = (SelnoRelRequest lRequest) => {
+            getChannelRequest.fuzznetRequestCompleteCallback = (FuzzNetRequest lRequest) => {
 
                 // If the request has a SelnoRelError associated
-                if (lRequest.selnorelError != null)
+                if (lRequest.fuzznetError != null)
                 {
-                    Debug.LogError("[RealtimeChannelManager] " + lRequest.selnorelError.message);
+                    Debug.LogError("[RealtimeChannelManager] " + lRequest.fuzznetError.message);
                     lCallback(null);
                     return;
                 }
 
                 // Check if response is correct object
-                var lConnectionInfo = lRequest.selnorelResponse as ChannelConnectionInfo;
+                var lConnectionInfo = lRequest.fuzznetResponse as ChannelConnectionInfo;
                 if (lConnectionInfo == null)
                 {
                     Debug.LogError("[RealtimeChannelManager] Failed to cast response to ChannelConnectionInfo object.");

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.Ribbit.LoadBalancing
 {
-	public class GetServerList : SelnoRelRequest
+	public class GetServerList : FuzzNetRequest
 	{
 		
 		protected override void SerialiseMembers(Dictionary<string, object> json)

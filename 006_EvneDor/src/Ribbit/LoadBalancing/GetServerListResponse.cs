@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.Ribbit.LoadBalancing
 {
-	public class GetServerListResponse : SelnoRelResponse
+	public class GetServerListResponse : FuzzNetResponse
 	{
 		public string[] serverList;
 		public long dateTime;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.Session.Simple
 {
-	public class SimpleSignIn : SelnoRelRequest
+	public class SimpleSignIn : FuzzNetRequest
 	{
 		public string Identifier;
 		public bool IsFirstUseOfIdentifier;

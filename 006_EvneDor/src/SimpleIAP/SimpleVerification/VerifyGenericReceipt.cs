@@ -6,7 +6,7 @@ using System.Security.Cryptography;
 
 namespace EvneDor.SimpleIAP.SimpleVerification
 {
-	public class VerifyGenericReceipt : SelnoRelRequest
+	public class VerifyGenericReceipt : FuzzNetRequest
 	{
 		public string Nonce;
 		
@@ -67,9 +67,9 @@ namespace EvneDor.SimpleIAP.SimpleVerification
 		{
 			get
 			{
-				if(selnorelResponse == null) { return null; }
+				if(fuzznetResponse == null) { return null; }
 				
-				VerifyReceiptResponse vrp = (VerifyReceiptResponse)selnorelResponse;
+				VerifyReceiptResponse vrp = (VerifyReceiptResponse)fuzznetResponse;
 				SHA1 sha = new SHA1CryptoServiceProvider();
 				string hash = System.Text.Encoding.UTF8.GetString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(vrp.ResponseData + Nonce + "RECEIPT_SIGNING_SECRET_PLACEHOLDER")));
 				string signature = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(vrp.Signature));
@@ -81,9 +81,9 @@ namespace EvneDor.SimpleIAP.SimpleVerification
 		{
 			get
 			{
-				if(selnorelResponse == null) { return null; }
+				if(fuzznetResponse == null) { return null; }
 				
-				VerifyReceiptResponse vrp = (VerifyReceiptResponse)selnorelResponse;
+				VerifyReceiptResponse vrp = (VerifyReceiptResponse)fuzznetResponse;
 				return vrp.ResponseData.Trim().StartsWith("IAPVALID");
 			}
 		}
@@ -91,7 +91,7 @@ namespace EvneDor.SimpleIAP.SimpleVerification
 		{
 			get
 			{
-				if(selnorelResponse == null) { return null; }
+				if(fuzznetResponse == null) { return null; }
 				return (IsConfirmed == true && HasSigningError == false);
 			}
 		}

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.SimpleIAP.SimpleVerification
 {
-	public class VerifyReceiptResponse : SelnoRelResponse
+	public class VerifyReceiptResponse : FuzzNetResponse
 	{
 		public string ResponseData;
 		public string Signature;

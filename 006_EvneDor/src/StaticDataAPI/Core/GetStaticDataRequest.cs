@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataRequest : SelnoRelRequest
+	public class GetStaticDataRequest : FuzzNetRequest
 	{
 		public string DocumentName;
 		

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataRequestIfNewer : SelnoRelRequest
+	public class GetStaticDataRequestIfNewer : FuzzNetRequest
 	{
 		public string DocumentName;
 		public long TimeStamp;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataResponse : SelnoRelResponse
+	public class GetStaticDataResponse : FuzzNetResponse
 	{
 		public Dictionary<string, object> StaticData;
 		public long TimeStamp;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataTimeStampRequest : SelnoRelRequest
+	public class GetStaticDataTimeStampRequest : FuzzNetRequest
 	{
 		public string DocumentName;
 		

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataTimeStampResponse : SelnoRelResponse
+	public class GetStaticDataTimeStampResponse : FuzzNetResponse
 	{
 		public long TimeStamp;
 		public string VariationName;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDataVariationListResponse : SelnoRelResponse
+	public class GetStaticDataVariationListResponse : FuzzNetResponse
 	{
 		public string[] Variations;
 		

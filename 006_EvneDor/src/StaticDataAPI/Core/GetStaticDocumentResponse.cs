@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.Core
 {
-	public class GetStaticDocumentResponse : SelnoRelResponse
+	public class GetStaticDocumentResponse : FuzzNetResponse
 	{
 		public string DocumentText;
 		public string VariationName;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.StaticDataAPI.StaticDataCache
 {
-	public class CacheState : SelnoRelObject
+	public class CacheState : FuzzNetObject
 	{
 		public EvneDor.StaticDataAPI.Core.GetStaticDataResponse StaticDataResponse;
 		public string ClientVersion;

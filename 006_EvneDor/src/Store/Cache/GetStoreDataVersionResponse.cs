@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.Store.Cache
 {
-	public class GetStoreDataVersionResponse : SelnoRelResponse
+	public class GetStoreDataVersionResponse : FuzzNetResponse
 	{
 		public int RevisionNumber;
 		public int CriticalVersion;

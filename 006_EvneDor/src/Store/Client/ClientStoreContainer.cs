@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.Store.Client
 {
-	public class ClientStoreContainer : SelnoRelObject
+	public class ClientStoreContainer : FuzzNetObject
 	{
 		public Dictionary<string, object> Items;
 		public EvneDorSerialisable[] Prices;

@@ -52,7 +52,7 @@ namespace EvneDor.Store.Core
             Name = json.GetValueOrDefault<string>("Name");
             // Items are rebuilt through the bridge as StoreItem, which also runs each item's own
             // Deserialise.
-            object[] Items_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(StoreItem), json.GetValueOrDefault<List<object>>("Items"));
+            object[] Items_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(StoreItem), json.GetValueOrDefault<List<object>>("Items"));
             this.Items = Items_Temporary.ConvertArray<StoreItem>();
             MetaTag = json.GetValueOrDefault<string>("MetaTag");
 

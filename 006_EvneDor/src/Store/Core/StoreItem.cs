@@ -83,11 +83,11 @@ namespace EvneDor.Store.Core
             Consumable = json.GetValueOrDefault<bool>("Consumable");
             // The cost, alt cost and reward arrays are rebuilt through the bridge with a fixed
             // element type, so each element is created as that declared type.
-            object[] Costs_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(StoreCostPackage), json.GetValueOrDefault<List<object>>("Costs"));
+            object[] Costs_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(StoreCostPackage), json.GetValueOrDefault<List<object>>("Costs"));
             this.Costs = Costs_Temporary.ConvertArray<StoreCostPackage>();
-            object[] CostsAlt_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(StoreCostPackage), json.GetValueOrDefault<List<object>>("CostsAlt"));
+            object[] CostsAlt_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(StoreCostPackage), json.GetValueOrDefault<List<object>>("CostsAlt"));
             this.CostsAlt = CostsAlt_Temporary.ConvertArray<StoreCostPackage>();
-            object[] Rewards_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(StoreRewardPackage), json.GetValueOrDefault<List<object>>("Rewards"));
+            object[] Rewards_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(StoreRewardPackage), json.GetValueOrDefault<List<object>>("Rewards"));
             this.Rewards = Rewards_Temporary.ConvertArray<StoreRewardPackage>();
             MetaTag = json.GetValueOrDefault<string>("MetaTag");
             IsDiscounted = json.GetValueOrDefault<bool>("IsDiscounted");

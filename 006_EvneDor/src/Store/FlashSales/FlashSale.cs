@@ -159,9 +159,9 @@ namespace EvneDor.Store.FlashSales
             // Restrictions are converted directly from the list. Costs and Rewards instead go
             // through the bridge with an explicit type, as they do in StoreItem.
             Restrictions = json.GetValueOrDefault<List<object>>("Restrictions").SafelyToArray<object>().ConvertArray<FlashSalesRestriction>();
-            object[] Costs_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreCostPackage), json.GetValueOrDefault<List<object>>("Costs"));
+            object[] Costs_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreCostPackage), json.GetValueOrDefault<List<object>>("Costs"));
             this.Costs = Costs_Temporary.ConvertArray<EvneDor.Store.Core.StoreCostPackage>();
-            object[] Rewards_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreRewardPackage), json.GetValueOrDefault<List<object>>("Rewards"));
+            object[] Rewards_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreRewardPackage), json.GetValueOrDefault<List<object>>("Rewards"));
             this.Rewards = Rewards_Temporary.ConvertArray<EvneDor.Store.Core.StoreRewardPackage>();
             // The times are kept as long with no cast, unlike the second-based durations that
             // follow. Those durations are cast to int and wrap if they are above int.MaxValue.

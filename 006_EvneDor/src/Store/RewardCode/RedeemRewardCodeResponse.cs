@@ -22,7 +22,7 @@ namespace EvneDor.Store.RewardCode
         {
             // Each entry is rebuilt as a StoreItem through the bridge, so its costs and rewards
             // are rebuilt as well.
-            object[] RewardItems_Temporary = FuzzNetFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreItem), json.GetValueOrDefault<List<object>>("RewardItems"));
+            object[] RewardItems_Temporary = SelnoRelFullSerialiserBridge.Deserialise(typeof(EvneDor.Store.Core.StoreItem), json.GetValueOrDefault<List<object>>("RewardItems"));
             this.RewardItems = RewardItems_Temporary.ConvertArray<EvneDor.Store.Core.StoreItem>();
 
             base.Deserialise(json);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Server.Channel
 {
-	public class ClientList : SelnoRelObject
+	public class ClientList : FuzzNetObject
 	{
 		public string[] ClientIdentifiers;
 		

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Server.Channel
 {
-	public class ClientListChange : SelnoRelObject
+	public class ClientListChange : FuzzNetObject
 	{
 		public string ClientIdentifier;
 		

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Server.Channel
 {
-	public class ClientMessageContainer : SelnoRelObject
+	public class ClientMessageContainer : FuzzNetObject
 	{
 		public EvneDorSerialisable Message;
 		public long SentTimestamp;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Server.Channel
 {
-	public class JoinChannel : SelnoRelObject
+	public class JoinChannel : FuzzNetObject
 	{
 		public string ChannelIdentifier;
 		public string ClientIdentifier;

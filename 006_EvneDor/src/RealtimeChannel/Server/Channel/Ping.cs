@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace EvneDor.RealtimeChannel.Server.Channel
 {
-	public class Ping : SelnoRelObject
+	public class Ping : FuzzNetObject
 	{
 		
 		protected override void SerialiseMembers(Dictionary<string, object> json)

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace EvneDor.Store.Core
+{
+	/// <summary>
+	/// What a store item costs. Subclasses hold the values and hide them in memory in Encrypt().
+	/// </summary>
+	public class StoreCostPackage : FuzzNetObject
+	{
+		protected override void SerialiseMembers(Dictionary<string, object> json)
+		{
+			base.SerialiseMembers(json);
+
+			json["$classname"] = "EvneDor.Store.Core.StoreCostPackage";
+		}
+
+		public virtual void Encrypt()
+		{
+		}
+	}
+}

@@ -1,0 +1,97 @@
+// Stand-in for the Facebook Graph API (Facebook.Unity): an in-memory graph holding the local player and the friends a
+// test gives it (SetFriends; the game never calls it). It answers "me", "{id}", "me/friends" and "{id}/picture"
+// (redirect=false gives data.url, otherwise a blank texture), GET only, for a signed-in player.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+	public static class LocalGraph
+	{
+		private static readonly List<KeyValuePair<string, string>> s_Friends = new List<KeyValuePair<string, string>>();
+
+		public static string PlayerId { get; set; } = "100000000000001";
+		public static string PlayerName { get; set; } = "Local Player";
+
+		/// <summary>Test hook: the player's friends, id to name, in order (replaces the list).</summary>
+		public static void SetFriends(IEnumerable<KeyValuePair<string, string>> friends)
+		{
+			s_Friends.Clear();
+			if (friends != null)
+			{
+				s_Friends.AddRange(friends);
+			}
+		}
+
+		internal static LocalResult Answer(string query, HttpMethod method)
+		{
+			LocalResult lResult = new LocalResult();
+			string[] lParts = (query ?? string.Empty).Split(new[] { '?' }, 2);
+			string[] lPath = lParts[0].Trim('/').Split('/');
+			string lArgs = lParts.Length > 1 ? lParts[1] : string.Empty;
+			string lId = lPath[0] == "me" ? PlayerId : lPath[0];
+			string lName = lId == PlayerId ? PlayerName : s_Friends.Where(f => f.Key == lId).Select(f => f.Value).FirstOrDefault();
+
+			if (!FB.IsLoggedIn)
+			{
+				lResult.Error = "An active access token must be used to query information about the current user.";
+			}
+			else if (method != HttpMethod.GET)
+			{
+				lResult.Error = "The local graph answers GET requests only.";
+			}
+			else if (lName == null || lPath.Length > 2)
+			{
+				lResult.Error = "(#803) Some of the aliases you requested do not exist: " + lParts[0];
+			}
+			else if (lPath.Length == 1)
+			{
+				lResult.SetDictionary(Person(lId, lName));
+			}
+			else if (lPath[1] == "friends")
+			{
+				List<object> lFriends = lId == PlayerId ? s_Friends.Select(f => (object)Person(f.Key, f.Value)).ToList() : new List<object>();
+				lResult.ResultList = lFriends;
+				lResult.SetDictionary(new Dictionary<string, object>
+				{
+					{ "data", lFriends },
+					{ "summary", new Dictionary<string, object> { { "total_count", lFriends.Count } } }
+				});
+			}
+			else if (lPath[1] == "picture")
+			{
+				if (lArgs.Split('&').Contains("redirect=false"))
+				{
+					lResult.SetDictionary(new Dictionary<string, object>
+					{
+						{ "data", new Dictionary<string, object>
+							{
+								{ "url", "http://graph.facebook.com/" + lId + "/picture?type=large" },
+								{ "is_silhouette", true },
+								{ "width", 200 },
+								{ "height", 200 }
+							}
+						}
+					});
+				}
+				else
+				{
+					lResult.Texture = new Texture2D(200, 200, TextureFormat.ARGB32, false);
+					lResult.SetDictionary(new Dictionary<string, object>());
+				}
+			}
+			else
+			{
+				lResult.Error = "(#100) Unknown path components: /" + lPath[1];
+			}
+			return lResult;
+		}
+
+		private static Dictionary<string, object> Person(string lId, string lName)
+		{
+			return new Dictionary<string, object> { { "id", lId }, { "name", lName } };
+		}
+	}
+}

@@ -1,0 +1,236 @@
+// Stand-in for UnityEngine (engine): 3D physics as plain holders. There is no 3D physics world: Physics.Raycast finds
+// nothing; colliders give their world bounds from their transform. LayerMask knows Unity's built-in layers plus a registry.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public struct LayerMask
+	{
+		static readonly string[] s_Names = new string[32];
+
+		static LayerMask()
+		{
+			s_Names[0] = "Default";
+			s_Names[1] = "TransparentFX";
+			s_Names[2] = "Ignore Raycast";
+			s_Names[4] = "Water";
+			s_Names[5] = "UI";
+		}
+
+		int m_Mask;
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
+
+		/// <summary>Names a user layer (8..31), as the project's tag manager would; for the host.</summary>
+		public static void SetLayerName(int layer, string layerName)
+		{
+			if (layer >= 0 && layer < 32)
+				s_Names[layer] = layerName;
+		}
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
+
+		public static int NameToLayer(string layerName)
+		{
+			for (int i = 0; i < 32; i++)
+				if (s_Names[i] != null && s_Names[i] == layerName)
+					return i;
+			return -1;
+		}
+
+		public static int GetMask(params string[] layerNames)
+		{
+			int lMask = 0;
+			foreach (string lName in layerNames)
+			{
+				int lLayer = NameToLayer(lName);
+				if (lLayer >= 0)
+					lMask |= 1 << lLayer;
+			}
+			return lMask;
+		}
+	}
+
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public class Collision
+	{
+		public Collider collider { get; set; }
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Vector3 relativeVelocity { get; set; }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+		/// <summary>The world-space axis-aligned box around the shape (its local box put through the transform).</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Bounds lLocal = LocalBounds;
+				if (transform == null)
+					return lLocal;
+				Vector3 lMin = lLocal.min;
+				Vector3 lMax = lLocal.max;
+				Bounds lWorld = new Bounds(transform.TransformPoint(lMin), Vector3.zero);
+				for (int i = 1; i < 8; i++)
+					lWorld.Encapsulate(transform.TransformPoint(new Vector3((i & 1) != 0 ? lMax.x : lMin.x, (i & 2) != 0 ? lMax.y : lMin.y, (i & 4) != 0 ? lMax.z : lMin.z)));
+				return lWorld;
+			}
+		}
+
+		internal virtual Bounds LocalBounds { get { return new Bounds(); } }
+
+		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
+
+		/// <summary>A ray against this collider's world bounds.</summary>
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			float lDistance;
+			hitInfo = new RaycastHit();
+			if (!enabled || !bounds.IntersectRay(ray, out lDistance) || lDistance > maxDistance)
+				return false;
+			hitInfo = new RaycastHit { collider = this, distance = lDistance, point = ray.GetPoint(lDistance), normal = -ray.direction };
+			return true;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+
+		internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * (radius * 2f)); } }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+
+		/// <summary>0, 1, 2 for a capsule along X, Y, Z.</summary>
+		public int direction { get; set; } = 1;
+
+		internal override Bounds LocalBounds
+		{
+			get
+			{
+				Vector3 lSize = Vector3.one * (radius * 2f);
+				lSize[direction] = Mathf.Max(height, radius * 2f);
+				return new Bounds(center, lSize);
+			}
+		}
+	}
+
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+		public bool convex { get; set; }
+
+		internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (mode == ForceMode.Impulse)
+				velocity += force / mass;
+			else if (mode == ForceMode.VelocityChange)
+				velocity += force;
+		}
+
+		public void MovePosition(Vector3 position) { this.position = position; }
+		public void MoveRotation(Quaternion rot) { rotation = rot; }
+		public void Sleep() { }
+		public void WakeUp() { }
+	}
+
+	/// <summary>No 3D world: casts hit nothing. Gravity and the layer collision matrix are kept.</summary>
+	public static class Physics
+	{
+		static readonly HashSet<int> s_Ignored = new HashSet<int>();
+
+		public const int DefaultRaycastLayers = -5;
+		public const int IgnoreRaycastLayer = 4;
+		public const int AllLayers = -1;
+
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		public static bool queriesHitTriggers { get; set; } = true;
+
+		static int Pair(int a, int b) { return a < b ? a * 32 + b : b * 32 + a; }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			if (ignore)
+				s_Ignored.Add(Pair(layer1, layer2));
+			else
+				s_Ignored.Remove(Pair(layer1, layer2));
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignored.Contains(Pair(layer1, layer2)); }
+
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) { return new Collider[0]; }
+	}
+}

@@ -1,0 +1,250 @@
+// Stand-in for UnityEngine (engine): Vector3, with Unity's maths (1e-5 equality, clamped Lerp, "(x, y, z)" text).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Vector3 : IEquatable<Vector3>
+	{
+		public const float kEpsilon = 1E-05f;
+		public const float kEpsilonNormalSqrt = 1E-15f;
+
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		public Vector3(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+			z = 0f;
+		}
+
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return x;
+					case 1: return y;
+					case 2: return z;
+					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: x = value; break;
+					case 1: y = value; break;
+					case 2: z = value; break;
+					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+				}
+			}
+		}
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
+		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
+
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public Vector3 normalized { get { return Normalize(this); } }
+
+		public void Set(float newX, float newY, float newZ)
+		{
+			x = newX;
+			y = newY;
+			z = newZ;
+		}
+
+		public void Normalize() { this = Normalize(this); }
+		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
+
+		public static Vector3 Normalize(Vector3 value)
+		{
+			float lMag = value.magnitude;
+			return lMag > kEpsilon ? value / lMag : zero;
+		}
+
+		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
+
+		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
+		}
+
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
+		public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
+		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
+
+		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+		{
+			float lSqr = vector.sqrMagnitude;
+			if (lSqr > maxLength * maxLength)
+				return vector / (float)Math.Sqrt(lSqr) * maxLength;
+			return vector;
+		}
+
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float lDenominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (lDenominator < kEpsilonNormalSqrt)
+				return 0f;
+			float lDot = Mathf.Clamp(Dot(from, to) / lDenominator, -1f, 1f);
+			return (float)Math.Acos(lDot) * Mathf.Rad2Deg;
+		}
+
+		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+		{
+			return Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
+		}
+
+		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+		{
+			float lSqr = Dot(onNormal, onNormal);
+			if (lSqr < Mathf.Epsilon)
+				return zero;
+			return onNormal * (Dot(vector, onNormal) / lSqr);
+		}
+
+		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
+		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
+
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 lTo = target - current;
+			float lSqr = lTo.sqrMagnitude;
+			if (lSqr == 0f || (maxDistanceDelta >= 0f && lSqr <= maxDistanceDelta * maxDistanceDelta))
+				return target;
+			return current + lTo / (float)Math.Sqrt(lSqr) * maxDistanceDelta;
+		}
+
+		/// <summary>Turns the direction of current towards target by at most maxRadiansDelta and moves its length by at most maxMagnitudeDelta.</summary>
+		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+		{
+			float lCurMag = current.magnitude;
+			float lTargetMag = target.magnitude;
+			if (lCurMag < kEpsilon || lTargetMag < kEpsilon)
+				return MoveTowards(current, target, maxMagnitudeDelta);
+			Vector3 lFrom = current / lCurMag;
+			Vector3 lTo = target / lTargetMag;
+			float lAngle = (float)Math.Acos(Mathf.Clamp(Dot(lFrom, lTo), -1f, 1f));
+			float lNewMag = Mathf.MoveTowards(lCurMag, lTargetMag, maxMagnitudeDelta);
+			if (lAngle < kEpsilon)
+				return lTo * lNewMag;
+			float lStep = Mathf.Min(maxRadiansDelta, lAngle);
+			Vector3 lAxis = Cross(lFrom, lTo);
+			if (lAxis.sqrMagnitude < kEpsilonNormalSqrt)
+			{
+				lAxis = Cross(lFrom, Math.Abs(lFrom.x) < 0.9f ? right : up);
+			}
+			Vector3 lDir = Quaternion.AngleAxis(lStep * Mathf.Rad2Deg, lAxis) * lFrom;
+			return lDir.normalized * lNewMag;
+		}
+
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
+
+		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+		{
+			float lMagA = a.magnitude;
+			float lMagB = b.magnitude;
+			if (lMagA < kEpsilon || lMagB < kEpsilon)
+				return LerpUnclamped(a, b, t);
+			float lAngle = Angle(a, b);
+			Vector3 lAxis = Cross(a, b);
+			if (lAxis.sqrMagnitude < kEpsilonNormalSqrt)
+			{
+				if (Dot(a, b) > 0f)
+					return LerpUnclamped(a, b, t);
+				lAxis = Cross(a, Math.Abs(a.x / lMagA) < 0.9f ? right : up);
+			}
+			Vector3 lDir = Quaternion.AngleAxis(lAngle * t, lAxis) * (a / lMagA);
+			return lDir * (lMagA + (lMagB - lMagA) * t);
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Mathf.FrameDeltaTime);
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.FrameDeltaTime);
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			smoothTime = Mathf.Max(0.0001f, smoothTime);
+			float lOmega = 2f / smoothTime;
+			float lX = lOmega * deltaTime;
+			float lExp = 1f / (1f + lX + 0.48f * lX * lX + 0.235f * lX * lX * lX);
+			Vector3 lChange = ClampMagnitude(current - target, maxSpeed * smoothTime);
+			Vector3 lOriginalTo = target;
+			target = current - lChange;
+			Vector3 lTemp = (currentVelocity + lOmega * lChange) * deltaTime;
+			currentVelocity = (currentVelocity - lOmega * lTemp) * lExp;
+			Vector3 lOutput = target + (lChange + lTemp) * lExp;
+			if (Dot(lOriginalTo - current, lOutput - lOriginalTo) > 0f)
+			{
+				lOutput = lOriginalTo;
+				currentVelocity = (lOutput - lOriginalTo) / deltaTime;
+			}
+			return lOutput;
+		}
+
+		public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
+		{
+			normal = Normalize(normal);
+			tangent = Normalize(ProjectOnPlane(tangent, normal));
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+		public static bool operator ==(Vector3 lhs, Vector3 rhs)
+		{
+			float lX = lhs.x - rhs.x;
+			float lY = lhs.y - rhs.y;
+			float lZ = lhs.z - rhs.z;
+			return lX * lX + lY * lY + lZ * lZ < kEpsilon * kEpsilon;
+		}
+
+		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+
+		public bool Equals(Vector3 other) { return x == other.x && y == other.y && z == other.z; }
+		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+
+		public override string ToString() { return ToString("F1"); }
+
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
+		}
+	}
+}
