@@ -9,3 +9,10 @@ public interface IDataStore
     /// </summary>
     int ItemCount { get; }
 }
+
+/// <summary>
+/// A data store holding items of type I.
+/// </summary>
+public interface IDataStore<I> : IDataStore
+{
+}

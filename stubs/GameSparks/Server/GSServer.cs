@@ -363,6 +363,16 @@ namespace GameSparks.Core
 				Player.DocTimestamps.Clear();
 				return null;
 			});
+			On("SetPlayerServerData", lRequest =>
+			{
+				Player.ServerData[lRequest.GetString("DataType") ?? ""] = lRequest.GetString("Data");
+				return null;
+			});
+			On("GetPlayerServerData", lRequest =>
+			{
+				string lDoc;
+				return Player.ServerData.TryGetValue(lRequest.GetString("DataType") ?? "", out lDoc) ? new GSRequestData().AddString("Data", lDoc) : null;
+			});
 			On("ResetPlayerServerData", lRequest =>
 			{
 				List<string> lCleared = new List<string>(Player.ServerData.Keys);
