@@ -424,6 +424,7 @@ namespace UnityEngine
 			try
 			{
 				c = (Component)Activator.CreateInstance(type, true);
+				Cloner.FillSerialized(c);
 			}
 			catch (TargetInvocationException e)
 			{

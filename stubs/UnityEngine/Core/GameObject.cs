@@ -16,7 +16,7 @@ namespace UnityEngine
 		Quad = 5
 	}
 
-	public sealed partial class GameObject : Object
+	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal Transform m_Transform;
@@ -49,6 +49,9 @@ namespace UnityEngine
 		[JsonIgnore] public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
 		[JsonIgnore] public bool activeSelf { get { return m_ActiveSelf; } }
 		[JsonIgnore] public bool isStatic { get; set; }
+
+		/// <summary>The active scene for scene objects; an invalid scene for prefabs (assets).</summary>
+		[JsonIgnore] public SceneManagement.Scene scene { get { return m_Asset ? default(SceneManagement.Scene) : SceneManagement.SceneManager.GetActiveScene(); } }
 
 		[JsonIgnore]
 		public bool activeInHierarchy

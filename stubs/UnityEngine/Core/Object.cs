@@ -231,6 +231,39 @@ namespace UnityEngine
 			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
 		}
 
+		/// <summary>
+		/// As Unity's serializer does for a new component or asset: serialized fields left null get
+		/// an empty string, list, array or instance of their [Serializable] class (to depth 7).
+		/// </summary>
+		internal static void FillSerialized(object o, int depth = 0)
+		{
+			for (Type t = o.GetType(); t != null && !IsCoreBase(t) && t.Assembly != s_Stubs; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(o) != null)
+						continue;
+					Type ft = f.FieldType;
+					object v = null;
+					if (ft == typeof(string))
+						v = "";
+					else if (ft.IsArray && ft.GetArrayRank() == 1)
+						v = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						v = Activator.CreateInstance(ft);
+					else if (ft == typeof(AnimationCurve) || ft == typeof(Gradient))
+						v = Activator.CreateInstance(ft);
+					else if (depth < 7 && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.Assembly != s_Stubs && (ft.Namespace == null || !ft.Namespace.StartsWith("System")) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					{
+						v = Activator.CreateInstance(ft, true);
+						FillSerialized(v, depth + 1);
+					}
+					if (v != null)
+						f.SetValue(o, v);
+				}
+			}
+		}
+
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
 		{
 			for (Type t = from.GetType(); t != null && !IsCoreBase(t); t = t.BaseType)

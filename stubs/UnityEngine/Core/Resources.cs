@@ -32,6 +32,7 @@ namespace UnityEngine
 			try
 			{
 				so = (ScriptableObject)Activator.CreateInstance(type, true);
+				Cloner.FillSerialized(so);
 			}
 			catch (TargetInvocationException e)
 			{

@@ -38,38 +38,6 @@ namespace UnityEngine
 		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
-	public class AnimatorOverrideController : RuntimeAnimatorController
-	{
-		readonly Dictionary<string, AnimationClip> m_Overrides = new Dictionary<string, AnimationClip>();
-
-		public AnimatorOverrideController()
-		{
-		}
-
-		public AnimatorOverrideController(RuntimeAnimatorController controller)
-		{
-			runtimeAnimatorController = controller;
-		}
-
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-		public AnimationClip this[string name]
-		{
-			get
-			{
-				AnimationClip lClip;
-				return m_Overrides.TryGetValue(name, out lClip) ? lClip : null;
-			}
-			set { m_Overrides[name] = value; }
-		}
-
-		public AnimationClip this[AnimationClip clip]
-		{
-			get { return this[clip.name]; }
-			set { this[clip.name] = value; }
-		}
-	}
-
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
@@ -205,7 +173,6 @@ namespace UnityEngine
 
 		public bool IsPlaying(string name) { return isPlaying && m_Current == name; }
 		public bool Play() { return Play(clip != null ? clip.name : null); }
-		public bool Play(PlayMode mode) { return Play(); }
 
 		public bool Play(string animation)
 		{
@@ -220,8 +187,6 @@ namespace UnityEngine
 		public void Stop(string name) { if (m_Current == name) m_Playing = false; }
 		public bool CrossFade(string animation) { return Play(animation); }
 	}
-
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	/// <summary>The callbacks an animator state calls on its behaviours; each does nothing by default.</summary>
 	public abstract class StateMachineBehaviour : ScriptableObject

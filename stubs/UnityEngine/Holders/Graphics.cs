@@ -51,12 +51,6 @@ namespace UnityEngine
 
 		internal static string IdToName(int id) { return id >= 0 && id < s_Names.Count ? s_Names[id] : "id" + id; }
 
-		static T GetGlobal<T>(int id)
-		{
-			object lValue;
-			return s_Globals.TryGetValue(id, out lValue) && lValue is T ? (T)lValue : default(T);
-		}
-
 		public static void SetGlobalFloat(string name, float value) { s_Globals[PropertyToID(name)] = value; }
 		public static void SetGlobalFloat(int nameID, float value) { s_Globals[nameID] = value; }
 		public static void SetGlobalInt(string name, int value) { s_Globals[PropertyToID(name)] = (float)value; }
@@ -69,18 +63,9 @@ namespace UnityEngine
 		public static void SetGlobalTexture(int nameID, Texture value) { s_Globals[nameID] = value; }
 		public static void SetGlobalMatrix(string name, Matrix4x4 value) { s_Globals[PropertyToID(name)] = value; }
 		public static void SetGlobalMatrix(int nameID, Matrix4x4 value) { s_Globals[nameID] = value; }
-		public static float GetGlobalFloat(string name) { return GetGlobal<float>(PropertyToID(name)); }
-		public static float GetGlobalFloat(int nameID) { return GetGlobal<float>(nameID); }
-		public static Color GetGlobalColor(string name) { return GetGlobal<Color>(PropertyToID(name)); }
-		public static Color GetGlobalColor(int nameID) { return GetGlobal<Color>(nameID); }
-		public static Vector4 GetGlobalVector(string name) { return GetGlobal<Vector4>(PropertyToID(name)); }
-		public static Vector4 GetGlobalVector(int nameID) { return GetGlobal<Vector4>(nameID); }
-		public static Texture GetGlobalTexture(string name) { return GetGlobal<Texture>(PropertyToID(name)); }
-		public static Texture GetGlobalTexture(int nameID) { return GetGlobal<Texture>(nameID); }
 		public static void EnableKeyword(string keyword) { s_GlobalKeywords.Add(keyword); }
 		public static void DisableKeyword(string keyword) { s_GlobalKeywords.Remove(keyword); }
 		public static bool IsKeywordEnabled(string keyword) { return s_GlobalKeywords.Contains(keyword); }
-		public static void WarmupAllShaders() { }
 	}
 
 	/// <summary>Property values by id, shared by Material and MaterialPropertyBlock.</summary>
@@ -594,7 +579,6 @@ namespace UnityEngine
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public sealed class Font : Object
 	{
@@ -616,7 +600,6 @@ namespace UnityEngine
 		public string text { get; set; }
 		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
 		public TextAnchor anchor { get; set; }

@@ -172,14 +172,6 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-		public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
-	}
-
 	/// <summary>A 1920x1080 landscape screen unless the host calls SetResolution; safeArea is the whole screen unless set.</summary>
 	public static class Screen
 	{
@@ -195,8 +187,6 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
 		public static bool autorotateToLandscapeRight { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-		public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
 
 		public static Rect safeArea
 		{
@@ -213,7 +203,6 @@ namespace UnityEngine
 	}
 
 	public enum NPOTSupport { None = 0, Restricted = 1, Full = 2 }
-	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
 
 	/// <summary>Plain values describing a headless device; processor and memory come from the machine.</summary>
 	public static class SystemInfo
@@ -223,7 +212,6 @@ namespace UnityEngine
 		public static string deviceModel { get; set; } = "Headless";
 		public static string deviceName { get; set; } = Environment.MachineName;
 		public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
-		public static DeviceType deviceType { get; set; } = DeviceType.Handheld;
 		public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
 		public static string processorType { get; set; } = System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
 		public static int processorCount { get; set; } = Environment.ProcessorCount;

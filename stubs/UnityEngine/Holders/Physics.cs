@@ -55,7 +55,6 @@ namespace UnityEngine
 	}
 
 	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	public struct RaycastHit
 	{
@@ -64,22 +63,12 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-	}
-
-	public class Collision
-	{
-		public Collider collider { get; set; }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Vector3 relativeVelocity { get; set; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
 		/// <summary>The world-space axis-aligned box around the shape (its local box put through the transform).</summary>
 		public Bounds bounds
@@ -155,34 +144,6 @@ namespace UnityEngine
 		public bool convex { get; set; }
 
 		internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
-	}
-
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (mode == ForceMode.Impulse)
-				velocity += force / mass;
-			else if (mode == ForceMode.VelocityChange)
-				velocity += force;
-		}
-
-		public void MovePosition(Vector3 position) { this.position = position; }
-		public void MoveRotation(Quaternion rot) { rotation = rot; }
-		public void Sleep() { }
-		public void WakeUp() { }
 	}
 
 	/// <summary>No 3D world: casts hit nothing. Gravity and the layer collision matrix are kept.</summary>

@@ -28,7 +28,6 @@ namespace UnityEngine
 			alignment = other.alignment;
 			wordWrap = other.wordWrap;
 			font = other.font;
-			fontStyle = other.fontStyle;
 		}
 
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
@@ -36,31 +35,7 @@ namespace UnityEngine
 		public TextAnchor alignment { get; set; }
 		public bool wordWrap { get; set; }
 		public Font font { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public static GUIStyle none { get { return new GUIStyle(); } }
-	}
-
-	public class GUIContent
-	{
-		public GUIContent()
-		{
-		}
-
-		public GUIContent(string text)
-		{
-			this.text = text;
-		}
-
-		public GUIContent(string text, Texture image)
-		{
-			this.text = text;
-			this.image = image;
-		}
-
-		public string text { get; set; } = "";
-		public Texture image { get; set; }
-		public string tooltip { get; set; } = "";
-		public static GUIContent none { get { return new GUIContent(); } }
 	}
 
 	/// <summary>Nothing is drawn; controls report no interaction.</summary>
@@ -75,8 +50,6 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Label(Rect position, GUIContent content) { }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { }
 		public static void Box(Rect position, string text) { }
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static bool Button(Rect position, string text) { return false; }
@@ -352,7 +325,6 @@ namespace UnityEngine.UI
 		public string text { get; set; } = "";
 		public Font font { get; set; }
 		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; }
 		public HorizontalWrapMode horizontalOverflow { get; set; }
 		public VerticalWrapMode verticalOverflow { get; set; }
