@@ -117,6 +117,7 @@ namespace GameSparks.Core
 			GS.Instance.AuthToken = null;
 			GS.Instance.Available = true;
 			GameSparksRTUnity.ResetSessions();
+			GameSparks.Unity.GSPump.Forget();
 			BuiltIns();
 		}
 
@@ -537,6 +538,16 @@ namespace GameSparks.Unity
 				UnityEngine.Object.DontDestroyOnLoad(lObject);
 				s_Pump = lObject.AddComponent<GSPump>();
 			}
+		}
+
+		/// <summary>Drops the pump (one made while the engine was resetting is no longer in its loop); the next answer makes a new one.</summary>
+		internal static void Forget()
+		{
+			if (s_Pump != null)
+			{
+				UnityEngine.Object.Destroy(s_Pump.gameObject);
+			}
+			s_Pump = null;
 		}
 
 		private void Update()

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using BriviRix.RTDataParsers;
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+public class GameSparksTests
+{
+	public GameSparksTests()
+	{
+		Engine.Reset();
+		GSServer.Reset();
+	}
+
+	/// <summary>The scene's GameSparksManager object with the modules the game takes from it.</summary>
+	private static GameSparksManager MakeManager()
+	{
+		GameObject lObject = new GameObject("GameSparksManager");
+		lObject.AddComponent<GSTime>();
+		lObject.AddComponent<GSMatchmaking>();
+		return lObject.AddComponent<GameSparksManager>();
+	}
+
+	private static void SignIn(GameSparksManager lManager)
+	{
+#pragma warning disable 612
+		lManager.AuthenticateWithDevice((lSuccess, lResponse) => { });
+#pragma warning restore 612
+		Assert.True(Engine.RunUntil(() => GS.Authenticated && lManager.authenticationData != null, 10));
+	}
+
+	[Fact]
+	public void ServerTimeIsSynchronisedThroughGSTime()
+	{
+		GSServer.Clock = () => DateTime.UtcNow.AddHours(1);
+		GameSparksManager lManager = MakeManager();
+		SignIn(lManager);
+		GSTime lTime = lManager.GetModule<GSTime>();
+		bool lUpdated = false;
+		Action<GSTime> lOnUpdated = lUpdatedTime => lUpdated = lUpdatedTime == lTime;
+		GSTime.OnServerTimeUpdated += lOnUpdated;
+		try
+		{
+			Assert.True(lTime.TrySync());
+			Assert.True(Engine.RunUntil(() => lUpdated, 10));
+		}
+		finally
+		{
+			GSTime.OnServerTimeUpdated -= lOnUpdated;
+		}
+		Assert.InRange(lTime.ServerTimestamp - GSTime.Convert(DateTime.UtcNow), 3600000 - 2000, 3600000 + 2000);
+	}
+
+	[Fact]
+	public void TimeSyncNeedsASignedInPlayer()
+	{
+		GSTime lTime = MakeManager().GetModule<GSTime>();
+		Assert.False(lTime.TrySync());
+		Engine.RunFrames(3);
+		Assert.DoesNotContain(GSServer.Received, lRequest => lRequest.GetString("eventKey") == "TimeSync");
+	}
+
+	[Fact]
+	public void MatchmakingAnswersNoOpponent()
+	{
+		GameSparksManager lManager = MakeManager();
+		SignIn(lManager);
+		bool lAnswered = false;
+		GSRealtimeChannel lChannel = null;
+		string lError = "none";
+		lManager.GetModule<GSMatchmaking>().FindMatch("StandardMatch", (lFoundChannel, lFoundError) =>
+		{
+			lAnswered = true;
+			lChannel = lFoundChannel;
+			lError = lFoundError;
+		}, 10, "League1");
+		Assert.True(Engine.RunUntil(() => lAnswered, 10));
+		Assert.Null(lChannel);
+		Assert.Null(lError);
+	}
+
+	[Fact]
+	public void MatchmakingErrorReachesTheCaller()
+	{
+		GameSparksManager lManager = MakeManager();
+		SignIn(lManager);
+		GSServer.OnRequest(".MatchmakingRequest", lRequest => { throw new GSServerException("match", "NO_SKILL_BRACKET"); });
+		string lError = null;
+		lManager.GetModule<GSMatchmaking>().FindMatch("StandardMatch", (lFoundChannel, lFoundError) => lError = lFoundError);
+		Assert.True(Engine.RunUntil(() => lError != null, 10));
+		Assert.Contains("NO_SKILL_BRACKET", lError);
+	}
+
+	private static GSRealtimeChannel Join(RealtimeSessionInfo lSession)
+	{
+		GSRealtimeChannel lChannel = new GameObject("Channel_" + lSession.matchID).AddComponent<GSRealtimeChannel>();
+		lChannel.InitializeChannel(lSession);
+		lChannel.Connect();
+		return lChannel;
+	}
+
+	[Fact]
+	public void RealtimePacketIsReadBackThroughItsParser()
+	{
+		RealtimeSessionInfo lSession = new RealtimeSessionInfo("127.0.0.1", 5000, "token", "match1", new List<RealtimeSessionInfo.RTPlayer>());
+		GSRealtimeChannel lSender = Join(lSession);
+		GSRealtimeChannel lReceiver = Join(lSession);
+		Assert.True(Engine.RunUntil(() => lSender.isReady && lReceiver.isReady, 10));
+		RTData_OpPing lReceived = null;
+		lReceiver.SetPacketHandler(1009, lPacket => lReceived = new RTData_OpPing(lPacket.Data));
+
+		RTData_OpPing lPing = new RTData_OpPing();
+		lPing.PingId = 7;
+		lPing.DebugStatusData = new RTData_DebugStatusData { CurrentState = 3, ConnectedPlayers = "A,B" };
+		lSender.SendData(1009, lPing.ToRTData());
+
+		Assert.True(Engine.RunUntil(() => lReceived != null, 10));
+		Assert.Equal(7, lReceived.PingId);
+		Assert.Equal(3, lReceived.DebugStatusData.CurrentState);
+		Assert.Equal("A,B", lReceived.DebugStatusData.ConnectedPlayers);
+	}
+}
