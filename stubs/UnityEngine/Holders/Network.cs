@@ -69,7 +69,7 @@ namespace UnityEngine
 				using (HttpResponseMessage lResponse = await s_Client.SendAsync(request, m_Cancel.Token).ConfigureAwait(false))
 				{
 					byte[] lBytes = await lResponse.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					Dictionary<string, string> lHeaders = new Dictionary<string, string>();
+					Dictionary<string, string> lHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 					lHeaders["STATUS"] = "HTTP/" + lResponse.Version + " " + (int)lResponse.StatusCode + " " + lResponse.ReasonPhrase;
 					foreach (KeyValuePair<string, IEnumerable<string>> kv in lResponse.Headers)
 						lHeaders[kv.Key.ToUpperInvariant()] = string.Join(", ", kv.Value);
@@ -94,7 +94,7 @@ namespace UnityEngine
 			lock (m_Lock)
 			{
 				m_Bytes = bytes ?? new byte[0];
-				m_Headers = headers ?? new Dictionary<string, string>();
+				m_Headers = headers ?? new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 				m_Error = error;
 			}
 			m_Done = true;
@@ -112,7 +112,7 @@ namespace UnityEngine
 		public byte[] bytes { get { lock (m_Lock) return m_Bytes; } }
 		public string text { get { return m_Done ? System.Text.Encoding.UTF8.GetString(bytes) : ""; } }
 
-		/// <summary>Header names in upper case, as Unity gives them, with the status line under STATUS.</summary>
+		/// <summary>Header names in upper case, as Unity gives them, looked up in any case, with the status line under STATUS.</summary>
 		public Dictionary<string, string> responseHeaders { get { lock (m_Lock) return m_Headers; } }
 
 		public Texture2D texture
