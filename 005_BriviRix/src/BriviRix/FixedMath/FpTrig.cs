@@ -8,8 +8,8 @@ namespace BriviRix.FixedMath
     {
         public static FpValue Sin(FpValue lInput)
         {
-            // Wrap into (-2pi, 2pi), then fold into [-pi, pi] so the polynomial only sees its
-            // accurate range.
+            // Wrap into (-2pi, 2pi), then into [-pi, pi], then fold into [-pi/2, pi/2] with
+            // sin(pi - x) = sin(x), so the polynomial only sees its accurate range.
             long lRad = lInput.rawValue % FpValue.twoPi.rawValue;
 
             if (lRad > FpValue.pi.rawValue)
@@ -19,6 +19,15 @@ namespace BriviRix.FixedMath
             else if (lRad < -FpValue.pi.rawValue)
             {
                 lRad += FpValue.twoPi.rawValue;
+            }
+
+            if (lRad > FpValue.halfPi.rawValue)
+            {
+                lRad = FpValue.pi.rawValue - lRad;
+            }
+            else if (lRad < -FpValue.halfPi.rawValue)
+            {
+                lRad = -FpValue.pi.rawValue - lRad;
             }
 
             long lRSquared = RawMultiply(lRad, lRad);
