@@ -42,25 +42,36 @@ public class BadgeTests : System.IDisposable
 		return lObject.AddComponent<TestBadge>().Set(lName, lParentName, lFosterChildren);
 	}
 
+	static void Serialized(FFBadgeManager lManager, string lField, object lValue)
+	{
+		typeof(FFBadgeManager).GetField(lField, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lManager, lValue);
+	}
+
 	[Fact]
 	public void CountsSumUpTheTreeAndShowOnTheHandlers()
 	{
-		// The scene: a UI root holding the menus' handlers, and the manager with its serialized root and badge prefab.
-		GameObject lPrefab = new GameObject("Badge");
+		// The menus prefab: the manager, with its serialized UI root and badge graphic, above the menus' handlers.
+		GameObject lGraphic = new GameObject("Badge");
+		lGraphic.SetActive(false);
+		Engine.MakePrefab(lGraphic);
+		GameObject lPrefab = new GameObject("Menus");
 		lPrefab.SetActive(false);
+		FFBadgeManager lSource = lPrefab.AddComponent<FFBadgeManager>();
+		GameObject lUIPrefab = new GameObject("UI");
+		lUIPrefab.transform.SetParent(lPrefab.transform, false);
+		TestBadge lMenuPrefab = Badge(lUIPrefab.transform, "Menu", "");
+		Badge(lMenuPrefab.transform, "Team", "Menu", "Cards");
+		Badge(lMenuPrefab.transform, "Store", "Menu");
+		Serialized(lSource, "m_RootUITransform", lUIPrefab.transform);
+		Serialized(lSource, "m_BadgeGraphicPrefab", lGraphic);
 		Engine.MakePrefab(lPrefab);
-		GameObject lUI = new GameObject("UI");
-		lUI.SetActive(false);
-		TestBadge lMenu = Badge(lUI.transform, "Menu", "");
-		TestBadge lTeam = Badge(lMenu.transform, "Team", "Menu", "Cards");
-		TestBadge lStore = Badge(lMenu.transform, "Store", "Menu");
-		GameObject lManagerObject = new GameObject("Badges");
-		lManagerObject.SetActive(false);
-		FFBadgeManager lManager = lManagerObject.AddComponent<FFBadgeManager>();
-		typeof(FFBadgeManager).GetField("m_RootUITransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lManager, lUI.transform);
-		typeof(FFBadgeManager).GetField("m_BadgeGraphicPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lManager, lPrefab);
-		lManagerObject.SetActive(true);
-		lUI.SetActive(true);
+
+		GameObject lMenus = Object.Instantiate(lPrefab);
+		FFBadgeManager lManager = FFBadgeManager.Instance;
+		Assert.Same(lMenus, lManager.gameObject);
+		GameObject lUI = lMenus.transform.Find("UI").gameObject;
+		TestBadge[] lBadges = lUI.GetComponentsInChildren<TestBadge>();
+		TestBadge lMenu = lBadges[0], lTeam = lBadges[1], lStore = lBadges[2];
 
 		lManager.SetBadge("Cards", 2);
 		lManager.SetBadge("Store", true);
