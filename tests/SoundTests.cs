@@ -21,15 +21,12 @@ public class SoundTests : System.IDisposable
 			m_Errors.Add(lText);
 	}
 
-	/// <summary>The scene's audio object: the pool and the sound manager, its (empty) collection list read before Awake.</summary>
+	/// <summary>The scene's audio object (the pool and the sound manager) and a collection registered by name.</summary>
 	static FFSoundManager Scene(string lSound, params AudioPoolClip[] lClips)
 	{
 		GameObject lAudio = new GameObject("Audio");
-		lAudio.SetActive(false);
 		lAudio.AddComponent<AudioPoolManager>();
 		FFSoundManager lManager = lAudio.AddComponent<FFSoundManager>();
-		JsonUtility.FromJsonOverwrite("{\"m_Collections\":[]}", lManager);
-		lAudio.SetActive(true);
 		FFSoundCollection lCollection = ScriptableObject.CreateInstance<FFSoundCollection>();
 		lCollection.name = "Sfx";
 		lCollection.AddClip(lSound, new AudioPoolRandomClip { m_Clips = lClips });
