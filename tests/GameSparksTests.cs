@@ -24,10 +24,47 @@ public class GameSparksTests
 
 	private static void SignIn(GameSparksManager lManager)
 	{
+		bool lSignedIn = false;
 #pragma warning disable 612
-		lManager.AuthenticateWithDevice((lSuccess, lResponse) => { });
+		lManager.AuthenticateWithDevice((lSuccess, lResponse) => lSignedIn = lSuccess);
 #pragma warning restore 612
-		Assert.True(Engine.RunUntil(() => GS.Authenticated && lManager.authenticationData != null, 10));
+		Assert.True(Engine.RunUntil(() => lSignedIn, 10));
+	}
+
+	[Fact]
+	public void DeviceSignInGivesAPlayerIdKeptForTheDevice()
+	{
+		GameSparksManager lManager = MakeManager();
+		SignIn(lManager);
+		string lUserId = lManager.authenticationData.UserId;
+		Assert.False(string.IsNullOrEmpty(lUserId));
+		Assert.Equal(true, lManager.authenticationData.NewPlayer);
+
+		// The next session signs in with the device id the first one kept.
+		string lDeviceId = GSServer.LocalDeviceId;
+		GSServer.LocalDeviceId = "another-device";
+		try
+		{
+			SignIn(lManager);
+		}
+		finally
+		{
+			GSServer.LocalDeviceId = lDeviceId;
+		}
+		Assert.Equal(lUserId, lManager.authenticationData.UserId);
+		Assert.Equal(false, lManager.authenticationData.NewPlayer);
+	}
+
+	[Fact]
+	public void DeviceSignInFailsAtOnceWhileGameSparksIsUnavailable()
+	{
+		GSServer.SetAvailable(false);
+		bool? lResult = null;
+#pragma warning disable 612
+		MakeManager().AuthenticateWithDevice((lSuccess, lResponse) => lResult = lSuccess);
+#pragma warning restore 612
+		Assert.Equal(false, lResult);
+		Assert.Empty(GSServer.Received);
 	}
 
 	[Fact]
