@@ -157,4 +157,20 @@ public class GameSparksTests
 		Assert.Equal(3, lReceived.DebugStatusData.CurrentState);
 		Assert.Equal("A,B", lReceived.DebugStatusData.ConnectedPlayers);
 	}
+	[Fact]
+	public void ArrayOfParsedObjectsTravelsInOnePacket()
+	{
+		RealtimeSessionInfo lSession = new RealtimeSessionInfo("127.0.0.1", 5001, "token", "match2", new List<RealtimeSessionInfo.RTPlayer>());
+		GSRealtimeChannel lSender = Join(lSession);
+		GSRealtimeChannel lReceiver = Join(lSession);
+		Assert.True(Engine.RunUntil(() => lSender.isReady && lReceiver.isReady, 10));
+		RTData_OpTauntData[] lReceived = null;
+		lReceiver.SetPacketHandler(1010, lPacket => lReceived = BrivaRo.GSRTParser.UnpackArrayOfObjects(lPacket.Data, lData => new RTData_OpTauntData(lData)));
+
+		RTData_OpTauntData[] lTaunts = { new RTData_OpTauntData { TauntIndex = 2 }, new RTData_OpTauntData { TauntIndex = 5 } };
+		lSender.SendData(1010, BrivaRo.GSRTParser.PackArrayOfObjects(lTaunts));
+
+		Assert.True(Engine.RunUntil(() => lReceived != null, 10));
+		Assert.Equal(new[] { 2, 5 }, Array.ConvertAll(lReceived, lTaunt => lTaunt.TauntIndex));
+	}
 }
