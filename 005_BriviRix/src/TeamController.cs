@@ -1,7 +1,5 @@
 using System;
 using BriviRix;
-using ZenveVio.Fabric;
-using ZenveVio.Pooling;
 using UnityEngine;
 using AdvancedInspector;
 
@@ -12,6 +10,13 @@ public class TeamController : MonoBehaviour
     {
         Local,
         Remote,
+    }
+
+    public enum TeamType
+    {
+        Any,
+        TeamA,
+        TeamB,
     }
     #endregion
     #region Data
