@@ -106,6 +106,22 @@ public class Currency
         }
     }
 
+    /// <summary>
+    /// Takes lAmount off the balance.
+    /// </summary>
+    public void Spend(int lAmount)
+    {
+        UpdateCurrency(m_CurrentAmount - lAmount, false);
+    }
+
+    /// <summary>
+    /// Adds lAmount to the balance.
+    /// </summary>
+    public void Award(int lAmount)
+    {
+        UpdateCurrency(m_CurrentAmount + lAmount, false);
+    }
+
     public override string ToString()
     {
         return m_CurrentAmount.ToString();

@@ -10,7 +10,7 @@ using Newtonsoft.Json;
  * 
  * */
 [JsonObject]
-public class ItemDataStore<I> : IDataStore<I>, IEnumerable<KeyValuePair<int, I> > where I: ItemData
+public class ItemDataStore<I> : IDataStore, IEnumerable<KeyValuePair<int, I> > where I: ItemData
 {
     /// <summary>
     /// Marked JsonProperty so that the readonly field is written out, while reading goes through

@@ -10,6 +10,17 @@ using UnityEngine.Assertions;
 
 public class PositionStatsBigDataStorageSet : BigDataStorageSet
 {
+	/// <summary>
+	/// GetData indices, in the order the loadables are added.
+	/// </summary>
+	public enum eType
+	{
+		GOALKEEPER,
+		DEFENDER,
+		MIDFIELDER,
+		STRIKER
+	}
+
 	public PositionStatsBigDataStorageSet()
     {
         // The order fixes the GetData indices: 0 goalkeeper, 1 defender, 2 midfielder, 3 striker.

@@ -9,6 +9,14 @@ using UnityEngine.Assertions;
 public class UpgradeCurveBigDataStorageSet : BigDataStorageSet
 {
     /// <summary>
+    /// GetData indices, in the order the loadables are added.
+    /// </summary>
+    public enum eType
+    {
+        PLAYER_LEVELLING
+    }
+
+    /// <summary>
     /// The levelling curve controller sits at index 0, so GetData callers pass 0 for it.
     /// </summary>
     public UpgradeCurveBigDataStorageSet()
