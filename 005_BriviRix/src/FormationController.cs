@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using BrivaRo.MonoBehaviourExtension;
 using BriviRix;
 
 public class FormationController : SingletonMonoBehaviour<FormationController>
