@@ -365,6 +365,7 @@ public class BigDataController : SingletonMonoBehaviour<BigDataController>, IPos
             else
             {
                 m_PlayerData = lData;
+                m_PlayerData.Init();
                 PlayerData.SaveCompareJson = BigDataUtils.SerialiseObject(m_PlayerData);
 
                 // Sets league for Exponea
@@ -409,6 +410,7 @@ public class BigDataController : SingletonMonoBehaviour<BigDataController>, IPos
             else
             {
                 m_PlayerInventory = lInventory;
+                m_PlayerInventory.Init();
                 PlayerInventory.SaveCompareJson = BigDataUtils.SerialiseObject(m_PlayerInventory);
                 lOnComplete(true);
             }

@@ -12,17 +12,12 @@ public sealed class CardInventory : Inventory<Card, CardData, CardInventoryItemE
 	private Dictionary<int, Deck> m_Decks = new Dictionary<int, Deck>();
 
 	/// <summary>
-	/// A club's deck, made empty the first time it is asked for.
+	/// A club's deck, or null while the user owns no card of that club.
 	/// </summary>
 	public Deck RetrieveDeck(int lClubID)
 	{
 		Deck lDeck;
-		if (!m_Decks.TryGetValue(lClubID, out lDeck))
-		{
-			lDeck = new Deck(lClubID);
-			m_Decks[lClubID] = lDeck;
-		}
-
+		m_Decks.TryGetValue(lClubID, out lDeck);
 		return lDeck;
 	}
 
@@ -43,7 +38,7 @@ public sealed class CardInventory : Inventory<Card, CardData, CardInventoryItemE
 	public override Card AddItem(CardData lData, CardInventoryItemExtraData lExtraData)
 	{
 		bool lNewDeck = !ContainsDeck(lData.ClubID);
-		Deck lDeck = RetrieveDeck(lData.ClubID);
+		Deck lDeck = RetrieveOrCreateDeck(lData.ClubID);
 		Card lCard = lDeck.Retrieve(lData, lExtraData.cardTier, lExtraData.isPremium);
 		if (lCard != null)
 		{
@@ -73,7 +68,7 @@ public sealed class CardInventory : Inventory<Card, CardData, CardInventoryItemE
 	public Card AddPremiumItem(Card lCard, CardInventoryItemExtraData lExtraData)
 	{
 		lCard.IsPremiumCard = true;
-		RetrieveDeck(lCard.ClubDataID).Add(lCard);
+		RetrieveOrCreateDeck(lCard.ClubDataID).Add(lCard);
 		InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_ADD_ITEM, lCard);
 		return lCard;
 	}
@@ -97,6 +92,18 @@ public sealed class CardInventory : Inventory<Card, CardData, CardInventoryItemE
 			RetrieveDeck(lData.ClubID).Remove(lCard);
 			InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_MISC_PLAYER_INVENTORY_DATA_CHANGE);
 		}
+	}
+
+	private Deck RetrieveOrCreateDeck(int lClubID)
+	{
+		Deck lDeck = RetrieveDeck(lClubID);
+		if (lDeck == null)
+		{
+			lDeck = new Deck(lClubID);
+			m_Decks[lClubID] = lDeck;
+		}
+
+		return lDeck;
 	}
 
 	public override void Reset()
