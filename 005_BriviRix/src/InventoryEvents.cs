@@ -229,8 +229,6 @@ public sealed class InventoryEvents
 			Action<string> onFormationChanged = this.OnFormationChanged;
 			if (onFormationChanged != null && lData != null)
 			{
-				// The cast to string throws if the sender passes a non-string payload, for example
-				// a formation object.
 				onFormationChanged((string)lData);
 			}
 			break;

@@ -112,7 +112,7 @@ public sealed class PlayerData
       if (value != null && (m_ActiveFormationId == null || !m_ActiveFormationId.Equals(value.name)))
       {
         m_ActiveFormationId = value.name;
-        InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_FORMATION_CHANGED, value);
+        InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_FORMATION_CHANGED, m_ActiveFormationId);
       }
     }
   }
