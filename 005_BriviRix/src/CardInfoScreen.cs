@@ -458,7 +458,7 @@ public class CardInfoScreen : UIScreen
 		
 		UpdateCardCount();
 		
-		if(m_Upgrade.type == BriviRix.Card.eUpgradeStatusType.CAN_UPGRADE)
+		if(m_Upgrade.type == Card.eUpgradeStatusType.CAN_UPGRADE)
 		{
 			// The preview shows one more star, clamped so it never goes past a full bar.
 			m_StarDisplayUpgrade.fillAmount = Mathf.Clamp01((SelectedCard.Level + 1) * STAR_INCREMENT);
@@ -480,7 +480,7 @@ public class CardInfoScreen : UIScreen
 	private void UpdateCardCount()
 	{
 		// When an upgrade is possible, the full-bar sprite replaces the partial bar.
-		if(m_Upgrade.type == BriviRix.Card.eUpgradeStatusType.CAN_UPGRADE)
+		if(m_Upgrade.type == Card.eUpgradeStatusType.CAN_UPGRADE)
 		{
 			m_CardCountLabel.text = string.Format("{0} / {1}", SelectedCard.DuplicateCount, m_Upgrade.duplicatesNeeded);
 			
@@ -489,7 +489,7 @@ public class CardInfoScreen : UIScreen
 		}
 		else
 		{
-			if(m_Upgrade.type == BriviRix.Card.eUpgradeStatusType.MAX_LEVEL)
+			if(m_Upgrade.type == Card.eUpgradeStatusType.MAX_LEVEL)
 			{
 				m_CardCountLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.MaxLevel);
 				m_CardCountBar.fillAmount = 1;
@@ -519,7 +519,7 @@ public class CardInfoScreen : UIScreen
 	{
 		// Minimum, current and maximum stats come from levels 1, the card's level and 5 of the
 		// same tier, so every bar is scaled within that tier.
-		PositionStats lPositionalStats = ZenveVio.Singleton<BriviRix.PositionStatCollection>.Instance[SelectedCard.Position];
+		BriviRix.PositionStats lPositionalStats = ZenveVio.Singleton<BriviRix.PositionStatCollection>.Instance[SelectedCard.Position];
 		
 		CardTierData lCardTierData = lPositionalStats[(int)SelectedCard.Tier];
 		
@@ -529,11 +529,11 @@ public class CardInfoScreen : UIScreen
         
         FootballerStats lMaximumCardStats = lCardTierData[5];
 
-		PuckStats lMinCardData = lMinCardStats.PuckStats;
+		BriviRix.PuckStats lMinCardData = lMinCardStats.PuckStats;
 		
-        PuckStats lCurrentCardData = lCurrentCardStats.PuckStats;
+        BriviRix.PuckStats lCurrentCardData = lCurrentCardStats.PuckStats;
         
-        PuckStats lMaxCardData = lMaximumCardStats.PuckStats;
+        BriviRix.PuckStats lMaxCardData = lMaximumCardStats.PuckStats;
 		
 		// The defence label shows the radius converted to the friendly scale, while the bar uses
 		// the raw radius.
@@ -560,7 +560,7 @@ public class CardInfoScreen : UIScreen
 		
 		FootballerStats lUpgradedCardStats = lCardTierData[lUpgradedCardLevel];
         
-        PuckStats lUpgradedCardData = lUpgradedCardStats.PuckStats;
+        BriviRix.PuckStats lUpgradedCardData = lUpgradedCardStats.PuckStats;
         
         // By how much did the radius value change based on the players levels?
 		float lChangeInRadiusValue = CalculateFriendlyRadiusValue((float)lUpgradedCardData.Radius) - lCurrentFriendlyRadiusValue;
