@@ -91,7 +91,7 @@ public class SwipePanelSocial : SwipePanelBase, ISuspendable
         if (SingletonMonoBehaviour<GameController>.Instance.Facebook.IsLoggedIn() == false && m_ConnectionTween == true)
         {
             // Reset the NoConnectionPanelOpen tweener back to original position, for tween to animate into view on Focus.
-            m_TweenController.Reset((uint)SwipeSocialTweenGroups.NoConnectionPanelOpen);
+            m_TweenController.Reset((int)SwipeSocialTweenGroups.NoConnectionPanelOpen);
         }
 
         RefreshUI();
@@ -110,7 +110,7 @@ public class SwipePanelSocial : SwipePanelBase, ISuspendable
             if (SingletonMonoBehaviour<GameController>.Instance.Facebook.IsLoggedIn() == false)
             {
                 // Play the panel for the No connection panel flip/Translation on Focus
-                m_TweenController.PlayTweenGroupForward((uint)SwipeSocialTweenGroups.NoConnectionPanelOpen, false, m_ConnectionTween);
+                m_TweenController.PlayTweenGroupForward((int)SwipeSocialTweenGroups.NoConnectionPanelOpen, false, m_ConnectionTween);
                 // After the first open tween plays, later focuses call it with false and
                 // GainedTargeting stops resetting it.
                 m_ConnectionTween = false;
