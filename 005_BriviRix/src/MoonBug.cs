@@ -142,7 +142,7 @@ public static class Generic
 	/// <summary>
 	/// Parents lChild under lParent and resets its local position, rotation and scale.
 	/// </summary>
-	public static void ObjectAttach(Transform lChild, Transform lParent)
+	public static void ObjectAttach(this Transform lChild, Transform lParent)
 	{
 		lChild.SetParent(lParent, false);
 		ObjectLocalReset(lChild);
