@@ -167,4 +167,22 @@ public class UIScreenTests
 		lScreen.HideMenu();
 		Assert.False(lWindow.activeSelf);
 	}
+
+	[Fact]
+	public void LoadingBarFillsOverFramesAndEmptiesOnRestart()
+	{
+		GameObject lRoot = Root();
+		LoadingScreen lScreen = Child(lRoot, "Loading").AddComponent<LoadingScreen>();
+		UIProgressBar lBar = Child(lScreen.gameObject, "Bar").AddComponent<UIProgressBar>();
+		Set(lScreen, "m_ProgressBar", lBar);
+		lRoot.SetActive(true);
+
+		lScreen.SetLoadingProgress(1f);
+		Assert.False(lScreen.FillComplete);
+		Assert.True(Engine.RunUntil(() => lScreen.FillComplete, 100));
+		Assert.Equal(1f, lBar.value, 3);
+
+		lScreen.SetLoadingProgress(0f);
+		Assert.Equal(0f, lBar.value, 3);
+	}
 }

@@ -28,9 +28,9 @@ public class LoadingScreen : UIScreen
 	protected override string m_ScreenName { get { return "LoadingInner"; } }
 
 	/// <summary>
-	/// True once the bar has filled to the end.
+	/// True once the bar has caught up with the progress.
 	/// </summary>
-	public bool FillComplete { get { return m_ShownProgress >= 1f; } }
+	public bool FillComplete { get { return m_ShownProgress >= m_TargetProgress; } }
 
 	public string UserID
 	{
