@@ -69,8 +69,6 @@ public class UIScreenBase : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		m_Window = null;
-		m_WindowMarker = null;
 	}
 
 	public virtual void ShowMenu()
