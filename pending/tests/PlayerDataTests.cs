@@ -1,3 +1,8 @@
+// The data jobs through BigDataController. Pending with the classes in pending/005_BriviRix/src:
+// they passed in a build where stand-ins took the place of what other issues own (GameController
+// with a settable UtcNow and GenericConfiguration, FenmevoMetrics, UI, the popups and screens
+// BigDataController names, GSInventoryManager, LongTypeConverter, TeamAssetBundles,
+// LocalNotificationManager). Adapt the set-up to the real ones when they build.
 using System.Collections.Generic;
 using EvneDor.StaticDataAPI.Caches;
 using GameSparks.Api.Requests;
