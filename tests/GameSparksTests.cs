@@ -99,6 +99,41 @@ public class GameSparksTests
 	}
 
 	[Fact]
+	public void ServerPlayerDataIsReadBackOnTheNextLoad()
+	{
+		SignIn(MakeManager());
+		ServerData.ServerData<ServerData.PlayerDataV2> lSaved = new ServerData.ServerData<ServerData.PlayerDataV2>();
+		lSaved.Data.MatchesPlayedCount = 3;
+		lSaved.Data.FTUXProgress["Intro"] = "Step2";
+		bool lDone = false;
+		lSaved.Save(lData => lDone = true);
+		Assert.True(Engine.RunUntil(() => lDone, 10));
+
+		ServerData.ServerData<ServerData.PlayerDataV2> lLoaded = null;
+		new ServerData.ServerData<ServerData.PlayerDataV2>().Load(lData => lLoaded = lData);
+		Assert.True(Engine.RunUntil(() => lLoaded != null, 10));
+		Assert.Equal(3, lLoaded.Data.MatchesPlayedCount);
+		Assert.Equal("Step2", lLoaded.Data.FTUXProgress["Intro"]);
+	}
+
+	[Fact]
+	public void ServerPlayerDataStartsFreshAndFailsToLoadSignedOut()
+	{
+		ServerData.ServerData<ServerData.PlayerDataV2> lFresh = new ServerData.ServerData<ServerData.PlayerDataV2>();
+		bool lAnswered = false;
+		ServerData.ServerData<ServerData.PlayerDataV2> lLoaded = lFresh;
+		lFresh.Load(lData => { lAnswered = true; lLoaded = lData; });
+		Assert.True(Engine.RunUntil(() => lAnswered, 10));
+		Assert.Null(lLoaded);
+
+		SignIn(MakeManager());
+		lFresh.Load(lData => lLoaded = lData);
+		Assert.True(Engine.RunUntil(() => lLoaded != null, 10));
+		Assert.False(lLoaded.Data.TrainingCampCompleted);
+		Assert.Empty(lLoaded.Data.FTUXProgress);
+	}
+
+	[Fact]
 	public void MatchmakingAnswersNoOpponent()
 	{
 		GameSparksManager lManager = MakeManager();
