@@ -29,11 +29,13 @@ namespace ZenveVio.Validation
 
         public bool Field
         {
+            get { return m_Field; }
             set { m_Field = value; }
         }
 
         public bool Elements
         {
+            get { return m_Elements; }
             set { m_Elements = value; }
         }
 

@@ -241,7 +241,7 @@ namespace BriviRix
                 EventProgress = lEventProgress;
                 EventLevel = lEventLevel;
             }
-            public CURRENCY_CONTAINER(GameSparks.Core.GSData lCurrencyData)
+            public CURRENCY_CONTAINER(global::GameSparks.Core.GSData lCurrencyData)
             {
                 // A key that is missing or holds no integer falls back to 0, so an old or new
                 // snapshot never throws on absent currencies.
@@ -277,7 +277,7 @@ namespace BriviRix
             /// Unlike the currency container, this constructor reads the fields without defaults,
             /// and .Value throws if Delta or Quantity is missing.
             /// </summary>
-            public VIRTUAL_GOOD_CHANGE(GameSparks.Core.GSData lVirtualGoodChangeData)
+            public VIRTUAL_GOOD_CHANGE(global::GameSparks.Core.GSData lVirtualGoodChangeData)
             {
                 ShortCode = lVirtualGoodChangeData.GetString("ShortCode");
                 Delta = lVirtualGoodChangeData.GetInt("Delta").Value;

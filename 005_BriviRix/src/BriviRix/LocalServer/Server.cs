@@ -526,13 +526,13 @@ namespace BriviRix.LocalServer
 			// completed.
 			int _suppressTrophyChangeOnMatchComplete = ZenveVio.Singleton<ServerData.ServerDataController>.Instance.PlayerData.Data.TrainingCampCompleted ? 0 : 1;
 
-			GameSparks.Core.GSRequestData GameEndDataRequest = new GameSparks.Core.GSRequestData(GameEndDataJson);
-			GameSparks.Core.GSRequestData TurnDataRequest = new GameSparks.Core.GSRequestData(TurnDataJson);
+			global::GameSparks.Core.GSRequestData GameEndDataRequest = new global::GameSparks.Core.GSRequestData(GameEndDataJson);
+			global::GameSparks.Core.GSRequestData TurnDataRequest = new global::GameSparks.Core.GSRequestData(TurnDataJson);
 
 
 			// This callback runs when the GameSparks response arrives, not inside Update. Its
 			// messages are queued and then sent on the next Update.
-			Action<GameSparks.Api.Responses.LogEventResponse> onMatchComplete = delegate (GameSparks.Api.Responses.LogEventResponse lResponse)
+			Action<global::GameSparks.Api.Responses.LogEventResponse> onMatchComplete = delegate (global::GameSparks.Api.Responses.LogEventResponse lResponse)
 			{
 				// A backend error ends the match on the client with POST_MATCH_LOCAL_SERVER_ERROR
 				// instead of a confirm.
@@ -545,7 +545,7 @@ namespace BriviRix.LocalServer
 
 				OP_GAME_END_CONFIRM_DATA.CURRENCY_CONTAINER OldWalletBlob = new OP_GAME_END_CONFIRM_DATA.CURRENCY_CONTAINER(lResponse.ScriptData.GetGSData("CurrencyOLD"));
 				OP_GAME_END_CONFIRM_DATA.CURRENCY_CONTAINER NewWalletBlob = new OP_GAME_END_CONFIRM_DATA.CURRENCY_CONTAINER(lResponse.ScriptData.GetGSData("CurrencyNEW"));
-				List<GameSparks.Core.GSData> virtualGoodsChangeGSDataList = lResponse.ScriptData.GetGSDataList("VirtualGoodsChanges");
+				List<global::GameSparks.Core.GSData> virtualGoodsChangeGSDataList = lResponse.ScriptData.GetGSDataList("VirtualGoodsChanges");
 				// This assumes the response holds VirtualGoodsChanges; a missing list makes Select
 				// throw inside the callback.
 				OP_GAME_END_CONFIRM_DATA.VIRTUAL_GOOD_CHANGE[] virtualGoodChanges = virtualGoodsChangeGSDataList.Select(v => new OP_GAME_END_CONFIRM_DATA.VIRTUAL_GOOD_CHANGE(v)).ToArray();
@@ -565,7 +565,7 @@ namespace BriviRix.LocalServer
 			};
 
 			//setting all the request data and sending the Request
-			new GameSparks.Api.Requests.LogEventRequest_EndActiveMatch().Set_gameEndData(GameEndDataRequest)
+			new global::GameSparks.Api.Requests.LogEventRequest_EndActiveMatch().Set_gameEndData(GameEndDataRequest)
 										    .Set_turnData(TurnDataRequest)
 										    .Set_matchId(m_MatchId)
 											.Set_suppressTrophyChange(_suppressTrophyChangeOnMatchComplete)

@@ -6,7 +6,7 @@ namespace BriviRix.RTDataParsers {
 			IsBotInput = 3
 		}
 		public RTData_OpNudgeData() { }
-		public RTData_OpNudgeData(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpNudgeData(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int PuckId {
 			get {
 				// A missing key reads as 0, so an absent PuckId cannot be told apart from puck 0.
@@ -41,7 +41,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

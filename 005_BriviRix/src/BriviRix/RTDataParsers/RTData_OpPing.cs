@@ -5,7 +5,7 @@ namespace BriviRix.RTDataParsers {
 			DebugStatusData = 2
 		}
 		public RTData_OpPing() { }
-		public RTData_OpPing(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpPing(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int PingId {
 			get {
 				// A missing key reads as 0.
@@ -28,7 +28,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

@@ -4,7 +4,7 @@ namespace BriviRix.RTDataParsers {
 			PingId = 1
 		}
 		public RTData_OpPong() { }
-		public RTData_OpPong(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpPong(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int PingId {
 			get {
 				// A missing key reads as 0, so a pong can be matched to a ping by this id.
@@ -15,7 +15,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

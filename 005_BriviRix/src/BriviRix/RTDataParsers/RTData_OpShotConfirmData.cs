@@ -10,7 +10,7 @@ namespace BriviRix.RTDataParsers {
 		/// it set some other way first.
 		/// </summary>
 		public RTData_OpShotConfirmData() { }
-		public RTData_OpShotConfirmData(GameSparks.RT.RTData lData) : base(lData) {
+		public RTData_OpShotConfirmData(global::GameSparks.RT.RTData lData) : base(lData) {
 			// Key 2 is unpacked once here and cached; later edits to m_Data key 2 are not seen by
 			// the turn properties.
 			m_TurnData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData(2), lObjectData => new RTData_ShotAggregate(lObjectData)); 
@@ -46,7 +46,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			// The cached array is packed back into key 2 on every call, so changes made through
 			// the turn properties are sent.
 			m_Data.SetData(2, BrivaRo.GSRTParser.PackArrayOfObjects(m_TurnData));

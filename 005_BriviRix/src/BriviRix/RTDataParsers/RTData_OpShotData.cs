@@ -6,7 +6,7 @@ namespace BriviRix.RTDataParsers {
 			IsBotInput = 3
 		}
 		public RTData_OpShotData() { }
-		public RTData_OpShotData(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpShotData(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int PuckId {
 			get {
 				// A missing key reads as 0.
@@ -40,7 +40,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

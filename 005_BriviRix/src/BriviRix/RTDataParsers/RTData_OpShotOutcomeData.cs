@@ -5,7 +5,7 @@ namespace BriviRix.RTDataParsers {
 			StateData = 2
 		}
 		public RTData_OpShotOutcomeData() { }
-		public RTData_OpShotOutcomeData(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpShotOutcomeData(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int TurnIndex {
 			get {
 				// A missing key reads as 0.
@@ -27,7 +27,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

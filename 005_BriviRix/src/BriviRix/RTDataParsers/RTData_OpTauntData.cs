@@ -5,7 +5,7 @@ namespace BriviRix.RTDataParsers {
 			TauntIndex = 2
 		}
 		public RTData_OpTauntData() { }
-		public RTData_OpTauntData(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpTauntData(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public int TauntType {
 			get {
 				// A missing key reads as 0, the same as type 0.
@@ -26,7 +26,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

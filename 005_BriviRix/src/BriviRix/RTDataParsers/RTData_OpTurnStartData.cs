@@ -5,7 +5,7 @@ namespace BriviRix.RTDataParsers {
 			AbsentOpponent = 2
 		}
 		public RTData_OpTurnStartData() { }
-		public RTData_OpTurnStartData(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_OpTurnStartData(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public bool IsShortTimer {
 			get {
 				var lValue = m_Data.GetInt(1);
@@ -28,7 +28,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

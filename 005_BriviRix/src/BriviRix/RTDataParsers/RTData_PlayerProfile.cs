@@ -8,7 +8,7 @@ namespace BriviRix.RTDataParsers {
 			BadgeSymbol = 5
 		}
 		public RTData_PlayerProfile() { }
-		public RTData_PlayerProfile(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_PlayerProfile(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public string ManagerName {
 			get {
 				// The five strings are read straight from keys 1 to 5 with no fallback.
@@ -55,7 +55,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

@@ -5,7 +5,7 @@ namespace BriviRix.RTDataParsers {
 			Stamina = 2
 		}
 		public RTData_PuckStat() { }
-		public RTData_PuckStat(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_PuckStat(global::GameSparks.RT.RTData lData) : base(lData) { }
 		/// <summary>
 		/// The setters write into m_Data, which the base class must create in its parameterless
 		/// constructor.
@@ -34,7 +34,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 

@@ -20,12 +20,12 @@ namespace BriviRix.RTDataParsers {
 		/// </summary>
 		public RTData_OpNudgeData[] NudgeData;
 		public RTData_ShotAggregate() { }
-		public RTData_ShotAggregate(GameSparks.RT.RTData lData) : base(lData) { 
+		public RTData_ShotAggregate(global::GameSparks.RT.RTData lData) : base(lData) { 
 				// Nudges are unpacked once; ToRTData packs this field back into key 2.
 				this.NudgeData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData(2), lObjectData => new RTData_OpNudgeData(lObjectData)); 
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			m_Data.SetData(2, BrivaRo.GSRTParser.PackArrayOfObjects(this.NudgeData));
 			return m_Data;
 		}

@@ -6,7 +6,7 @@ namespace BriviRix.RTDataParsers {
 			Quantity = 3
 		}
 		public RTData_VirtualGoodChange() { }
-		public RTData_VirtualGoodChange(GameSparks.RT.RTData lData) : base(lData) { }
+		public RTData_VirtualGoodChange(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public string ShortCode {
 			get {
 				return m_Data.GetString(1);
@@ -35,7 +35,7 @@ namespace BriviRix.RTDataParsers {
 			}
 		}
 
-		public override GameSparks.RT.RTData ToRTData() {
+		public override global::GameSparks.RT.RTData ToRTData() {
 			return m_Data;
 		}
 
