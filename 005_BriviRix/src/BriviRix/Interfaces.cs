@@ -146,11 +146,11 @@ namespace BriviRix
     }
 
     /// <summary>
-    /// Values start at 1, so default(eShotMode) is 0 and matches neither Shot nor Nudge.
+    /// Values start at 1, so default(eShotMode) is 0 and matches neither Attack nor Defend.
     /// </summary>
     public enum eShotMode
     {
-        Shot    = 1,
-        Nudge   = 2
+        Attack  = 1,
+        Defend  = 2
     }
 }

@@ -450,7 +450,7 @@ namespace BriviRix
         {
             // PlayerATurnData and PlayerBTurnData must not be null here, because they are
             // dereferenced without a check, unlike in ToString.
-            return lActivePlayer == Match.PlayerID.PlayerA ? PlayerATurnData.ShotData : PlayerBTurnData.ShotData;
+            return lActivePlayer == Match.PlayerID.A ? PlayerATurnData.ShotData : PlayerBTurnData.ShotData;
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace BriviRix
         /// </summary>
         public NudgeData[] GetNudgeData(Match.PlayerID lActivePlayer)
         {
-            return lActivePlayer == Match.PlayerID.PlayerA ? PlayerBTurnData.NudgeData : PlayerATurnData.NudgeData;
+            return lActivePlayer == Match.PlayerID.A ? PlayerBTurnData.NudgeData : PlayerATurnData.NudgeData;
         }
 
         public void Validate()

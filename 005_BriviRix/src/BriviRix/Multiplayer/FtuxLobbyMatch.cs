@@ -68,7 +68,7 @@ namespace BriviRix.Multiplayer
                     new OP_MATCH_DATA_DATA.MatchPuck(3, "MF", 0, 1, (FixedMath.FpValue)20, false),
                     new OP_MATCH_DATA_DATA.MatchPuck(4, "MF", 0, 1, (FixedMath.FpValue)20, false),
                     new OP_MATCH_DATA_DATA.MatchPuck(5, "MF", 0, 1, (FixedMath.FpValue)20, false),
-                }, null, "Player", 0, "Home", 0),
+                }, null, "Player", 0, "Home", 0, null),
 
                 new OP_MATCH_DATA_DATA.MatchParticipant(Match.PlayerID.B.ToString(), "2-1-2", 2, new OP_MATCH_DATA_DATA.MatchPuck[]
                 {
@@ -78,10 +78,11 @@ namespace BriviRix.Multiplayer
                     new OP_MATCH_DATA_DATA.MatchPuck(3, "MF", 0, 1, (FixedMath.FpValue)20, false),
                     new OP_MATCH_DATA_DATA.MatchPuck(4, "MF", 0, 1, (FixedMath.FpValue)20, false),
                     new OP_MATCH_DATA_DATA.MatchPuck(5, "MF", 0, 1, (FixedMath.FpValue)20, false),
-                }, null, "Trainer", 0, "Home", 0),
+                }, null, "Trainer", 0, "Home", 0, null),
 
                 0,
-                0
+                0,
+                null
             );
 
             // Built here so the socket created later can attach to it.

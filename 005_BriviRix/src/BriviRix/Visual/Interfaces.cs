@@ -55,7 +55,7 @@ namespace BriviRix.Visual
         void UnRegisterVisualisationCallbacks(Visualization_Unity lVisualisation);
     }
 
-    public interface IVisualization
+    public interface IVisualization : IVisualizationSimulation
     {
         ICollection<Puck> TeamAPucks { get; }
         ICollection<Puck> TeamBPucks { get; }
