@@ -4,33 +4,19 @@ using ZenveVio.Validation;
 namespace BriviRix.Validation
 {
     /// <summary>
-    /// The FpVector2's magnitude must be greater than the given limit.
+    /// Attribute to indicate a fixed-point vector's magnitude must be greater than the given limit.
     /// </summary>
     public class GtFpVector2Mag : ValidationAttributeIEnumerable
     {
-        private readonly bool m_Parsed = true;
-        private readonly FpValue m_ComparisonValue;
+        private readonly FpValue m_GtValue;
 
         public GtFpVector2Mag(string lValue)
         {
-            try
-            {
-                m_ComparisonValue = new FpValue(lValue);
-            }
-            catch
-            {
-                m_Parsed = false;
-            }
+            m_GtValue = new FpValue(lValue);
         }
 
         public override void ValidateElement(object lElement, ValidationResultBuilder lResult)
         {
-            if (!m_Parsed)
-            {
-                lResult.LogError("Cannot parse validation check value.");
-                return;
-            }
-
             if (lElement == null)
                 return;
 
@@ -41,10 +27,9 @@ namespace BriviRix.Validation
             }
 
             FpValue lMagnitude = ((FpVector2)lElement).magnitude;
-            if (lMagnitude <= m_ComparisonValue)
-            {
-                lResult.LogError("Magnitude " + lMagnitude + " must be greater than " + m_ComparisonValue);
-            }
+
+            if (lMagnitude <= m_GtValue)
+                lResult.LogError($"Magnitude must be greater than {m_GtValue}, is {lMagnitude}");
         }
     }
 }

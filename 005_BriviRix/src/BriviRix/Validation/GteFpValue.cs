@@ -5,20 +5,16 @@ using ZenveVio.Validation;
 namespace BriviRix.Validation
 {
     /// <summary>
-    /// The FpValue must be greater than or equal to the given limit.
+    /// Attribute to indicate a fixed-point value must be greater than or equal to the given limit.
     /// </summary>
     public class GteFpValue : FpValueBase
     {
-        public GteFpValue(string lValue) : base(lValue)
-        {
-        }
+        public GteFpValue(string lValue) : base(lValue) { }
 
         protected override void Compare(FpValue lValue, ValidationResultBuilder lResult)
         {
             if (lValue < ComparisonValue)
-            {
-                lResult.LogError("Value " + lValue + " must be greater than or equal to " + ComparisonValue);
-            }
+                lResult.LogError($"Value must be greater than or equal to {ComparisonValue}, is {lValue}");
         }
     }
 }

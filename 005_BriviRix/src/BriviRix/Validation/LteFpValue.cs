@@ -5,20 +5,16 @@ using ZenveVio.Validation;
 namespace BriviRix.Validation
 {
     /// <summary>
-    /// The FpValue must be less than or equal to the given limit.
+    /// Attribute to indicate a fixed-point value must be less than or equal to the given limit.
     /// </summary>
     public class LteFpValue : FpValueBase
     {
-        public LteFpValue(string lValue) : base(lValue)
-        {
-        }
+        public LteFpValue(string lValue) : base(lValue) { }
 
         protected override void Compare(FpValue lValue, ValidationResultBuilder lResult)
         {
             if (lValue > ComparisonValue)
-            {
-                lResult.LogError("Value " + lValue + " must be less than or equal to " + ComparisonValue);
-            }
+                lResult.LogError($"Value must be less than or equal to {ComparisonValue}, is {lValue}");
         }
     }
 }
