@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using GameAssetBundleSystem;
+using static GameAssetBundleSystem;
 
 [Serializable]public class TeamButtonController
 {

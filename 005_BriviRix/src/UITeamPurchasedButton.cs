@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using BrivaRo.FFBundleManager;
-using GameAssetBundleSystem;
+using static GameAssetBundleSystem;
 
 [RequireComponent(typeof(UIButton))]
 public class UITeamPurchasedButton : UIPurchasedButton
