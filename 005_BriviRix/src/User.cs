@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using BriviRix.Bots;
 using Facebook.Unity;
 using BrivaRo.MiniJSON;
 using UnityEngine;
