@@ -69,6 +69,10 @@ namespace GameSparks.Core
 		/// <summary>Script data of every sign-in answer (the server adds SessionCount). Default: an empty configData.</summary>
 		public static GSRequestData AuthScriptData;
 
+		/// <summary>When set, every sign-in answers these errors (with AuthScriptData as script data): a server in
+		/// maintenance ("maintenance": true) or asking for an update ("upgrade": true). Default: null.</summary>
+		public static GSData AuthErrors;
+
 		/// <summary>The virtual goods ListVirtualGoodsRequest lists (GSData as the SDK sends them).</summary>
 		public static readonly List<GSData> VirtualGoods = new List<GSData>();
 
@@ -114,6 +118,7 @@ namespace GameSparks.Core
 			Synchronous = false;
 			Clock = () => DateTime.UtcNow;
 			AuthScriptData = new GSRequestData().AddObject("configData", new GSData());
+			AuthErrors = null;
 			GS.Instance.AuthToken = null;
 			GS.Instance.Available = true;
 			GameSparksRTUnity.ResetSessions();
@@ -278,6 +283,10 @@ namespace GameSparks.Core
 		/// login is new, and switches to the player that already has it otherwise.</summary>
 		private static GSData Authenticate(string lClass, GSRequestData lRequest)
 		{
+			if (AuthErrors != null)
+			{
+				throw new GSServerException(AuthErrors, AuthScriptData);
+			}
 			GSPlayer lPlayer;
 			bool lNew = false;
 			GSPlayer lPrevious = Player;
@@ -410,6 +419,43 @@ namespace GameSparks.Core
 		}
 
 		/// <summary>Gives back a saved document as "Player" + type; a player without one gets an empty document.</summary>
+		/// <summary>Writes the players (logins, documents, wallets, session counts) to a JSON file.</summary>
+		public static void SaveTo(string lFile)
+		{
+			JArray lPlayers = new JArray();
+			foreach (GSPlayer lPlayer in s_Players)
+			{
+				lPlayers.Add(JObject.FromObject(new { lPlayer.Id, lPlayer.DisplayName, lPlayer.UserName, lPlayer.Password, lPlayer.SessionCount,
+					lPlayer.Logins, lPlayer.Docs, lPlayer.DocTimestamps, lPlayer.ServerData, Wallet = lPlayer.Wallet.JSON, State = lPlayer.State.JSON }));
+			}
+			System.IO.File.WriteAllText(lFile, lPlayers.ToString());
+		}
+
+		/// <summary>Adds the players a SaveTo file holds (none signed in); a missing file adds none.</summary>
+		public static void LoadFrom(string lFile)
+		{
+			if (!System.IO.File.Exists(lFile))
+			{
+				return;
+			}
+			foreach (JObject lOne in JArray.Parse(System.IO.File.ReadAllText(lFile)))
+			{
+				string lWallet = (string)lOne["Wallet"], lState = (string)lOne["State"];
+				lOne.Remove("Wallet");
+				lOne.Remove("State");
+				GSPlayer lPlayer = lOne.ToObject<GSPlayer>();
+				foreach (KeyValuePair<string, object> lPair in new GSRequestData(lWallet).BaseData)
+				{
+					lPlayer.Wallet.Add(lPair.Key, lPair.Value);
+				}
+				foreach (KeyValuePair<string, object> lPair in new GSRequestData(lState).BaseData)
+				{
+					lPlayer.State.Add(lPair.Key, lPair.Value);
+				}
+				s_Players.Add(lPlayer);
+			}
+		}
+
 		private static GSData Load(string lType)
 		{
 			if (!Player.Docs.ContainsKey(lType))
