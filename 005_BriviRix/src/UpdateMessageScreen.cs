@@ -3,7 +3,6 @@ using GameSparks;
 using GameSparks.Api;
 using GameSparks.Api.Messages;
 using GameSparks.Core;
-using Fuzzy;
 
 public class UpdateMessageScreen : UIScreen
 {
