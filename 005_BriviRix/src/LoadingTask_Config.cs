@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using EvneDor.StaticDataAPI.Caches;
 
 public class LoadingTask_Config : LoadingTask {
 
