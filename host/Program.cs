@@ -1,7 +1,7 @@
-// The host: plays the engine's part and no more. It loads what the game's main scene holds (Scene.Load), runs
-// the engine's frame loop (at the frame rate, in real time) until the game quits or the frame limit (the first
-// argument) is reached, and keeps the player prefs and the GameSparks stand-in's players in files under
-// persistent/ between starts.
+// The host: plays the engine's part and no more. It starts the player at the landing scene, building what the
+// game's scenes hold (Scene), runs the engine's frame loop (at the frame rate, in real time) until the game
+// quits or the frame limit (the first argument) is reached, and keeps the player prefs and the GameSparks
+// stand-in's players in files under persistent/ between starts.
 // GS_AUTH=maintenance or GS_AUTH=update makes the server answer sign-in as in maintenance or asking for an update.
 using System;
 using System.IO;
@@ -26,7 +26,7 @@ public static class Program
 			Application.Quit();
 		};
 
-		Scene.Load();
+		Scene.Start();
 		System.Diagnostics.Stopwatch lClock = System.Diagnostics.Stopwatch.StartNew();
 		for (int i = 0; i < lFrames && !Engine.QuitRequested; i++)
 		{
