@@ -1,7 +1,6 @@
 using System;
 using BriviRix;
 using IxmeZa;
-using FootballEngine;
 using UnityEngine;
 
 /// <summary>
