@@ -112,12 +112,12 @@ public class Visualization_Unity : IVisualization, IVisualizationSimulation
 
         TeamAssetBundles.Instance.LoadOpponentTeam(
             lTeamA.ClubAssetName + "_players",
-            (FFBundleManager.AssetBundleLoadedArgs lArgs) => OnAssetBundleLoaded(lArgs, lMatch, lSimulation, LoadingOps.TeamA, lMatch.LocalPlayer == Match.PlayerID.A, lTeamAPlayerIds, lTeamAKit, lTeamAEventLevel)
+            (BrivaRo.FFBundleManager.AssetBundleLoadedArgs lArgs) => OnAssetBundleLoaded(lArgs, lMatch, lSimulation, LoadingOps.TeamA, lMatch.LocalPlayer == Match.PlayerID.A, lTeamAPlayerIds, lTeamAKit, lTeamAEventLevel)
         );
 
         TeamAssetBundles.Instance.LoadOpponentTeam(
             lTeamB.ClubAssetName + "_players",
-            (FFBundleManager.AssetBundleLoadedArgs lArgs) => OnAssetBundleLoaded(lArgs, lMatch, lSimulation, LoadingOps.TeamB, lMatch.LocalPlayer == Match.PlayerID.B, lTeamBPlayerIds, lTeamBKit, lTeamBEventLevel)
+            (BrivaRo.FFBundleManager.AssetBundleLoadedArgs lArgs) => OnAssetBundleLoaded(lArgs, lMatch, lSimulation, LoadingOps.TeamB, lMatch.LocalPlayer == Match.PlayerID.B, lTeamBPlayerIds, lTeamBKit, lTeamBEventLevel)
         );
 
         // This callback reads m_GameHUDController and both teams' data when it runs, not when it
@@ -174,7 +174,7 @@ public class Visualization_Unity : IVisualization, IVisualizationSimulation
         }
     }
     
-    void OnAssetBundleLoaded(FFBundleManager.AssetBundleLoadedArgs lArgs, Match lMatch, ISimulation lSimulation, LoadingOps lOp, bool lBlue, int[] lPlayerIds, string lKitName, int lEventLevel)
+    void OnAssetBundleLoaded(BrivaRo.FFBundleManager.AssetBundleLoadedArgs lArgs, Match lMatch, ISimulation lSimulation, LoadingOps lOp, bool lBlue, int[] lPlayerIds, string lKitName, int lEventLevel)
     {
         // we know this is ready to use
         AssetBundle assetBundle = lArgs.loadedBundle.m_AssetBundle;
