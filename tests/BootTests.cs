@@ -53,7 +53,7 @@ public class BootTests
 
 		Assert.Equal(2, lLoaded.Count);
 		Assert.Null(lLoaded[0].loadedBundle);
-		Assert.Equal("generic_players", lLoaded[1].loadedBundle.name);
+		Assert.Equal("generic_players", lLoaded[1].loadedBundle.m_AssetBundle.name);
 		Assert.Equal(AssetBundleManager.LoadedState.NotLoaded, lManager.GetLoadedState("arsenal_players"));
 		Assert.Equal(AssetBundleManager.LoadedState.Memory, lManager.GetLoadedState("generic_players"));
 		lManager.UnloadAssetBundle("generic_players");

@@ -23,15 +23,28 @@ namespace BrivaRo.FFBundleManager
 	}
 
 	/// <summary>
+	/// A bundle the manager holds in memory.
+	/// </summary>
+	public class LoadedAssetBundle
+	{
+		public AssetBundle m_AssetBundle;
+
+		public LoadedAssetBundle( AssetBundle lAssetBundle )
+		{
+			m_AssetBundle = lAssetBundle;
+		}
+	}
+
+	/// <summary>
 	/// Handed to a load callback: the bundle asked for and the loaded bundle, null when it could
 	/// not be loaded.
 	/// </summary>
 	public class AssetBundleLoadedArgs
 	{
 		public string bundleName;
-		public AssetBundle loadedBundle;
+		public LoadedAssetBundle loadedBundle;
 
-		public AssetBundleLoadedArgs( string lBundleName, AssetBundle lLoadedBundle )
+		public AssetBundleLoadedArgs( string lBundleName, LoadedAssetBundle lLoadedBundle )
 		{
 			bundleName = lBundleName;
 			loadedBundle = lLoadedBundle;

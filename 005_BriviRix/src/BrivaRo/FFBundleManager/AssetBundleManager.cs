@@ -48,7 +48,7 @@ namespace BrivaRo.FFBundleManager
 		[SerializeField]
 		private string m_ServerURL = string.Empty;
 
-		private Dictionary<string, AssetBundle> m_Loaded = new Dictionary<string, AssetBundle>();
+		private Dictionary<string, LoadedAssetBundle> m_Loaded = new Dictionary<string, LoadedAssetBundle>();
 		private Queue<Request> m_Queue = new Queue<Request>();
 		private bool m_Serving;
 		private WWW m_Download;
@@ -98,7 +98,7 @@ namespace BrivaRo.FFBundleManager
 			{
 				Request lRequest = m_Queue.Dequeue();
 				string lName = lRequest.m_BundleName;
-				AssetBundle lBundle = null;
+				LoadedAssetBundle lBundle = null;
 				if ( lName != null )
 				{
 					LoadedState lState = GetLoadedState( lName );
@@ -124,7 +124,7 @@ namespace BrivaRo.FFBundleManager
 					}
 					else if ( lState == LoadedState.FilePath )
 					{
-						lBundle = AssetBundle.LoadFromFile( CachePath( lName ) );
+						lBundle = new LoadedAssetBundle( AssetBundle.LoadFromFile( CachePath( lName ) ) );
 						m_Loaded[lName] = lBundle;
 					}
 				}
@@ -138,10 +138,10 @@ namespace BrivaRo.FFBundleManager
 
 		public void UnloadAssetBundle( string lBundleName )
 		{
-			AssetBundle lBundle;
+			LoadedAssetBundle lBundle;
 			if ( lBundleName != null && m_Loaded.TryGetValue( lBundleName, out lBundle ) )
 			{
-				lBundle.Unload( false );
+				lBundle.m_AssetBundle.Unload( false );
 				m_Loaded.Remove( lBundleName );
 			}
 		}
