@@ -31,6 +31,7 @@ public class BootStartTests
 		Scene.Start();
 
 		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		Assert.False(GameController.Instance.IsInMatch);
 	}
 
 	[Fact]
@@ -50,7 +51,7 @@ public class BootStartTests
 		Scene.ServerAnswer(lAnswer);
 		Scene.Start();
 
-		Assert.True(Engine.RunUntil(() => lAnswer == "maintenance" ? UI.Instance.GetScreen<MaintenaceMode>().IsScreenActive : UI.Instance.GetScreen<UpdateRequired>().IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => UI.Instance != null && (lAnswer == "maintenance" ? UI.Instance.GetScreen<MaintenaceMode>().IsScreenActive : UI.Instance.GetScreen<UpdateRequired>().IsScreenActive), 600));
 		Engine.RunSeconds(30);
 		Assert.IsType<LoadingState>(Top);
 	}
