@@ -9,6 +9,7 @@ namespace BrivaRo.Metrics
     [Flags]
     public enum MetricsFlag
     {
+        None                = 0,
         CAT_ECONOMY         = 1,
         CAT_GAMEPLAY        = 2,
         CAT_ADVERT          = 4,
