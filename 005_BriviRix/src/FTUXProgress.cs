@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using UnityEngine;
+using BrivaRo.Metrics;
 
 /// <summary>
 /// First-time-user milestones. Json.NET and Unity serialise the private fields, and the properties

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BrivaRo.Metrics;
 using IxmeZa;
 
 public class PlayerPurchasePopup : UIPopup
