@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameSparks;
 using GameSparks.Api;
-using Fuzzy;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 

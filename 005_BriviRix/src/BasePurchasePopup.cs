@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameSparks;
 using GameSparks.Api;
-using Fuzzy;
 using GameSparks.Core;
 using GameSparks.Api.Responses;
 

@@ -6,7 +6,6 @@ using EvneDor.Fenmevo.StoreItems;
 using EvneDor.Store.Core;
 using BrivaRo.MiniJSON;
 using EvneDor.StaticDataAPI.StaticDataCache;
-using BrivaRo.Store.CardStore;
 
 public class FenmevoStoreManager : StoreManagerBase
 {
