@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BriviRix.Multiplayer;
 
 namespace BrivaRo.Metrics
 {
@@ -343,6 +344,17 @@ namespace BrivaRo.Metrics
 			LogEvent(MetricsFlag.CAT_ECONOMY, "NegativePackCost", new Dictionary<string, object>
 			{
 				{ "PackType", lPackType }
+			});
+		}
+
+		public void BriviRix_LogStartMatch(LobbyPlayer lLocalPlayer, bool lIsBot, string lFormationId, long lTimeTaken)
+		{
+			LogEvent(MetricsFlag.CAT_STARTMATCH, lIsBot ? "BotMatchStarted" : "MatchStarted", new Dictionary<string, object>
+			{
+				{ "TeamLevel", lLocalPlayer.TeamLevel },
+				{ "TrophyCount", lLocalPlayer.TrophyCount },
+				{ "Formation", lFormationId },
+				{ "TimeTaken", lTimeTaken }
 			});
 		}
 
