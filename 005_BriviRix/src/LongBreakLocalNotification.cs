@@ -13,17 +13,14 @@ public class LongBreakLocalNotification : MonoBehaviour, ILocalNotificationPubli
 
     #region ILocalNotificationPublishable
 
-    public LocalNotificationID OnPublish(LocalNotificationPublisher lPublisher)
+    public System.Collections.Generic.IEnumerable<Notification> ScheduleLocalNotifications()
     {
         // The fire time counts from the game's UTC clock, m_DaysToNotify days ahead.
         System.DateTime time = SingletonMonoBehaviour<GameController>.Instance.UtcNow.AddDays(m_DaysToNotify);
 
-        // A fixed id means publishing again reuses the same notification id.
-        LocalNotificationID notificationID  = new LocalNotificationID("The Long Break");
+        // A fixed key means scheduling again reuses the same notification id.
         string message                      = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.NotificationMsg_LongBreak);
-        lPublisher.Publish(notificationID, "Come back!", message, time);
-
-        return notificationID;
+        yield return new Notification("The Long Break", "Come back!", message, time, Notification.DateAdjustmentType.Immediate, Notification.NotificationProfiles.Default);
     }
 
     #endregion
