@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// Shop tile for a card pack. When it has a press handler it buys, and without one it opens the

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// Card pack storefront that builds one UICardPackCard per store item.

@@ -5,7 +5,6 @@ using BrivaRo.SuperRwdCurrency;
 
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// Currency storefront that builds the tiles and handles purchase confirmation, the result and

@@ -20,7 +20,7 @@ public class UIFreeCurrencyShield : UIAdvertShield
         {
             // Only the first item's first bundled good sets the label. An empty storefront item
             // list would throw here.
-            var results = ((BrivaRo.GameSparksStore.StoreItem)storefront.Items[0]).BundledGoods.GetEnumerator();
+            var results = ((GSStore.StoreItem)storefront.Items[0]).BundledGoods.GetEnumerator();
             if (results.MoveNext())
             {
                 var result = results.Current;

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// Currency store tile that shows the count and art of one store item.

@@ -1,7 +1,7 @@
 using BrivaRo.FFBundleManager;
 
 using GameSparks.Api.Requests;
-using BrivaRo.GameSparksStore;
+using GSStore;
 
 using UnityEngine;
 
