@@ -3,9 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using FacebookMiniJSON;
 
 using BrivaRo.FFBundleManager;
-using BrivaRo.GameSparksManager;
 using BrivaRo.Metrics;
-using BrivaRo.ReturnBonus;
 
 using EvneDor;
 
