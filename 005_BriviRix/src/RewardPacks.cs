@@ -294,22 +294,18 @@ public class RewardPacks : MonoBehaviour, ILocalNotificationPublishable, ISuspen
 
     /// <summary>
     /// Schedules a reminder only while fewer than 2 packs are held. The UTC gap is added to the
-    /// device's local clock, so a 90 minute gap fires 90 minutes from now in local time. Returns
-    /// null when nothing is scheduled.
+    /// device's local clock, so a 90 minute gap fires 90 minutes from now in local time. Yields
+    /// nothing when nothing is scheduled.
     /// </summary>
-    public LocalNotificationID OnPublish(LocalNotificationPublisher lPublisher)
+    public System.Collections.Generic.IEnumerable<Notification> ScheduleLocalNotifications()
     {
         if (FreeChestsAvailable <= 1)
         {
             System.TimeSpan dif = GSTime.Convert(NextChestRewardTime) - SingletonMonoBehaviour<GameController>.Instance.UtcNow;
-            var localNotificationID = new LocalNotificationID("Free Pack Available");
             System.DateTime local = System.DateTime.Now.AddSeconds(dif.TotalSeconds);
             var body = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.NotificationMsg_FreePackOpening);
-            lPublisher.Publish(localNotificationID, "Free Pack Available", body, local);
-            return localNotificationID;
+            yield return new Notification("Free Pack Available", "Free Pack Available", body, local, Notification.DateAdjustmentType.Immediate, Notification.NotificationProfiles.CardPacks);
         }
-
-        return null;
     }
 
     /// <summary>
