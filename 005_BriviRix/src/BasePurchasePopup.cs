@@ -139,7 +139,7 @@ public class BasePurchasePopup : UIPopup
 		SingletonMonoBehaviour<SuspensionController>.Instance.BlockRestart = false;
 		
 		GSStore.StoreItem lItem = SingletonMonoBehaviour<FenmevoGSStoreManager>.Instance.FindItem( lItemID );
-		if( lPurchaseStatus == GSStore.eStoreStatus.SUCCESS )
+		if( lPurchaseStatus == GSStore.eStoreStatus.Success )
 		{
 			if( m_PurchaseSuccess != null )
 			{

@@ -81,7 +81,7 @@ public class EventCompletePopup : UIPopup
     {
         // Only a normal store status opens packs and closes the popup; other statuses keep it
         // open.
-        if ( lStoreStatus == GSStore.eStoreStatus.eStoreStatus_NORMAL )
+        if ( lStoreStatus == GSStore.eStoreStatus.Success )
         {                        
             PackOpeningScreen packOpeningScreen = UI.Instance.GetScreen<PackOpeningScreen>();
 

@@ -124,7 +124,7 @@ public class FormationsPopup : UIPopup
 		// On success the bought formation becomes active at once.
 		FenmevoGSStoreManager.Instance.Purchase(lItem, 1, delegate (string lItemID, GSStore.eStoreStatus lStoreStatus, GSData lAdditionalData)
 		{
-			if (lStoreStatus == GSStore.eStoreStatus.StoreNoError)
+			if (lStoreStatus == GSStore.eStoreStatus.Success)
 			{
 				// Demote the previous active preview before the id changes, or it cannot be looked
 				// up.

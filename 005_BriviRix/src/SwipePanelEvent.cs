@@ -678,7 +678,7 @@ public class SwipePanelEvent : SwipePanelBase
 	#region Store calls
 	private void BuyInPurchaseCallback(string lItemID, GSStore.eStoreStatus lStoreStatus, GameSparks.Core.GSData lAdditionalData)
 	{
-		if (lStoreStatus == GSStore.eStoreStatus.SUCCESS)
+		if (lStoreStatus == GSStore.eStoreStatus.Success)
 		{
 			// Free entry counts as the first attempt: the rules are shown, the start is recorded
 			// with the manager, and it is logged as initial.

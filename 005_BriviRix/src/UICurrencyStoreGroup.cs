@@ -88,7 +88,7 @@ public class UICurrencyStoreGroup : UIStoreCardGroup
         SingletonMonoBehaviour<SuspensionController>.Instance.BlockRestart = false;
         var lItem = SingletonMonoBehaviour<FenmevoGSStoreManager>.Instance.FindItem(lItemID);
 
-        if (lPurchaseStatus == GSStore.eStoreStatus.SUCCESS)
+        if (lPurchaseStatus == GSStore.eStoreStatus.Success)
         {
             // Let the popup handle what's next
             m_ConfirmPopup.HideMenuWithoutCallback();

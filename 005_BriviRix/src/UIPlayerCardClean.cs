@@ -805,7 +805,7 @@ public class UIPlayerCardClean : MonoBehaviour
                 SingletonMonoBehaviour<SuspensionController>.Instance.BlockRestart = true;
                 SingletonMonoBehaviour<FenmevoGSStoreManager>.Instance.Purchase(item, 1, (string lItemID, GSStore.eStoreStatus lPurchaseStatus, GameSparks.Core.GSData lAdditionalData) =>
                     {
-                        if (lPurchaseStatus == GSStore.eStoreStatus.Succeeded)
+                        if (lPurchaseStatus == GSStore.eStoreStatus.Success)
                         {
                             GetCard.PremiumDuration = GSTime.Convert(SingletonMonoBehaviour<GameController>.Instance.UtcNow.Add(SoftHardTime));
                             m_DurationLabel.text = UI.GetPrettyTimeString(SoftHardTime);
@@ -859,7 +859,7 @@ public class UIPlayerCardClean : MonoBehaviour
         SingletonMonoBehaviour<SuspensionController>.Instance.BlockRestart = false;
         
         GSStore.StoreItem item = SingletonMonoBehaviour<FenmevoGSStoreManager>.Instance.FindItem(lItemID);
-        if (lPurchaseStatus == GSStore.eStoreStatus.Succeeded)
+        if (lPurchaseStatus == GSStore.eStoreStatus.Success)
         {
             ShowPrice(false);
             SetExpiryTime();
