@@ -318,7 +318,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
     {
         if (lChallengeEventsData != null)
         {
-            GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
+            GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
             lUIGameObject
                 .UnknownReceiver<ChallengeEventsUI>((ChallengeEventsUI lReciver) =>
                 {
@@ -349,7 +349,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
 
     public void UpdateEventUI(int lAmount, bool lOpponent)
     {
-        GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
+        GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
         if (lAmount == 0)
         {
             lUIGameObject.UnknownReceiver<ChallengeEventsProfileIcon>((ChallengeEventsProfileIcon lReciver) =>

@@ -39,7 +39,7 @@ public class CoinConfirmationPopup : UIPopup
         m_CloseOnButtonPress = lCloseOnButtonPress;
 
         m_ItemDisplay.gameObject.SetActive(true);
-        m_ItemDisplay.Init( lItem );
+        m_ItemDisplay.Init( lItem, null, Color.white );
 
         // Confirm is offered only for items that report ready; cancel is always available.
         m_ConfirmButton.SetActive( lItem.IsReady );

@@ -307,7 +307,7 @@ public class FacebookLoginManager : MonoBehaviour
 		// server to confirm.
 		fuzznet.Send(disconnectRequest);
         
-        SingletonMonoBehaviour<UI>.Instance.GetScreen<SettingsMenu>().ToggleFacebookButton(true);
+        SingletonMonoBehaviour<UI>.Instance.GetScreen<SettingsMenu>().RefreshFacebookLabel();
 
         FB.LogOut();
     }

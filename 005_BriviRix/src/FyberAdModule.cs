@@ -41,7 +41,7 @@ public class FyberAdModule : BaseAdModule
 
 
 		// Consent is set to false before the SDK is started.
-		User.SetGdprConsent(false);
+		FyberPlugin.User.SetGdprConsent(false);
 
 		string gameID = null;
 		string securityToken = null;

@@ -209,7 +209,7 @@ public class SettingsMenu : UIPopup
 		RefreshFacebookLabel();
 	}
 
-	private void RefreshFacebookLabel()
+	public void RefreshFacebookLabel()
 	{
 		if( m_FacebookLabel != null )
 		{

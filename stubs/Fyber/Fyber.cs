@@ -43,6 +43,14 @@ namespace FyberPlugin
 		internal static void OnAdFinished(AdResult lResult) { Deliver(() => { if (AdFinished != null) AdFinished(lResult); }); }
 	}
 
+	/// <summary>The player's consents the SDK is told of.</summary>
+	public static class User
+	{
+		public static void SetGdprConsent(bool consent)
+		{
+		}
+	}
+
 	/// <summary>SDK start-up: Fyber.With(appId).WithSecurityToken(token).Start().</summary>
 	public class Fyber
 	{
