@@ -68,7 +68,7 @@ public class NotificationPopup : SingletonMonoBehaviour<NotificationPopup>
 		m_TweenController.PlayTweenGroupForward("Notify", false);
 	}
 	
-	private void _TweenGroupComplete(int lGroup, string lGroupName)
+	private void _TweenGroupComplete(int lGroup, string lGroupName, TweenGroupController.Direction lDirection)
 	{
 		if(m_PopupOrder.Count > 0)
 		{

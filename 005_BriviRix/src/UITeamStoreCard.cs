@@ -122,7 +122,7 @@ public class UITeamStoreCard : MonoBehaviour
     {
         if (m_TweenGroupController.DoesGroupExist("ShineAnimation"))
         {
-            m_TweenGroupController.PlayTweenGroupForward("ShineAnimation");
+            m_TweenGroupController.PlayTweenGroupForward("ShineAnimation", false);
         }
     }
 
