@@ -34,6 +34,32 @@ namespace BrivaRo.Metrics
 			return m_Modules == null ? null : System.Array.Find(m_Modules, lModule => lModule is ExponeaAnalyticsModule) as ExponeaAnalyticsModule;
 		}
 
+		public void LogStartMatch(BigDataController lBigDataController, PlayerDataPack lPlayerDataPack)
+		{
+			// With a null controller, no GameStarted event is sent.
+			if (lBigDataController != null)
+			{
+				int softCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount;
+				int hardCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.PREMIUM).CurrentAmount;
+				int trophyCount = lBigDataController.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
+				int managerLevel = lBigDataController.PlayerData.Experience.CurrentLevel;
+
+				LogEvent(MetricsFlag.CAT_STARTMATCH, "GameStarted", new Dictionary<string, object>
+				{
+					{ "ActiveTeamSlot0", lPlayerDataPack.CardDataPackList[0] },
+					{ "ActiveTeamSlot1", lPlayerDataPack.CardDataPackList[1] },
+					{ "ActiveTeamSlot2", lPlayerDataPack.CardDataPackList[2] },
+					{ "ActiveTeamSlot3", lPlayerDataPack.CardDataPackList[3] },
+					{ "ActiveTeamSlot4", lPlayerDataPack.CardDataPackList[4] },
+					{ "Formation", lPlayerDataPack.teamFormation },
+					{ "SoftCurrencyAmount", softCurrencyAmount },
+					{ "HardCurrencyAmount", hardCurrencyAmount },
+					{ "TrophyCount", trophyCount },
+					{ "ManagerLevel", managerLevel }
+				});
+			}
+		}
+
 		public void BriviRix_LogEndOfMatch(LobbyMatchResults lResults, LobbyPlayer lLocalPlayer, LobbyPlayer lOpponentPlayer, string lFormationId)
 		{
 			LogEvent(MetricsFlag.CAT_ENDMATCH, "MatchComplete", new Dictionary<string, object>
