@@ -11,7 +11,6 @@ using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 
 using GSData = GameSparks.Core.GSData;
-using Messages;
 
 using System;
 using System.Collections.Generic;
