@@ -3,9 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using FacebookMiniJSON;
 
 using BrivaRo.FFBundleManager;
-using BrivaRo.GameSparksManager;
 using BrivaRo.Metrics;
-using BrivaRo.ReturnBonus;
 
 using EvneDor;
 
@@ -13,7 +11,6 @@ using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 
 using GSData = GameSparks.Core.GSData;
-using Messages;
 
 using System;
 using System.Collections.Generic;
