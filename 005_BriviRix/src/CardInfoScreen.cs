@@ -804,8 +804,8 @@ public class CardInfoScreen : UIScreen
 		{
 			ConsumableInventoryItemExtraData tutorialItemData = new ConsumableInventoryItemExtraData();
 			ConsumableData tutorialData = new ConsumableData(1,
-									BriviRix.ConsumableData.eType.STAMINA_BOOST, 
-									BriviRix.ConsumableData.eLevel.BRONZE, 
+									ConsumableData.eType.STAMINA_BOOST, 
+									ConsumableData.eLevel.BRONZE, 
 									5, 
 									"Tutorial Stamina Boost", 
 									"Starter Booster for Tutorial",

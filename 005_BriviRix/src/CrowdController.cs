@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Audio;
-using Audio;
 using Newtonsoft.Json;
 
 
@@ -104,7 +103,7 @@ public class CrowdController : SingletonMonoBehaviour<CrowdController>, IPostLoa
   //  Cheering
   //
   private AudioSource m_AudioSource = null;
-  public void StartCheer(bool lLoop) {
+  public void StartCheer(bool lLoop = false) {
     // The ramp-up cheer plays before the SfxOn check; only the loop is gated here.
     m_CheerSound.Play(null);
 

@@ -31,7 +31,7 @@ public static class FootballPositionUtils
 	/// <summary>
 	/// Unknown codes count as strikers, as the cards' position sprites do.
 	/// </summary>
-	public static Position GetPosition(string lPosition)
+	public static Position GetPosition(this string lPosition)
 	{
 		switch (lPosition)
 		{

@@ -177,9 +177,8 @@ public class FormationPreview : MonoBehaviour
 
         if(!lSkipAnimations && m_TweenController != null)
         {
-            // A LocalisationEnum member is used here as the tween group name.
-            m_TweenController.Reset(LocalisationEnum.FormationUnlock);
-            m_TweenController.PlayTweenGroupForward(LocalisationEnum.FormationUnlock, false, true);
+            m_TweenController.Reset("FormationUnlock");
+            m_TweenController.PlayTweenGroupForward("FormationUnlock", false, true);
         }
     }
 

@@ -2,11 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using BriviRix.Visual;
-using BriviRix.Match;
-using BriviRix.Util.Language;
+using static BriviRix.Match;
 using Newtonsoft.Json;
-using BriviRix.Match.NetworkMessages;
-using Utils.Languages;
 /// <summary>
 /// Keeps one marker widget over each puck. Marker i belongs to the i-th puck in the team
 /// collection's enumeration order.

@@ -1,7 +1,6 @@
 using BriviRix;
 using BriviRix.Visual;
 using IxmeZa;
-using FootballEngine;
 using UnityEngine;
 
 /// <summary>

@@ -621,6 +621,7 @@ public enum LocalisationEnum
     /// missing key; that role belongs to _Platform at 0.
     /// </summary>
     Null,
+    Offensive,
     Offer,
     Official_Teams,
     OfficialLicensedTeams,

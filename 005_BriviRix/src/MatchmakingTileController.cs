@@ -40,7 +40,7 @@ public class MatchmakingTileController: ISuspendable {
         }
 
         // lOpponentPlayer is read here before the null check below.
-        SingletonMonoBehaviour<ChallengeEventsManager>.Instance.UpdateEventUI( lOpponentPlayer.EventLevel );
+        SingletonMonoBehaviour<ChallengeEventsManager>.Instance.UpdateEventUI( lOpponentPlayer.EventLevel, true );
 
         if (m_OpponentPlayerMatchmakingTile != null && lOpponentPlayer != null) {
             MenuFunctionalCommon.SetMatchMakingTile(lOpponentPlayer, m_OpponentPlayerMatchmakingTile, true);

@@ -109,7 +109,7 @@ public class PackOpeningScreen : UIScreen
 
     bool m_PackReveal 	= false;
 
-    UITierValueUtility.eTier m_PackTier = UITierValueUtility.eTier.Common;
+    UITierValueUtility.eTier m_PackTier = UITierValueUtility.eTier.Bronze;
 
     Card m_Card;
     bool m_IsCurrencyLoot = false;

@@ -29,7 +29,7 @@ public class PurchasePopup : UIPopup
 
 	protected override string m_ScreenName { get { return "PurchasePopupInner"; } }
 
-	public void ShowMenu( GSStore.StoreItem lItem, System.Action lOnClose )
+	public void ShowMenu( GSStore.StoreItem lItem, System.Action lOnClose = null )
 	{
 		m_OnClose = lOnClose;
 

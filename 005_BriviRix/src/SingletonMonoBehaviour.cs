@@ -42,4 +42,17 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : Single
 		}
 		m_Transform = transform;
 	}
+
+	/// <summary>
+	/// Called each frame by [ExecuteInEditMode] managers: in the editor Awake may not have run, so the
+	/// slot is claimed here; in play it is already claimed and nothing changes.
+	/// </summary>
+	protected void ExecuteInEditModeFix()
+	{
+		if (m_Instance == null)
+		{
+			m_Instance = (T)this;
+			m_Transform = transform;
+		}
+	}
 }

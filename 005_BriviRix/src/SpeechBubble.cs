@@ -241,7 +241,7 @@ public class SpeechBubble : Tooltip
 
     public void SetState(StateEnum newState)
     {
-        m_StateMachine.ChangeState((int)newState, force: false);
+        m_StateMachine.ChangeState((int)newState, forceState: false);
     }
 
     public StateEnum GetCurrentState()

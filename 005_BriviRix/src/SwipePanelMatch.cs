@@ -3,7 +3,6 @@ using AdvancedInspector;
 using System;
 using System.Collections.Generic;
 using IxmeZa;
-using FFBadge;
 
 /// <summary>
 /// SwipePanel: Match

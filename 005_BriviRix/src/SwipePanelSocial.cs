@@ -8,7 +8,6 @@ using BrivaRo.KoS;
 using AdvancedInspector;
 using System;
 using System.Linq;
-using FFBadge;
 
 /// <summary>
 /// SwipePanel: Social

@@ -203,12 +203,12 @@ public class TauntController : MonoBehaviour
 		{
 			if (m_LobbyManager.CurrentLobby != null && m_LobbyManager.CurrentLobby.LobbyMatch != null)
 			{
-				// Subscribed per match; the None state below removes it, so a handler is not added
+				// Subscribed per match; the Idle state below removes it, so a handler is not added
 				// twice across matches.
 				m_LobbyManager.CurrentLobby.LobbyMatch.Ev_OnTauntReceived += OnTauntReceived;
 			}
 		}
-		else if (lNewState == LobbyManager.eMatchmakingMsg.None && m_LobbyManager.CurrentLobby != null && m_LobbyManager.CurrentLobby.LobbyMatch != null)
+		else if (lNewState == LobbyManager.eMatchmakingMsg.Idle && m_LobbyManager.CurrentLobby != null && m_LobbyManager.CurrentLobby.LobbyMatch != null)
 		{
 			m_LobbyManager.CurrentLobby.LobbyMatch.Ev_OnTauntReceived -= OnTauntReceived;
 		}

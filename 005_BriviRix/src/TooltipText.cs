@@ -84,7 +84,7 @@ public class TooltipText : Tooltip
 
     public void SetState(StateEnum newState)
     {
-        m_StateMachine.ChangeState((int)newState, force: false);
+        m_StateMachine.ChangeState((int)newState, forceState: false);
     }
 
     public StateEnum GetCurrentState()

@@ -300,7 +300,7 @@ public class TweenGroupController : MonoBehaviour
 	/// </summary>
 	/// <param name="lTweenGroupName"></param>
 	/// <param name="lDisableAllOthers"></param>
-	public void PlayTweenGroupForward(string lTweenGroupName, bool lDisableAllOthers, bool lResetTween = true)
+	public void PlayTweenGroupForward(string lTweenGroupName, bool lDisableAllOthers = false, bool lResetTween = true)
 	{
 		PlayTweenGroupForward(GetGroupFromName(lTweenGroupName), lDisableAllOthers, lResetTween);
 	}
@@ -310,7 +310,7 @@ public class TweenGroupController : MonoBehaviour
 	/// </summary>
 	/// <param name="lTweenGroupIndex"></param>
 	/// <param name="lDisableAllOthers"></param>
-	public void PlayTweenGroupForward(int lTweenGroupIndex, bool lDisableAllOthers, bool lResetTween = true)
+	public void PlayTweenGroupForward(int lTweenGroupIndex, bool lDisableAllOthers = false, bool lResetTween = true)
 	{
 		GetChildTweens();
 		_InternalPlayTweenGroup(lTweenGroupIndex, lDisableAllOthers, true, lResetTween);
@@ -321,7 +321,7 @@ public class TweenGroupController : MonoBehaviour
 	/// </summary>
 	/// <param name="lTweenGroupName"></param>
 	/// <param name="lDisableAllOthers"></param>
-	public void PlayTweenGroupReverse(string lTweenGroupName, bool lDisableAllOthers, bool lResetTween = true)
+	public void PlayTweenGroupReverse(string lTweenGroupName, bool lDisableAllOthers = false, bool lResetTween = true)
 	{
 		PlayTweenGroupReverse(GetGroupFromName(lTweenGroupName), lDisableAllOthers, lResetTween);
 	}
@@ -331,7 +331,7 @@ public class TweenGroupController : MonoBehaviour
 	/// </summary>
 	/// <param name="lTweenGroupIndex"></param>
 	/// <param name="lDisableAllOthers"></param>
-	public void PlayTweenGroupReverse(int lTweenGroupIndex, bool lDisableAllOthers, bool lResetTween = true)
+	public void PlayTweenGroupReverse(int lTweenGroupIndex, bool lDisableAllOthers = false, bool lResetTween = true)
 	{
 		GetChildTweens();
 		_InternalPlayTweenGroup(lTweenGroupIndex, lDisableAllOthers, false, lResetTween);

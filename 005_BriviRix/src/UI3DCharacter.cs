@@ -16,7 +16,7 @@ public class UI3DCharacter : MonoBehaviour
     /// Replaces any current model with the card's player from the loaded team bundle; returns null,
     /// leaving this object unchanged, when there is no card or no bundle arguments.
     /// </summary>
-    public Animator CreateCharacterMeshObject(RuntimeAnimatorController lRuntimeAnimatorController, Card lCard, bool lAddBall)
+    public Animator CreateCharacterMeshObject(RuntimeAnimatorController lRuntimeAnimatorController, Card lCard, bool lAddBall = false)
     {
         DestroyCharacterMeshObject();
         m_CharacterMeshAnimator = null;

@@ -59,7 +59,7 @@ public class UIBadgeTextureDisplay : UIComponent
         m_Texture.mainTexture = m_AssetProvider.LoadAsset<Texture>(activeClub.BadgeAssetName);
     }
 
-    private void Event_OnActiveClubChange()
+    private void Event_OnActiveClubChange(ActiveTeamData lActiveTeamData)
     {
         ChangeBadge();
     }

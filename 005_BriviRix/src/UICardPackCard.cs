@@ -23,7 +23,7 @@ public class UICardPackCard : MonoBehaviour
     /// lOnPress also decides the cost display. With null, the tile is info-only, SetCost(null) is
     /// used, and a press shows the pack contents instead.
     /// </summary>
-    public void InitWithStoreItem(GSStore.StoreItem lItem, Action<UICardPackCard> lOnPress, bool lTitle)
+    public void InitWithStoreItem(GSStore.StoreItem lItem, Action<UICardPackCard> lOnPress = null, bool lTitle = false)
     {
         Item = lItem;
         m_OnPress = lOnPress;

@@ -221,7 +221,7 @@ public class UIFreePackShield : UIAdvertShield, ILocalNotificationPublishable
             {
                 var lMessage = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Error_NoAdverts);
                 var lGenericMessage = SingletonMonoBehaviour<UI>.Instance.GetScreen<GenericMessage>();
-                lGenericMessage.DisplaySimpleMessage(lMessage, null, null, false, canCancel: true);
+                lGenericMessage.DisplaySimpleMessage(lMessage, null, null, false, lShowButtons: true);
                 UnityEngine.Debug.LogWarning("UIAdvertButton::Showing Failed");
             }
         }

@@ -1,5 +1,3 @@
-using FFClient;
-using FFStandard;
 using GameSparks.Api.Requests;
 using System;
 using UnityEngine;
@@ -419,7 +417,7 @@ public class UILootItem : MonoBehaviour, ISuspendable
                     UIObjectHighlighter.Instance.Hide();
                     OpenNow();
                 }
-                else if (lResponse == PackContentsPopup.eResponseType.Unpack)
+                else if (lResponse == PackContentsPopup.eResponseType.StartUnlock)
                 {
                     if (m_FTUXRequest_CardPack_Complete.IsSequenceComplete == true)
                     {

@@ -1,4 +1,3 @@
-using FFClient;
 using UnityEngine;
 
 /// <summary>

@@ -239,7 +239,7 @@ public class UIPremiumPlayerGrid : UIStoreCardGroup {
     /// <summary>
     /// Runs on club change and rebuilds offers only when the new active club has a deck.
     /// </summary>
-    public void RefreshPremiumCardOffers(ActiveTeamData lActiveTeamData) {
+    public void RefreshPremiumCardOffers(ActiveTeamData lActiveTeamData = null) {
         Deck deck = BigDataController.Instance.PlayerInventory.CardInventory.RetrieveDeck(BigDataController.Instance.PlayerData.ActiveClub.ID);
 
         if ( deck != null ) {

@@ -85,7 +85,7 @@ public class UIProfileDisplay : UIComponent {
 	/// </summary>
 	public void SpawnParticles( CurrencyData.eType lType, int lAmount, Vector3 lFrom, int lRepresentativeAmount ) {
 		if ( gameObject.activeInHierarchy == true ) {
-			UICurrencyDisplay lTarget = lType == CurrencyData.eType.NORMAL ? m_CoinTarget : m_CashTarget;
+			UICurrencyDisplay lTarget = lType == CurrencyData.eType.SOFT ? m_CoinTarget : m_CashTarget;
 
 			// 10 over 3 particles gives 3 each with 1 left, so the last particle carries 4 and the
 			// total stays 10.
@@ -117,7 +117,7 @@ public class UIProfileDisplay : UIComponent {
 		if ( lParticle.CurrencyType == CurrencyData.eType.PREMIUM ) {
 			m_CashTarget.IncreaseFromParticle( lParticle );
 			m_TweenController.PlayTweenGroupForward( "CashBounce" );
-		} else if ( lParticle.CurrencyType == CurrencyData.eType.NORMAL ) {
+		} else if ( lParticle.CurrencyType == CurrencyData.eType.SOFT ) {
 			m_CoinTarget.IncreaseFromParticle( lParticle );
 			m_TweenController.PlayTweenGroupForward( "CoinBounce" );
 		}

@@ -31,7 +31,7 @@ public class UIStarLevelDisplay : MonoBehaviour {
 	/// DisplayedLevel keeps the unclamped value, while display uses 1..5; level 3 gives 0.6, shown
 	/// as 60 or 3.
 	/// </summary>
-	public void SetLevel( int lLevel, bool lForceChange, bool lIsPremiumCard ) {
+	public void SetLevel( int lLevel, bool lForceChange = false, bool lIsPremiumCard = false ) {
 		// Without lForceChange an unchanged level skips the work, including the premium sprite
 		// switch.
 		if ( ( lLevel != DisplayedLevel ) || ( lForceChange == true ) ) {

@@ -217,7 +217,7 @@ namespace BriviRix
             // follow offset on the same side as the rotated view.
             m_FollowOffset.x *= -1.0f;
             transform.RotateAround(Vector3.zero, Vector3.up, 180.0f);
-            SetTargetPosition(m_TargetPosition, immediate: true);
+            SetTargetPosition(m_TargetPosition, lImmediate: true);
         }
 
         private void NormalUpdate()
@@ -234,7 +234,7 @@ namespace BriviRix
                 }
                 else if (!m_Dragging)
                 {
-                    SetTarget(null, immediate: false);
+                    SetTarget(null, lImmediate: false);
                     posInWorld = Vector3.zero;
                     m_Dragging = CastInputToWorld(inputPos, out posInWorld);
                     // The first hit only records the anchor point; movement starts next frame.
@@ -251,7 +251,7 @@ namespace BriviRix
                         // Subtracting moves the camera opposite the finger so the ground appears
                         // to follow it.
                         m_TargetPosition -= m_PanVelocity;
-                        SetTargetPosition(m_TargetPosition, immediate: true);
+                        SetTargetPosition(m_TargetPosition, lImmediate: true);
                     }
                 }
             }
@@ -274,7 +274,7 @@ namespace BriviRix
                     m_PanVelocity = Vector3.zero;
                 }
 
-                SetTargetPosition(m_TargetPosition, immediate: true);
+                SetTargetPosition(m_TargetPosition, lImmediate: true);
             }
         }
 
@@ -317,6 +317,23 @@ namespace BriviRix
 
                 m_Dragging = false;
             }
+        }
+
+        /// <summary>
+        /// The point a pan follows: the touches' average, or the mouse while its button is held.
+        /// </summary>
+        private bool GetPanInput(out Vector3 lInputPos)
+        {
+            lInputPos = Vector3.zero;
+            for (int i = 0; i < Input.touchCount; ++i)
+            {
+                lInputPos += (Vector3)Input.touches[i].position / Input.touchCount;
+            }
+            if (Input.touchCount == 0 && Input.GetMouseButton(0))
+            {
+                lInputPos = Input.mousePosition;
+            }
+            return Input.touchCount > 0 || Input.GetMouseButton(0);
         }
 
         private bool StartOrEndOfTouch()
@@ -384,7 +401,7 @@ namespace BriviRix
 
         public void EncompassPositions(Vector3 lPositionA, Vector3 lPositionB)
         {
-            SetTarget(null, immediate: false);
+            SetTarget(null, lImmediate: false);
 
             Vector3 diff = (lPositionA - lPositionB);
             // Only the X spread is used; half of it plus padding becomes the size, e.g. points 10
@@ -406,7 +423,7 @@ namespace BriviRix
                 // The midpoint is flattened to the floor and shifted on X to allow for the camera
                 // angle.
                 a.x -= m_AutoEncompassOffset;
-                SetTargetPosition(a, immediate: false);
+                SetTargetPosition(a, lImmediate: false);
             }
 
             m_PanVelocity = Vector3.zero;

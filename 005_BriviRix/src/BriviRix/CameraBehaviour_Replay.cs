@@ -60,7 +60,7 @@ namespace BriviRix
 
         public void SetReplayTarget(Transform lTarget)
         {
-            SetTarget(lTarget, immediate: false);
+            SetTarget(lTarget, lImmediate: false);
         }
 
         public void SetReplayPosition(ReplayCameraAnchor lAnchor, Transform lInitialTarget = null)
@@ -82,7 +82,7 @@ namespace BriviRix
 
             if (lInitialTarget != null)
             {
-                SetTarget(lInitialTarget, immediate: true);
+                SetTarget(lInitialTarget, lImmediate: true);
             }
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using IxmeZa;
 using BriviRix.Physics2D;
+using BriviRix.FixedMath.UnityExtension;
 
 namespace BriviRix
 {
@@ -589,7 +590,7 @@ namespace BriviRix
       if (lShow)
       {
         Tutorial.ShowPromptMessage(SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lFtuxStage.PromptHeading), SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lFtuxStage.InstructionPrompt), !lFtuxStage.Shooting);
-        Tutorial.PlayWorldFingerDrag(lPuck.Position.ToWorldVector() , lFtuxStage.FingerDrag);
+        Tutorial.PlayWorldFingerDrag(lPuck.Position.ToWorldSpaceVector3() , lFtuxStage.FingerDrag);
       }
       else
       {

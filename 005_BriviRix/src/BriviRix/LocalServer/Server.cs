@@ -520,8 +520,8 @@ namespace BriviRix.LocalServer
 
 		private void SendEndOfBotMatchResultsToServer()
 		{
-			string GameEndDataJson = FuzzyFullInspector.BigData.Serialization.BigDataUtils.TrySerializeUsingFsSerialiser(GameEndData);
-			string TurnDataJson = FuzzyFullInspector.BigData.Serialization.BigDataUtils.TrySerializeUsingFsSerialiser(TurnData);
+			string GameEndDataJson = BigDataUtils.TrySerializeUsingFsSerialiser(GameEndData);
+			string TurnDataJson = BigDataUtils.TrySerializeUsingFsSerialiser(TurnData);
 			// Trophy changes are suppressed, with a value of 1, until the training camp is
 			// completed.
 			int _suppressTrophyChangeOnMatchComplete = ZenveVio.Singleton<ServerData.ServerDataController>.Instance.PlayerData.Data.TrainingCampCompleted ? 0 : 1;

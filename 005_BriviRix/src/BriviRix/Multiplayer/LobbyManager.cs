@@ -388,15 +388,15 @@ namespace BriviRix.Multiplayer
       Debug.Log("[LobbyManager]::LobbyEvent_OnMatchEnd - Match has ended with lEndType " + lEndType + ". Notifying listeners on event and destroying lobby.");
 
       GameController lGameController = SingletonMonoBehaviour<GameController>.Instance;
-      // Popping the state is skipped on a Normal end, so only Restart, FullReload and FatalError
+      // Popping the state is skipped on a Result end, so only Restart, FullReload and FatalError
       // ends leave the BriviRix state here.
-      if (lGameController.StateStack.Peek() is GameStates.BriviRixGameState && lEndType != LobbyMatch.MatchEndType.Normal)
+      if (lGameController.StateStack.Peek() is GameStates.BriviRixGameState && lEndType != LobbyMatch.MatchEndType.Result)
       {
         //Must pop out of briviRix state on restart or fullReload, to avoid null reference from match becoming null while in state.
         lGameController.StateStack.PopState();
       }
 
-      if (OnMatchEndedWithResult != null && lEndType == LobbyMatch.MatchEndType.Normal)
+      if (OnMatchEndedWithResult != null && lEndType == LobbyMatch.MatchEndType.Result)
       {
         BrivaRo.Metrics.FenmevoMetrics.Instance.LogMatch_Results();
         OnMatchEndedWithResult(lLobbyMatch.MatchResults, m_CurrentLobby.LocalPlayer, m_CurrentLobby.OpponentPlayer);

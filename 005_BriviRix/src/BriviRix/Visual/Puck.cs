@@ -1,5 +1,5 @@
 using BriviRix.FixedMath.UnityExtension;
-using BriviRix.Match;
+using static BriviRix.Match;
 using BriviRix.Teams;
 using IxmeZa;
 using PigeonCoopToolkit.Effects.Trails;

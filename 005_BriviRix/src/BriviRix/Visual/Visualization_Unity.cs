@@ -430,13 +430,13 @@ public class Visualization_Unity : IVisualization, IVisualizationSimulation
         {
             // Empty slots are skipped here and in GetPuckFromID.
             if( puck == null ) continue;
-            puck.UpdatePositionFromSimulation(forceIsResync:true);
+            puck.UpdatePositionFromSimulation(lOverride:true);
         }
 
         foreach( var puck in TeamBPucks )
         {
             if( puck == null ) continue;
-            puck.UpdatePositionFromSimulation(forceIsResync:true);
+            puck.UpdatePositionFromSimulation(lOverride:true);
         }
 
         m_BallObject.UpdatePositionFromSimulation();

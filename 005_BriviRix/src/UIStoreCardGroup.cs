@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// A group of the store: the items of one store front (the store items tagged with its id), laid

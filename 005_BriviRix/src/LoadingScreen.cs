@@ -61,7 +61,7 @@ public class LoadingScreen : UIScreen
 		}
 	}
 
-	public void SetMessageLabel(string lMessage, string lDetail)
+	public void SetMessageLabel(string lMessage, string lDetail = null)
 	{
 		m_MessageLabel.text = lMessage;
 

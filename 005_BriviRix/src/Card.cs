@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 /// </summary>
 [Serializable]
 [JsonObject]
-public class Card : IBigDataItemUpdatable
+public class Card : IBigDataItemUpdatable, ITeamValueCalculable
 {
 	public enum eTier
 	{

@@ -1,8 +1,3 @@
-// The data jobs through BigDataController. Pending with the classes in pending/005_BriviRix/src:
-// they passed in a build where stand-ins took the place of what other issues own (GameController
-// with a settable UtcNow and GenericConfiguration, FenmevoMetrics, UI, the popups and screens
-// BigDataController names, GSInventoryManager, LongTypeConverter, TeamAssetBundles,
-// LocalNotificationManager). Adapt the set-up to the real ones when they build.
 using System.Collections.Generic;
 using EvneDor.StaticDataAPI.Caches;
 using GameSparks.Api.Requests;
@@ -23,17 +18,17 @@ public class PlayerDataTests
 		GSServer.Player.Wallet.AddNumber("Coin", 500).AddNumber("Trophy", 0);
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
+		lGame.enabled = false;
 		lRoot.AddComponent<User>();
 		lRoot.AddComponent<GameSparksManager>();
 		lRoot.AddComponent<LocalNotificationManager>();
 		lRoot.AddComponent<TeamManagementController>();
-		lRoot.AddComponent<FenmevoMetrics>();
 		lRoot.AddComponent<BrivaRo.Metrics.FenmevoMetrics>();
 		lRoot.AddComponent<GSInventoryManager>();
 		lRoot.AddComponent<FenmevoAdsManager>();
 		lRoot.AddComponent<BigDataStorage>();
 		m_Data = lRoot.AddComponent<BigDataController>();
-		lGame.GenericConfiguration = new ServerDataControllerRuntime<GenericConfigDataCache, GenericConfig>().GetData();
+		typeof(GameController).GetProperty("GenericConfiguration").SetValue(lGame, new ServerDataControllerRuntime<GenericConfigDataCache, GenericConfig>().GetData());
 		lGame.GenericConfiguration.Initialize();
 		LeagueConfigUtility.SetConfigs(new ServerDataControllerRuntime<TournamentConfigsDataCache, LeagueConfigServer>().GetData().Configs);
 		m_Data.Init();
@@ -127,7 +122,8 @@ public class PlayerDataTests
 		Assert.True(lCard.HasInjury);
 		Engine.Frame();
 		Assert.True(lCard.HasInjury);
-		GameController.Now = GameController.Now.AddHours(2);
+		System.Reflection.FieldInfo lDelta = typeof(GSTime).GetField("m_ServerTimeDelta", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		lDelta.SetValue(GameController.Instance.GameSparksTime, (long)lDelta.GetValue(GameController.Instance.GameSparksTime) + 2 * 3600 * 1000);
 		Engine.Frame();
 		Assert.False(lCard.HasInjury);
 		Assert.Equal(1, lHealed);
