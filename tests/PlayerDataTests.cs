@@ -14,13 +14,14 @@ public class PlayerDataTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
-		new DeviceAuthenticationRequest().Send(r => { });
-		GSServer.Player.Wallet.AddNumber("Coin", 500).AddNumber("Trophy", 0);
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
 		lGame.enabled = false;
 		lRoot.AddComponent<User>();
-		lRoot.AddComponent<GameSparksManager>();
+		lRoot.AddComponent<GSTime>();
+		GameSparksManager lSparks = lRoot.AddComponent<GameSparksManager>();
+		new DeviceAuthenticationRequest().Send(r => lSparks.authenticationData = r);
+		GSServer.Player.Wallet.AddNumber("Coin", 500).AddNumber("Trophy", 0);
 		lRoot.AddComponent<LocalNotificationManager>();
 		lRoot.AddComponent<TeamManagementController>();
 		lRoot.AddComponent<BrivaRo.Metrics.FenmevoMetrics>();
