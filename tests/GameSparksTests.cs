@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BriviRix.RTDataParsers;
+using Fenmevo.Authentication;
+using Fenmevo.GameSparks.Authentication;
+using GameSparks.Api.Responses;
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
@@ -13,58 +17,75 @@ public class GameSparksTests
 		GSServer.Reset();
 	}
 
-	/// <summary>The scene's GameSparksManager object with the modules the game takes from it.</summary>
+	/// <summary>What the scene holds for sign-in: the GameSparksManager object with its modules, the
+	/// metrics and the AuthenticationManager with the device module.</summary>
 	private static GameSparksManager MakeManager()
 	{
+		new GameObject("Metrics").AddComponent<BrivaRo.Metrics.FenmevoMetrics>();
+		AuthenticationManager lAuthentication = new GameObject("Authentication").AddComponent<AuthenticationManager>();
+		typeof(AuthenticationManager).GetField("m_AuthModules", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(lAuthentication, new BaseAuthModule[] { ScriptableObject.CreateInstance<DeviceAuthModule>() });
 		GameObject lObject = new GameObject("GameSparksManager");
 		lObject.AddComponent<GSTime>();
 		lObject.AddComponent<GSMatchmaking>();
 		return lObject.AddComponent<GameSparksManager>();
 	}
 
-	private static void SignIn(GameSparksManager lManager)
+	/// <summary>Signs in as LoadingTask_Connection does and returns the answer it gets.</summary>
+	private static AuthenticationResponse Authenticate()
 	{
-		bool lSignedIn = false;
-#pragma warning disable 612
-		lManager.AuthenticateWithDevice((lSuccess, lResponse) => lSignedIn = lSuccess);
-#pragma warning restore 612
-		Assert.True(Engine.RunUntil(() => lSignedIn, 10));
+		GSRequestData lRequestData = new GSRequestData();
+		lRequestData.AddString("language", "English");
+		bool lAnswered = false;
+		object lResult = null;
+		SingletonMonoBehaviour<AuthenticationManager>.Instance.Authenticate(lRequestData, lResponse =>
+		{
+			lAnswered = true;
+			lResult = lResponse;
+		});
+		Assert.True(Engine.RunUntil(() => lAnswered, 10));
+		return (AuthenticationResponse)lResult;
+	}
+
+	private static void SignIn()
+	{
+		Assert.False(Authenticate().HasErrors);
 	}
 
 	[Fact]
 	public void DeviceSignInGivesAPlayerIdKeptForTheDevice()
 	{
 		GameSparksManager lManager = MakeManager();
-		SignIn(lManager);
+		AuthenticationResponse lResponse = Authenticate();
+		Assert.False(lResponse.HasErrors);
 		string lUserId = lManager.authenticationData.UserId;
 		Assert.False(string.IsNullOrEmpty(lUserId));
-		Assert.Equal(true, lManager.authenticationData.NewPlayer);
+		Assert.Equal(true, lResponse.NewPlayer);
 
 		// The next session signs in with the device id the first one kept.
 		string lDeviceId = GSServer.LocalDeviceId;
 		GSServer.LocalDeviceId = "another-device";
 		try
 		{
-			SignIn(lManager);
+			lResponse = Authenticate();
 		}
 		finally
 		{
 			GSServer.LocalDeviceId = lDeviceId;
 		}
 		Assert.Equal(lUserId, lManager.authenticationData.UserId);
-		Assert.Equal(false, lManager.authenticationData.NewPlayer);
+		Assert.Equal(false, lResponse.NewPlayer);
 	}
 
 	[Fact]
-	public void DeviceSignInFailsAtOnceWhileGameSparksIsUnavailable()
+	public void DeviceSignInErrorReachesTheCallerWithoutSigningIn()
 	{
+		GameSparksManager lManager = MakeManager();
 		GSServer.SetAvailable(false);
-		bool? lResult = null;
-#pragma warning disable 612
-		MakeManager().AuthenticateWithDevice((lSuccess, lResponse) => lResult = lSuccess);
-#pragma warning restore 612
-		Assert.Equal(false, lResult);
-		Assert.Empty(GSServer.Received);
+		AuthenticationResponse lResponse = Authenticate();
+		Assert.True(lResponse.HasErrors);
+		Assert.Null(lManager.authenticationData);
+		Assert.False(GS.Authenticated);
 	}
 
 	[Fact]
@@ -72,7 +93,7 @@ public class GameSparksTests
 	{
 		GSServer.Clock = () => DateTime.UtcNow.AddHours(1);
 		GameSparksManager lManager = MakeManager();
-		SignIn(lManager);
+		SignIn();
 		GSTime lTime = lManager.GetModule<GSTime>();
 		bool lUpdated = false;
 		Action<GSTime> lOnUpdated = lUpdatedTime => lUpdated = lUpdatedTime == lTime;
@@ -101,7 +122,8 @@ public class GameSparksTests
 	[Fact]
 	public void ServerPlayerDataIsReadBackOnTheNextLoad()
 	{
-		SignIn(MakeManager());
+		MakeManager();
+		SignIn();
 		ServerData.ServerData<ServerData.PlayerDataV2> lSaved = new ServerData.ServerData<ServerData.PlayerDataV2>();
 		lSaved.Data.MatchesPlayedCount = 3;
 		lSaved.Data.FTUXProgress["Intro"] = "Step2";
@@ -126,7 +148,8 @@ public class GameSparksTests
 		Assert.True(Engine.RunUntil(() => lAnswered, 10));
 		Assert.Null(lLoaded);
 
-		SignIn(MakeManager());
+		MakeManager();
+		SignIn();
 		lFresh.Load(lData => lLoaded = lData);
 		Assert.True(Engine.RunUntil(() => lLoaded != null, 10));
 		Assert.False(lLoaded.Data.TrainingCampCompleted);
@@ -137,7 +160,7 @@ public class GameSparksTests
 	public void MatchmakingAnswersNoOpponent()
 	{
 		GameSparksManager lManager = MakeManager();
-		SignIn(lManager);
+		SignIn();
 		bool lAnswered = false;
 		GSRealtimeChannel lChannel = null;
 		string lError = "none";
@@ -156,7 +179,7 @@ public class GameSparksTests
 	public void MatchmakingErrorReachesTheCaller()
 	{
 		GameSparksManager lManager = MakeManager();
-		SignIn(lManager);
+		SignIn();
 		GSServer.OnRequest(".MatchmakingRequest", lRequest => { throw new GSServerException("match", "NO_SKILL_BRACKET"); });
 		string lError = null;
 		lManager.GetModule<GSMatchmaking>().FindMatch("StandardMatch", (lFoundChannel, lFoundError) => lError = lFoundError);
