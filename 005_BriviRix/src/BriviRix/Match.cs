@@ -899,10 +899,10 @@ namespace BriviRix
             }
 
             private void RunPreviewTask(Player.Shot lShotPreviewData, int lPuckID) {
+                // The counter is raised before Task.Run, so no second task starts on the same
+                // simulation copy while this one runs.
+                Interlocked.Increment(ref m_PendingCount);
                 Task task = Task.Run(() => {
-                    // The counter is raised inside the task, not before Task.Run, so a second call
-                    // on the same frame can still start another task.
-                    Interlocked.Increment(ref m_PendingCount);
                     List<ShotPreviewPoints> points = new List<ShotPreviewPoints>();
                     ShotPreviewProcessor.StartSimulateInputPreview(m_Simulation, Context, lShotPreviewData, lPuckID, points);
                     OnShotPreviewCalculated(points);
@@ -2270,8 +2270,8 @@ namespace BriviRix
             }
 
             private void RunPreviewTask(Player.Shot lShotPreviewData, int lPuckID) {
+                Interlocked.Increment(ref m_PendingCount);
                 Task task = Task.Run(() => {
-                    Interlocked.Increment(ref m_PendingCount);
                     List<ShotPreviewPoints> points = new List<ShotPreviewPoints>();
                     ShotPreviewProcessor.StartSimulateInputPreview(m_Simulation, Context, lShotPreviewData, lPuckID, points);
                     OnShotPreviewCalculated(points);
