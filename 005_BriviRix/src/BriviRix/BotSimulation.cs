@@ -141,11 +141,10 @@ namespace BriviRix
             // false.
             Interlocked.Exchange(ref m_PendingCount, 0);
 
+			// Incremented before Task.Run, so Idle reads false from here until the task ends.
+			Interlocked.Increment(ref m_PendingCount);
 			Task lTask = Task.Run(() =>
 			{
-				// Incremented inside the task, so Idle can still read true for a moment between
-				// Task.Run and the task starting.
-				Interlocked.Increment(ref m_PendingCount);
 				while (lThink != null)
 				{
 					if (lThink.MoveNext())
