@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 
-using BrivaRo.SuperRwdCurrency;
 
 using UnityEngine;
 
-using GSStore = BrivaRo.GameSparksStore;
 
 /// <summary>
 /// Currency storefront that builds the tiles and handles purchase confirmation, the result and
@@ -90,7 +88,7 @@ public class UICurrencyStoreGroup : UIStoreCardGroup
         SingletonMonoBehaviour<SuspensionController>.Instance.BlockRestart = false;
         var lItem = SingletonMonoBehaviour<FenmevoGSStoreManager>.Instance.FindItem(lItemID);
 
-        if (lPurchaseStatus == GSStore.eStoreStatus.SUCCESS)
+        if (lPurchaseStatus == GSStore.eStoreStatus.Success)
         {
             // Let the popup handle what's next
             m_ConfirmPopup.HideMenuWithoutCallback();

@@ -1,7 +1,7 @@
 using BrivaRo.FFBundleManager;
 
 using GameSparks.Api.Requests;
-using BrivaRo.GameSparksStore;
+using GSStore;
 
 using UnityEngine;
 
@@ -122,7 +122,7 @@ public class UITeamStoreCard : MonoBehaviour
     {
         if (m_TweenGroupController.DoesGroupExist("ShineAnimation"))
         {
-            m_TweenGroupController.PlayTweenGroupForward("ShineAnimation");
+            m_TweenGroupController.PlayTweenGroupForward("ShineAnimation", false);
         }
     }
 
