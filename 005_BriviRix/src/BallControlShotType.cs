@@ -1,5 +1,4 @@
 using System;
-using ZenveVio.Fabric;
 using UnityEngine;
 using BriviRix;
 

@@ -1,4 +1,3 @@
-using BrivaRo.MonoBehaviourExtension;
 using BriviRix;
 using Newtonsoft.Json;
 using UnityEngine;

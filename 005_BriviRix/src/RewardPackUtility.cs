@@ -117,6 +117,14 @@ public static class RewardPackUtility
 	}
 
 	/// <summary>
+	/// The same for an item of the EvneDor store, by its name.
+	/// </summary>
+	public static BoosterPack GetPackForStoreItem(EvneDor.Store.Core.StoreItem lItem)
+	{
+		return lItem == null ? null : GetPackForShortCode(lItem.Name);
+	}
+
+	/// <summary>
 	/// The packs bundled in a store item, by the bundled good's short code.
 	/// </summary>
 	public static Dictionary<string, BoosterPack> GetPacksFromStoreItemBundledItems(GSStore.StoreItem lItem)

@@ -1,5 +1,5 @@
 using UnityEngine;
-using BrivaRo.Physics2D;
+using BriviRix.FixedMath;
 
 [CreateAssetMenu(fileName = "ScenarioData.asset", menuName = "Fenmevo/Tutorial Scenario")]
 public class ScenarioData : ScriptableObject

@@ -80,7 +80,7 @@ public class UIPlayFFSound : MonoBehaviour
     void OnTriggerTweenStarted(int lTweenIndex, TweenGroupController.Direction lDirection)
     {
         // Only the configured tween index fires, and only when it plays forwards, not in reverse.
-        if (lTweenIndex == m_TweenTriggerIndex && lDirection == TweenGroupController.Direction.Play)
+        if (lTweenIndex == m_TweenTriggerIndex && lDirection == TweenGroupController.Direction.Forward)
         {
             PlaySound();
         }

@@ -17,7 +17,7 @@ public class UIPlayerCardStoreGroup : UIStoreCardGroup
     /// Cleanup empties m_CardObjects before RefreshOffers, so RefreshOffers does not re-init stale
     /// widgets. PopulateActiveCards then builds one widget per offer.
     /// </summary>
-    public override void Init(FenmevoStoreManager lStoreManager)
+    public override void Init(FenmevoGSStoreManager lStoreManager)
     {
         base.Init(lStoreManager);
         SetName(SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.Players));

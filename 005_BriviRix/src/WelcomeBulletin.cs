@@ -12,7 +12,7 @@ public class WelcomeBulletin : BulletinPopup
 		base.ShowMenu();
 
 		// Plays the bulletin tween group after the base show has run.
-		m_TweenGroupController.PlayTweenGroupForward(TweenGroupController.eType.BULLETIN_POPUP, false, true);
+		m_TweenGroupController.PlayTweenGroupForward("BULLETIN_POPUP", false, true);
 	}
 	
 	public void ButtonEvent_OkButton()

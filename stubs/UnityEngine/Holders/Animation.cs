@@ -78,6 +78,7 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { m_Floats[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Floats[id] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
+		public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 
 		public float GetFloat(int id)
