@@ -14,6 +14,14 @@ public class PlayerDataTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
+		// Handlers an earlier test's scene left on the game-wide inventory events go with that scene.
+		foreach (System.Reflection.FieldInfo lField in typeof(InventoryEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+		{
+			if (typeof(System.Delegate).IsAssignableFrom(lField.FieldType))
+			{
+				lField.SetValue(InventoryEvents.Instance, null);
+			}
+		}
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
 		lGame.enabled = false;
