@@ -252,7 +252,8 @@ namespace UnityEngine
 
 	public static class JsonUtility
 	{
-		/// <summary>Unity's rules: fields only, public or [SerializeField], not [NonSerialized]; engine object references left out.</summary>
+		/// <summary>Unity's rules: fields only, public or [SerializeField], not [NonSerialized]; engine object references left out,
+		/// except assets (ScriptableObjects), which a file holds inline as it does arrays of them.</summary>
 		class UnityContractResolver : DefaultContractResolver
 		{
 			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -261,7 +262,7 @@ namespace UnityEngine
 				for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
 					lMembers.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(f => !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-							&& !typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
+							&& (!typeof(Object).IsAssignableFrom(f.FieldType) || typeof(ScriptableObject).IsAssignableFrom(f.FieldType)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
 				return lMembers;
 			}
 
