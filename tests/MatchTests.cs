@@ -22,8 +22,8 @@ public class MatchTests
 	{
 		Engine.Reset();
 		GSServer.Reset();
-		// What an earlier test left queued to save goes with it.
-		typeof(GameSparksUserData).GetMethod("ClearQueue", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		// Saves an earlier test left waiting for an answer the reset server will never give go with it.
+		typeof(GameSparksUserData).GetField("m_RequestList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Stands in for the match's art: records each event and runs its callbacks (not the skip ones) a frame later.</summary>

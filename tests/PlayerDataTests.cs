@@ -14,7 +14,9 @@ public class PlayerDataTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
-		// Handlers an earlier test's scene left on the game-wide inventory events go with that scene.
+		// Handlers an earlier test's scene left on the game-wide inventory events, and its saves still waiting for an
+		// answer the reset server will never give, go with that scene.
+		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		foreach (System.Reflection.FieldInfo lField in typeof(InventoryEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
 		{
 			if (typeof(System.Delegate).IsAssignableFrom(lField.FieldType))
