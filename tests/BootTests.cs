@@ -40,6 +40,16 @@ public class BootTests
 			"B.Lost True", "B.Pop", "A.Gain False" }, RecordingState.s_Calls);
 		Assert.Same(lLoading, lStack.Peek());
 		Assert.True(lFrontEnd == null);
+
+		// A restart clears the stack from the top down, and no state regains focus on the way.
+		RecordingState.s_Calls.Clear();
+		RecordingState lMatch = FFStates.State.CreateState<RecordingState>(lStack, null);
+		lMatch.name = "C";
+		lStack.PushState(lMatch);
+		RecordingState.s_Calls.Clear();
+		lStack.ClearStates();
+		Assert.Equal(new[] { "C.Lost True", "C.Pop", "A.Lost True", "A.Pop" }, RecordingState.s_Calls);
+		Assert.Null(lStack.Peek());
 	}
 
 	[Fact]
