@@ -241,7 +241,7 @@ namespace BriviRix
                 EventProgress = lEventProgress;
                 EventLevel = lEventLevel;
             }
-            public CURRENCY_CONTAINER(GameSparks.Core.GSData lCurrencyData)
+            public CURRENCY_CONTAINER(global::GameSparks.Core.GSData lCurrencyData)
             {
                 // A key that is missing or holds no integer falls back to 0, so an old or new
                 // snapshot never throws on absent currencies.
@@ -277,7 +277,7 @@ namespace BriviRix
             /// Unlike the currency container, this constructor reads the fields without defaults,
             /// and .Value throws if Delta or Quantity is missing.
             /// </summary>
-            public VIRTUAL_GOOD_CHANGE(GameSparks.Core.GSData lVirtualGoodChangeData)
+            public VIRTUAL_GOOD_CHANGE(global::GameSparks.Core.GSData lVirtualGoodChangeData)
             {
                 ShortCode = lVirtualGoodChangeData.GetString("ShortCode");
                 Delta = lVirtualGoodChangeData.GetInt("Delta").Value;
@@ -450,7 +450,7 @@ namespace BriviRix
         {
             // PlayerATurnData and PlayerBTurnData must not be null here, because they are
             // dereferenced without a check, unlike in ToString.
-            return lActivePlayer == Match.PlayerID.PlayerA ? PlayerATurnData.ShotData : PlayerBTurnData.ShotData;
+            return lActivePlayer == Match.PlayerID.A ? PlayerATurnData.ShotData : PlayerBTurnData.ShotData;
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace BriviRix
         /// </summary>
         public NudgeData[] GetNudgeData(Match.PlayerID lActivePlayer)
         {
-            return lActivePlayer == Match.PlayerID.PlayerA ? PlayerBTurnData.NudgeData : PlayerATurnData.NudgeData;
+            return lActivePlayer == Match.PlayerID.A ? PlayerBTurnData.NudgeData : PlayerATurnData.NudgeData;
         }
 
         public void Validate()

@@ -122,6 +122,7 @@ namespace GameSparks.Core
 			GS.Instance.AuthToken = null;
 			GS.Instance.Available = true;
 			GameSparksRTUnity.ResetSessions();
+			GameSparks.Unity.GSPump.Forget();
 			BuiltIns();
 		}
 
@@ -372,6 +373,16 @@ namespace GameSparks.Core
 				Player.DocTimestamps.Clear();
 				return null;
 			});
+			On("SetPlayerServerData", lRequest =>
+			{
+				Player.ServerData[lRequest.GetString("DataType") ?? ""] = lRequest.GetString("Data");
+				return null;
+			});
+			On("GetPlayerServerData", lRequest =>
+			{
+				string lDoc;
+				return Player.ServerData.TryGetValue(lRequest.GetString("DataType") ?? "", out lDoc) ? new GSRequestData().AddString("Data", lDoc) : null;
+			});
 			On("ResetPlayerServerData", lRequest =>
 			{
 				List<string> lCleared = new List<string>(Player.ServerData.Keys);
@@ -573,6 +584,16 @@ namespace GameSparks.Unity
 				UnityEngine.Object.DontDestroyOnLoad(lObject);
 				s_Pump = lObject.AddComponent<GSPump>();
 			}
+		}
+
+		/// <summary>Drops the pump (one made while the engine was resetting is no longer in its loop); the next answer makes a new one.</summary>
+		internal static void Forget()
+		{
+			if (s_Pump != null)
+			{
+				UnityEngine.Object.Destroy(s_Pump.gameObject);
+			}
+			s_Pump = null;
 		}
 
 		private void Update()
