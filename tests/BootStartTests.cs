@@ -7,12 +7,20 @@ using Xunit;
 /// The start as the host runs it (host/Scene.cs): the landing scene, the main scene, the eleven
 /// loading tasks, then the front end, against the in-process GameSparks stand-in.
 /// </summary>
-public class BootStartTests
+public class BootStartTests : System.IDisposable
 {
 	public BootStartTests()
 	{
 		Engine.Reset();
 		GSServer.Reset();
+	}
+
+	/// <summary>
+	/// The game's save queue is static: the saves a boot started are answered before the next test.
+	/// </summary>
+	public void Dispose()
+	{
+		Engine.RunUntil(() => !GameSparksUserData.HasActiveRequests() && !GameSparksUserData.HasQueuedRequests(), 300);
 	}
 
 	static FFStates.State Top
