@@ -289,10 +289,6 @@ public class FacebookLoginManager : MonoBehaviour
                 PlayerPrefs.SetString("FacebookUserURL", string.Empty);
                 PlayerPrefs.SetString("FacebookName", string.Empty);
                 PlayerPrefs.Save();
-                if(SingletonMonoBehaviour<LobbyController>.Instance.LocalPlayer != null)
-                {
-                    (SingletonMonoBehaviour<LobbyController>.Instance.LocalPlayer as PlayerLocal).RefreshPlayerName();
-                }
                 m_FacebookConnectedAuthToken = null;
                 m_FacebookConnectedUserId = null;
                 callback(true);

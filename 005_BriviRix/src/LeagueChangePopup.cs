@@ -28,7 +28,7 @@ public class LeagueChangePopup : UIPopup
     [SerializeField]
     private GameObject m_RelegationParticles = default( GameObject );
 
-    private PlayerBase m_Winner;
+    private BriviRix.Player m_Winner;
 
     private string m_HeaderString;
 
@@ -48,10 +48,10 @@ public class LeagueChangePopup : UIPopup
 
         // Subscribed on every enable and never removed here, so repeated enables add the handler
         // again.
-        WindowMarker.OnIntroComplete += OnIntroComplete;
+        ((TweenedPopupMarker)WindowMarker).OnIntroComplete += OnIntroComplete;
     }
 
-    public void DisplayPromotion( LeagueConfig lToLeague, PlayerBase lWinner, Action lOnHideCallback = null )
+    public void DisplayPromotion( LeagueConfig lToLeague, BriviRix.Player lWinner, Action lOnHideCallback = null )
     {
         // ShowMenu runs first so the content set below is filled in while the window plays its
         // intro.
@@ -60,7 +60,7 @@ public class LeagueChangePopup : UIPopup
         m_OnHideCallback = lOnHideCallback;
 
         m_PromotionParticle.SetActive(true);
-        GameHUD.Instance.HideMenu();
+        SingletonMonoBehaviour< UI >.Instance.GetScreen< BriviRix.GameHUDController >().HideMenu();
         m_PromotionDisplay.SetActive( true );
         m_RelegationDisplay.SetActive( false );
 
@@ -75,7 +75,7 @@ public class LeagueChangePopup : UIPopup
         SingletonMonoBehaviour< UI >.Instance.SetSprite( m_LeagueSprite, lToLeague.TrophySprite );
     }
 
-    public void DisplayRelegation( LeagueConfig lToLeague, PlayerBase lWinner, Action lOnHideCallback = null )
+    public void DisplayRelegation( LeagueConfig lToLeague, BriviRix.Player lWinner, Action lOnHideCallback = null )
     {
         ShowMenu();
 
@@ -84,7 +84,7 @@ public class LeagueChangePopup : UIPopup
         m_OnHideCallback = lOnHideCallback;
 
         m_RelegationParticles.SetActive(true);
-        GameHUD.Instance.HideMenu();
+        SingletonMonoBehaviour< UI >.Instance.GetScreen< BriviRix.GameHUDController >().HideMenu();
 
         m_HeaderDisplay.Hide();
         m_HeaderString = SingletonMonoBehaviour< LocalisationManager >.Instance.GetLocalisation( LocalisationEnum.DemotionTitle );
