@@ -360,7 +360,7 @@ public class UIPlayerCardBasic : MonoBehaviour
                 // they are not null-checked.
                 m_DuplicateBarFillSprite.gameObject.SetActive(true);
 
-                UI.Instance.SetSprite(m_DuplicateBarFillSprite, UITierValueUtility.UpgradeBar.GetForPlayerLevel(Card.Level));
+                UI.Instance.SetSprite(m_DuplicateBarFillSprite, UITierValueUtility.UpgradeBar.GetForCardTier(Card.Tier));
 
                 if (Card.IsAtMaxLevel == true)
                 {
@@ -368,7 +368,7 @@ public class UIPlayerCardBasic : MonoBehaviour
                     // max-level text instead of a count.
                     m_DuplicateBar.value = 1.0f;
                     m_DuplicateLabel.text = LocalisationManager.Instance.GetLocalisation(LocalisationEnum.MaxLevel);
-                    UI.Instance.SetSprite(m_DuplicateBarArrow, UITierValueUtility.UpgradeArrow.GetForPlayerLevel(Card.Level));
+                    UI.Instance.SetSprite(m_DuplicateBarArrow, UITierValueUtility.UpgradeArrow.GetForCardTier(Card.Tier));
                 }
                 else
                 {
@@ -376,7 +376,7 @@ public class UIPlayerCardBasic : MonoBehaviour
                     // duplicatesNeeded of zero would produce an infinite or NaN fill.
                     m_DuplicateBar.value = (float)Card.DuplicateCount / (float)lUpgradeStatus.duplicatesNeeded;
                     m_DuplicateLabel.text = string.Format("{0}/{1}", Card.DuplicateCount, lUpgradeStatus.duplicatesNeeded);
-                    UI.Instance.SetSprite(m_DuplicateBarArrow, UITierValueUtility.UpgradeArrow.GetForPlayerLevel(Card.Level));
+                    UI.Instance.SetSprite(m_DuplicateBarArrow, UITierValueUtility.UpgradeArrow.GetForCardTier(Card.Tier));
                 }
             }
             else
@@ -393,7 +393,7 @@ public class UIPlayerCardBasic : MonoBehaviour
     {
         if (m_BadgeSprite != null)
         {
-            UI.Instance.SetSprite(m_BadgeSprite, UITierValueUtility.PlayerBadge.GetForPlayerLevel(Card.Level));
+            UI.Instance.SetSprite(m_BadgeSprite, UITierValueUtility.PlayerBadge.GetForCardTier(Card.Tier));
             // An injured card tints the badge red when problem tinting is enabled.
             m_BadgeSprite.color = Card.Injury != null && m_TintForProblems == true ? Color.red : Color.white;
         }
