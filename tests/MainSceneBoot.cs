@@ -12,6 +12,7 @@ static class MainSceneBoot
 	{
 		Engine.Reset();
 		GSServer.Reset();
+		DropInventoryHandlers();
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
 		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
 		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
@@ -19,6 +20,27 @@ static class MainSceneBoot
 		Scene.Start();
 		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.StateStack.Peek() is FrontEndState
 			&& UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+	}
+
+	/// <summary>The handlers a scene put on the game-wide inventory events (not reset with the engine).</summary>
+	public static void DropInventoryHandlers()
+	{
+		foreach (System.Reflection.FieldInfo lField in typeof(InventoryEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+		{
+			if (typeof(System.Delegate).IsAssignableFrom(lField.FieldType))
+			{
+				lField.SetValue(InventoryEvents.Instance, null);
+			}
+		}
+	}
+
+	/// <summary>Gives the player the starter pack's deck and makes its club the active one, without
+	/// the menu panels' refreshes (the scene lacks their card art).</summary>
+	public static void GiveDeck()
+	{
+		DropInventoryHandlers();
+		RewardPackUtility.GetPackOpeningResults(new StarterPack());
+		BigDataController.Instance.PlayerData.SetActiveClub(1, string.Empty);
 	}
 
 	/// <summary>Sets a serialized field as the scene would hold it.</summary>
