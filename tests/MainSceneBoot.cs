@@ -8,7 +8,9 @@ using Xunit;
 /// </summary>
 static class MainSceneBoot
 {
-	public static void ToMainMenu()
+	/// <summary>lSceneBuilt runs once the main scene is built and awake, before its first frame, to give
+	/// its objects what a test's scene holds.</summary>
+	public static void ToMainMenu(System.Action lSceneBuilt = null)
 	{
 		Engine.Reset();
 		GSServer.Reset();
@@ -18,6 +20,19 @@ static class MainSceneBoot
 		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
 		GSServer.Players.Add(lPlayer);
 		Scene.Start();
+		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> lOnLoaded = null;
+		lOnLoaded = (lScene, lMode) =>
+		{
+			if (lScene.buildIndex == 1)
+			{
+				UnityEngine.SceneManagement.SceneManager.sceneLoaded -= lOnLoaded;
+				if (lSceneBuilt != null)
+				{
+					lSceneBuilt();
+				}
+			}
+		};
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += lOnLoaded;
 		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.StateStack.Peek() is FrontEndState
 			&& UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
 	}
