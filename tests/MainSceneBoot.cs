@@ -10,7 +10,7 @@ static class MainSceneBoot
 {
 	/// <summary>lSceneBuilt runs once the main scene is built and awake, before its first frame, to give
 	/// its objects what a test's scene holds.</summary>
-	public static void ToMainMenu(System.Action lSceneBuilt = null)
+	public static void ToMainMenu(System.Action lSceneBuilt = null, System.Action<GSPlayer> lPlayerSetUp = null)
 	{
 		Engine.Reset();
 		GSServer.Reset();
@@ -18,6 +18,10 @@ static class MainSceneBoot
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
 		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
 		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
+		if (lPlayerSetUp != null)
+		{
+			lPlayerSetUp(lPlayer);
+		}
 		GSServer.Players.Add(lPlayer);
 		Scene.Start();
 		UnityEngine.Events.UnityAction<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> lOnLoaded = null;
