@@ -15,6 +15,8 @@ static class MainSceneBoot
 		Engine.Reset();
 		GSServer.Reset();
 		DropInventoryHandlers();
+		// The debug console's entries an earlier scene's objects registered.
+		((System.Collections.IList)typeof(MoonBug).GetField("s_Entries", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
 		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
 		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
