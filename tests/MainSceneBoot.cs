@@ -15,6 +15,8 @@ static class MainSceneBoot
 		Engine.Reset();
 		GSServer.Reset();
 		DropInventoryHandlers();
+		// The save requests an earlier scene left queued.
+		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		// The debug console's entries an earlier scene's objects registered.
 		((System.Collections.IList)typeof(MoonBug).GetField("s_Entries", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };

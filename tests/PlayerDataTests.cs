@@ -22,6 +22,8 @@ public class PlayerDataTests
 				lField.SetValue(InventoryEvents.Instance, null);
 			}
 		}
+		// And the save requests it left queued.
+		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
 		lGame.enabled = false;
