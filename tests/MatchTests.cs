@@ -170,15 +170,17 @@ public class MatchTests
 	public void ABotMatchRunsFromShotsToGoalsAndAResultTheSameShotsGivingTheSameHash()
 	{
 		BootToFrontEnd();
-		// As BotStandardLobbyMatch: a match id, the opponent a simulated bot with the settings LobbyManager builds.
-		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "2-2-1", "DF", "DF", "MF", "MF", "ST"), Side("B", "2-2-1", "DF", "DF", "MF", "MF", "ST"), 7, 0, null);
-		Player_SimulatedBot.Settings lBot = new Player_SimulatedBot.Settings { Accuracy = (FpValue)0.9, ShotThinkTimeMin = (FpValue)0.5, ShotThinkTimeMax = FpValue.one, MaxPositionalNudges = 1, MaxShotBlockingNudges = 1 };
+		// As BotStandardLobbyMatch: a match id, the opponent a simulated bot with the settings LobbyManager builds;
+		// it does not nudge, so that a copy of the simulation can tell what a local shot makes.
+		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "2-2-1", "DF", "DF", "MF", "MF", "ST"), Side("B", "2-2-1", "DF", "DF", "MF", "MF", "ST"), 1, 0, null);
+		Player_SimulatedBot.Settings lBot = new Player_SimulatedBot.Settings { Accuracy = (FpValue)0.9, ShotThinkTimeMin = (FpValue)0.5, ShotThinkTimeMax = FpValue.one, MaxPositionalNudges = 0, MaxShotBlockingNudges = 0 };
 		GSServer.On("EndActiveMatch", r => new GSRequestData("{\"CurrencyOLD\":{},\"CurrencyNEW\":{},\"VirtualGoodsChanges\":[],\"MatchDurationSeconds\":60}"));
 		Vis lVis = NewVis();
 		string lFirst = Play(Match.GameCategory.Regular, lData, "bot-match", -1, lBot, lVis);
 
-		// Turns went both ways, and the result is the goals the shots made, the bot's and the local ones (each
-		// one the copy showed scoring did score, checked in Play).
+		// Turns went both ways, a local shot the copy showed scoring scored (checked in Play), and the result is
+		// the goals the shots made.
+		Assert.Contains("A", lFirst.Split(' ').Skip(2));
 		Assert.Contains("Event_BeginReadInput A A False", lVis.Log);
 		Assert.Contains("Event_BeginReadInput A B False", lVis.Log);
 		string[] lScore = lFirst.Split(' ')[0].Split('-');
