@@ -6,6 +6,7 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using ZenveVio;
+using ZenveVio.InterfaceSupport;
 using AdvancedInspector;
 
 /// <summary>
@@ -318,7 +319,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
     {
         if (lChallengeEventsData != null)
         {
-            GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
+            GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
             lUIGameObject
                 .UnknownReceiver<ChallengeEventsUI>((ChallengeEventsUI lReciver) =>
                 {
@@ -349,7 +350,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
 
     public void UpdateEventUI(int lAmount, bool lOpponent)
     {
-        GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
+        GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
         if (lAmount == 0)
         {
             lUIGameObject.UnknownReceiver<ChallengeEventsProfileIcon>((ChallengeEventsProfileIcon lReciver) =>
