@@ -6,7 +6,6 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using ZenveVio;
-using ZenveVio.InterfaceSupport;
 using AdvancedInspector;
 
 /// <summary>
@@ -319,7 +318,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
     {
         if (lChallengeEventsData != null)
         {
-            GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
+            GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
             lUIGameObject
                 .UnknownReceiver<ChallengeEventsUI>((ChallengeEventsUI lReciver) =>
                 {
@@ -350,7 +349,7 @@ public class ChallengeEventsManager : SingletonMonoBehaviour<ChallengeEventsMana
 
     public void UpdateEventUI(int lAmount, bool lOpponent)
     {
-        GameObject lUIGameObject = UI.Instance.gameObject.GetRoot();
+        GameObject lUIGameObject = NGUITools.GetRoot(UI.Instance.gameObject);
         if (lAmount == 0)
         {
             lUIGameObject.UnknownReceiver<ChallengeEventsProfileIcon>((ChallengeEventsProfileIcon lReciver) =>

@@ -6,7 +6,6 @@ using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using ZenveVio;
-using ZenveVio.InterfaceSupport;
 
 namespace BrivaRo.KoS
 {    
