@@ -1,0 +1,34 @@
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Local notifications in the booted game (host/Scene.cs): a publisher's reminders are scheduled when the
+/// game is suspended.
+/// </summary>
+public class LocalNotificationTests
+{
+	public LocalNotificationTests()
+	{
+		Engine.Reset();
+		GSServer.Reset();
+	}
+
+	[Fact]
+	public void SuspendingTheGameSchedulesTheComeBackReminder()
+	{
+		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
+		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
+		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
+		GSServer.Players.Add(lPlayer);
+		Scene.Start();
+		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		DelayedLocalNotifications lReminders = new GameObject("Reminders").AddComponent<DelayedLocalNotifications>();
+		JsonUtility.FromJsonOverwrite("{\"m_Notifications\":[{\"m_NotificationId\":\"ComeBack3\",\"m_MessageSubject\":\"NotificationMsg_LongBreak\",\"m_MessageBody\":\"NotificationMsg_LongBreak\",\"m_DaysToNotify\":3}]}", lReminders);
+		Engine.Frame();
+
+		Engine.Pause(true);
+
+		Assert.Contains(UTNotifications.Manager.Instance.ScheduledNotifications, lScheduled => lScheduled.userData[Notification.METRIC_USER_DATA_KEY] == "ComeBack3");
+	}
+}
