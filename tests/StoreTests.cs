@@ -80,22 +80,6 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void CoinPurchaseSpendsCoins()
-	{
-		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
-		{
-			string lCurrency = lRequest.GetString("currencyShortCode");
-			GSServer.Player.Wallet.AddNumber(lCurrency, (long)GSServer.Player.Wallet.GetLong(lCurrency) - 120 * (long)lRequest.GetLong("quantity"));
-			return new GSData();
-		});
-
-		Buy("KIT_RED");
-
-		Assert.Equal(new[] { GSStore.eStoreStatus.Success }, m_Results);
-		Assert.Equal(380, GSServer.Player.Wallet.GetLong("COINS"));
-	}
-
-	[Fact]
 	public void CoinPurchaseWithoutEnoughCoinsReportsInsufficientFunds()
 	{
 		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest => { throw new GSServerException("currencyShortCode", "INSUFFICIENT_FUNDS"); });
@@ -103,5 +87,43 @@ public class StoreTests
 		Buy("KIT_RED");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.InsufficentFunds }, m_Results);
+	}
+}
+
+/// <summary>
+/// The game's own store (FenmevoGSStoreManager) in the booted game (host/Scene.cs).
+/// </summary>
+public class GameStoreTests
+{
+	public GameStoreTests()
+	{
+		Engine.Reset();
+		GSServer.Reset();
+	}
+
+	[Fact]
+	public void CoinPurchaseSpendsTheWalletsCoins()
+	{
+		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
+		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
+		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
+		lPlayer.Wallet.AddNumber("Coin", 500);
+		GSServer.Players.Add(lPlayer);
+		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
+		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
+		{
+			string lCurrency = lRequest.GetString("currencyShortCode");
+			GSServer.Player.Wallet.AddNumber(lCurrency, (long)GSServer.Player.Wallet.GetLong(lCurrency) - 120 * (long)lRequest.GetLong("quantity"));
+			return new GSRequestData().AddObject("scriptData", new GSRequestData().AddObject("CurrencyNEW", GSServer.Player.Wallet));
+		});
+		Scene.Start();
+		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		GSStore.eStoreStatus? lResult = null;
+
+		FenmevoGSStoreManager.Instance.Purchase("KIT_RED", 1, (lItemID, lStatus, lData) => lResult = lStatus, "store");
+		Assert.True(Engine.RunUntil(() => lResult != null, 300));
+
+		Assert.Equal(GSStore.eStoreStatus.Success, lResult);
+		Assert.Equal(380, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
 	}
 }
