@@ -31,25 +31,20 @@ public class RewardedAdvertTests
 {
 	public RewardedAdvertTests()
 	{
-		Engine.Reset();
-		GameSparks.Core.GSServer.Reset();
+		GameBoot.Reset();
 	}
 
 	[Fact]
 	public void RewardedAdvertGrantsItsCoinsThroughTheAdsManager()
 	{
-		GameSparks.Core.GSPlayer lPlayer = new GameSparks.Core.GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GameSparks.Core.GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		lPlayer.Wallet.AddNumber("Coin", 100);
-		GameSparks.Core.GSServer.Players.Add(lPlayer);
+		GameBoot.ReturningPlayer().Wallet.AddNumber("Coin", 100);
 		GameSparks.Core.GSServer.On("AdvertStart", lRequest => new GameSparks.Core.GSRequestData().AddString("AdvertKey", "advert-1"));
 		GameSparks.Core.GSServer.On("AdvertCompleteNext", lRequest => lRequest.GetString("AdvertKey") != "advert-1" ? null : new GameSparks.Core.GSRequestData()
 			.AddNumber("CurrencyRewardSoft", 50).AddObject("CurrencyNEW", new GameSparks.Core.GSRequestData().AddNumber("Coin", 150)));
 		Scene.Start();
 		GameSparks.Core.GSServer.AuthScriptData.AddJSONStringAsObject("configData", "{ \"ActiveConfig\": true, \"MinimumClientVersion\": \"1.0.0\", "
 			+ "\"Android_MinimumClientVersion\": \"1.0.0\", \"AdvertData\": { \"FreeCoins\": { \"RefreshMinutes\": 60 } }, \"FacebookReward\": {}, \"StoreFlags\": { \"StartDay\": 0, \"Days\": [] } }");
-		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		GameBoot.ToMainMenu();
 		bool? lSuccess = null;
 		int lCoins = 0;
 

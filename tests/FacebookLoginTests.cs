@@ -11,8 +11,7 @@ public class FacebookLoginTests : System.IDisposable
 {
 	public FacebookLoginTests()
 	{
-		Engine.Reset();
-		GSServer.Reset();
+		GameBoot.Reset();
 	}
 
 	/// <summary>The Facebook stand-in keeps its session; later tests start signed out.</summary>
@@ -24,12 +23,9 @@ public class FacebookLoginTests : System.IDisposable
 	[Fact]
 	public void FacebookLoginLinksThePlayerAndFetchesTheProfilePicture()
 	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		GSServer.Players.Add(lPlayer);
+		GSPlayer lPlayer = GameBoot.ReturningPlayer();
 		Scene.Start();
-		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		GameBoot.ToMainMenu();
 		string lPictureUrl = null;
 		System.Action<string, string> lOnName = (lName, lUrl) => lPictureUrl = lUrl;
 		ProfilePicHandler.OnPlayerNameUpdated += lOnName;

@@ -10,19 +10,15 @@ public class LocalNotificationTests
 {
 	public LocalNotificationTests()
 	{
-		Engine.Reset();
-		GSServer.Reset();
+		GameBoot.Reset();
 	}
 
 	[Fact]
 	public void SuspendingTheGameSchedulesTheComeBackReminder()
 	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		GSServer.Players.Add(lPlayer);
+		GameBoot.ReturningPlayer();
 		Scene.Start();
-		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		GameBoot.ToMainMenu();
 		DelayedLocalNotifications lReminders = new GameObject("Reminders").AddComponent<DelayedLocalNotifications>();
 		JsonUtility.FromJsonOverwrite("{\"m_Notifications\":[{\"m_NotificationId\":\"ComeBack3\",\"m_MessageSubject\":\"NotificationMsg_LongBreak\",\"m_MessageBody\":\"NotificationMsg_LongBreak\",\"m_DaysToNotify\":3}]}", lReminders);
 		Engine.Frame();

@@ -97,18 +97,13 @@ public class GameStoreTests
 {
 	public GameStoreTests()
 	{
-		Engine.Reset();
-		GSServer.Reset();
+		GameBoot.Reset();
 	}
 
 	[Fact]
 	public void CoinPurchaseSpendsTheWalletsCoins()
 	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		lPlayer.Wallet.AddNumber("Coin", 500);
-		GSServer.Players.Add(lPlayer);
+		GameBoot.ReturningPlayer().Wallet.AddNumber("Coin", 500);
 		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
 		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
 		{
@@ -117,7 +112,7 @@ public class GameStoreTests
 			return new GSRequestData().AddObject("scriptData", new GSRequestData().AddObject("CurrencyNEW", GSServer.Player.Wallet));
 		});
 		Scene.Start();
-		Assert.True(Engine.RunUntil(() => UI.Instance != null && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		GameBoot.ToMainMenu();
 		GSStore.eStoreStatus? lResult = null;
 
 		FenmevoGSStoreManager.Instance.Purchase("KIT_RED", 1, (lItemID, lStatus, lData) => lResult = lStatus, "store");
