@@ -1,41 +1,34 @@
 using System.Collections.Generic;
-using GameSparks.Api.Requests;
 using GameSparks.Core;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
+/// <summary>
+/// The game's own store (FenmevoGSStoreManager, with the UnityIAP component beside it) in the booted game
+/// (host/Scene.cs): an in-app product and a coin-priced kit on the GameSparks stand-in.
+/// </summary>
 public class StoreTests
 {
-	/// <summary>The GameSparks store as the game's store manager derives from it.</summary>
-	public class GameStore : GSStoreManager<GameStore>
-	{
-	}
-
-	private readonly GameStore m_Store;
 	private readonly List<GSStore.eStoreStatus> m_Results = new List<GSStore.eStoreStatus>();
+	private readonly GSPlayer m_Player;
 
 	public StoreTests()
 	{
-		Engine.Reset();
-		GSServer.Reset();
-		GSServer.Synchronous = true;
+		GameBoot.Reset();
 		UnityPurchasing.TestFailureReason = PurchaseFailureReason.PaymentDeclined;
-		new DeviceAuthenticationRequest().Send(lResponse => { });
-		GSServer.Player.Wallet.AddNumber("COINS", 500);
+		m_Player = GameBoot.ReturningPlayer();
+		m_Player.Wallet.AddNumber("Coin", 500);
 		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "GEMS_100").AddString("tags", "Gems").AddString("googlePlayProductId", "com.game.gems100"));
-		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("COINS", 120)));
-
-		GameObject lStoreObject = new GameObject("Store");
-		lStoreObject.AddComponent<UnityIAP>();
-		m_Store = lStoreObject.AddComponent<GameStore>();
-		Engine.Frame();
-		m_Store.Init();
+		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
+		Scene.Start();
+		GameBoot.ToMainMenu();
 	}
 
 	private void Buy(string lShortCode)
 	{
-		m_Store.Purchase(lShortCode, 1, (lItemID, lStatus, lData) => m_Results.Add(lStatus), "store");
+		FenmevoGSStoreManager.Instance.Purchase(lShortCode, 1, (lItemID, lStatus, lData) => m_Results.Add(lStatus), "store");
+		Assert.True(Engine.RunUntil(() => m_Results.Count > 0, 300));
 	}
 
 	private static int Requests(string lClass)
@@ -48,7 +41,7 @@ public class StoreTests
 	{
 		Buy("GEMS_100");
 		bool? lRestored = null;
-		m_Store.RestorePurchases(lSuccess => lRestored = lSuccess);
+		FenmevoGSStoreManager.Instance.RestorePurchases(lSuccess => lRestored = lSuccess);
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.Failed }, m_Results);
 		Assert.True(lRestored);
@@ -80,6 +73,22 @@ public class StoreTests
 	}
 
 	[Fact]
+	public void CoinPurchaseSpendsTheWalletsCoins()
+	{
+		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
+		{
+			string lCurrency = lRequest.GetString("currencyShortCode");
+			GSServer.Player.Wallet.AddNumber(lCurrency, (long)GSServer.Player.Wallet.GetLong(lCurrency) - 120 * (long)lRequest.GetLong("quantity"));
+			return new GSRequestData().AddObject("scriptData", new GSRequestData().AddObject("CurrencyNEW", GSServer.Player.Wallet));
+		});
+
+		Buy("KIT_RED");
+
+		Assert.Equal(new[] { GSStore.eStoreStatus.Success }, m_Results);
+		Assert.Equal(380, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+	}
+
+	[Fact]
 	public void CoinPurchaseWithoutEnoughCoinsReportsInsufficientFunds()
 	{
 		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest => { throw new GSServerException("currencyShortCode", "INSUFFICIENT_FUNDS"); });
@@ -87,38 +96,5 @@ public class StoreTests
 		Buy("KIT_RED");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.InsufficentFunds }, m_Results);
-	}
-}
-
-/// <summary>
-/// The game's own store (FenmevoGSStoreManager) in the booted game (host/Scene.cs).
-/// </summary>
-public class GameStoreTests
-{
-	public GameStoreTests()
-	{
-		GameBoot.Reset();
-	}
-
-	[Fact]
-	public void CoinPurchaseSpendsTheWalletsCoins()
-	{
-		GameBoot.ReturningPlayer().Wallet.AddNumber("Coin", 500);
-		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
-		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
-		{
-			string lCurrency = lRequest.GetString("currencyShortCode");
-			GSServer.Player.Wallet.AddNumber(lCurrency, (long)GSServer.Player.Wallet.GetLong(lCurrency) - 120 * (long)lRequest.GetLong("quantity"));
-			return new GSRequestData().AddObject("scriptData", new GSRequestData().AddObject("CurrencyNEW", GSServer.Player.Wallet));
-		});
-		Scene.Start();
-		GameBoot.ToMainMenu();
-		GSStore.eStoreStatus? lResult = null;
-
-		FenmevoGSStoreManager.Instance.Purchase("KIT_RED", 1, (lItemID, lStatus, lData) => lResult = lStatus, "store");
-		Assert.True(Engine.RunUntil(() => lResult != null, 300));
-
-		Assert.Equal(GSStore.eStoreStatus.Success, lResult);
-		Assert.Equal(380, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
 	}
 }
