@@ -6,11 +6,18 @@ using Xunit;
 /// Local notifications in the booted game (host/Scene.cs): a publisher's reminders are scheduled when the
 /// game is suspended.
 /// </summary>
-public class LocalNotificationTests
+public class LocalNotificationTests : System.IDisposable
 {
 	public LocalNotificationTests()
 	{
 		GameBoot.Reset();
+	}
+
+	/// <summary>The game resumes, so its suspension controller lets go of the server time event.</summary>
+	public void Dispose()
+	{
+		Engine.Pause(false);
+		Engine.RunFrames(10);
 	}
 
 	[Fact]
