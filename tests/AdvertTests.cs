@@ -29,22 +29,18 @@ public class AdvertTests
 /// </summary>
 public class RewardedAdvertTests
 {
-	public RewardedAdvertTests()
-	{
-		GameBoot.Reset();
-	}
-
 	[Fact]
 	public void RewardedAdvertGrantsItsCoinsThroughTheAdsManager()
 	{
-		GameBoot.ReturningPlayer().Wallet.AddNumber("Coin", 100);
-		GameSparks.Core.GSServer.On("AdvertStart", lRequest => new GameSparks.Core.GSRequestData().AddString("AdvertKey", "advert-1"));
-		GameSparks.Core.GSServer.On("AdvertCompleteNext", lRequest => lRequest.GetString("AdvertKey") != "advert-1" ? null : new GameSparks.Core.GSRequestData()
-			.AddNumber("CurrencyRewardSoft", 50).AddObject("CurrencyNEW", new GameSparks.Core.GSRequestData().AddNumber("Coin", 150)));
-		Scene.Start();
-		GameSparks.Core.GSServer.AuthScriptData.AddJSONStringAsObject("configData", "{ \"ActiveConfig\": true, \"MinimumClientVersion\": \"1.0.0\", "
-			+ "\"Android_MinimumClientVersion\": \"1.0.0\", \"AdvertData\": { \"FreeCoins\": { \"RefreshMinutes\": 60 } }, \"FacebookReward\": {}, \"StoreFlags\": { \"StartDay\": 0, \"Days\": [] } }");
-		GameBoot.ToMainMenu();
+		MainSceneBoot.ToMainMenu(() => GameSparks.Core.GSServer.AuthScriptData.AddJSONStringAsObject("configData", "{ \"ActiveConfig\": true, \"MinimumClientVersion\": \"1.0.0\", "
+			+ "\"Android_MinimumClientVersion\": \"1.0.0\", \"AdvertData\": { \"FreeCoins\": { \"RefreshMinutes\": 60 } }, \"FacebookReward\": {}, \"StoreFlags\": { \"StartDay\": 0, \"Days\": [] } }"),
+			lPlayer =>
+			{
+				lPlayer.Wallet.AddNumber("Coin", 100);
+				GameSparks.Core.GSServer.On("AdvertStart", lRequest => new GameSparks.Core.GSRequestData().AddString("AdvertKey", "advert-1"));
+				GameSparks.Core.GSServer.On("AdvertCompleteNext", lRequest => lRequest.GetString("AdvertKey") != "advert-1" ? null : new GameSparks.Core.GSRequestData()
+					.AddNumber("CurrencyRewardSoft", 50).AddObject("CurrencyNEW", new GameSparks.Core.GSRequestData().AddNumber("Coin", 150)));
+			});
 		bool? lSuccess = null;
 		int lCoins = 0;
 

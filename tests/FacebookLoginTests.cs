@@ -9,11 +9,6 @@ using Xunit;
 /// </summary>
 public class FacebookLoginTests : System.IDisposable
 {
-	public FacebookLoginTests()
-	{
-		GameBoot.Reset();
-	}
-
 	/// <summary>The Facebook stand-in keeps its session; later tests start signed out.</summary>
 	public void Dispose()
 	{
@@ -23,9 +18,8 @@ public class FacebookLoginTests : System.IDisposable
 	[Fact]
 	public void FacebookLoginLinksThePlayerAndFetchesTheProfilePicture()
 	{
-		GSPlayer lPlayer = GameBoot.ReturningPlayer();
-		Scene.Start();
-		GameBoot.ToMainMenu();
+		GSPlayer lPlayer = null;
+		MainSceneBoot.ToMainMenu(null, lReturning => lPlayer = lReturning);
 		string lPictureUrl = null;
 		System.Action<string, string> lOnName = (lName, lUrl) => lPictureUrl = lUrl;
 		ProfilePicHandler.OnPlayerNameUpdated += lOnName;

@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class LocalNotificationTests : System.IDisposable
 {
-	public LocalNotificationTests()
-	{
-		GameBoot.Reset();
-	}
-
 	/// <summary>The game resumes, so its suspension controller lets go of the server time event.</summary>
 	public void Dispose()
 	{
@@ -23,9 +18,7 @@ public class LocalNotificationTests : System.IDisposable
 	[Fact]
 	public void SuspendingTheGameSchedulesTheComeBackReminder()
 	{
-		GameBoot.ReturningPlayer();
-		Scene.Start();
-		GameBoot.ToMainMenu();
+		MainSceneBoot.ToMainMenu();
 		DelayedLocalNotifications lReminders = new GameObject("Reminders").AddComponent<DelayedLocalNotifications>();
 		JsonUtility.FromJsonOverwrite("{\"m_Notifications\":[{\"m_NotificationId\":\"ComeBack3\",\"m_MessageSubject\":\"NotificationMsg_LongBreak\",\"m_MessageBody\":\"NotificationMsg_LongBreak\",\"m_DaysToNotify\":3}]}", lReminders);
 		Engine.Frame();

@@ -14,8 +14,6 @@ public class PlayerDataTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
-		// Saves an earlier test's game left queued would otherwise hold up this one's.
-		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		// Handlers an earlier test's scene left on the game-wide inventory events go with that scene.
 		foreach (System.Reflection.FieldInfo lField in typeof(InventoryEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
 		{

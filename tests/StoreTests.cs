@@ -11,18 +11,16 @@ using Xunit;
 public class StoreTests
 {
 	private readonly List<GSStore.eStoreStatus> m_Results = new List<GSStore.eStoreStatus>();
-	private readonly GSPlayer m_Player;
 
 	public StoreTests()
 	{
-		GameBoot.Reset();
 		UnityPurchasing.TestFailureReason = PurchaseFailureReason.PaymentDeclined;
-		m_Player = GameBoot.ReturningPlayer();
-		m_Player.Wallet.AddNumber("Coin", 500);
-		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "GEMS_100").AddString("tags", "Gems").AddString("googlePlayProductId", "com.game.gems100"));
-		GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
-		Scene.Start();
-		GameBoot.ToMainMenu();
+		MainSceneBoot.ToMainMenu(null, lPlayer =>
+		{
+			lPlayer.Wallet.AddNumber("Coin", 500);
+			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "GEMS_100").AddString("tags", "Gems").AddString("googlePlayProductId", "com.game.gems100"));
+			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
+		});
 	}
 
 	private void Buy(string lShortCode)
