@@ -50,6 +50,8 @@ public class BootTests
 
 		lManager.LoadAssetBundle("arsenal_players", AssetBundleManager.E_ASSET_CACHE_VERSION.BOOT, lLoaded.Add);
 		lManager.LoadAssetBundle("generic_players", 0, lLoaded.Add);
+		Assert.Empty(lLoaded);
+		Engine.Frame();
 
 		Assert.Equal(2, lLoaded.Count);
 		Assert.Null(lLoaded[0].loadedBundle);

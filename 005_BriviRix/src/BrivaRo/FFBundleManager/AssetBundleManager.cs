@@ -79,7 +79,7 @@ namespace BrivaRo.FFBundleManager
 		}
 
 		/// <summary>
-		/// Queues a load; the callback runs once the requests before it are served. A request with
+		/// Queues a load; the callback runs in a later frame, once the requests before it are served. A request with
 		/// no bundle name only waits its turn.
 		/// </summary>
 		public void LoadAssetAsync( string lBundleName, string lAssetName, Type lType, E_ASSET_CACHE_VERSION lCacheVersion, Action<AssetBundleLoadedArgs> lCallback )
@@ -94,6 +94,7 @@ namespace BrivaRo.FFBundleManager
 		private IEnumerator ServeQueue()
 		{
 			m_Serving = true;
+			yield return null;
 			while ( m_Queue.Count > 0 )
 			{
 				Request lRequest = m_Queue.Dequeue();

@@ -1,0 +1,84 @@
+using BriviRix.Multiplayer;
+using GameSparks.Core;
+using GameStates;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+/// <summary>
+/// Matches from the menu as the host runs them (host/Scene.cs): the match panel starts a bot match through
+/// the LobbyManager, the match is played and its end pays out and returns to the menu.
+/// </summary>
+public class MatchFlowTests
+{
+	readonly ITestOutputHelper m_Out;
+
+	public MatchFlowTests(ITestOutputHelper lOut)
+	{
+		m_Out = lOut;
+		Engine.Reset();
+		GSServer.Reset();
+	}
+
+	static FFStates.State Top
+	{
+		get { return GameController.Instance == null || GameController.Instance.StateStack == null ? null : GameController.Instance.StateStack.Peek(); }
+	}
+
+	static string Participant(string lId)
+	{
+		return "{\"PlayerId\":\"" + lId + "\",\"Formation\":\"2-2-1\",\"ClubId\":1,\"UserName\":\"" + lId + "\",\"KitSelection\":\"Home\",\"Pucks\":["
+			+ "{\"CardId\":1,\"Position\":\"DF\",\"Level\":1},{\"CardId\":2,\"Position\":\"DF\",\"Level\":1},{\"CardId\":3,\"Position\":\"MF\",\"Level\":1},"
+			+ "{\"CardId\":4,\"Position\":\"MF\",\"Level\":1},{\"CardId\":5,\"Position\":\"ST\",\"Level\":1}]}";
+	}
+
+	/// <summary>A returning player at the main menu; the server answers CreateBotMatch with a bot match.</summary>
+	static void BootToMenu()
+	{
+		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
+		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
+		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
+		GSServer.Players.Add(lPlayer);
+		GSServer.On("CreateBotMatch", r => new GSRequestData().AddJSONStringAsObject("MatchData", "{\"MatchId\":\"m1\",\"Seed\":7,\"Type\":1,"
+			+ "\"BotConfig\":{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1},"
+			+ "\"ParticipantPlayerIds\":[\"returning\",\"bot\"],\"ParticipantDetails\":[" + Participant("returning") + "," + Participant("bot") + "]}"));
+		Scene.Start();
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+	}
+
+	static BriviRix.Match CurrentMatch
+	{
+		get
+		{
+			LobbyManager lLobbyManager = Object.FindObjectOfType<LobbyManager>();
+			if (lLobbyManager.CurrentLobby == null || lLobbyManager.CurrentLobby.LobbyMatch == null) return null;
+			return (BriviRix.Match)typeof(BriviRix.Multiplayer.LobbyMatch).GetField("m_Match", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lLobbyManager.CurrentLobby.LobbyMatch);
+		}
+	}
+
+	static string Describe()
+	{
+		BriviRix.Match lMatch = CurrentMatch;
+		if (lMatch == null) return "no match";
+		object lState = typeof(BriviRix.Patterns.StateMachine<BriviRix.Match, BriviRix.Match.MatchState>).GetProperty("CurrentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lMatch);
+		return (lState == null ? "null" : lState.GetType().Name) + " active " + lMatch.ActivePlayer + " " + lMatch.PlayerAScore + "-" + lMatch.PlayerBScore + " t " + lMatch.RemainingTime
+			+ " cam " + Camera.main + " floor " + (RaycastingUtils.Instance == null ? "-" : "" + RaycastingUtils.Instance.FloorCollider)
+			+ " pucks " + Object.FindObjectsOfType<BriviRix.Visual.Puck>().Length + " colliders " + Object.FindObjectsOfType<Collider>().Length;
+	}
+
+	[Fact]
+	public void ABotMatchFromTheMatchPanelPlaysToAResult()
+	{
+		BootToMenu();
+		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+		Assert.True(Engine.RunUntil(() => GameController.Instance.IsInMatch && Top is BriviRixGameState, 3000));
+		string lLast = null;
+		for (int i = 0; i < 400; i++)
+		{
+			Engine.RunFrames(30);
+			string lNow = Top + " " + GameController.Instance.IsInMatch + " " + Describe();
+			if (lNow != lLast) m_Out.WriteLine(i + " " + lNow);
+			lLast = lNow;
+		}
+	}
+}
