@@ -63,7 +63,40 @@ public class MatchFlowTests
 		object lState = typeof(BriviRix.Patterns.StateMachine<BriviRix.Match, BriviRix.Match.MatchState>).GetProperty("CurrentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lMatch);
 		return (lState == null ? "null" : lState.GetType().Name) + " active " + lMatch.ActivePlayer + " " + lMatch.PlayerAScore + "-" + lMatch.PlayerBScore + " t " + lMatch.RemainingTime
 			+ " cam " + Camera.main + " floor " + (RaycastingUtils.Instance == null ? "-" : "" + RaycastingUtils.Instance.FloorCollider)
-			+ " pucks " + Object.FindObjectsOfType<BriviRix.Visual.Puck>().Length + " colliders " + Object.FindObjectsOfType<Collider>().Length;
+			+ " pucks " + Object.FindObjectsOfType<BriviRix.Visual.Puck>().Length + " colliders " + Object.FindObjectsOfType<Collider>().Length
+			+ " campos " + Camera.main.transform.position + " fwd " + Camera.main.transform.forward + string.Join(",", System.Linq.Enumerable.Select(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId + ":" + p.transform.position + "->" + Camera.main.WorldToScreenPoint(p.transform.position)));
+	}
+
+	static string State
+	{
+		get
+		{
+			object lState = CurrentMatch == null ? null : typeof(BriviRix.Patterns.StateMachine<BriviRix.Match, BriviRix.Match.MatchState>).GetProperty("CurrentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(CurrentMatch);
+			return lState == null ? null : lState.GetType().Name;
+		}
+	}
+
+	/// <summary>A drag as the player makes it with the mouse: pressed on the puck a little off its centre, pulled back
+	/// away from the ball, let go.</summary>
+	static void Shoot(int lPuckId)
+	{
+		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform;
+		Vector3 lBack = (lPuck.position - Object.FindObjectOfType<BriviRix.Visual.Ball>().transform.position).normalized * 2f;
+		Vector3 lFrom = Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f);
+		Vector3 lTo = Camera.main.WorldToScreenPoint(lPuck.position + lBack);
+		Input.SetMousePosition(lFrom);
+		Input.SetMouseButton(0, true);
+		Engine.RunFrames(2);
+		Input.SetMousePosition(lTo);
+		for (int i = 0; i < 5; i++)
+		{
+			Engine.Frame();
+			BriviRix.DragInputController d = (BriviRix.DragInputController)CurrentMatch.Input;
+			var hh = RaycastingUtils.Instance.GetHitOnTarget(RaycastingUtils.Instance.FloorCollider.transform, Camera.main.ScreenPointToRay(Input.mousePosition), 1);
+			System.Console.WriteLine("DRAG sel " + d.SelectedPuckId + " pucks " + d.Pucks.Count + " force " + d.Force + " rel " + d.Released + " hit " + (hh == null ? "none" : hh.Hit.point.ToString()) + " bounds " + RaycastingUtils.Instance.FloorCollider.bounds + " input " + ZenveVio.Singleton<BriviRix.InputData>.Instance.DragThresholds + " " + ZenveVio.Singleton<BriviRix.InputData>.Instance.ForceCurve.Evaluate(0.8f) + " pct " + d.ForcePercentage);
+		}
+		Input.SetMouseButton(0, false);
+		Engine.RunFrames(2);
 	}
 
 	[Fact]
@@ -71,14 +104,19 @@ public class MatchFlowTests
 	{
 		BootToMenu();
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
-		Assert.True(Engine.RunUntil(() => GameController.Instance.IsInMatch && Top is BriviRixGameState, 3000));
-		string lLast = null;
-		for (int i = 0; i < 400; i++)
+		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
+		int lShots = 0;
+		while (Engine.RunUntil(() => CurrentMatch == null || (State == "MatchState_ReadInput" && CurrentMatch.ActivePlayer == CurrentMatch.LocalPlayer), 3000) && CurrentMatch != null)
 		{
-			Engine.RunFrames(30);
-			string lNow = Top + " " + GameController.Instance.IsInMatch + " " + Describe();
-			if (lNow != lLast) m_Out.WriteLine(i + " " + lNow);
-			lLast = lNow;
+			Engine.RunFrames(10);
+			float lTime = CurrentMatch.RemainingTime;
+			Shoot(4);
+			m_Out.WriteLine("shot at " + lTime + " -> " + State + " " + Describe());
+			int lFrames = 0;
+			Assert.True(Engine.RunUntil(() => { lFrames++; System.Threading.Thread.Sleep(2); return State != "MatchState_ReadInput"; }, 600));
+			m_Out.WriteLine("left read input after " + lFrames + " frames: " + State);
+			lShots++;
 		}
+		m_Out.WriteLine(lShots + " shots; " + Top + " " + Describe());
 	}
 }

@@ -146,7 +146,7 @@ namespace UnityEngine
 		internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
 	}
 
-	/// <summary>No 3D world: casts hit nothing. Gravity and the layer collision matrix are kept.</summary>
+	/// <summary>No 3D world: a ray with a hit info hits collider bounds, other casts hit nothing. Gravity and the layer collision matrix are kept.</summary>
 	public static class Physics
 	{
 		static readonly HashSet<int> s_Ignored = new HashSet<int>();
@@ -184,10 +184,21 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }
 
+		/// <summary>The nearest hit on the bounds of the active colliders in the layers of the mask.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
 			hitInfo = new RaycastHit();
-			return false;
+			bool lFound = false;
+			foreach (Collider lCollider in Object.FindObjectsOfType<Collider>())
+			{
+				RaycastHit lHit;
+				if ((layerMask & (1 << lCollider.gameObject.layer)) != 0 && lCollider.Raycast(ray, out lHit, maxDistance) && (!lFound || lHit.distance < hitInfo.distance))
+				{
+					hitInfo = lHit;
+					lFound = true;
+				}
+			}
+			return lFound;
 		}
 
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
