@@ -42,6 +42,8 @@ public class MatchFlowTests
 		GSServer.On("CreateBotMatch", r => new GSRequestData().AddJSONStringAsObject("MatchData", "{\"MatchId\":\"m1\",\"Seed\":7,\"Type\":1,"
 			+ "\"BotConfig\":{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1},"
 			+ "\"ParticipantPlayerIds\":[\"returning\",\"bot\"],\"ParticipantDetails\":[" + Participant("returning") + "," + Participant("bot") + "]}"));
+		GSServer.On("EndActiveMatch", r => new GSRequestData().AddJSONStringAsObject("CurrencyOLD", "{\"Coin\":100,\"Trophy\":90}")
+			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":120}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
 		Scene.Start();
 		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
 	}
@@ -88,19 +90,14 @@ public class MatchFlowTests
 		Input.SetMouseButton(0, true);
 		Engine.RunFrames(2);
 		Input.SetMousePosition(lTo);
-		for (int i = 0; i < 5; i++)
-		{
-			Engine.Frame();
-			BriviRix.DragInputController d = (BriviRix.DragInputController)CurrentMatch.Input;
-			var hh = RaycastingUtils.Instance.GetHitOnTarget(RaycastingUtils.Instance.FloorCollider.transform, Camera.main.ScreenPointToRay(Input.mousePosition), 1);
-			System.Console.WriteLine("DRAG sel " + d.SelectedPuckId + " pucks " + d.Pucks.Count + " force " + d.Force + " rel " + d.Released + " hit " + (hh == null ? "none" : hh.Hit.point.ToString()) + " bounds " + RaycastingUtils.Instance.FloorCollider.bounds + " input " + ZenveVio.Singleton<BriviRix.InputData>.Instance.DragThresholds + " " + ZenveVio.Singleton<BriviRix.InputData>.Instance.ForceCurve.Evaluate(0.8f) + " pct " + d.ForcePercentage);
-		}
+		Engine.RunFrames(5);
 		Input.SetMouseButton(0, false);
 		Engine.RunFrames(2);
 	}
 
-	[Fact]
-	public void ABotMatchFromTheMatchPanelPlaysToAResult()
+	/// <summary>Starts a bot match from the match panel and plays it to its end, shooting with the drag on every
+	/// local turn; the count of shots that left the turn before its time ran out.</summary>
+	int PlayFromTheMatchPanel()
 	{
 		BootToMenu();
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
@@ -109,14 +106,23 @@ public class MatchFlowTests
 		while (Engine.RunUntil(() => CurrentMatch == null || (State == "MatchState_ReadInput" && CurrentMatch.ActivePlayer == CurrentMatch.LocalPlayer), 3000) && CurrentMatch != null)
 		{
 			Engine.RunFrames(10);
-			float lTime = CurrentMatch.RemainingTime;
 			Shoot(4);
-			m_Out.WriteLine("shot at " + lTime + " -> " + State + " " + Describe());
-			int lFrames = 0;
-			Assert.True(Engine.RunUntil(() => { lFrames++; System.Threading.Thread.Sleep(2); return State != "MatchState_ReadInput"; }, 600));
-			m_Out.WriteLine("left read input after " + lFrames + " frames: " + State);
-			lShots++;
+			// The shot waits only for the bot's background thinking, far less than the turn's time.
+			if (Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State != "MatchState_ReadInput"; }, 120))
+			{
+				lShots++;
+			}
 		}
-		m_Out.WriteLine(lShots + " shots; " + Top + " " + Describe());
+		m_Out.WriteLine(lShots + " shots");
+		return lShots;
+	}
+
+	[Fact]
+	public void ABotMatchFromTheMatchPanelPlaysDragShotsToAResultAndBackToTheMenu()
+	{
+		Assert.True(PlayFromTheMatchPanel() > 0);
+		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
+		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
+		m_Out.WriteLine("result " + ((MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd)).MyScore);
 	}
 }

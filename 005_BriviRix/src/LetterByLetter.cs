@@ -27,7 +27,7 @@ public class LetterByLetter : MonoBehaviour
             {
                 // Looked up once, then cached; the template's label is reused for measuring and
                 // styling.
-                m_TemplateLabel = m_LetterTemplate.GetComponentInChildren<UILabel>();
+                m_TemplateLabel = m_LetterTemplate.GetComponentInChildren<UILabel>(true);
             }
 
             return m_TemplateLabel;
