@@ -25,6 +25,11 @@ public class MatchFlowTests
 		get { return GameController.Instance == null || GameController.Instance.StateStack == null ? null : GameController.Instance.StateStack.Peek(); }
 	}
 
+	const string Bot = "{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1}";
+
+	/// <summary>A bot that thinks past every turn's end and never nudges: only the player's shots move the match.</summary>
+	const string IdleBot = "{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"99\",\"ShotThinkTimeMax\":\"99\",\"MaxPositionalNudges\":0,\"MaxShotBlockingNudges\":0}";
+
 	static string Participant(string lId)
 	{
 		return "{\"PlayerId\":\"" + lId + "\",\"Formation\":\"2-2-1\",\"ClubId\":1,\"UserName\":\"" + lId + "\",\"KitSelection\":\"Home\",\"Pucks\":["
@@ -33,14 +38,14 @@ public class MatchFlowTests
 	}
 
 	/// <summary>A returning player at the main menu; the server answers CreateBotMatch with a bot match.</summary>
-	static void BootToMenu()
+	static void BootToMenu(string lBotConfig)
 	{
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
 		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
 		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
 		GSServer.Players.Add(lPlayer);
 		GSServer.On("CreateBotMatch", r => new GSRequestData().AddJSONStringAsObject("MatchData", "{\"MatchId\":\"m1\",\"Seed\":7,\"Type\":1,"
-			+ "\"BotConfig\":{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1},"
+			+ "\"BotConfig\":" + lBotConfig + ","
 			+ "\"ParticipantPlayerIds\":[\"returning\",\"bot\"],\"ParticipantDetails\":[" + Participant("returning") + "," + Participant("bot") + "]}"));
 		GSServer.On("EndActiveMatch", r => new GSRequestData().AddJSONStringAsObject("CurrencyOLD", "{\"Coin\":100,\"Trophy\":90}")
 			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":120}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
@@ -83,7 +88,8 @@ public class MatchFlowTests
 	static void Shoot(int lPuckId)
 	{
 		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform;
-		Vector3 lBack = (lPuck.position - Object.FindObjectOfType<BriviRix.Visual.Ball>().transform.position).normalized * 2f;
+		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
+		Vector3 lBack = (lPuck.position - lBall).normalized * 2f;
 		Vector3 lFrom = Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f);
 		Vector3 lTo = Camera.main.WorldToScreenPoint(lPuck.position + lBack);
 		Input.SetMousePosition(lFrom);
@@ -97,9 +103,9 @@ public class MatchFlowTests
 
 	/// <summary>Starts a bot match from the match panel and plays it to its end, shooting with the drag on every
 	/// local turn; the count of shots that left the turn before its time ran out.</summary>
-	int PlayFromTheMatchPanel()
+	int PlayFromTheMatchPanel(string lBotConfig)
 	{
-		BootToMenu();
+		BootToMenu(lBotConfig);
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
 		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
 		int lShots = 0;
@@ -120,9 +126,43 @@ public class MatchFlowTests
 	[Fact]
 	public void ABotMatchFromTheMatchPanelPlaysDragShotsToAResultAndBackToTheMenu()
 	{
-		Assert.True(PlayFromTheMatchPanel() > 0);
+		Assert.True(PlayFromTheMatchPanel(Bot) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
-		m_Out.WriteLine("result " + ((MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd)).MyScore);
+		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
+		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore + " trophies " + lResults.TrophyReward + " coins " + lResults.SoftCurrencyReward + " promo " + lResults.IsPromotion
+			+ " wallet " + BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount + " league " + ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
+
+		// The exit button, as its NGUI binding calls it.
+		Engine.RunFrames(60);
+		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
+	}
+
+	/// <summary>The server's answer to the match end moves the player from 90 to 120 trophies (into the second league)
+	/// and from 100 to 150 coins: a win pays out and promotes, a loss takes the trophies without a league change, a
+	/// draw leaves the wallet.</summary>
+	[Fact]
+	public void TheMatchEndAppliesTheServersRewardsAndLeagueChangeAndTheEndScreenShowsThem()
+	{
+		PlayFromTheMatchPanel(IdleBot);
+		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
+		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
+		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
+		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore);
+		int lTrophies = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
+		if (lResults.IsDraw)
+		{
+			Assert.Equal(0, lTrophies);
+			Assert.Equal(0, lResults.TrophyReward);
+		}
+		else
+		{
+			Assert.Equal(120, lTrophies);
+			Assert.Equal(30, lResults.TrophyReward);
+			Assert.Equal(lResults.IsLocalWin, lResults.IsPromotion);
+			Assert.Equal(lResults.IsLocalWin ? 50 : 0, lResults.SoftCurrencyReward);
+			Assert.Equal(lResults.IsLocalWin ? 1 : 0, ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
+		}
 	}
 }

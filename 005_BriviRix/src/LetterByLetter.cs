@@ -161,7 +161,7 @@ public class LetterByLetter : MonoBehaviour
             // carries over to letters made later.
             UIWidget nextLetter = Instantiate(m_LetterTemplate);
             Generic.ObjectAttach(nextLetter.transform, transform);
-            var nextLabel = nextLetter.GetComponentInChildren<UILabel>();
+            var nextLabel = nextLetter.GetComponentInChildren<UILabel>(true);
             nextLabel.text = lText[i].ToString();
             nextLetter.name = "Letter_" + nextLabel.text;
             // Work out the width of our letter, which will determine its position value.
