@@ -165,4 +165,23 @@ public class MatchFlowTests
 			Assert.Equal(lResults.IsLocalWin ? 1 : 0, ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
 		}
 	}
+
+	/// <summary>The game restarted while its match runs (the process ends, the player starts it again): the server
+	/// reports the player's active match at sign-in, and the front end offers the rejoin (the search screen, the lobby
+	/// resuming the match).</summary>
+	[Fact]
+	public void ARestartDuringAMatchOffersTheRejoin()
+	{
+		BootToMenu(Bot);
+		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+		Assert.True(Engine.RunUntil(() => State == "MatchState_ReadInput", 3000));
+		GSServer.AuthScriptData.AddJSONStringAsObject("ActiveMatch", "{\"MatchId\":\"m1\",\"Type\":2,\"Host\":\"127.0.0.1\",\"Port\":5000,\"AccessToken\":\"t\"}");
+		Assert.True(FrontEndState.RejoinEnabled);
+
+		Engine.Reset();
+		Scene.Start();
+
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<LookingForOpponentScreen>().IsScreenActive, 3000));
+		Assert.True(Object.FindObjectOfType<LobbyManager>().IsResumingMatch);
+	}
 }
