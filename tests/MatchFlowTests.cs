@@ -184,4 +184,20 @@ public class MatchFlowTests
 		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<LookingForOpponentScreen>().IsScreenActive, 3000));
 		Assert.True(Object.FindObjectOfType<LobbyManager>().IsResumingMatch);
 	}
+
+	/// <summary>A player past the training camp searches online; the server finds no opponent, and the search
+	/// falls back to a bot match.</summary>
+	[Fact]
+	public void AnOnlineSearchWithNoOpponentFallsBackToABotMatch()
+	{
+		BootToMenu(Bot);
+		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+
+		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
+		Assert.IsType<BotStandardLobbyMatch>(Object.FindObjectOfType<LobbyManager>().CurrentLobby.LobbyMatch);
+		System.Collections.Generic.List<string> lSent = GSServer.Received.ConvertAll(r => r.GetString("@class") + " " + r.GetString("eventKey"));
+		int lSearch = lSent.FindIndex(r => r.StartsWith(".MatchmakingRequest"));
+		Assert.True(lSearch >= 0);
+		Assert.True(lSent.FindIndex(r => r == ".LogEventRequest CreateBotMatch") > lSearch);
+	}
 }
