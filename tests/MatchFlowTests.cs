@@ -12,6 +12,7 @@ using Xunit.Abstractions;
 public class MatchFlowTests
 {
 	readonly ITestOutputHelper m_Out;
+	int m_TrophiesBefore;
 
 	public MatchFlowTests(ITestOutputHelper lOut)
 	{
@@ -37,20 +38,21 @@ public class MatchFlowTests
 			+ "{\"CardId\":4,\"Position\":\"MF\",\"Level\":1},{\"CardId\":5,\"Position\":\"ST\",\"Level\":1}]}";
 	}
 
-	/// <summary>A returning player at the main menu; the server answers CreateBotMatch with a bot match.</summary>
-	static void BootToMenu(string lBotConfig)
+	/// <summary>A returning player (90 trophies, 100 coins) at the main menu; the server answers CreateBotMatch with a bot match of this bot
+	/// and EndActiveMatch with the wallet before and after.</summary>
+	static void BootToMenu(string lBotConfig, int lNewTrophies = 120)
 	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		GSServer.Players.Add(lPlayer);
+		// The handlers an earlier scene left on the lobby's game-wide events (a rejoin's search, a match end processor).
+		foreach (string lEvent in new[] { "OnMatchmakingMessageChanged", "OnMatchEndedWithResult" })
+		{
+			typeof(LobbyManager).GetField(lEvent, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		}
+		MainSceneBoot.ToMainMenu(null, p => p.Wallet.AddNumber("Coin", 100).AddNumber("Trophy", 90));
 		GSServer.On("CreateBotMatch", r => new GSRequestData().AddJSONStringAsObject("MatchData", "{\"MatchId\":\"m1\",\"Seed\":7,\"Type\":1,"
 			+ "\"BotConfig\":" + lBotConfig + ","
 			+ "\"ParticipantPlayerIds\":[\"returning\",\"bot\"],\"ParticipantDetails\":[" + Participant("returning") + "," + Participant("bot") + "]}"));
 		GSServer.On("EndActiveMatch", r => new GSRequestData().AddJSONStringAsObject("CurrencyOLD", "{\"Coin\":100,\"Trophy\":90}")
-			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":120}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
-		Scene.Start();
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":" + lNewTrophies + "}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
 	}
 
 	static BriviRix.Match CurrentMatch
@@ -61,17 +63,6 @@ public class MatchFlowTests
 			if (lLobbyManager.CurrentLobby == null || lLobbyManager.CurrentLobby.LobbyMatch == null) return null;
 			return (BriviRix.Match)typeof(BriviRix.Multiplayer.LobbyMatch).GetField("m_Match", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lLobbyManager.CurrentLobby.LobbyMatch);
 		}
-	}
-
-	static string Describe()
-	{
-		BriviRix.Match lMatch = CurrentMatch;
-		if (lMatch == null) return "no match";
-		object lState = typeof(BriviRix.Patterns.StateMachine<BriviRix.Match, BriviRix.Match.MatchState>).GetProperty("CurrentState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lMatch);
-		return (lState == null ? "null" : lState.GetType().Name) + " active " + lMatch.ActivePlayer + " " + lMatch.PlayerAScore + "-" + lMatch.PlayerBScore + " t " + lMatch.RemainingTime
-			+ " cam " + Camera.main + " floor " + (RaycastingUtils.Instance == null ? "-" : "" + RaycastingUtils.Instance.FloorCollider)
-			+ " pucks " + Object.FindObjectsOfType<BriviRix.Visual.Puck>().Length + " colliders " + Object.FindObjectsOfType<Collider>().Length
-			+ " campos " + Camera.main.transform.position + " fwd " + Camera.main.transform.forward + string.Join(",", System.Linq.Enumerable.Select(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId + ":" + p.transform.position + "->" + Camera.main.WorldToScreenPoint(p.transform.position)));
 	}
 
 	static string State
@@ -103,9 +94,10 @@ public class MatchFlowTests
 
 	/// <summary>Starts a bot match from the match panel and plays it to its end, shooting with the drag on every
 	/// local turn; the count of shots that left the turn before its time ran out.</summary>
-	int PlayFromTheMatchPanel(string lBotConfig)
+	int PlayFromTheMatchPanel(string lBotConfig, int lNewTrophies)
 	{
-		BootToMenu(lBotConfig);
+		BootToMenu(lBotConfig, lNewTrophies);
+		m_TrophiesBefore = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
 		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
 		int lShots = 0;
@@ -126,7 +118,8 @@ public class MatchFlowTests
 	[Fact]
 	public void ABotMatchFromTheMatchPanelPlaysDragShotsToAResultAndBackToTheMenu()
 	{
-		Assert.True(PlayFromTheMatchPanel(Bot) > 0);
+		// An answer that keeps the player in the league, so no league change popup stands before the menu.
+		Assert.True(PlayFromTheMatchPanel(Bot, 95) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
 		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
@@ -136,33 +129,36 @@ public class MatchFlowTests
 		// The exit button, as its NGUI binding calls it.
 		Engine.RunFrames(60);
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
+		Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600);
+		m_Out.WriteLine("after exit " + Top + " menu " + UI.Instance.GetScreen<MainMenu>().IsScreenActive + " end " + lEnd.IsScreenActive);
+		Assert.True(Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive);
 	}
 
 	/// <summary>The server's answer to the match end moves the player from 90 to 120 trophies (into the second league)
-	/// and from 100 to 150 coins: a win pays out and promotes, a loss takes the trophies without a league change, a
-	/// draw leaves the wallet.</summary>
+	/// and from 100 to 150 coins: a win pays out and promotes from the first league, a loss takes the trophies without
+	/// a league change, a draw leaves the wallet.</summary>
 	[Fact]
 	public void TheMatchEndAppliesTheServersRewardsAndLeagueChangeAndTheEndScreenShowsThem()
 	{
-		PlayFromTheMatchPanel(IdleBot);
+		PlayFromTheMatchPanel(IdleBot, 120);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
 		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
 		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore);
 		int lTrophies = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
+		int lLeague = LeagueConfigUtility.GetLeagueIndexFromTrophyCount(m_TrophiesBefore);
 		if (lResults.IsDraw)
 		{
-			Assert.Equal(0, lTrophies);
+			Assert.Equal(m_TrophiesBefore, lTrophies);
 			Assert.Equal(0, lResults.TrophyReward);
 		}
 		else
 		{
 			Assert.Equal(120, lTrophies);
 			Assert.Equal(30, lResults.TrophyReward);
-			Assert.Equal(lResults.IsLocalWin, lResults.IsPromotion);
+			Assert.Equal(lResults.IsLocalWin && lLeague == 0, lResults.IsPromotion);
 			Assert.Equal(lResults.IsLocalWin ? 50 : 0, lResults.SoftCurrencyReward);
-			Assert.Equal(lResults.IsLocalWin ? 1 : 0, ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
+			Assert.Equal(lResults.IsLocalWin ? 1 : lLeague, ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
 		}
 	}
 
