@@ -122,16 +122,10 @@ public class MatchFlowTests
 		Assert.True(PlayFromTheMatchPanel(Bot, 95) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
-		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
-		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore + " trophies " + lResults.TrophyReward + " coins " + lResults.SoftCurrencyReward + " promo " + lResults.IsPromotion
-			+ " wallet " + BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount + " league " + ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
-
 		// The exit button, as its NGUI binding calls it.
 		Engine.RunFrames(60);
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
-		Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600);
-		m_Out.WriteLine("after exit " + Top + " menu " + UI.Instance.GetScreen<MainMenu>().IsScreenActive + " end " + lEnd.IsScreenActive);
-		Assert.True(Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive);
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
 	/// <summary>The server's answer to the match end moves the player from 90 to 120 trophies (into the second league)
