@@ -20,6 +20,7 @@ public class StoreTests
 			lPlayer.Wallet.AddNumber("Coin", 500);
 			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "GEMS_100").AddString("tags", "Gems").AddString("googlePlayProductId", "com.game.gems100"));
 			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
+			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "bronze_pack").AddString("tags", "CardPacks").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 100)));
 		});
 	}
 
@@ -94,5 +95,37 @@ public class StoreTests
 		Buy("KIT_RED");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.InsufficentFunds }, m_Results);
+	}
+
+	[Fact]
+	public void CardPackBoughtWithCoinsSpendsThemAndIsRefusedWhenTooFew()
+	{
+		GSServer.On("BuyCardPackFromShop", lRequest =>
+		{
+			long lCoins = (long)GSServer.Player.Wallet.GetLong("Coin");
+			bool lAfford = lCoins >= 100;
+			GSServer.Player.Wallet.AddNumber("Coin", lAfford ? lCoins - 100 : lCoins);
+			return new GSRequestData().AddBoolean("CanAffordToOpen", lAfford).AddObject("CurrencyNEW", GSServer.Player.Wallet);
+		});
+		// The team panel's card refreshes need card art the scene lacks.
+		MainSceneBoot.DropInventoryHandlers();
+		PackContentsPopup lPopup = UI.Instance.GetScreen<PackContentsPopup>();
+		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
+		System.Action lBuy = () =>
+		{
+			lPopup.ShowForStoreItem(FenmevoGSStoreManager.Instance.FindItem("bronze_pack"));
+			lPopup.ButtonEvent_PurchasePressed();
+			Engine.RunFrames(30);
+		};
+
+		lBuy();
+		Assert.True(lOpening.IsScreenActive);
+		Assert.Equal(400, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+
+		lOpening.HideMenuImmediate();
+		GSServer.Player.Wallet.AddNumber("Coin", 60);
+		lBuy();
+		Assert.False(lOpening.IsScreenActive);
+		Assert.Equal(60, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
 	}
 }
