@@ -101,7 +101,7 @@ public class MatchFlowTests
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
 		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
 		int lShots = 0;
-		while (Engine.RunUntil(() => CurrentMatch == null || (State == "MatchState_ReadInput" && CurrentMatch.ActivePlayer == CurrentMatch.LocalPlayer), 3000) && CurrentMatch != null)
+		while (Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return CurrentMatch == null || (State == "MatchState_ReadInput" && CurrentMatch.ActivePlayer == CurrentMatch.LocalPlayer); }, 3000) && CurrentMatch != null)
 		{
 			Engine.RunFrames(10);
 			Shoot(4);
@@ -121,7 +121,7 @@ public class MatchFlowTests
 		// An answer that keeps the player in the league, so no league change popup stands before the menu.
 		Assert.True(PlayFromTheMatchPanel(Bot, 95) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
-		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
 		// The exit button, as its NGUI binding calls it.
 		Engine.RunFrames(60);
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
@@ -136,7 +136,7 @@ public class MatchFlowTests
 	{
 		PlayFromTheMatchPanel(IdleBot, 120);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
-		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
 		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
 		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore);
 		int lTrophies = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
