@@ -15,8 +15,7 @@ static class MainSceneBoot
 		Engine.Reset();
 		GSServer.Reset();
 		DropInventoryHandlers();
-		// The save requests an earlier scene left queued.
-		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		DropQueuedSaves();
 		// The debug console's entries an earlier scene's objects registered.
 		((System.Collections.IList)typeof(MoonBug).GetField("s_Entries", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
@@ -43,6 +42,12 @@ static class MainSceneBoot
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += lOnLoaded;
 		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.StateStack.Peek() is FrontEndState
 			&& UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+	}
+
+	/// <summary>The save requests an earlier scene left queued, waiting for an answer the reset server will never give.</summary>
+	public static void DropQueuedSaves()
+	{
+		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 	}
 
 	/// <summary>The handlers a scene put on the game-wide inventory events (not reset with the engine).</summary>

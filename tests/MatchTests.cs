@@ -22,8 +22,7 @@ public class MatchTests
 	{
 		Engine.Reset();
 		GSServer.Reset();
-		// Saves an earlier test left waiting for an answer the reset server will never give go with it.
-		typeof(GameSparksUserData).GetField("m_RequestList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		MainSceneBoot.DropQueuedSaves();
 	}
 
 	/// <summary>Stands in for the match's art: records each event and runs its callbacks (not the skip ones) a frame later.</summary>

@@ -14,18 +14,9 @@ public class PlayerDataTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
-		// Handlers an earlier test's scene left on the game-wide inventory events, and its saves still waiting for an
-		// answer the reset server will never give, go with that scene.
-		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		foreach (System.Reflection.FieldInfo lField in typeof(InventoryEvents).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-		{
-			if (typeof(System.Delegate).IsAssignableFrom(lField.FieldType))
-			{
-				lField.SetValue(InventoryEvents.Instance, null);
-			}
-		}
-		// And the save requests it left queued.
-		typeof(GameSparksUserData).GetField("m_RequestList", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		// Handlers and saves an earlier test's scene left go with that scene.
+		MainSceneBoot.DropInventoryHandlers();
+		MainSceneBoot.DropQueuedSaves();
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
 		lGame.enabled = false;
