@@ -42,13 +42,30 @@ public class BootStartTests : System.IDisposable
 		Assert.False(GameController.Instance.IsInMatch);
 	}
 
+	/// <summary>
+	/// A fresh player goes into the tutorial match and plays its stages by drags on the puck each stage's guide
+	/// finger is on (a shot on the player's turn, a nudge on the opponent's); its end is saved and the end
+	/// screen's exit returns to the menu.
+	/// </summary>
 	[Fact]
-	public void AFreshPlayerGoesIntoTheTutorialMatch()
+	public void AFreshPlayerPlaysTheTutorialMatchThroughToTheMenu()
 	{
 		Scene.Start();
 
-		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.IsInMatch, 3000));
-		Assert.False(UI.Instance.GetScreen<MainMenu>().IsScreenActive);
+		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.IsInMatch && MatchFlowTests.CurrentMatch != null, 3000));
+		for (int i = 0; i < 10 && Engine.RunUntil(() => MatchFlowTests.CurrentMatch == null || MatchFlowTests.State == "MatchState_FtuxReadInput", 3000) && MatchFlowTests.CurrentMatch != null; i++)
+		{
+			Engine.RunFrames(10);
+			MatchFlowTests.Shoot(ZenveVio.Singleton<BriviRix.FtuxController>.Instance[(int)typeof(BriviRix.Match).GetField("m_TurnIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MatchFlowTests.CurrentMatch)].FingerAttachmentIndex);
+			Engine.RunUntil(() => MatchFlowTests.State != "MatchState_FtuxReadInput", 600);
+		}
+		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
+		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
+		Engine.RunFrames(60);
+		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
+
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => GSServer.Players[0].ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"AddStarterPack\""), 600));
 	}
 
 	[Theory]

@@ -55,7 +55,7 @@ public class MatchFlowTests
 			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":" + lNewTrophies + "}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
 	}
 
-	static BriviRix.Match CurrentMatch
+	internal static BriviRix.Match CurrentMatch
 	{
 		get
 		{
@@ -65,7 +65,7 @@ public class MatchFlowTests
 		}
 	}
 
-	static string State
+	internal static string State
 	{
 		get
 		{
@@ -75,12 +75,12 @@ public class MatchFlowTests
 	}
 
 	/// <summary>A drag as the player makes it with the mouse: pressed on the puck a little off its centre, pulled back
-	/// away from the ball, let go.</summary>
-	static void Shoot(int lPuckId)
+	/// away from the ball as far as a full-force shot takes, let go.</summary>
+	internal static void Shoot(int lPuckId)
 	{
 		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform;
 		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
-		Vector3 lBack = (lPuck.position - lBall).normalized * 2f;
+		Vector3 lBack = (lPuck.position - lBall).normalized * 3f;
 		Vector3 lFrom = Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f);
 		Vector3 lTo = Camera.main.WorldToScreenPoint(lPuck.position + lBack);
 		Input.SetMousePosition(lFrom);

@@ -320,7 +320,8 @@ namespace BriviRix
         }
 
         /// <summary>
-        /// The point a pan follows: the touches' average, or the mouse while its button is held.
+        /// The point a pan follows: the touches' average, or the mouse while its button is held. One finger
+        /// (or the mouse) pans only with m_SingleFingerDrag; otherwise it is left to aim and nudge.
         /// </summary>
         private bool GetPanInput(out Vector3 lInputPos)
         {
@@ -333,7 +334,7 @@ namespace BriviRix
             {
                 lInputPos = Input.mousePosition;
             }
-            return Input.touchCount > 0 || Input.GetMouseButton(0);
+            return Input.touchCount > (m_SingleFingerDrag ? 0 : 1) || (m_SingleFingerDrag && Input.GetMouseButton(0));
         }
 
         private bool StartOrEndOfTouch()
