@@ -16,11 +16,19 @@ public class BootStartTests : System.IDisposable
 	}
 
 	/// <summary>
-	/// The game's save queue is static: the saves a boot started are answered before the next test.
+	/// The game's save queue is static: the saves a boot started are answered before the next test. The UI's
+	/// click and tooltip events are static too: they drop the scene's tooltip controllers (one the menu has
+	/// just shown is not yet set up).
 	/// </summary>
 	public void Dispose()
 	{
 		Engine.RunUntil(() => !GameSparksUserData.HasActiveRequests() && !GameSparksUserData.HasQueuedRequests(), 300);
+		UICamera.onClick = null;
+		UICamera.onDragStart = null;
+		foreach (string lEvent in new[] { "OnShowEvent", "OnHideEvent" })
+		{
+			typeof(Tooltip).GetField(lEvent, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		}
 	}
 
 	static FFStates.State Top
