@@ -170,6 +170,10 @@ public class BigDataController : SingletonMonoBehaviour<BigDataController>, IPos
     public bool HasLoadedEverything { get { return m_HasLoadedEverything; } }
 
     [NonSerialized]
+    private FTUXProgress m_FTUX;
+    public FTUXProgress FTUX { get { return m_FTUX; } }
+
+    [NonSerialized]
     private PlayerExperience m_Experience;
     public PlayerExperience Experience { get { return m_Experience; } }
     private BigDataNewDeck m_BigDataNewDeck;
@@ -219,6 +223,7 @@ public class BigDataController : SingletonMonoBehaviour<BigDataController>, IPos
             // null and Init throws.
             m_Storage = GetComponent<BigDataStorage>();
             m_Storage.Init();
+            m_FTUX = new FTUXProgress();
 
             InventoryEvents.Instance.OnApplyInjury += Events_OnApplyInjury;
             InventoryEvents.Instance.OnApplyConsumable += Events_OnApplyConsumabe;

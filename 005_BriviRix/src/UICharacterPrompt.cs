@@ -33,7 +33,7 @@ public class UICharacterPrompt : MonoBehaviour
 	/// lCentre overrides lTop. Otherwise the prompt sits at local y +312 for top and -312 for
 	/// bottom.
 	/// </summary>
-	public void ShowPromptMessage(string lHeading, string lMessage, bool lTop, bool lCentre = false, Action lBlockingCallback = null)
+	public void ShowPromptMessage(string lHeading, string lMessage, bool lTop = true, bool lCentre = false, Action lBlockingCallback = null)
 	{
 		float lMessageYHeight = 0f;
 		if (!lCentre)
