@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// The crowd in a match, as the game HUD drives it: the crowd's ambience plays while sound
 /// effects are on; a looping cheer fades in to its volume (a full step each fade time), takes a
-/// boost, and fades out to silence.
+/// boost, and fades out to silence and stops.
 /// </summary>
 public class CrowdTests
 {
@@ -58,6 +58,7 @@ public class CrowdTests
 		m_Crowd.StopCheer();
 		Engine.RunSeconds(1.5f);
 		Assert.Equal(0f, lLoop.volume);
+		Assert.False(lLoop.isPlaying);
 
 		m_Crowd.StopCrowd();
 		Assert.False(lAmbience.isPlaying);

@@ -65,7 +65,7 @@ public class CrowdController : SingletonMonoBehaviour<CrowdController>, IPostLoa
 
   private void Update() {
     if (m_LoopSource != null) {
-      if (m_LoopSource.volume != m_TargetVolume) {
+      if (m_LoopSource.isPlaying) {
         float lDifference = m_TargetVolume - m_LoopSource.volume;
 
         if (!Mathf.Approximately(lDifference, 0.0f)) {
