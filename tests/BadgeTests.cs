@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -19,21 +18,14 @@ public class TestBadge : FFBadgeHandlerBase
 
 public class BadgeTests : System.IDisposable
 {
-	readonly List<string> m_Errors = new List<string>();
+	readonly LoggedErrors m_Errors = new LoggedErrors();
 
 	public BadgeTests()
 	{
 		Engine.Reset();
-		Application.logMessageReceived += OnLog;
 	}
 
-	public void Dispose() { Application.logMessageReceived -= OnLog; }
-
-	void OnLog(string lText, string lStack, LogType lType)
-	{
-		if (lType != LogType.Log && lType != LogType.Warning)
-			m_Errors.Add(lText);
-	}
+	public void Dispose() { m_Errors.Dispose(); }
 
 	static TestBadge Badge(Transform lParent, string lName, string lParentName, params string[] lFosterChildren)
 	{

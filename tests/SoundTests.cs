@@ -5,21 +5,14 @@ using Xunit;
 
 public class SoundTests : System.IDisposable
 {
-	readonly List<string> m_Errors = new List<string>();
+	readonly LoggedErrors m_Errors = new LoggedErrors();
 
 	public SoundTests()
 	{
 		Engine.Reset();
-		Application.logMessageReceived += OnLog;
 	}
 
-	public void Dispose() { Application.logMessageReceived -= OnLog; }
-
-	void OnLog(string lText, string lStack, LogType lType)
-	{
-		if (lType != LogType.Log && lType != LogType.Warning)
-			m_Errors.Add(lText);
-	}
+	public void Dispose() { m_Errors.Dispose(); }
 
 	/// <summary>The scene's audio object (the pool and the sound manager) and a collection registered by name.</summary>
 	static FFSoundManager Scene(string lSound, params AudioPoolClip[] lClips)

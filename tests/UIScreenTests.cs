@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,20 +7,6 @@ public class UIScreenTests
 	{
 		Engine.Reset();
 		UIScreenBase.ClearStack(false);
-	}
-
-	static void Set(object lTarget, string lField, object lValue)
-	{
-		for (System.Type t = lTarget.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo lInfo = t.GetField(lField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (lInfo != null)
-			{
-				lInfo.SetValue(lTarget, lValue);
-				return;
-			}
-		}
-		throw new System.ArgumentException(lField);
 	}
 
 	static GameObject Child(GameObject lParent, string lName)
@@ -44,7 +29,7 @@ public class UIScreenTests
 		lWindow.SetActive(false);
 		lWindow.AddComponent<FFPooledWindow>();
 		TweenGroupController lTweens = lWindow.AddComponent<TweenGroupController>();
-		Set(lTweens, "_tweenGroups", new[]
+		MainSceneBoot.Set(lTweens, "_tweenGroups", new[]
 		{
 			new TweenGroupController.TweenGroup { TweenGroupName = "Intro", TweenGroupIndex = 0 },
 			new TweenGroupController.TweenGroup { TweenGroupName = "Outro", TweenGroupIndex = 1 },
@@ -130,7 +115,7 @@ public class UIScreenTests
 		GameObject lRoot = Root();
 		LeagueInfoScreen lPopup = Screen<LeagueInfoScreen>(lRoot, "LeagueInfoInner");
 		MaintenaceMode lMaintenance = Screen<MaintenaceMode>(lRoot, "MaintenanceMessageInner");
-		Set(lMaintenance, "m_TweenedPopupMarker", lMaintenance.GetComponentInChildren<TweenedPopupMarker>(true));
+		MainSceneBoot.Set(lMaintenance, "m_TweenedPopupMarker", lMaintenance.GetComponentInChildren<TweenedPopupMarker>(true));
 		lRoot.SetActive(true);
 
 		lPopup.ShowMenu();
@@ -153,7 +138,7 @@ public class UIScreenTests
 		GameObject lWindow = Child(lScreen.gameObject, "LookingForOpponentInner");
 		lWindow.SetActive(false);
 		UILabel lLabel = Child(lWindow, "Message").AddComponent<UILabel>();
-		Set(lScreen, "m_MessageLabel", lLabel);
+		MainSceneBoot.Set(lScreen, "m_MessageLabel", lLabel);
 		lRoot.SetActive(true);
 
 		lScreen.ShowMenu();
@@ -174,7 +159,7 @@ public class UIScreenTests
 		GameObject lRoot = Root();
 		LoadingScreen lScreen = Child(lRoot, "Loading").AddComponent<LoadingScreen>();
 		UIProgressBar lBar = Child(lScreen.gameObject, "Bar").AddComponent<UIProgressBar>();
-		Set(lScreen, "m_ProgressBar", lBar);
+		MainSceneBoot.Set(lScreen, "m_ProgressBar", lBar);
 		lRoot.SetActive(true);
 
 		lScreen.SetLoadingProgress(1f);

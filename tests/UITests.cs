@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,21 +6,6 @@ public class UITests
 	public UITests()
 	{
 		Engine.Reset();
-	}
-
-	/// <summary>Sets a serialized field as the scene would.</summary>
-	static void Set(object lTarget, string lField, object lValue)
-	{
-		for (System.Type t = lTarget.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo lInfo = t.GetField(lField, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (lInfo != null)
-			{
-				lInfo.SetValue(lTarget, lValue);
-				return;
-			}
-		}
-		throw new System.ArgumentException(lField);
 	}
 
 	static LocalisationManager Localisation()
@@ -67,11 +51,11 @@ public class UITests
 		lBlocker.transform.SetParent(lPromptObject.transform);
 		UIButton lButton = lBlocker.AddComponent<UIButton>();
 		lButton.onClick.Add(new EventDelegate(lPrompt, "Hide"));
-		Set(lPrompt, "m_TweenController", lPromptObject.AddComponent<TweenGroupController>());
-		Set(lPrompt, "m_FullBlocker", lBlocker);
-		Set(lPrompt, "m_PromptRoot", lRoot);
+		MainSceneBoot.Set(lPrompt, "m_TweenController", lPromptObject.AddComponent<TweenGroupController>());
+		MainSceneBoot.Set(lPrompt, "m_FullBlocker", lBlocker);
+		MainSceneBoot.Set(lPrompt, "m_PromptRoot", lRoot);
 		lPromptObject.SetActive(true);
-		Set(lPrompt.GetComponent<TweenGroupController>(), "_tweenGroups", new[] { new TweenGroupController.TweenGroup { TweenGroupName = "TextPromptShow" } });
+		MainSceneBoot.Set(lPrompt.GetComponent<TweenGroupController>(), "_tweenGroups", new[] { new TweenGroupController.TweenGroup { TweenGroupName = "TextPromptShow" } });
 
 		bool lDismissed = false;
 		lPrompt.ShowPromptMessage("Heading", "Tap to go on", true, false, () => lDismissed = true);

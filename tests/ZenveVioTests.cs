@@ -37,7 +37,7 @@ public class TestPooled : Pool<TestPooled>.Poolable
 
 public class ZenveVioTests : IDisposable
 {
-	readonly List<string> m_Errors = new List<string>();
+	readonly LoggedErrors m_Errors = new LoggedErrors();
 	readonly string m_OldRoot = Resources.Root;
 	readonly string m_Root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
@@ -46,20 +46,13 @@ public class ZenveVioTests : IDisposable
 		Engine.Reset();
 		Directory.CreateDirectory(m_Root);
 		Resources.Root = m_Root;
-		Application.logMessageReceived += OnLog;
 	}
 
 	public void Dispose()
 	{
-		Application.logMessageReceived -= OnLog;
+		m_Errors.Dispose();
 		Resources.Root = m_OldRoot;
 		Directory.Delete(m_Root, true);
-	}
-
-	void OnLog(string lText, string lStack, LogType lType)
-	{
-		if (lType != LogType.Log && lType != LogType.Warning)
-			m_Errors.Add(lText);
 	}
 
 	[Fact]
