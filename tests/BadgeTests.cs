@@ -18,11 +18,12 @@ public class TestBadge : FFBadgeHandlerBase
 
 public class BadgeTests : System.IDisposable
 {
-	readonly LoggedErrors m_Errors = new LoggedErrors();
+	readonly LoggedErrors m_Errors;
 
 	public BadgeTests()
 	{
 		Engine.Reset();
+		m_Errors = new LoggedErrors();
 	}
 
 	public void Dispose() { m_Errors.Dispose(); }

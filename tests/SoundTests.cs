@@ -5,11 +5,12 @@ using Xunit;
 
 public class SoundTests : System.IDisposable
 {
-	readonly LoggedErrors m_Errors = new LoggedErrors();
+	readonly LoggedErrors m_Errors;
 
 	public SoundTests()
 	{
 		Engine.Reset();
+		m_Errors = new LoggedErrors();
 	}
 
 	public void Dispose() { m_Errors.Dispose(); }

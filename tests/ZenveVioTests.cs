@@ -37,7 +37,7 @@ public class TestPooled : Pool<TestPooled>.Poolable
 
 public class ZenveVioTests : IDisposable
 {
-	readonly LoggedErrors m_Errors = new LoggedErrors();
+	readonly LoggedErrors m_Errors;
 	readonly string m_OldRoot = Resources.Root;
 	readonly string m_Root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
@@ -46,6 +46,7 @@ public class ZenveVioTests : IDisposable
 		Engine.Reset();
 		Directory.CreateDirectory(m_Root);
 		Resources.Root = m_Root;
+		m_Errors = new LoggedErrors();
 	}
 
 	public void Dispose()
