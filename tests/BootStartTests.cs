@@ -39,14 +39,8 @@ public class BootStartTests : System.IDisposable
 	[Fact]
 	public void AReturningPlayerBootsThroughTheLoadingTasksToTheMainMenu()
 	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		GSServer.Players.Add(lPlayer);
+		MainSceneBoot.ToMainMenu();
 
-		Scene.Start();
-
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
 		Assert.False(GameController.Instance.IsInMatch);
 	}
 

@@ -57,16 +57,6 @@ public class MatchTests
 		public void Update(float lDelta) { Released = SelectedPuckId >= 0 && !Released; }
 	}
 
-	static void BootToFrontEnd()
-	{
-		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };
-		lPlayer.Logins.Add("device:" + GSServer.LocalDeviceId);
-		lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"COMPLETE\"}}";
-		GSServer.Players.Add(lPlayer);
-		Scene.Start();
-		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.StateStack != null && GameController.Instance.StateStack.Peek() is FrontEndState, 3000));
-	}
-
 	static OP_MATCH_DATA_DATA.MatchParticipant Side(string lId, string lFormation, params string[] lPositions)
 	{
 		return new OP_MATCH_DATA_DATA.MatchParticipant(lId, lFormation, 1, lPositions.Select((p, i) => new OP_MATCH_DATA_DATA.MatchPuck(i + 1, p, 0, 1, (FpValue)20, false)).ToArray(), null, lId, 0, "Home", 0, null);
@@ -152,7 +142,7 @@ public class MatchTests
 	[Fact]
 	public void TheTutorialMatchPlaysTheShippedStagesAShotAtTheBallScoresAndTheMatchEndsOneNil()
 	{
-		BootToFrontEnd();
+		MainSceneBoot.ToMainMenu();
 		// FtuxLobbyMatch's sides and server; the local player shoots with the puck the first stage points at.
 		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "1-2-2", "GK", "MF", "MF", "MF", "MF"), Side("B", "2-1-2", "MF", "MF", "MF", "MF", "MF"), 0, 0, null);
 		int lPuck = ZenveVio.Singleton<FtuxController>.Instance[0].FingerAttachmentIndex;
@@ -168,7 +158,7 @@ public class MatchTests
 	[Fact]
 	public void ABotMatchRunsFromShotsToGoalsAndAResultTheSameShotsGivingTheSameHash()
 	{
-		BootToFrontEnd();
+		MainSceneBoot.ToMainMenu();
 		// As BotStandardLobbyMatch: a match id, the opponent a simulated bot with the settings LobbyManager builds;
 		// it does not nudge, so that a copy of the simulation can tell what a local shot makes.
 		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "2-2-1", "DF", "DF", "MF", "MF", "ST"), Side("B", "2-2-1", "DF", "DF", "MF", "MF", "ST"), 1, 0, null);
