@@ -420,17 +420,9 @@ namespace UnityEngine
 				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (t != null && !t.IsAbstract && go.GetComponent(t) == null)
 						AddComponent(go, t);
-			Component c;
-			try
-			{
-				c = (Component)Activator.CreateInstance(type, true);
-				Cloner.FillSerialized(c);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException);
+			Component c = (Component)Cloner.Create(type);
+			if (c == null)
 				return null;
-			}
 			Attach(go, c);
 			if (c is MonoBehaviour mb && go.activeInHierarchy)
 				ActivateBehaviour(mb);

@@ -231,6 +231,23 @@ namespace UnityEngine
 			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
 		}
 
+		/// <summary>A new component or asset of the type, its serialized fields filled; null, the constructor's exception
+		/// logged, if the constructor throws.</summary>
+		internal static object Create(Type type)
+		{
+			try
+			{
+				object o = Activator.CreateInstance(type, true);
+				FillSerialized(o);
+				return o;
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+				return null;
+			}
+		}
+
 		/// <summary>
 		/// As Unity's serializer does for a new component or asset: serialized fields left null get
 		/// an empty string, list, array or instance of their [Serializable] class (to depth 7).

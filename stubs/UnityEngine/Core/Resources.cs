@@ -28,17 +28,9 @@ namespace UnityEngine
 				Debug.LogError("Instance of " + type + " couldn't be created.");
 				return null;
 			}
-			ScriptableObject so;
-			try
-			{
-				so = (ScriptableObject)Activator.CreateInstance(type, true);
-				Cloner.FillSerialized(so);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException);
+			ScriptableObject so = (ScriptableObject)Cloner.Create(type);
+			if (so == null)
 				return null;
-			}
 			Engine.s_ScriptableObjects.Add(so);
 			if (sendMessages)
 				so.SendCreated();
