@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -35,11 +34,6 @@ public class BadgeTests : System.IDisposable
 		return lObject.AddComponent<TestBadge>().Set(lName, lParentName, lFosterChildren);
 	}
 
-	static void Serialized(FFBadgeManager lManager, string lField, object lValue)
-	{
-		typeof(FFBadgeManager).GetField(lField, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(lManager, lValue);
-	}
-
 	[Fact]
 	public void CountsSumUpTheTreeAndShowOnTheHandlers()
 	{
@@ -55,8 +49,8 @@ public class BadgeTests : System.IDisposable
 		TestBadge lMenuPrefab = Badge(lUIPrefab.transform, "Menu", "");
 		Badge(lMenuPrefab.transform, "Team", "Menu", "Cards");
 		Badge(lMenuPrefab.transform, "Store", "Menu");
-		Serialized(lSource, "m_RootUITransform", lUIPrefab.transform);
-		Serialized(lSource, "m_BadgeGraphicPrefab", lGraphic);
+		MainSceneBoot.Set(lSource, "m_RootUITransform", lUIPrefab.transform);
+		MainSceneBoot.Set(lSource, "m_BadgeGraphicPrefab", lGraphic);
 		Engine.MakePrefab(lPrefab);
 
 		GameObject lMenus = Object.Instantiate(lPrefab);

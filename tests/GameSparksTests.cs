@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using BriviRix.RTDataParsers;
 using Fenmevo.Authentication;
 using Fenmevo.GameSparks.Authentication;
@@ -23,8 +22,7 @@ public class GameSparksTests
 	{
 		new GameObject("Metrics").AddComponent<BrivaRo.Metrics.FenmevoMetrics>();
 		AuthenticationManager lAuthentication = new GameObject("Authentication").AddComponent<AuthenticationManager>();
-		typeof(AuthenticationManager).GetField("m_AuthModules", BindingFlags.Instance | BindingFlags.NonPublic)
-			.SetValue(lAuthentication, new BaseAuthModule[] { ScriptableObject.CreateInstance<DeviceAuthModule>() });
+		MainSceneBoot.Set(lAuthentication, "m_AuthModules", new BaseAuthModule[] { ScriptableObject.CreateInstance<DeviceAuthModule>() });
 		GameObject lObject = new GameObject("GameSparksManager");
 		lObject.AddComponent<GSTime>();
 		lObject.AddComponent<GSMatchmaking>();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BrivaRo.Metrics;
 using UnityEngine;
 using Xunit;
@@ -28,7 +27,7 @@ public class MetricsTests
 		NotingDebugModule lModule = ScriptableObject.CreateInstance<NotingDebugModule>();
 		lModule.SetFlagFilter(lMask);
 		FenmevoMetrics lMetrics = new GameObject("Metrics").AddComponent<FenmevoMetrics>();
-		typeof(MetricsManager<FenmevoMetrics>).GetField("m_Modules", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lMetrics, new MetricsModule[] { lModule });
+		MainSceneBoot.Set(lMetrics, "m_Modules", new MetricsModule[] { lModule });
 		Engine.Frame();
 		return lModule;
 	}

@@ -183,8 +183,7 @@ public class PlayerDataTests
 		var G = BriviRix.Formation.ePositionsType.Goalkeeper; var D = BriviRix.Formation.ePositionsType.Defender;
 		var M = BriviRix.Formation.ePositionsType.Midfielder; var S = BriviRix.Formation.ePositionsType.Striker;
 		FormationController lFormations = new GameObject("Formations").AddComponent<FormationController>();
-		typeof(FormationController).GetField("m_FormationList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(lFormations, new List<BriviRix.Formation> { MakeFormation("Classic", G, D, D, M, S), MakeFormation("Spearhead", G, D, M, M, S) });
+		MainSceneBoot.Set(lFormations, "m_FormationList", new List<BriviRix.Formation> { MakeFormation("Classic", G, D, D, M, S), MakeFormation("Spearhead", G, D, M, M, S) });
 		RewardPackUtility.GetPackOpeningResults(new StarterPack());
 		m_Data.PlayerData.SetActiveClub(1, string.Empty);
 		TeamManagementController lTeam = SingletonMonoBehaviour<TeamManagementController>.Instance;

@@ -19,7 +19,7 @@ public class TransitionTests
 		UIWidget lFadeWidget = lFadeObject.AddComponent<UIWidget>();
 		TweenAlpha lFade = lFadeObject.AddComponent<TweenAlpha>();
 		lFade.from = 0f; lFade.to = 1f; lFade.duration = 0.25f;
-		typeof(Transitions).GetField("m_BlackFade", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(lTransitions, lFade);
+		MainSceneBoot.Set(lTransitions, "m_BlackFade", lFade);
 		lObject.SetActive(true);
 
 		string lSteps = "";
