@@ -58,7 +58,7 @@ public class BootStartTests : System.IDisposable
 		for (int i = 0; i < 10 && Engine.RunUntil(() => MatchFlowTests.CurrentMatch == null || MatchFlowTests.State == "MatchState_FtuxReadInput", 3000) && MatchFlowTests.CurrentMatch != null; i++)
 		{
 			Engine.RunFrames(10);
-			MatchFlowTests.Shoot(ZenveVio.Singleton<BriviRix.FtuxController>.Instance[(int)typeof(BriviRix.Match).GetField("m_TurnIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MatchFlowTests.CurrentMatch)].FingerAttachmentIndex);
+			MatchFlowTests.Shoot(ZenveVio.Singleton<BriviRix.FtuxController>.Instance[(int)MainSceneBoot.Get(MatchFlowTests.CurrentMatch, "m_TurnIndex")].FingerAttachmentIndex);
 			Engine.RunUntil(() => MatchFlowTests.State != "MatchState_FtuxReadInput", 600);
 		}
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();

@@ -87,7 +87,7 @@ public class LeagueTests
 
 		Assert.True(lPopup.IsScreenActive);
 		Assert.Equal("Promotion message: League semi pro two", lPopup.transform.Find("m_MessageLabel").GetComponent<UILabel>().text);
-		Assert.True(((LetterByLetter)typeof(LeagueChangePopup).GetField("m_HeaderDisplay", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(lPopup)).IsShowing);
+		Assert.True(((LetterByLetter)MainSceneBoot.Get(lPopup, "m_HeaderDisplay")).IsShowing);
 		lPopup.HideMenu();
 		Assert.True(lClosed);
 	}

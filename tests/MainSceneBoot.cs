@@ -74,13 +74,23 @@ static class MainSceneBoot
 	/// <summary>Sets a serialized field as the scene would hold it.</summary>
 	public static void Set(object lTarget, string lField, object lValue)
 	{
+		Field(lTarget, lField).SetValue(lTarget, lValue);
+	}
+
+	/// <summary>Reads a field the game keeps to itself.</summary>
+	public static object Get(object lTarget, string lField)
+	{
+		return Field(lTarget, lField).GetValue(lTarget);
+	}
+
+	static System.Reflection.FieldInfo Field(object lTarget, string lField)
+	{
 		for (System.Type t = lTarget.GetType(); t != null; t = t.BaseType)
 		{
 			System.Reflection.FieldInfo lInfo = t.GetField(lField, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
 			if (lInfo != null)
 			{
-				lInfo.SetValue(lTarget, lValue);
-				return;
+				return lInfo;
 			}
 		}
 		throw new System.MissingFieldException(lTarget.GetType().Name, lField);

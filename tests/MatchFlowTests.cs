@@ -61,7 +61,7 @@ public class MatchFlowTests
 		{
 			LobbyManager lLobbyManager = Object.FindObjectOfType<LobbyManager>();
 			if (lLobbyManager.CurrentLobby == null || lLobbyManager.CurrentLobby.LobbyMatch == null) return null;
-			return (BriviRix.Match)typeof(BriviRix.Multiplayer.LobbyMatch).GetField("m_Match", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lLobbyManager.CurrentLobby.LobbyMatch);
+			return (BriviRix.Match)MainSceneBoot.Get(lLobbyManager.CurrentLobby.LobbyMatch, "m_Match");
 		}
 	}
 
@@ -137,7 +137,7 @@ public class MatchFlowTests
 		PlayFromTheMatchPanel(IdleBot, 120);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
-		MatchResults lResults = (MatchResults)typeof(EndFlowScreen).GetField("m_Results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(lEnd);
+		MatchResults lResults = (MatchResults)MainSceneBoot.Get(lEnd, "m_Results");
 		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore);
 		int lTrophies = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
 		int lLeague = LeagueConfigUtility.GetLeagueIndexFromTrophyCount(m_TrophiesBefore);

@@ -126,8 +126,8 @@ public class PlayerDataTests
 		Assert.True(lCard.HasInjury);
 		Engine.Frame();
 		Assert.True(lCard.HasInjury);
-		System.Reflection.FieldInfo lDelta = typeof(GSTime).GetField("m_ServerTimeDelta", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		lDelta.SetValue(GameController.Instance.GameSparksTime, (long)lDelta.GetValue(GameController.Instance.GameSparksTime) + 2 * 3600 * 1000);
+		GSTime lTime = GameController.Instance.GameSparksTime;
+		MainSceneBoot.Set(lTime, "m_ServerTimeDelta", (long)MainSceneBoot.Get(lTime, "m_ServerTimeDelta") + 2 * 3600 * 1000);
 		Engine.Frame();
 		Assert.False(lCard.HasInjury);
 		Assert.Equal(1, lHealed);
