@@ -31,11 +31,6 @@ public class BootStartTests : System.IDisposable
 		}
 	}
 
-	static FFStates.State Top
-	{
-		get { return GameController.Instance == null || GameController.Instance.StateStack == null ? null : GameController.Instance.StateStack.Peek(); }
-	}
-
 	[Fact]
 	public void AReturningPlayerBootsThroughTheLoadingTasksToTheMainMenu()
 	{
@@ -66,7 +61,7 @@ public class BootStartTests : System.IDisposable
 		Engine.RunFrames(60);
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
 
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 600));
 		Assert.True(Engine.RunUntil(() => GSServer.Players[0].ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"AddStarterPack\""), 600));
 	}
 
@@ -80,6 +75,6 @@ public class BootStartTests : System.IDisposable
 
 		Assert.True(Engine.RunUntil(() => UI.Instance != null && (lAnswer == "maintenance" ? UI.Instance.GetScreen<MaintenaceMode>().IsScreenActive : UI.Instance.GetScreen<UpdateRequired>().IsScreenActive), 600));
 		Engine.RunSeconds(30);
-		Assert.IsType<LoadingState>(Top);
+		Assert.IsType<LoadingState>(MainSceneBoot.Top);
 	}
 }

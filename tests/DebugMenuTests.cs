@@ -21,8 +21,6 @@ public class DebugMenuTests : System.IDisposable
 
 	void OnRestart() { m_Restarts++; }
 
-	static FFStates.State Top { get { return GameController.Instance.StateStack.Peek(); } }
-
 	void SuspendAndResume()
 	{
 		Assert.True(MoonBug.Run("App Suspend"));
@@ -48,7 +46,7 @@ public class DebugMenuTests : System.IDisposable
 		SuspendAndResume();
 
 		Assert.True(Engine.RunUntil(() => m_Restarts == 1, 300));
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
 	}
 
 	[Fact]

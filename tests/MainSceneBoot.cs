@@ -40,8 +40,13 @@ static class MainSceneBoot
 			}
 		};
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += lOnLoaded;
-		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.StateStack.Peek() is FrontEndState
-			&& UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+	}
+
+	/// <summary>The game's top state; none before the game controller and its stack are up.</summary>
+	public static FFStates.State Top
+	{
+		get { return GameController.Instance == null || GameController.Instance.StateStack == null ? null : GameController.Instance.StateStack.Peek(); }
 	}
 
 	/// <summary>The save requests an earlier scene left queued, waiting for an answer the reset server will never give.</summary>

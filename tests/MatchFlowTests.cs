@@ -21,11 +21,6 @@ public class MatchFlowTests
 		GSServer.Reset();
 	}
 
-	static FFStates.State Top
-	{
-		get { return GameController.Instance == null || GameController.Instance.StateStack == null ? null : GameController.Instance.StateStack.Peek(); }
-	}
-
 	const string Bot = "{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1}";
 
 	/// <summary>A bot that thinks past every turn's end and never nudges: only the player's shots move the match.</summary>
@@ -125,7 +120,7 @@ public class MatchFlowTests
 		// The exit button, as its NGUI binding calls it.
 		Engine.RunFrames(60);
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
+		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
 	/// <summary>The server's answer to the match end moves the player from 90 to 120 trophies (into the second league)
@@ -171,7 +166,7 @@ public class MatchFlowTests
 		Engine.Reset();
 		Scene.Start();
 
-		Assert.True(Engine.RunUntil(() => Top is FrontEndState && UI.Instance.GetScreen<LookingForOpponentScreen>().IsScreenActive, 3000));
+		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<LookingForOpponentScreen>().IsScreenActive, 3000));
 		Assert.True(Object.FindObjectOfType<LobbyManager>().IsResumingMatch);
 	}
 
