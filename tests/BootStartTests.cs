@@ -58,8 +58,7 @@ public class BootStartTests : System.IDisposable
 		}
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => lEnd.IsScreenActive, 600));
-		Engine.RunFrames(60);
-		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
+		MatchFlowTests.Exit(lEnd);
 
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 600));
 		Assert.True(Engine.RunUntil(() => GSServer.Players[0].ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"AddStarterPack\""), 600));

@@ -87,6 +87,13 @@ public class MatchFlowTests
 		Engine.RunFrames(2);
 	}
 
+	/// <summary>The end screen's exit button, as its NGUI binding calls it, 60 frames after the screen came up.</summary>
+	internal static void Exit(EndFlowScreen lEnd)
+	{
+		Engine.RunFrames(60);
+		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
+	}
+
 	/// <summary>Starts a bot match from the match panel and plays it to its end, shooting with the drag on every
 	/// local turn; the count of shots that left the turn before its time ran out.</summary>
 	int PlayFromTheMatchPanel(string lBotConfig, int lNewTrophies)
@@ -117,9 +124,7 @@ public class MatchFlowTests
 		Assert.True(PlayFromTheMatchPanel(Bot, 95) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
-		// The exit button, as its NGUI binding calls it.
-		Engine.RunFrames(60);
-		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
+		Exit(lEnd);
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
