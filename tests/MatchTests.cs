@@ -20,9 +20,7 @@ public class MatchTests
 {
 	public MatchTests()
 	{
-		Engine.Reset();
-		GSServer.Reset();
-		MainSceneBoot.DropQueuedSaves();
+		MainSceneBoot.ToMainMenu();
 	}
 
 	/// <summary>Stands in for the match's art: records each event and runs its callbacks (not the skip ones) a frame later.</summary>
@@ -142,7 +140,6 @@ public class MatchTests
 	[Fact]
 	public void TheTutorialMatchPlaysTheShippedStagesAShotAtTheBallScoresAndTheMatchEndsOneNil()
 	{
-		MainSceneBoot.ToMainMenu();
 		// FtuxLobbyMatch's sides and server; the local player shoots with the puck the first stage points at.
 		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "1-2-2", "GK", "MF", "MF", "MF", "MF"), Side("B", "2-1-2", "MF", "MF", "MF", "MF", "MF"), 0, 0, null);
 		int lPuck = ZenveVio.Singleton<FtuxController>.Instance[0].FingerAttachmentIndex;
@@ -158,7 +155,6 @@ public class MatchTests
 	[Fact]
 	public void ABotMatchRunsFromShotsToGoalsAndAResultTheSameShotsGivingTheSameHash()
 	{
-		MainSceneBoot.ToMainMenu();
 		// As BotStandardLobbyMatch: a match id, the opponent a simulated bot with the settings LobbyManager builds;
 		// it does not nudge, so that a copy of the simulation can tell what a local shot makes.
 		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "2-2-1", "DF", "DF", "MF", "MF", "ST"), Side("B", "2-2-1", "DF", "DF", "MF", "MF", "ST"), 1, 0, null);
