@@ -133,15 +133,7 @@ public class MainMenu : UIScreen
 	/// </summary>
 	public bool CheckStartMatch()
 	{
-		List<Card> lInjured = new List<Card>();
-
-		foreach (Card lCard in SingletonMonoBehaviour<TeamManagementController>.Instance.ActiveCards)
-		{
-			if (lCard.Injury != null)
-			{
-				lInjured.Add(lCard);
-			}
-		}
+		List<Card> lInjured = SingletonMonoBehaviour<TeamManagementController>.Instance.ActiveCards.FindAll((lCard) => lCard.HasInjury);
 
 		if (lInjured.Count > 0)
 		{
