@@ -67,13 +67,18 @@ namespace BrivaRo.Metrics
             LogEvent(MetricsFlag.CAT_BOOT, "BootConfigBegin");
         }
 
-        public void LogBootConfigFailure(string lError, int lSeconds)
+        private void LogBootFailure(string lName, string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "BootConfigFailure", new Dictionary<string, object>
+            LogEvent(MetricsFlag.CAT_BOOT, lName, new Dictionary<string, object>
             {
                 { "Error", lError },
                 { "Seconds", lSeconds }
             });
+        }
+
+        public void LogBootConfigFailure(string lError, int lSeconds)
+        {
+            LogBootFailure("BootConfigFailure", lError, lSeconds);
         }
 
         public void LogBootItemDatabaseBegin(int lSeconds)
@@ -96,11 +101,7 @@ namespace BrivaRo.Metrics
 
         public void LogBootPlayerDataFailure(string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "BootPlayerDataFailure", new Dictionary<string, object>
-            {
-                { "Error", lError },
-                { "Seconds", lSeconds }
-            });
+            LogBootFailure("BootPlayerDataFailure", lError, lSeconds);
         }
 
         public void LogBootPrepareGameBegin()
@@ -205,20 +206,12 @@ namespace BrivaRo.Metrics
 
         public void LogGameSparksAuthFailure(string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "GameSparksAuthFailure", new Dictionary<string, object>
-            {
-                { "Error", lError },
-                { "Seconds", lSeconds }
-            });
+            LogBootFailure("GameSparksAuthFailure", lError, lSeconds);
         }
 
         public void LogGameSparksAuthTotalFailure(string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "GameSparksAuthTotalFailure", new Dictionary<string, object>
-            {
-                { "Error", lError },
-                { "Seconds", lSeconds }
-            });
+            LogBootFailure("GameSparksAuthTotalFailure", lError, lSeconds);
         }
 
         public void LogGameSparksAuthRejected(string lReason)
@@ -262,11 +255,7 @@ namespace BrivaRo.Metrics
 
         public void LogGameSparksFacebookAuthFailure(string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "GameSparksFacebookAuthFailure", new Dictionary<string, object>
-            {
-                { "Error", lError },
-                { "Seconds", lSeconds }
-            });
+            LogBootFailure("GameSparksFacebookAuthFailure", lError, lSeconds);
         }
 
         public void LogGameSparksPasswordAuthBegin()
@@ -284,11 +273,7 @@ namespace BrivaRo.Metrics
 
         public void LogGameSparksPasswordAuthFailure(string lError, int lSeconds)
         {
-            LogEvent(MetricsFlag.CAT_BOOT, "GameSparksPasswordAuthFailure", new Dictionary<string, object>
-            {
-                { "Error", lError },
-                { "Seconds", lSeconds }
-            });
+            LogBootFailure("GameSparksPasswordAuthFailure", lError, lSeconds);
         }
 
         public void LogAdvertNotReady()
@@ -541,105 +526,77 @@ namespace BrivaRo.Metrics
 
         public void LogHasReceivedStarterPack()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasReceivedStarterPack", new Dictionary<string, object>
-            {
-                { "HasReceivedStarterPack", true }
-            });
+            LogFtuxFlag("HasReceivedStarterPack");
         }
 
         public void LogHasReceivedUpgradePack()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasReceivedUpgradePack", new Dictionary<string, object>
-            {
-                { "HasReceivedUpgradePack", true }
-            });
+            LogFtuxFlag("HasReceivedUpgradePack");
         }
 
         public void LogHasCompletedConsumablesTutorial()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasCompletedConsumablesTutorial", new Dictionary<string, object>
-            {
-                { "HasCompletedConsumablesTutorial", true }
-            });
+            LogFtuxFlag("HasCompletedConsumablesTutorial");
         }
 
         public void LogHasAppliedInjuryHeal()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasAppliedInjuryHeal", new Dictionary<string, object>
-            {
-                { "HasAppliedInjuryHeal", true }
-            });
+            LogFtuxFlag("HasAppliedInjuryHeal");
         }
 
         public void LogHasAppliedFirstContract()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasAppliedFirstContract", new Dictionary<string, object>
-            {
-                { "HasAppliedFirstContract", true }
-            });
+            LogFtuxFlag("HasAppliedFirstContract");
         }
 
         public void LogHasAppliedFirstStaminaBoost()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasAppliedFirstStaminaBoost", new Dictionary<string, object>
-            {
-                { "HasAppliedFirstStaminaBoost", true }
-            });
+            LogFtuxFlag("HasAppliedFirstStaminaBoost");
         }
 
         public void LogHasGivenFreeConsumables()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasGivenFreeConsumables", new Dictionary<string, object>
-            {
-                { "HasGivenFreeConsumables", true }
-            });
+            LogFtuxFlag("HasGivenFreeConsumables");
         }
 
         public void LogHasCollectedFreeCash()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasCollectedFreeCash", new Dictionary<string, object>
-            {
-                { "HasCollectedFreeCash", true }
-            });
+            LogFtuxFlag("HasCollectedFreeCash");
         }
 
         public void LogHasOpenedFirstPack()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasOpenedFirstPack", new Dictionary<string, object>
-            {
-                { "HasOpenedFirstPack", true }
-            });
+            LogFtuxFlag("HasOpenedFirstPack");
         }
 
         public void LogHasPerformedFirstUpgrade()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasPerformedFirstUpgrade", new Dictionary<string, object>
-            {
-                { "HasPerformedFirstUpgrade", true }
-            });
+            LogFtuxFlag("HasPerformedFirstUpgrade");
         }
 
         public void LogHasTutorialCompletePromptShown()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasTutorialCompletePromptShown", new Dictionary<string, object>
-            {
-                { "HasTutorialCompletePromptShown", true }
-            });
+            LogFtuxFlag("HasTutorialCompletePromptShown");
         }
 
         public void LogHasSwappedCard()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasSwappedCard", new Dictionary<string, object>
-            {
-                { "HasSwappedCard", true }
-            });
+            LogFtuxFlag("HasSwappedCard");
         }
 
         public void LogHasCompletedFirstMatch()
         {
-            LogEvent(MetricsFlag.CAT_FTUX, "HasCompletedFirstMatch", new Dictionary<string, object>
+            LogFtuxFlag("HasCompletedFirstMatch");
+        }
+
+        /// <summary>
+        /// An FTUX milestone: the event carries its own name set to true.
+        /// </summary>
+        private void LogFtuxFlag(string lName)
+        {
+            LogEvent(MetricsFlag.CAT_FTUX, lName, new Dictionary<string, object>
             {
-                { "HasCompletedFirstMatch", true }
+                { lName, true }
             });
         }
 
