@@ -66,11 +66,6 @@ namespace BriviRix.FixedMath
         #endregion
 
         #region methods
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public static FpValue Dot(FpVector2 lLhs, FpVector2 lRhs)
         {
             return lLhs.x * lRhs.x + lLhs.y * lRhs.y;
@@ -178,7 +173,6 @@ namespace BriviRix.FixedMath
         public static readonly FpVector2 zero = new FpVector2(FpValue.zero, FpValue.zero);
         public static readonly FpVector2 one = new FpVector2(FpValue.one, FpValue.one);
         public static readonly FpVector2 up = new FpVector2(FpValue.zero, FpValue.one);
-        public static readonly FpVector2 down = new FpVector2(FpValue.zero, -FpValue.one);
         public static readonly FpVector2 left = new FpVector2(-FpValue.one, FpValue.zero);
         public static readonly FpVector2 right = new FpVector2(FpValue.one, FpValue.zero);
         #endregion

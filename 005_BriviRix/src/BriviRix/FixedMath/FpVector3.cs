@@ -39,7 +39,6 @@ namespace BriviRix.FixedMath
             return "(" + x.ToString() + ", " + y.ToString() + ", " + z.ToString() + ")";
         }
 
-        public static readonly FpVector3 zero = new FpVector3(FpValue.zero, FpValue.zero, FpValue.zero);
         public static readonly FpVector3 one = new FpVector3(FpValue.one, FpValue.one, FpValue.one);
     }
 }
