@@ -664,7 +664,7 @@ namespace BrivaRo.Metrics
                 int softCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount;
                 int hardCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.PREMIUM).CurrentAmount;
                 int trophyCount = lBigDataController.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
-                int managerLevel = SingletonMonoBehaviour<BigDataController>.Instance.Experience.CurrentLevel;
+                int managerLevel = lBigDataController.Experience.CurrentLevel;
 
                 LogEvent(MetricsFlag.CAT_STARTMATCH, "GameStarted", new Dictionary<string, object>
                 {
