@@ -9,7 +9,6 @@ namespace GameSparks.Api.Messages
 	public class GSMessage : GSTypedResponse
 	{
 		public GSMessage(GSData lData) : base(lData) { }
-		public string MessageId { get { return response.GetString("messageId"); } }
 	}
 
 	/// <summary>A script message; the project's generated ScriptMessage_EXTCODE types derive from it.</summary>
@@ -19,7 +18,6 @@ namespace GameSparks.Api.Messages
 
 		public ScriptMessage(GSData lData) : base(lData) { }
 		public GSData Data { get { return response.GetGSData("data"); } }
-		public string ExtCode { get { return response.GetString("extCode"); } }
 	}
 
 	public class MatchFoundMessage : GSMessage

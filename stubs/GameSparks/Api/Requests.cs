@@ -16,8 +16,6 @@ namespace GameSparks.Api.Requests
 		public LogEventRequest SetEventKey(string value) { return Set("eventKey", value); }
 		public LogEventRequest SetEventAttribute(string key, string value) { return Set(key, value); }
 		public LogEventRequest SetEventAttribute(string key, long value) { return Set(key, value); }
-		public LogEventRequest SetEventAttribute(string key, double value) { return Set(key, value); }
-		public LogEventRequest SetEventAttribute(string key, GSData value) { return Set(key, value); }
 	}
 
 	public class DeviceAuthenticationRequest : GSTypedRequest<DeviceAuthenticationRequest, AuthenticationResponse>
@@ -27,9 +25,6 @@ namespace GameSparks.Api.Requests
 			request.AddString("deviceId", GSServer.LocalDeviceId);
 			request.AddString("deviceOS", "ANDROID");
 		}
-
-		public DeviceAuthenticationRequest SetDeviceId(string value) { return Set("deviceId", value); }
-		public DeviceAuthenticationRequest SetDeviceOS(string value) { return Set("deviceOS", value); }
 	}
 
 	public class AuthenticationRequest : GSTypedRequest<AuthenticationRequest, AuthenticationResponse>

@@ -171,7 +171,5 @@ namespace GameSparks.Api.Types
 	{
 		public Team(GSData lData) : base(lData) { }
 		public string TeamId { get { return response.GetString("teamId"); } }
-		public string TeamName { get { return response.GetString("teamName"); } }
-		public string TeamType { get { return response.GetString("teamType"); } }
 	}
 }

@@ -105,12 +105,6 @@ namespace GameSparks.Core
 
 		public TRequest SetScriptData(GSData lData) { return Set("scriptData", lData); }
 		public TRequest SetDurable(bool lDurable) { return Set("durable", lDurable); }
-		public TRequest SetMaxResponseTimeInMillis(long lMillis) { return Set("maxResponseTimeInMillis", lMillis); }
-
-		public void Send()
-		{
-			Send(null, null);
-		}
 
 		/// <summary>The callback gets every answer, errors included.</summary>
 		public void Send(Action<TResponse> lCallback)
@@ -160,9 +154,7 @@ namespace GameSparks.Platforms
 public static class GameSparksSettings
 {
 	public static string ApiKey = "local";
-	public static string Credential = "device";
 	public static bool PreviewBuild = true;
-	public static bool DebugBuild = false;
 }
 
 namespace GameSparks.Core

@@ -251,7 +251,6 @@ namespace GameSparks.Core
 
 		public GSRequestData AddString(string lKey, string lValue) { return Add(lKey, lValue); }
 		public GSRequestData AddNumber(string lKey, long lValue) { return Add(lKey, lValue); }
-		public GSRequestData AddNumber(string lKey, double lValue) { return Add(lKey, lValue); }
 		public GSRequestData AddBoolean(string lKey, bool lValue) { return Add(lKey, lValue); }
 		public GSRequestData AddObject(string lKey, GSData lValue) { return Add(lKey, lValue); }
 		public GSRequestData AddStringList(string lKey, IList<string> lValue) { return Add(lKey, lValue); }

@@ -29,13 +29,6 @@ namespace GameSparks.RT
 		public float? z;
 		public float? w;
 
-		public RTVector(float lX, float lY, float lZ) : this()
-		{
-			x = lX;
-			y = lY;
-			z = lZ;
-		}
-
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "|{0}|{1}|{2}|{3}|", x, y, z, w);
@@ -67,7 +60,6 @@ namespace GameSparks.RT
 		public RTData SetInt(uint lIndex, int lValue) { return Put(lIndex, (long)lValue); }
 		public RTData SetLong(uint lIndex, long lValue) { return Put(lIndex, lValue); }
 		public RTData SetFloat(uint lIndex, float lValue) { return Put(lIndex, lValue); }
-		public RTData SetDouble(uint lIndex, double lValue) { return Put(lIndex, lValue); }
 		public RTData SetString(uint lIndex, string lValue) { return Put(lIndex, lValue); }
 		public RTData SetData(uint lIndex, RTData lValue) { return Put(lIndex, lValue); }
 		public RTData SetRTVector(uint lIndex, RTVector lValue) { return Put(lIndex, lValue); }
@@ -184,19 +176,6 @@ public class GameSparksRTUnity : MonoBehaviour
 	public int? PeerId { get; private set; }
 	public bool Ready { get; private set; }
 	public string AccessToken { get; private set; }
-
-	public List<int> ActivePeers
-	{
-		get
-		{
-			List<int> lPeers = new List<int>();
-			foreach (GameSparksRTUnity lPeer in Peers())
-			{
-				lPeers.Add(lPeer.PeerId.Value);
-			}
-			return lPeers;
-		}
-	}
 
 	public void Configure(MatchFoundMessage lMessage, Action<int> lOnPlayerConnect, Action<int> lOnPlayerDisconnect, Action<bool> lOnReady, Action<RTPacket> lOnPacket)
 	{
@@ -327,27 +306,6 @@ public class GameSparksRTUnity : MonoBehaviour
 			}
 		});
 		return lSize;
-	}
-
-	/// <summary>Delivers a packet from the session's server (peer 0) to the listed peers of a session, or to all.</summary>
-	public static void SendFromServer(string lSession, int lOpCode, RTData lData, params int[] lTargetPlayers)
-	{
-		RTData lCopy = lData == null ? new RTData() : lData.Copy();
-		GSServer.Post(() =>
-		{
-			List<GameSparksRTUnity> lPeers;
-			if (!s_Sessions.TryGetValue(lSession, out lPeers))
-			{
-				return;
-			}
-			foreach (GameSparksRTUnity lPeer in new List<GameSparksRTUnity>(lPeers))
-			{
-				if (lPeer.PeerId.HasValue && (lTargetPlayers == null || lTargetPlayers.Length == 0 || Array.IndexOf(lTargetPlayers, lPeer.PeerId.Value) >= 0) && lPeer.m_OnPacket != null)
-				{
-					lPeer.m_OnPacket(new RTPacket(lOpCode, 0, lCopy.Copy(), 8 + lCopy.Size));
-				}
-			}
-		});
 	}
 
 	internal static void ResetSessions()

@@ -167,11 +167,6 @@ namespace GameSparks.Core
 			Post(() => Dispatch(lCopy));
 		}
 
-		public static void SendScriptMessage(string lExtCode, GSData lData)
-		{
-			SendMessage(new GSRequestData().AddString("@class", ".ScriptMessage").AddString("extCode", lExtCode).AddObject("data", lData ?? new GSData()));
-		}
-
 		/// <summary>Runs an action on the next engine frame (at once when Synchronous).</summary>
 		public static void Post(Action lAction)
 		{
@@ -191,11 +186,6 @@ namespace GameSparks.Core
 			{
 				s_Queue.Dequeue()();
 			}
-		}
-
-		public static bool HasPending
-		{
-			get { return s_Queue.Count > 0; }
 		}
 
 		// ---- requests ----
