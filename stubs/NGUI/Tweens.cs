@@ -137,8 +137,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished ?? (onFinished = new List<EventDelegate>()), del); }
 
-	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished ?? (onFinished = new List<EventDelegate>()), del); }
-
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished ?? (onFinished = new List<EventDelegate>()), del); }
 
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished ?? (onFinished = new List<EventDelegate>()), del); }

@@ -12,7 +12,6 @@ public class UICamera : MonoBehaviour
 	public static ControlScheme currentScheme = ControlScheme.Touch;
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
-	public static int dragCount;
 	public static VoidDelegate onClick;
 	public static VoidDelegate onDragStart;
 
