@@ -48,7 +48,6 @@ namespace FullSerializer
 		}
 
 		public bool Succeeded { get { return m_Error == null; } }
-		public bool Failed { get { return m_Error != null; } }
 
 		/// <summary>
 		/// Throws if the operation failed (this stand-in reports no warnings).
@@ -127,11 +126,6 @@ namespace FullSerializer
 				FloatParseHandling = FloatParseHandling.Double,
 				Converters = new List<JsonConverter> { new StringEnumConverter() }
 			});
-		}
-
-		public fsResult TrySerialize<T>(T instance, out fsData data)
-		{
-			return TrySerialize(typeof(T), instance, out data);
 		}
 
 		public fsResult TrySerialize(Type storageType, object instance, out fsData data)

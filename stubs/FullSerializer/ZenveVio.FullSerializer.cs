@@ -45,11 +45,6 @@ namespace ZenveVio.FullSerializer
 		{
 			return global::FullSerializer.fsJsonPrinter.CompressedJson(data.m_Data);
 		}
-
-		public static string PrettyJson(fsData data)
-		{
-			return global::FullSerializer.fsJsonPrinter.PrettyJson(data.m_Data);
-		}
 	}
 
 	public class fsSerializer
@@ -72,11 +67,6 @@ namespace ZenveVio.FullSerializer
 		public global::FullSerializer.fsResult TryDeserialize<T>(fsData data, ref T instance)
 		{
 			return m_Serializer.TryDeserialize(data.m_Data, ref instance);
-		}
-
-		public global::FullSerializer.fsResult TryDeserialize(fsData data, Type storageType, ref object result)
-		{
-			return m_Serializer.TryDeserialize(data.m_Data, storageType, ref result);
 		}
 	}
 }
