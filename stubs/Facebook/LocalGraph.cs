@@ -1,5 +1,5 @@
-// Stand-in for the Facebook Graph API (Facebook.Unity): an in-memory graph holding the local player and the friends a
-// test gives it (SetFriends; the game never calls it). It answers "me", "{id}", "me/friends" and "{id}/picture"
+// Stand-in for the Facebook Graph API (Facebook.Unity): an in-memory graph holding the local player, who has no
+// friends. It answers "me", "{id}", "me/friends" and "{id}/picture"
 // (redirect=false gives data.url, otherwise a blank texture), GET only, for a signed-in player.
 using System;
 using System.Collections.Generic;
@@ -10,20 +10,8 @@ namespace Facebook.Unity
 {
 	public static class LocalGraph
 	{
-		private static readonly List<KeyValuePair<string, string>> s_Friends = new List<KeyValuePair<string, string>>();
-
 		public static string PlayerId { get; set; } = "100000000000001";
 		public static string PlayerName { get; set; } = "Local Player";
-
-		/// <summary>Test hook: the player's friends, id to name, in order (replaces the list).</summary>
-		public static void SetFriends(IEnumerable<KeyValuePair<string, string>> friends)
-		{
-			s_Friends.Clear();
-			if (friends != null)
-			{
-				s_Friends.AddRange(friends);
-			}
-		}
 
 		internal static LocalResult Answer(string query, HttpMethod method)
 		{
@@ -32,7 +20,7 @@ namespace Facebook.Unity
 			string[] lPath = lParts[0].Trim('/').Split('/');
 			string lArgs = lParts.Length > 1 ? lParts[1] : string.Empty;
 			string lId = lPath[0] == "me" ? PlayerId : lPath[0];
-			string lName = lId == PlayerId ? PlayerName : s_Friends.Where(f => f.Key == lId).Select(f => f.Value).FirstOrDefault();
+			string lName = lId == PlayerId ? PlayerName : null;
 
 			if (!FB.IsLoggedIn)
 			{
@@ -52,7 +40,7 @@ namespace Facebook.Unity
 			}
 			else if (lPath[1] == "friends")
 			{
-				List<object> lFriends = lId == PlayerId ? s_Friends.Select(f => (object)Person(f.Key, f.Value)).ToList() : new List<object>();
+				List<object> lFriends = new List<object>();
 				lResult.ResultList = lFriends;
 				lResult.SetDictionary(new Dictionary<string, object>
 				{
