@@ -37,7 +37,6 @@ namespace FyberPlugin
 
 		internal static void OnNativeError(string lError) { Deliver(() => { if (NativeError != null) NativeError(lError); }); }
 		internal static void OnAdAvailable(Ad lAd) { Deliver(() => { if (AdAvailable != null) AdAvailable(lAd); }); }
-		internal static void OnAdNotAvailable(AdFormat lFormat) { Deliver(() => { if (AdNotAvailable != null) AdNotAvailable(lFormat); }); }
 		internal static void OnRequestFail(RequestError lError) { Deliver(() => { if (RequestFail != null) RequestFail(lError); }); }
 		internal static void OnAdStarted(Ad lAd) { Deliver(() => { if (AdStarted != null) AdStarted(lAd); }); }
 		internal static void OnAdFinished(AdResult lResult) { Deliver(() => { if (AdFinished != null) AdFinished(lResult); }); }

@@ -83,11 +83,6 @@ namespace UTNotifications
 		{
 			m_Scheduled.RemoveAll(n => n.id == id);
 		}
-
-		public void CancelAllNotifications()
-		{
-			m_Scheduled.Clear();
-		}
 	}
 
 	public class Settings
@@ -105,7 +100,6 @@ namespace UTNotifications
 		{
 			public string profileName;
 			public string androidChannelName;
-			public string androidChannelDescription;
 		}
 	}
 

@@ -15,9 +15,5 @@ namespace Unity.IO.Compression
 		public GZipStream(Stream stream, CompressionMode mode) : base(stream, (System.IO.Compression.CompressionMode)mode)
 		{
 		}
-
-		public GZipStream(Stream stream, CompressionMode mode, bool leaveOpen) : base(stream, (System.IO.Compression.CompressionMode)mode, leaveOpen)
-		{
-		}
 	}
 }

@@ -124,11 +124,6 @@ namespace UnityEngine.Purchasing
 		{
 			return Array.Find(m_Products, p => p.definition.id == id);
 		}
-
-		public Product WithStoreSpecificID(string id)
-		{
-			return Array.Find(m_Products, p => p.definition.storeSpecificId == id);
-		}
 	}
 
 	public class PurchaseEventArgs
@@ -184,11 +179,6 @@ namespace UnityEngine.Purchasing
 		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
 		{
 			return new ConfigurationBuilder();
-		}
-
-		public ConfigurationBuilder AddProduct(string id, ProductType type)
-		{
-			return AddProduct(id, type, null);
 		}
 
 		/// <summary>The Google Play id of the product is its store-specific id (the game runs as Android).</summary>
