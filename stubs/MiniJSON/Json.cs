@@ -24,23 +24,32 @@ namespace EvneDor.MiniJSON
 			}
 			try
 			{
-				JsonTextReader lReader = new JsonTextReader(new StringReader(json));
-				lReader.DateParseHandling = DateParseHandling.None;
-				lReader.FloatParseHandling = FloatParseHandling.Double;
-				JToken lToken = JToken.ReadFrom(lReader);
-				while (lReader.Read())
-				{
-					if (lReader.TokenType != JsonToken.Comment)
-					{
-						return null;
-					}
-				}
-				return ToPlain(lToken);
+				return Read(json);
 			}
 			catch (JsonException)
 			{
 				return null;
 			}
+		}
+
+		/// <summary>
+		/// Parses JSON text into the shapes above; throws JsonException on text that is not JSON (the GameSparks
+		/// stand-in reads its JSON text here too).
+		/// </summary>
+		internal static object Read(string json)
+		{
+			JsonTextReader lReader = new JsonTextReader(new StringReader(json));
+			lReader.DateParseHandling = DateParseHandling.None;
+			lReader.FloatParseHandling = FloatParseHandling.Double;
+			JToken lToken = JToken.ReadFrom(lReader);
+			while (lReader.Read())
+			{
+				if (lReader.TokenType != JsonToken.Comment)
+				{
+					throw new JsonReaderException("Text after the JSON value.");
+				}
+			}
+			return ToPlain(lToken);
 		}
 
 		static object ToPlain(JToken lToken)

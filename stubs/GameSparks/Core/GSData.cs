@@ -5,47 +5,16 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 namespace GameSparks.Core
 {
 	/// <summary>Converts between JSON text and plain values (Dictionary, List, long, double, string, bool).</summary>
 	public static class GSJson
 	{
+		/// <summary>Parsed by the MiniJSON stand-in's reader; null for null or empty text; throws on text that is not JSON.</summary>
 		public static object Parse(string lJson)
 		{
-			if (string.IsNullOrEmpty(lJson))
-			{
-				return null;
-			}
-			return FromToken(JToken.Parse(lJson));
-		}
-
-		public static object FromToken(JToken lToken)
-		{
-			switch (lToken.Type)
-			{
-				case JTokenType.Object:
-					Dictionary<string, object> lDict = new Dictionary<string, object>();
-					foreach (JProperty lProp in ((JObject)lToken).Properties())
-					{
-						lDict[lProp.Name] = FromToken(lProp.Value);
-					}
-					return lDict;
-				case JTokenType.Array:
-					List<object> lList = new List<object>();
-					foreach (JToken lItem in (JArray)lToken)
-					{
-						lList.Add(FromToken(lItem));
-					}
-					return lList;
-				case JTokenType.Integer: return Convert.ToInt64(((JValue)lToken).Value, CultureInfo.InvariantCulture);
-				case JTokenType.Float: return Convert.ToDouble(((JValue)lToken).Value, CultureInfo.InvariantCulture);
-				case JTokenType.Null:
-				case JTokenType.Undefined: return null;
-				case JTokenType.Date: return ((DateTime)((JValue)lToken).Value).ToString("o");
-				default: return ((JValue)lToken).Value;
-			}
+			return string.IsNullOrEmpty(lJson) ? null : EvneDor.MiniJSON.Json.Read(lJson);
 		}
 
 		/// <summary>Turns GSData, RT values and typed lists into plain JSON-shaped values (deep copy of containers).</summary>
