@@ -100,11 +100,6 @@ namespace FullSerializer
 		{
 			return data.m_Token.ToString(Formatting.None);
 		}
-
-		public static string PrettyJson(fsData data)
-		{
-			return data.m_Token.ToString(Formatting.Indented);
-		}
 	}
 
 	public class fsSerializer
