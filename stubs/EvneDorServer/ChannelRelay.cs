@@ -29,10 +29,6 @@ namespace EvneDorServer
 		private readonly List<Client> m_Clients = new List<Client>();
 
 		public int Port { get; private set; }
-		/// <summary>
-		/// Number of client messages relayed (one per receiving connection).
-		/// </summary>
-		public int RelayedCount { get; private set; }
 
 		public ChannelRelay(int lPort = 0)
 		{
@@ -140,9 +136,7 @@ namespace EvneDorServer
 							Send(lClient, FuzzNetServer.Error("Join a channel before sending messages"));
 							break;
 						}
-						List<Client> lTo = Others(lClient);
-						RelayedCount += lTo.Count;
-						lTo.ForEach(c => Send(c, lFrame));
+						Others(lClient).ForEach(c => Send(c, lFrame));
 						break;
 					default:
 						Send(lClient, FuzzNetServer.Error("The channel relay does not take " + (lClass ?? "a frame without $classname")));

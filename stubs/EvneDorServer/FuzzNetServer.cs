@@ -10,7 +10,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -46,10 +45,6 @@ namespace EvneDorServer
 		/// Answer obfuscated requests obfuscated too (header OBFUSC).
 		/// </summary>
 		public bool ObfuscateReplies = true;
-		/// <summary>
-		/// Number of /api requests (single requests, not batches) answered.
-		/// </summary>
-		public int RequestCount;
 
 		public FuzzNetServer(int lPort = DEFAULT_PORT, int lChannelPort = 0)
 		{
@@ -155,7 +150,6 @@ namespace EvneDorServer
 			}
 			foreach (JToken lRequest in lRequests)
 			{
-				Interlocked.Increment(ref RequestCount);
 				lReplies.Add(AnswerRequest(lRequest as JObject));
 			}
 

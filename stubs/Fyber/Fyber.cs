@@ -14,12 +14,6 @@ namespace FyberPlugin
 		BANNER
 	}
 
-	public enum AdStatus
-	{
-		OK,
-		Error
-	}
-
 	public static class FyberCallback
 	{
 		public static event Action<string> NativeError;
@@ -54,7 +48,6 @@ namespace FyberPlugin
 	public class Fyber
 	{
 		private readonly string m_AppId;
-		private string m_SecurityToken;
 
 		private Fyber(string appId) { m_AppId = appId; }
 
@@ -64,7 +57,6 @@ namespace FyberPlugin
 
 		public Fyber WithSecurityToken(string securityToken)
 		{
-			m_SecurityToken = securityToken;
 			return this;
 		}
 
@@ -88,14 +80,12 @@ namespace FyberPlugin
 
 	public class AdResult
 	{
-		internal AdResult(AdStatus status, string message, AdFormat format)
+		internal AdResult(string message, AdFormat format)
 		{
-			Status = status;
 			Message = message;
 			AdFormat = format;
 		}
 
-		public AdStatus Status { get; private set; }
 		public string Message { get; private set; }
 		public AdFormat AdFormat { get; private set; }
 	}
@@ -118,12 +108,12 @@ namespace FyberPlugin
 		{
 			if (m_Played)
 			{
-				FyberCallback.OnAdFinished(new AdResult(AdStatus.Error, "ERROR", AdFormat));
+				FyberCallback.OnAdFinished(new AdResult("ERROR", AdFormat));
 				return;
 			}
 			m_Played = true;
 			FyberCallback.OnAdStarted(this);
-			FyberCallback.OnAdFinished(new AdResult(AdStatus.OK, "CLOSE_FINISHED", AdFormat));
+			FyberCallback.OnAdFinished(new AdResult("CLOSE_FINISHED", AdFormat));
 		}
 	}
 
