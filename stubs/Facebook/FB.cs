@@ -53,7 +53,10 @@ namespace Facebook.Unity
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			IsInitialized = true;
-			Deliver(() => { if (onInitComplete != null) onInitComplete(); });
+			if (onInitComplete != null)
+			{
+				onInitComplete();
+			}
 		}
 
 		public static void ActivateApp()
@@ -84,7 +87,10 @@ namespace Facebook.Unity
 					{ "granted_permissions", string.Join(",", lToken.Permissions) }
 				});
 			}
-			Deliver(() => { if (callback != null) callback(lResult); });
+			if (callback != null)
+			{
+				callback(lResult);
+			}
 		}
 
 		public static void LogOut()
@@ -95,19 +101,19 @@ namespace Facebook.Unity
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
 			LocalResult lResult = LocalGraph.Answer(query, method);
-			Deliver(() => { if (callback != null) callback(lResult); });
+			if (callback != null)
+			{
+				callback(lResult);
+			}
 		}
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
 			LocalResult lResult = LocalResult.NoAppLink();
-			Deliver(() => { if (callback != null) callback(lResult); });
-		}
-
-		/// <summary>SDK answers come back after the call returns where the engine allows.</summary>
-		internal static void Deliver(Action lAction)
-		{
-			lAction();
+			if (callback != null)
+			{
+				callback(lResult);
+			}
 		}
 
 		public static class Mobile
@@ -131,7 +137,10 @@ namespace Facebook.Unity
 					lResult.AccessToken = AccessToken.CurrentAccessToken;
 					lResult.SetDictionary(new Dictionary<string, object> { { "access_token", lOld.TokenString } });
 				}
-				Deliver(() => { if (callback != null) callback(lResult); });
+				if (callback != null)
+				{
+					callback(lResult);
+				}
 			}
 		}
 	}

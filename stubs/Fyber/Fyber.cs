@@ -23,17 +23,11 @@ namespace FyberPlugin
 		public static event Action<Ad> AdStarted;
 		public static event Action<AdResult> AdFinished;
 
-		/// <summary>Callbacks come back from the native side after the call returns where the engine allows.</summary>
-		internal static void Deliver(Action lAction)
-		{
-			lAction();
-		}
-
-		internal static void OnNativeError(string lError) { Deliver(() => { if (NativeError != null) NativeError(lError); }); }
-		internal static void OnAdAvailable(Ad lAd) { Deliver(() => { if (AdAvailable != null) AdAvailable(lAd); }); }
-		internal static void OnRequestFail(RequestError lError) { Deliver(() => { if (RequestFail != null) RequestFail(lError); }); }
-		internal static void OnAdStarted(Ad lAd) { Deliver(() => { if (AdStarted != null) AdStarted(lAd); }); }
-		internal static void OnAdFinished(AdResult lResult) { Deliver(() => { if (AdFinished != null) AdFinished(lResult); }); }
+		internal static void OnNativeError(string lError) { if (NativeError != null) NativeError(lError); }
+		internal static void OnAdAvailable(Ad lAd) { if (AdAvailable != null) AdAvailable(lAd); }
+		internal static void OnRequestFail(RequestError lError) { if (RequestFail != null) RequestFail(lError); }
+		internal static void OnAdStarted(Ad lAd) { if (AdStarted != null) AdStarted(lAd); }
+		internal static void OnAdFinished(AdResult lResult) { if (AdFinished != null) AdFinished(lResult); }
 	}
 
 	/// <summary>The player's consents the SDK is told of.</summary>

@@ -30,11 +30,11 @@ namespace UnityEngine.Purchasing
 			}
 			if (builder.products.Count == 0)
 			{
-				Deliver(() => listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable));
+				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
 				return;
 			}
 			LocalStore lStore = new LocalStore(listener, builder.products.Select(d => new Product(d, new ProductMetadata(string.Empty, d.id, string.Empty, string.Empty, 0m))).ToArray());
-			Deliver(() => listener.OnInitialized(lStore, lStore));
+			listener.OnInitialized(lStore, lStore);
 		}
 
 		internal static string TakeTestReceipt()
@@ -42,12 +42,6 @@ namespace UnityEngine.Purchasing
 			string lReceipt = s_TestNextReceipt;
 			s_TestNextReceipt = null;
 			return lReceipt;
-		}
-
-		/// <summary>Store answers reach the game as they would from the platform: after the call returns where the engine allows.</summary>
-		internal static void Deliver(Action lAction)
-		{
-			lAction();
 		}
 
 		private class LocalStore : IStoreController, IExtensionProvider, IAppleExtensions
@@ -79,19 +73,15 @@ namespace UnityEngine.Purchasing
 				string lReceipt = TakeTestReceipt();
 				if (lReceipt == null)
 				{
-					PurchaseFailureReason lReason = TestFailureReason;
-					Deliver(() => m_Listener.OnPurchaseFailed(product, lReason));
+					m_Listener.OnPurchaseFailed(product, TestFailureReason);
 					return;
 				}
 				product.receipt = lReceipt;
 				product.transactionID = "local." + (++m_Transactions);
-				Deliver(() =>
+				if (m_Listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete)
 				{
-					if (m_Listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Complete)
-					{
-						ConfirmPendingPurchase(product);
-					}
-				});
+					ConfirmPendingPurchase(product);
+				}
 			}
 
 			public void ConfirmPendingPurchase(Product product)
@@ -110,17 +100,14 @@ namespace UnityEngine.Purchasing
 			/// <summary>Owned products (non-consumables with a receipt) are handed to the listener again, then the callback reports success.</summary>
 			public void RestoreTransactions(Action<bool> callback)
 			{
-				Deliver(() =>
+				foreach (Product lProduct in products.all.Where(p => p.definition.type == ProductType.NonConsumable && p.hasReceipt))
 				{
-					foreach (Product lProduct in products.all.Where(p => p.definition.type == ProductType.NonConsumable && p.hasReceipt))
-					{
-						m_Listener.ProcessPurchase(new PurchaseEventArgs(lProduct));
-					}
-					if (callback != null)
-					{
-						callback(true);
-					}
-				});
+					m_Listener.ProcessPurchase(new PurchaseEventArgs(lProduct));
+				}
+				if (callback != null)
+				{
+					callback(true);
+				}
 			}
 		}
 	}
