@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): FB. Init succeeds; login signs in the local player
 // (LocalGraph.PlayerId) with the permissions asked for; the Graph API is answered from LocalGraph, an in-memory graph
-// of the player and the friends a test gives it; no app link is ever pending.
+// of the player; no app link is ever pending.
 using System;
 using System.Collections.Generic;
 using System.Linq;
