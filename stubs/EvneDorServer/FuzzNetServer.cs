@@ -41,10 +41,6 @@ namespace EvneDorServer
 		public long ClockOffsetMillis;
 		public string RequiredClientVersion = "0";
 		public int ChannelHeartbeat = 5;
-		/// <summary>
-		/// Answer obfuscated requests obfuscated too (header OBFUSC).
-		/// </summary>
-		public bool ObfuscateReplies = true;
 
 		public FuzzNetServer(int lPort = DEFAULT_PORT, int lChannelPort = 0)
 		{
@@ -155,7 +151,7 @@ namespace EvneDorServer
 
 			byte[] lOut = Encoding.UTF8.GetBytes(new JObject(new JProperty("r", lReplies)).ToString(Formatting.None));
 			string lReplyKey = null;
-			if (!string.IsNullOrEmpty(lKey) && ObfuscateReplies)
+			if (!string.IsNullOrEmpty(lKey))
 			{
 				lReplyKey = Obfuscation.NewKey();
 				lOut = Obfuscation.Hide(lOut, lReplyKey);

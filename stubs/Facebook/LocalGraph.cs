@@ -10,8 +10,8 @@ namespace Facebook.Unity
 {
 	public static class LocalGraph
 	{
-		public static string PlayerId { get; set; } = "100000000000001";
-		public static string PlayerName { get; set; } = "Local Player";
+		public static string PlayerId { get; } = "100000000000001";
+		public static string PlayerName { get; } = "Local Player";
 
 		internal static LocalResult Answer(string query, HttpMethod method)
 		{
