@@ -419,7 +419,6 @@ namespace GameSparks.Core
 			return new GSRequestData().AddNumber("LatestTimestamp", Now);
 		}
 
-		/// <summary>Gives back a saved document as "Player" + type; a player without one gets an empty document.</summary>
 		/// <summary>Writes the players (logins, documents, wallets, session counts) to a JSON file.</summary>
 		public static void SaveTo(string lFile)
 		{
@@ -457,6 +456,7 @@ namespace GameSparks.Core
 			}
 		}
 
+		/// <summary>Gives back a saved document as "Player" + type; a player without one gets an empty document.</summary>
 		private static GSData Load(string lType)
 		{
 			if (!Player.Docs.ContainsKey(lType))
