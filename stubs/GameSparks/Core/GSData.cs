@@ -159,12 +159,13 @@ namespace GameSparks.Core
 
 		public GSData GetGSData(string lKey)
 		{
-			object lValue = GetObject(lKey);
-			if (lValue is GSData)
-			{
-				return (GSData)lValue;
-			}
-			return lValue is IDictionary<string, object> ? new GSData((IDictionary<string, object>)lValue) : null;
+			return AsData(GetObject(lKey));
+		}
+
+		/// <summary>The value as GSData: itself, a view over a dictionary, otherwise null.</summary>
+		internal static GSData AsData(object lValue)
+		{
+			return lValue as GSData ?? (lValue is IDictionary<string, object> ? new GSData((IDictionary<string, object>)lValue) : null);
 		}
 
 		private List<T> GetList<T>(string lKey, Func<object, T> lConvert)
@@ -184,7 +185,7 @@ namespace GameSparks.Core
 
 		public List<GSData> GetGSDataList(string lKey)
 		{
-			return GetList(lKey, lItem => lItem is GSData ? (GSData)lItem : (lItem is IDictionary<string, object> ? new GSData((IDictionary<string, object>)lItem) : null));
+			return GetList(lKey, AsData);
 		}
 
 		public List<string> GetStringList(string lKey)
@@ -243,7 +244,7 @@ namespace GameSparks.Core
 			{
 				foreach (object lItem in lItems)
 				{
-					GSData lData = lItem as GSData ?? (lItem is IDictionary<string, object> ? new GSData((IDictionary<string, object>)lItem) : null);
+					GSData lData = GSData.AsData(lItem);
 					if (lData != null)
 					{
 						m_Items.Add(lCreate(lData));
