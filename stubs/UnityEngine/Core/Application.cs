@@ -21,13 +21,6 @@ namespace UnityEngine
 		WebGLPlayer = 17
 	}
 
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
-	}
-
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
@@ -52,17 +45,10 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string version { get; set; } = "1.0.0";
 		public static string identifier { get; set; } = "com.game.football";
-		public static string bundleIdentifier { get { return identifier; } }
-		public static string productName { get; set; } = "Game";
-		public static string companyName { get; set; } = "Company";
-		public static string unityVersion { get { return "2018.4.0f1"; } }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static bool isFocused { get; internal set; } = true;
 
 		/// <summary>Env UNITY_PERSISTENT_DATA_PATH, else [working dir]/persistent; created.</summary>
@@ -79,10 +65,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath { get { string p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		public static event LogCallback logMessageReceived;
@@ -96,14 +78,10 @@ namespace UnityEngine
 			Engine.QuitRequested = true;
 			Engine.Shutdown();
 		}
-
-		public static void Quit(int exitCode) { Quit(); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		static void Write(LogType type, object message, string stackTrace = "")
 		{
 			string lText = message == null ? "Null" : message.ToString();
@@ -118,24 +96,8 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-		public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception, exception?.StackTrace ?? ""); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void Assert(bool condition, object message, Object context) { if (!condition) Write(LogType.Assert, message); }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-		public static void Break() { }
 	}
 
 	public static class PlayerPrefs

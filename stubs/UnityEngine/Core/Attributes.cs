@@ -14,7 +14,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	public class HeaderAttribute : PropertyAttribute
@@ -51,13 +50,6 @@ namespace UnityEngine
 		public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
 	}
 
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-		public readonly int lines;
-		public MultilineAttribute() { lines = 3; }
-		public MultilineAttribute(int lines) { this.lines = lines; }
-	}
-
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
@@ -83,9 +75,6 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class SelectionBase : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
@@ -99,7 +88,6 @@ namespace UnityEngine
 	{
 		public string menuName { get; set; }
 		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	public enum RuntimeInitializeLoadType

@@ -16,12 +16,9 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return Engine.s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-		public static float smoothDeltaTime { get { return s_Delta; } }
 		public static float time { get { return (float)(Engine.s_InFixed ? s_FixedTime : s_Time); } }
 		public static float unscaledTime { get { return (float)s_Unscaled; } }
 		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoad); } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -145,15 +142,6 @@ namespace UnityEngine
 			s_ShutDown = false;
 			Resources.Clear();
 			PlayerPrefs.Unload();
-		}
-
-		/// <summary>Destroys the root objects not kept by DontDestroyOnLoad (a scene change).</summary>
-		public static void ClearScene()
-		{
-			foreach (GameObject go in s_GameObjects.ToArray())
-				if (go.m_Transform.m_Parent == null && !go.m_DontDestroy && !go.m_Asset)
-					DestroyNow(go);
-			Time.s_LevelLoad = Time.s_Time;
 		}
 
 		/// <summary>Sends OnApplicationPause(paused) to every behaviour.</summary>

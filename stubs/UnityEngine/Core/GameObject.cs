@@ -48,7 +48,6 @@ namespace UnityEngine
 		[JsonIgnore] public int layer { get; set; }
 		[JsonIgnore] public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
 		[JsonIgnore] public bool activeSelf { get { return m_ActiveSelf; } }
-		[JsonIgnore] public bool isStatic { get; set; }
 
 		/// <summary>The active scene for scene objects; an invalid scene for prefabs (assets).</summary>
 		[JsonIgnore] public SceneManagement.Scene scene { get { return m_Asset ? default(SceneManagement.Scene) : SceneManagement.SceneManager.GetActiveScene(); } }
@@ -104,8 +103,6 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() { return (T[])Engine.ToArray(Collect(typeof(T), false, false, true), typeof(T)); }
 
-		public Component[] GetComponents(Type type) { return Engine.Components(Collect(type, false, false, true), type); }
-
 		public void GetComponents(Type type, List<Component> results)
 		{
 			results.Clear();
@@ -113,18 +110,9 @@ namespace UnityEngine
 				results.Add(c);
 		}
 
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in Collect(typeof(T), false, false, true))
-				results.Add((T)(object)c);
-		}
-
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
@@ -139,12 +127,6 @@ namespace UnityEngine
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Engine.Components(Collect(type, true, false, includeInactive), type); }
 
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponentsInChildren<T>(includeInactive));
-		}
-
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
 		public Component GetComponentInParent(Type type)
@@ -153,10 +135,6 @@ namespace UnityEngine
 				return c;
 			return null;
 		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return (T[])Engine.ToArray(Collect(typeof(T), false, true, includeInactive), typeof(T)); }
-
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Engine.Components(Collect(type, false, true, includeInactive), type); }
 
 		// Components of the type on this object and (children) its descendants depth first or (parents) its ancestors.
 		internal IEnumerable<Component> Collect(Type type, bool children, bool parents, bool includeInactive)
@@ -183,8 +161,6 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -194,8 +170,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -206,15 +180,6 @@ namespace UnityEngine
 					lFound |= Engine.SendMessageTo(t.m_GameObject, methodName, parameter);
 			if (!lFound && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool lFound = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				lFound |= Engine.SendMessageTo(t.m_GameObject, methodName, value);
-			if (!lFound && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 
 		// ---- find ----
@@ -239,19 +204,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] lAll = FindGameObjectsWithTag(tag);
-			return lAll.Length > 0 ? lAll[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.s_GameObjects.FindAll(go => go.m_Tag == tag && go.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -260,7 +212,6 @@ namespace UnityEngine
 
 		[JsonIgnore] public GameObject gameObject { get { return m_GameObject; } }
 		[JsonIgnore] public Transform transform { get { return m_GameObject?.m_Transform; } }
-		[JsonIgnore] public string tag { get { return m_GameObject?.tag; } set { m_GameObject.tag = value; } }
 
 		public bool CompareTag(string tag) { return m_GameObject != null && m_GameObject.CompareTag(tag); }
 
@@ -268,31 +219,15 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return m_GameObject?.GetComponent(type); }
 		public Component GetComponent(string type) { return m_GameObject?.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
 		public void GetComponents(Type type, List<Component> results) { m_GameObject.GetComponents(type, results); }
-		public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t, false); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return m_GameObject.GetComponentInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(t, includeInactive); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_GameObject.GetComponentsInChildren(includeInactive, results); }
 		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return m_GameObject.GetComponentsInParent(t, includeInactive); }
 
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component

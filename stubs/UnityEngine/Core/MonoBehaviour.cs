@@ -13,43 +13,11 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_EnableSent;
 
-		[JsonIgnore] public bool useGUILayout { get; set; } = true;
-
-		public static void print(object message) { Debug.Log(message); }
-
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			System.Reflection.MethodInfo m = Engine.FindMethod(GetType(), methodName, value != null ? 1 : 0) ?? Engine.FindMethod(GetType(), methodName, value != null ? 0 : 1);
-			if (m == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			object[] lArgs = m.GetParameters().Length == 1 ? new[] { value } : null;
-			return Engine.StartCoroutine(this, m.Invoke(this, lArgs) as IEnumerator, methodName);
-		}
-
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.s_Coroutines.ToArray())
-				if (c.m_Owner == this && c.m_Root == routine)
-					c.Stop();
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in Engine.s_Coroutines.ToArray())
-				if (c.m_Owner == this && c.m_MethodName == methodName)
-					c.Stop();
-		}
 
 		public void StopAllCoroutines()
 		{
@@ -70,10 +38,6 @@ namespace UnityEngine
 		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.m_Owner == this); }
 
 		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName); }
-
-		public bool IsInvoking() { return Engine.s_Invokes.Exists(i => i.m_Owner == this); }
-
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => i.m_Owner == this && i.m_Method == methodName); }
 	}
 
 	public class YieldInstruction
@@ -123,20 +87,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		float m_End;
@@ -168,11 +118,6 @@ namespace UnityEngine
 		public float progress { get { return m_Progress; } }
 		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public event Action<AsyncOperation> completed
-		{
-			add { if (m_Done) value(this); else m_Completed += value; }
-			remove { m_Completed -= value; }
-		}
 		Action<AsyncOperation> m_Completed;
 
 		/// <summary>Called once a frame by the Engine until done.</summary>

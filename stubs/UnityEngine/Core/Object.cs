@@ -48,8 +48,6 @@ namespace UnityEngine
 		[JsonIgnore]
 		public HideFlags hideFlags { get { return m_HideFlags; } set { m_HideFlags = value; } }
 
-		public int GetInstanceID() { return m_InstanceId; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override int GetHashCode() { return m_InstanceId; }
@@ -78,15 +76,10 @@ namespace UnityEngine
 		// ---- Instantiate ----
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
 
 		// ---- Destroy ----
 
@@ -100,7 +93,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public static ScriptableObject CreateInstance(Type type) { return Create(type, true); }
 
-		public static ScriptableObject CreateInstance(string className) { return CreateInstance(Resources.FindType(className)); }
-
 		internal static ScriptableObject Create(Type type, bool sendMessages)
 		{
 			if (type == null || type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type))
@@ -68,8 +66,6 @@ namespace UnityEngine
 				return System.Text.Encoding.UTF8.GetString(m_Bytes, lStart, m_Bytes.Length - lStart);
 			}
 		}
-
-		public byte[] bytes { get { return m_Bytes; } }
 
 		public override string ToString() { return text; }
 	}
@@ -153,33 +149,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-		public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			var lFound = new List<Object>();
-			string lPrefix = path.TrimEnd('/');
-			foreach (string lKey in new List<string>(s_Registered.Keys))
-				if (lKey.StartsWith(lPrefix) && Load(lKey, systemTypeInstance) is Object r)
-					lFound.Add(r);
-			string lDir = Path.Combine(Root, path);
-			if (Directory.Exists(lDir))
-				foreach (string lFile in Directory.GetFiles(lDir, "*", SearchOption.AllDirectories))
-				{
-					string lRel = Path.GetRelativePath(Root, lFile).Replace('\\', '/');
-					lRel = lRel.EndsWith(".asset.json") ? lRel.Substring(0, lRel.Length - 11) : Path.ChangeExtension(lRel, null);
-					if (!s_Registered.ContainsKey(lRel) && Load(lRel, systemTypeInstance) is Object o && !lFound.Contains(o))
-						lFound.Add(o);
-				}
-			return (Object[])Engine.ToArray(lFound, systemTypeInstance);
-		}
-
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			ResourceRequest r = new ResourceRequest();
@@ -192,8 +161,6 @@ namespace UnityEngine
 		public static Object GetBuiltinResource(Type type, string path) { return Blank(type, path); }
 
 		public static void UnloadAsset(Object assetToUnload) { Forget(assetToUnload); }
-
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return (Object[])Engine.ToArray(Engine.AllObjects(type, true), type); }
 
@@ -274,16 +241,6 @@ namespace UnityEngine
 			ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
 			MissingMemberHandling = MissingMemberHandling.Ignore
 		};
-
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null)
-				return "";
-			(obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
-			return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
-		}
 
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 

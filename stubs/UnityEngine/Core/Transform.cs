@@ -96,8 +96,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string n) { return Find(n); }
-
 		public bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)
@@ -114,15 +112,6 @@ namespace UnityEngine
 				return;
 			m_Parent.m_Children.Remove(this);
 			m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray())
-				c.SetParent(null, true);
 		}
 
 		internal IEnumerable<Transform> SelfAndDescendants()
@@ -160,13 +149,6 @@ namespace UnityEngine
 
 		[JsonIgnore] public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		[JsonIgnore] public Vector3 right { get { return rotation * Vector3.right; } }
-		[JsonIgnore] public Vector3 up { get { return rotation * Vector3.up; } }
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
 
 		// ---- conversions ----
 
@@ -176,8 +158,6 @@ namespace UnityEngine
 			return m_Parent != null ? m_Parent.TransformPoint(v) : v;
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (m_Parent != null)
@@ -186,19 +166,11 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Vector3 TransformVector(Vector3 v)
 		{
 			Vector3 r = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
 			return m_Parent != null ? m_Parent.TransformVector(r) : r;
-		}
-
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			if (m_Parent != null)
-				v = m_Parent.InverseTransformVector(v);
-			return InverseScale(Quaternion.Inverse(m_LocalRotation) * v);
 		}
 
 		Vector3 InverseScale(Vector3 v) { return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z)); }
@@ -214,11 +186,7 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
 		}
 
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { ApplyRotation(Quaternion.Euler(eulers), relativeTo); }
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { ApplyRotation(Quaternion.Euler(xAngle, yAngle, zAngle), relativeTo); }
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { ApplyRotation(Quaternion.AngleAxis(angle, axis), relativeTo); }
 
@@ -237,8 +205,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -251,10 +217,5 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		[JsonIgnore] public Vector2 anchoredPosition { get; set; }
-		[JsonIgnore] public Vector2 sizeDelta { get; set; }
-		[JsonIgnore] public Vector2 anchorMin { get; set; }
-		[JsonIgnore] public Vector2 anchorMax { get; set; }
-		[JsonIgnore] public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 	}
 }

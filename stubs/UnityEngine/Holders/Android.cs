@@ -29,13 +29,7 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Default<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(); }
-		public T Get<T>(string fieldName) { return Default<T>(); }
-		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) { return Default<T>(); }
-		public void SetStatic<T>(string fieldName, T val) { }
-		public IntPtr GetRawObject() { return IntPtr.Zero; }
-		public IntPtr GetRawClass() { return IntPtr.Zero; }
 		public void Dispose() { }
 	}
 
@@ -44,17 +38,5 @@ namespace UnityEngine
 		public AndroidJavaClass(string className) : base(className)
 		{
 		}
-	}
-
-	public class AndroidJavaProxy
-	{
-		public readonly AndroidJavaClass javaInterface;
-
-		public AndroidJavaProxy(string javaInterface)
-		{
-			this.javaInterface = new AndroidJavaClass(javaInterface);
-		}
-
-		public virtual AndroidJavaObject Invoke(string methodName, object[] args) { return null; }
 	}
 }

@@ -12,38 +12,22 @@ namespace UnityEngine
 		internal float m_NormalizedTime;
 		internal float m_Length;
 		internal float m_Speed;
-		internal bool m_Loop;
-
-		public int fullPathHash { get { return m_FullPath; } }
-		public int shortNameHash { get { return m_ShortName; } }
-		public int nameHash { get { return m_FullPath; } }
-		public float normalizedTime { get { return m_NormalizedTime; } }
-		public float length { get { return m_Length; } }
-		public float speed { get { return m_Speed; } }
-		public float speedMultiplier { get { return 1f; } }
-		public bool loop { get { return m_Loop; } }
-		public int tagHash { get { return 0; } }
 
 		public bool IsName(string name)
 		{
 			int lHash = Animator.StringToHash(name);
 			return lHash == m_FullPath || lHash == m_ShortName;
 		}
-
-		public bool IsTag(string tag) { return false; }
 	}
 
 	public class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
 	}
 
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; }
 	}
 
 	/// <summary>Parameters kept by hash (SetTrigger stays set until ResetTrigger); Play records the state for GetCurrentAnimatorStateInfo.</summary>
@@ -57,10 +41,6 @@ namespace UnityEngine
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
-		public bool applyRootMotion { get; set; }
-		public bool isInitialized { get { return runtimeAnimatorController != null; } }
-		public int layerCount { get { return 1; } }
-		public bool keepAnimatorControllerStateOnDisable { get; set; }
 
 		/// <summary>CRC-32 of the name, as Unity's hash.</summary>
 		public static int StringToHash(string name)
@@ -77,7 +57,6 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { m_Floats[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Floats[id] = value; }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
 		public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 
@@ -88,17 +67,8 @@ namespace UnityEngine
 		}
 
 		public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_Ints[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-
-		public int GetInteger(int id)
-		{
-			int lValue;
-			return m_Ints.TryGetValue(id, out lValue) ? lValue : 0;
-		}
 
 		public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_Bools[id] = value; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 
 		public bool GetBool(int id)
@@ -108,27 +78,7 @@ namespace UnityEngine
 		}
 
 		public void SetTrigger(string name) { m_Bools[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { m_Bools[id] = true; }
 		public void ResetTrigger(string name) { m_Bools[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { m_Bools[id] = false; }
-
-		public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
-		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
-		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
-		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
-
-		public void Play(int stateNameHash, int layer, float normalizedTime)
-		{
-			int lLayer = layer < 0 ? 0 : layer;
-			m_States[lLayer] = stateNameHash;
-			m_StateStart[lLayer] = Time.time - (float.IsInfinity(normalizedTime) ? 0f : normalizedTime);
-		}
-
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-		public void CrossFade(int stateHashName, float transitionDuration, int layer) { Play(stateHashName, layer); }
-		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
 
 		/// <summary>The state last played on the layer; normalizedTime counts seconds since then at speed (a one-second state).</summary>
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -140,15 +90,7 @@ namespace UnityEngine
 			return new AnimatorStateInfo { m_FullPath = lState, m_ShortName = lState, m_Length = 1f, m_Speed = speed, m_NormalizedTime = (Time.time - lStart) * speed };
 		}
 
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
-		public bool IsInTransition(int layerIndex) { return false; }
-		public float GetLayerWeight(int layerIndex) { return 1f; }
-		public void SetLayerWeight(int layerIndex, float weight) { }
-		public int GetLayerIndex(string layerName) { return layerName == "Base Layer" ? 0 : -1; }
-		public void Rebind() { m_Floats.Clear(); m_Ints.Clear(); m_Bools.Clear(); }
 		public void Update(float deltaTime) { }
-		public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
 	}
 
 	public sealed class Animation : Behaviour
@@ -158,7 +100,6 @@ namespace UnityEngine
 		string m_Current;
 
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 
 		/// <summary>Playing from Play until Stop, or until the clip's length has passed (never for a looping clip).</summary>
@@ -172,7 +113,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool IsPlaying(string name) { return isPlaying && m_Current == name; }
 		public bool Play() { return Play(clip != null ? clip.name : null); }
 
 		public bool Play(string animation)
@@ -183,10 +123,6 @@ namespace UnityEngine
 			m_End = clip != null && !lLoops ? Time.time + clip.length : 0f;
 			return true;
 		}
-
-		public void Stop() { m_Playing = false; }
-		public void Stop(string name) { if (m_Current == name) m_Playing = false; }
-		public bool CrossFade(string animation) { return Play(animation); }
 	}
 
 	/// <summary>The callbacks an animator state calls on its behaviours; each does nothing by default.</summary>
@@ -195,15 +131,8 @@ namespace UnityEngine
 		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
-		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, AnimatorControllerPlayable controller) { }
-		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash, AnimatorControllerPlayable controller) { }
-		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash, AnimatorControllerPlayable controller) { }
 	}
 }
 
@@ -219,15 +148,6 @@ namespace UnityEngine.Animations
 			m_Animator = animator;
 		}
 
-		public bool IsValid() { return m_Animator != null; }
 		public void SetTrigger(string name) { m_Animator?.SetTrigger(name); }
-		public void SetTrigger(int id) { m_Animator?.SetTrigger(id); }
-		public void ResetTrigger(string name) { m_Animator?.ResetTrigger(name); }
-		public void SetBool(string name, bool value) { m_Animator?.SetBool(name, value); }
-		public bool GetBool(string name) { return m_Animator != null && m_Animator.GetBool(name); }
-		public void SetFloat(string name, float value) { m_Animator?.SetFloat(name, value); }
-		public float GetFloat(string name) { return m_Animator != null ? m_Animator.GetFloat(name) : 0f; }
-		public void SetInteger(string name, int value) { m_Animator?.SetInteger(name, value); }
-		public int GetInteger(string name) { return m_Animator != null ? m_Animator.GetInteger(name) : 0; }
 	}
 }

@@ -60,8 +60,6 @@ namespace UnityEngine
 		public RenderTexture targetTexture { get; set; }
 		public DepthTextureMode depthTextureMode { get; set; }
 		public bool useOcclusionCulling { get; set; } = true;
-		public bool allowHDR { get; set; }
-		public bool allowMSAA { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public Shader replacementShader { get; private set; }
 		public string replacementTag { get; private set; }
@@ -75,8 +73,6 @@ namespace UnityEngine
 			get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
 			set { m_Aspect = value; }
 		}
-
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		/// <summary>The first enabled, active camera tagged MainCamera, else the first enabled, active camera.</summary>
 		public static Camera main
@@ -105,8 +101,6 @@ namespace UnityEngine
 				return s_Cameras.FindAll(c => c.isActiveAndEnabled).ToArray();
 			}
 		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public void CopyFrom(Camera other)
 		{

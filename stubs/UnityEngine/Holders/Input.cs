@@ -7,20 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum TouchType { Direct, Indirect, Stylus }
 
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
-		public float pressure { get; set; }
-		public float radius { get; set; }
-		public TouchType type { get; set; }
 	}
 
 	public enum KeyCode
@@ -60,17 +52,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
-		public static Vector2 mouseScrollDelta { get; private set; }
 		public static bool mousePresent { get; set; } = true;
-		public static bool touchSupported { get; set; } = true;
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static Vector3 acceleration { get; set; }
-		public static string inputString { get; set; } = "";
 
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		public static bool anyKey { get { return s_Held.Count > 0; } }
 
@@ -93,16 +78,8 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return InFrame(s_Down, key); }
-		public static bool GetKeyUp(KeyCode key) { return InFrame(s_Up, key); }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string buttonName) { return GetAxisRaw(buttonName) != 0f; }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
 
 		public static float GetAxis(string axisName)
 		{
@@ -110,24 +87,7 @@ namespace UnityEngine
 			return s_Axes.TryGetValue(axisName, out lValue) ? lValue : 0f;
 		}
 
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-		static KeyCode Parse(string name)
-		{
-			KeyCode lKey;
-			return Enum.TryParse(name, true, out lKey) ? lKey : KeyCode.None;
-		}
-
-		public static void ResetInputAxes()
-		{
-			s_Axes.Clear();
-			s_Held.Clear();
-		}
-
 		// ---- simulation (host / tests) ----
-
-		/// <summary>The touches the game sees from now on (phases as given).</summary>
-		public static void SetTouches(params Touch[] touches) { s_Touches = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
 
 		/// <summary>Presses or releases a key; Down/Up read true until the next frame has run.</summary>
 		public static void SetKey(KeyCode key, bool pressed)
@@ -148,27 +108,10 @@ namespace UnityEngine
 
 		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
 		public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-		public static void SetMouseScrollDelta(Vector2 delta) { mouseScrollDelta = delta; }
-		public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
-
-		/// <summary>Releases everything: no touches, keys, buttons or axes.</summary>
-		public static void ResetSimulation()
-		{
-			s_Touches = new Touch[0];
-			s_Held.Clear();
-			s_Down.Clear();
-			s_Up.Clear();
-			s_Axes.Clear();
-			mousePosition = Vector3.zero;
-			mouseScrollDelta = Vector2.zero;
-		}
 	}
-
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
 	public static class SleepTimeout
 	{
-		public const int NeverSleep = -1;
 		public const int SystemSetting = -2;
 	}
 
@@ -179,26 +122,12 @@ namespace UnityEngine
 
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static float dpi { get; set; } = 320f;
-		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		public static Rect safeArea
 		{
 			get { return s_SafeArea ?? new Rect(0f, 0f, width, height); }
 			set { s_SafeArea = value; }
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -207,15 +136,10 @@ namespace UnityEngine
 	/// <summary>Plain values describing a headless device; processor and memory come from the machine.</summary>
 	public static class SystemInfo
 	{
-		public const string unsupportedIdentifier = "n/a";
-
 		public static string deviceModel { get; set; } = "Headless";
-		public static string deviceName { get; set; } = Environment.MachineName;
-		public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
 		public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
 		public static string processorType { get; set; } = System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
 		public static int processorCount { get; set; } = Environment.ProcessorCount;
-		public static int processorFrequency { get; set; }
 		public static int systemMemorySize { get; set; } = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
 		public static string graphicsDeviceName { get; set; } = "Null Device";
 		public static string graphicsDeviceVendor { get; set; } = "Unity Technologies";
@@ -224,12 +148,6 @@ namespace UnityEngine
 		public static int graphicsMemorySize { get; set; } = 1024;
 		public static int graphicsShaderLevel { get; set; } = 50;
 		public static NPOTSupport npotSupport { get; set; } = NPOTSupport.Full;
-		public static int maxTextureSize { get; set; } = 8192;
-		public static bool supportsInstancing { get; set; } = true;
-		public static bool supportsImageEffects { get; set; } = true;
-
-		public static bool SupportsRenderTextureFormat(RenderTextureFormat format) { return true; }
-		public static bool SupportsTextureFormat(TextureFormat format) { return true; }
 	}
 
 	public static class QualitySettings
@@ -238,13 +156,7 @@ namespace UnityEngine
 
 		public static string[] names { get; set; } = { "Low", "Medium", "High" };
 		public static float lodBias { get; set; } = 1f;
-		public static int vSyncCount { get; set; } = 1;
-		public static int antiAliasing { get; set; }
-		public static float shadowDistance { get; set; } = 40f;
-		public static int masterTextureLimit { get; set; }
-		public static int pixelLightCount { get; set; } = 1;
 
-		public static int GetQualityLevel() { return s_Level; }
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}
@@ -252,18 +164,6 @@ namespace UnityEngine
 	public class TouchScreenKeyboard
 	{
 		public static bool visible { get; set; }
-		public static bool hideInput { get; set; }
-		public static bool isSupported { get { return true; } }
-
-		public string text { get; set; } = "";
-		public bool active { get; set; }
-		public bool done { get; set; }
-
-		public static TouchScreenKeyboard Open(string text)
-		{
-			visible = true;
-			return new TouchScreenKeyboard { text = text ?? "", active = true };
-		}
 	}
 }
 

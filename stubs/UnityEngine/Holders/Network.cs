@@ -103,8 +103,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public override bool keepWaiting { get { return !m_Done; } }
 
 		/// <summary>Null when the response was 2xx, else "&lt;code&gt; &lt;reason&gt;" or the failure's message.</summary>
@@ -142,9 +140,6 @@ namespace UnityEngine
 			if (!m_Done)
 				m_Cancel.Cancel();
 		}
-
-		public static string EscapeURL(string s) { return UnityEngine.Networking.UnityWebRequest.EscapeURL(s); }
-		public static string UnEscapeURL(string s) { return UnityEngine.Networking.UnityWebRequest.UnEscapeURL(s); }
 	}
 }
 
@@ -152,8 +147,5 @@ namespace UnityEngine.Networking
 {
 	public class UnityWebRequest
 	{
-		/// <summary>Form-style escaping: spaces become '+', other reserved characters %XX.</summary>
-		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
 	}
 }

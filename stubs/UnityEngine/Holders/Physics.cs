@@ -17,22 +17,6 @@ namespace UnityEngine
 			s_Names[5] = "UI";
 		}
 
-		int m_Mask;
-
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-		public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
-		/// <summary>Names a user layer (8..31), as the project's tag manager would; for the host.</summary>
-		public static void SetLayerName(int layer, string layerName)
-		{
-			if (layer >= 0 && layer < 32)
-				s_Names[layer] = layerName;
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
-
 		public static int NameToLayer(string layerName)
 		{
 			for (int i = 0; i < 32; i++)
@@ -62,13 +46,11 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 
 		/// <summary>The world-space axis-aligned box around the shape (its local box put through the transform).</summary>
 		public Bounds bounds
@@ -88,8 +70,6 @@ namespace UnityEngine
 		}
 
 		internal virtual Bounds LocalBounds { get { return new Bounds(); } }
-
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
 
 		/// <summary>A ray against this collider's world bounds.</summary>
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -118,49 +98,16 @@ namespace UnityEngine
 		internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * (radius * 2f)); } }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-
-		/// <summary>0, 1, 2 for a capsule along X, Y, Z.</summary>
-		public int direction { get; set; } = 1;
-
-		internal override Bounds LocalBounds
-		{
-			get
-			{
-				Vector3 lSize = Vector3.one * (radius * 2f);
-				lSize[direction] = Mathf.Max(height, radius * 2f);
-				return new Bounds(center, lSize);
-			}
-		}
-	}
-
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
-
-		internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
-	}
-
 	/// <summary>No 3D world: a ray with a hit info hits collider bounds, other casts hit nothing. Gravity and the layer collision matrix are kept.</summary>
 	public static class Physics
 	{
 		static readonly HashSet<int> s_Ignored = new HashSet<int>();
 
 		public const int DefaultRaycastLayers = -5;
-		public const int IgnoreRaycastLayer = 4;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-		public static bool queriesHitTriggers { get; set; } = true;
 
 		static int Pair(int a, int b) { return a < b ? a * 32 + b : b * 32 + a; }
-
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
@@ -171,18 +118,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return s_Ignored.Contains(Pair(layer1, layer2)); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-		{
-			hitInfo = new RaycastHit();
-			return false;
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return false; }
 
 		/// <summary>The nearest hit on the bounds of the active colliders in the layers of the mask.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -200,9 +135,5 @@ namespace UnityEngine
 			}
 			return lFound;
 		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return new RaycastHit[0]; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) { return new Collider[0]; }
 	}
 }

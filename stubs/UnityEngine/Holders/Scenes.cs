@@ -19,9 +19,7 @@ namespace UnityEngine.SceneManagement
 
 		SceneManager.Entry Entry { get { return SceneManager.Find(m_Handle); } }
 
-		public int handle { get { return m_Handle; } }
 		public string name { get { return Entry?.Name; } }
-		public string path { get { return Entry != null ? "Assets/Scenes/" + Entry.Name + ".unity" : null; } }
 		public int buildIndex { get { return Entry != null ? Entry.BuildIndex : -1; } }
 		public bool isLoaded { get { return Entry != null && Entry.Loaded; } }
 		public bool IsValid() { return Entry != null; }
@@ -71,33 +69,12 @@ namespace UnityEngine.SceneManagement
 		/// <summary>The scene names by build index, as the build settings would list them (for the host).</summary>
 		public static void SetBuildScenes(params string[] names) { s_BuildScenes = names ?? new string[0]; }
 
-		public static int sceneCount { get { return s_Loaded.Count; } }
-		public static int sceneCountInBuildSettings { get { return s_BuildScenes.Length; } }
 		public static Scene GetActiveScene() { return new Scene(s_Active != null ? s_Active.Handle : 0); }
-		public static Scene GetSceneAt(int index) { return new Scene(s_Loaded[index].Handle); }
 
 		public static Scene GetSceneByName(string name)
 		{
 			Entry lEntry = s_Loaded.Find(e => e.Name == name);
 			return new Scene(lEntry != null ? lEntry.Handle : 0);
-		}
-
-		public static Scene GetSceneByBuildIndex(int buildIndex)
-		{
-			Entry lEntry = s_Loaded.Find(e => e.BuildIndex == buildIndex);
-			return new Scene(lEntry != null ? lEntry.Handle : 0);
-		}
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			Entry lEntry = s_Loaded.Find(e => e.Handle == scene.handle);
-			if (lEntry == null)
-				return false;
-			Scene lOld = GetActiveScene();
-			s_Active = lEntry;
-			if (lOld != scene)
-				activeSceneChanged?.Invoke(lOld, scene);
-			return true;
 		}
 
 		static string NameOf(int buildIndex) { return buildIndex >= 0 && buildIndex < s_BuildScenes.Length ? s_BuildScenes[buildIndex] : "Scene" + buildIndex; }
@@ -140,14 +117,8 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Load(NameOf(sceneBuildIndex), sceneBuildIndex, mode); }
 
-		/// <summary>Completes at the next frame, when the scene is recorded and sceneLoaded raised.</summary>
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return new AsyncOperation(() => Load(sceneName, IndexOf(sceneName), mode)); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return new AsyncOperation(() => Load(NameOf(sceneBuildIndex), sceneBuildIndex, mode)); }
 
 		public static AsyncOperation UnloadSceneAsync(string sceneName) { return new AsyncOperation(() => Unload(s_Loaded.Find(e => e.Name == sceneName))); }
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return new AsyncOperation(() => Unload(s_Loaded.Find(e => e.BuildIndex == sceneBuildIndex))); }
-		public static AsyncOperation UnloadSceneAsync(Scene scene) { return new AsyncOperation(() => Unload(s_Loaded.Find(e => e.Handle == scene.handle))); }
 	}
 }

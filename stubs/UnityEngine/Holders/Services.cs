@@ -18,22 +18,11 @@ namespace UnityEngine
 			return lBundle;
 		}
 
-		public static AssetBundle LoadFromMemory(byte[] binary)
-		{
-			AssetBundle lBundle = new AssetBundle { name = "memory" };
-			s_Loaded.Add(lBundle);
-			return lBundle;
-		}
-
 		public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return s_Loaded.ToArray(); }
 
 		/// <summary>The asset at Resources path "&lt;bundle name&gt;/&lt;asset name&gt;".</summary>
 		public Object LoadAsset(string name, Type type) { return Resources.Load(this.name + "/" + name, type); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-		public Object[] LoadAllAssets() { return Resources.LoadAll(name); }
-		public T[] LoadAllAssets<T>() where T : Object { return Resources.LoadAll<T>(name); }
-		public bool Contains(string name) { return LoadAsset(name) != null; }
 		public void Unload(bool unloadAllLoadedObjects) { s_Loaded.Remove(this); }
 	}
 }
@@ -45,14 +34,6 @@ namespace UnityEngine.Analytics
 	/// <summary>No service behind it: each call is logged and answered Ok.</summary>
 	public static class Analytics
 	{
-		public static bool enabled { get; set; } = true;
-
-		public static AnalyticsResult CustomEvent(string customEventName)
-		{
-			Debug.Log("Analytics.CustomEvent: " + customEventName);
-			return AnalyticsResult.Ok;
-		}
-
 		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			string lData = "";
@@ -62,8 +43,6 @@ namespace UnityEngine.Analytics
 			Debug.Log("Analytics.CustomEvent: " + customEventName + " {" + lData + "}");
 			return AnalyticsResult.Ok;
 		}
-
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency) { return Transaction(productId, amount, currency, null, null); }
 
 		public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature)
 		{
@@ -81,48 +60,12 @@ namespace UnityEngine.Assertions
 		{
 		}
 	}
-
-	public static class Assert
-	{
-		static void Fail(string message, string userMessage) { throw new AssertionException(message, userMessage); }
-
-		public static void IsTrue(bool condition, string message = null) { if (!condition) Fail("Value was False", message); }
-		public static void IsFalse(bool condition, string message = null) { if (condition) Fail("Value was True", message); }
-		public static void IsNull(object value, string message = null) { if (!IsNullValue(value)) Fail("Value was not Null", message); }
-		public static void IsNotNull(object value, string message = null) { if (IsNullValue(value)) Fail("Value was Null", message); }
-
-		public static void AreEqual<T>(T expected, T actual, string message = null)
-		{
-			if (!EqualityComparer<T>.Default.Equals(expected, actual))
-				Fail("Values are not equal.\nExpected: " + expected + " == " + actual, message);
-		}
-
-		public static void AreNotEqual<T>(T expected, T actual, string message = null)
-		{
-			if (EqualityComparer<T>.Default.Equals(expected, actual))
-				Fail("Values are equal.\nExpected: " + expected + " != " + actual, message);
-		}
-
-		public static void AreApproximatelyEqual(float expected, float actual, string message = null)
-		{
-			if (Math.Abs(expected - actual) > 1E-05f)
-				Fail("Values are not approximately equal.\nExpected: " + expected + " == " + actual, message);
-		}
-
-		static bool IsNullValue(object value) { return value == null || (value is Object o && o == null); }
-	}
 }
 
 namespace UnityEngine.Profiling
 {
 	public static class Profiler
 	{
-		public static bool enabled { get; set; }
-		public static void BeginSample(string name) { }
-		public static void BeginSample(string name, Object targetObject) { }
-		public static void EndSample() { }
-		public static long GetTotalAllocatedMemoryLong() { return GC.GetTotalMemory(false); }
-		public static long GetMonoUsedSizeLong() { return GC.GetTotalMemory(false); }
 	}
 }
 

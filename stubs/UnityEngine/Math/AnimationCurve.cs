@@ -34,13 +34,6 @@ namespace UnityEngine
 		public float inTangent { get; set; }
 		public float outTangent { get; set; }
 		public int tangentMode { get; set; }
-
-		/// <summary>The serialised names of the tangents (Unity's asset text), so keys read from JSON keep their slopes.</summary>
-		[Newtonsoft.Json.JsonProperty("inSlope")]
-		float inSlope { get { return inTangent; } set { inTangent = value; } }
-
-		[Newtonsoft.Json.JsonProperty("outSlope")]
-		float outSlope { get { return outTangent; } set { outTangent = value; } }
 	}
 
 	public class AnimationCurve
@@ -58,8 +51,6 @@ namespace UnityEngine
 
 		public WrapMode preWrapMode { get; set; }
 		public WrapMode postWrapMode { get; set; }
-		public int length { get { return m_Keys.Count; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 
 		public Keyframe[] keys
 		{
@@ -69,20 +60,6 @@ namespace UnityEngine
 				m_Keys = new List<Keyframe>(value ?? new Keyframe[0]);
 				m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
 			}
-		}
-
-		/// <summary>Adds a key with smooth tangents; -1 if a key already stands at that time.</summary>
-		public int AddKey(float time, float value)
-		{
-			int lIndex = AddKey(new Keyframe(time, value));
-			if (lIndex >= 0)
-			{
-				int lPrev = Math.Max(0, lIndex - 1);
-				int lNext = Math.Min(m_Keys.Count - 1, lIndex + 1);
-				float lSlope = lPrev == lNext ? 0f : (m_Keys[lNext].value - m_Keys[lPrev].value) / (m_Keys[lNext].time - m_Keys[lPrev].time);
-				m_Keys[lIndex] = new Keyframe(time, value, lSlope, lSlope);
-			}
-			return lIndex;
 		}
 
 		public int AddKey(Keyframe key)
@@ -95,15 +72,6 @@ namespace UnityEngine
 			m_Keys.Insert(lIndex, key);
 			return lIndex;
 		}
-
-		public int MoveKey(int index, Keyframe key)
-		{
-			m_Keys.RemoveAt(index);
-			int lIndex = AddKey(key);
-			return lIndex;
-		}
-
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
 
 		public float Evaluate(float time)
 		{
@@ -141,35 +109,12 @@ namespace UnityEngine
 			return (2f * t3 - 3f * t2 + 1f) * lA.value + (t3 - 2f * t2 + t) * lA.outTangent * lDt + (-2f * t3 + 3f * t2) * lB.value + (t3 - t2) * lB.inTangent * lDt;
 		}
 
-		public void SmoothTangents(int index, float weight)
-		{
-			int lPrev = Math.Max(0, index - 1);
-			int lNext = Math.Min(m_Keys.Count - 1, index + 1);
-			if (lPrev == lNext)
-				return;
-			float lSlope = (m_Keys[lNext].value - m_Keys[lPrev].value) / (m_Keys[lNext].time - m_Keys[lPrev].time);
-			Keyframe lKey = m_Keys[index];
-			m_Keys[index] = new Keyframe(lKey.time, lKey.value, lSlope, lSlope);
-		}
-
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			if (timeStart == timeEnd)
 				return new AnimationCurve(new Keyframe(timeStart, valueStart));
 			float lSlope = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, lSlope), new Keyframe(timeEnd, valueEnd, lSlope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			if (timeStart == timeEnd)
-				return new AnimationCurve(new Keyframe(timeStart, valueStart));
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
 		}
 	}
 }

@@ -23,15 +23,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
-
 		public float xMin
 		{
 			get { return Math.Min(x, x + width); }
@@ -59,11 +50,6 @@ namespace UnityEngine
 		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
 		public bool Contains(Vector3 point) { return Contains((Vector2)point); }
 
-		public bool Overlaps(Rect other)
-		{
-			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-		}
-
 		public static bool operator ==(Rect lhs, Rect rhs) { return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height; }
 		public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
 
@@ -90,7 +76,6 @@ namespace UnityEngine
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
 		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
 
@@ -100,41 +85,7 @@ namespace UnityEngine
 			m_Center = min + m_Extents;
 		}
 
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lMin = min;
-			Vector3 lMax = max;
-			return point.x >= lMin.x && point.x <= lMax.x && point.y >= lMin.y && point.y <= lMax.y && point.z >= lMin.z && point.z <= lMax.z;
-		}
-
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
-
-		public void Expand(float amount) { m_Extents += new Vector3(amount, amount, amount) * 0.5f; }
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lMin = min;
-			Vector3 lMax = max;
-			Vector3 lOtherMin = bounds.min;
-			Vector3 lOtherMax = bounds.max;
-			return lMin.x <= lOtherMax.x && lMax.x >= lOtherMin.x && lMin.y <= lOtherMax.y && lMax.y >= lOtherMin.y && lMin.z <= lOtherMax.z && lMax.z >= lOtherMin.z;
-		}
-
-		public Vector3 ClosestPoint(Vector3 point) { return Vector3.Min(Vector3.Max(point, min), max); }
-		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
-
-		public bool IntersectRay(Ray ray)
-		{
-			float lDistance;
-			return IntersectRay(ray, out lDistance);
-		}
 
 		/// <summary>Slab test of the ray against the box; distance is where it enters (0 when the origin is inside).</summary>
 		public bool IntersectRay(Ray ray, out float distance)
@@ -274,27 +225,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity { get { return new Matrix4x4(new Vector4(1f, 0f, 0f, 0f), new Vector4(0f, 1f, 0f, 0f), new Vector4(0f, 0f, 1f, 0f), new Vector4(0f, 0f, 0f, 1f)); } }
 
 		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x;
-			this[index, 1] = row.y;
-			this[index, 2] = row.z;
-			this[index, 3] = row.w;
-		}
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -302,111 +235,6 @@ namespace UnityEngine
 			Vector3 lY = q * new Vector3(0f, s.y, 0f);
 			Vector3 lZ = q * new Vector3(0f, 0f, s.z);
 			return new Matrix4x4(new Vector4(lX.x, lX.y, lX.z, 0f), new Vector4(lY.x, lY.y, lY.z, 0f), new Vector4(lZ.x, lZ.y, lZ.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
-		}
-
-		public static Matrix4x4 Translate(Vector3 vector) { return TRS(vector, Quaternion.identity, Vector3.one); }
-		public static Matrix4x4 Rotate(Quaternion q) { return TRS(Vector3.zero, q, Vector3.one); }
-		public static Matrix4x4 Scale(Vector3 vector) { return TRS(Vector3.zero, Quaternion.identity, vector); }
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 lResult = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						lResult[r, c] = this[c, r];
-				return lResult;
-			}
-		}
-
-		/// <summary>The inverse by Gauss-Jordan elimination; zero when the matrix is singular.</summary>
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				double[,] a = new double[4, 8];
-				for (int r = 0; r < 4; r++)
-				{
-					for (int c = 0; c < 4; c++)
-						a[r, c] = this[r, c];
-					a[r, r + 4] = 1.0;
-				}
-				for (int c = 0; c < 4; c++)
-				{
-					int lPivot = c;
-					for (int r = c + 1; r < 4; r++)
-						if (Math.Abs(a[r, c]) > Math.Abs(a[lPivot, c]))
-							lPivot = r;
-					if (Math.Abs(a[lPivot, c]) < 1E-12)
-						return zero;
-					for (int k = 0; k < 8; k++)
-					{
-						double lSwap = a[c, k];
-						a[c, k] = a[lPivot, k];
-						a[lPivot, k] = lSwap;
-					}
-					double lDiv = a[c, c];
-					for (int k = 0; k < 8; k++)
-						a[c, k] /= lDiv;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c)
-							continue;
-						double lFactor = a[r, c];
-						for (int k = 0; k < 8; k++)
-							a[r, k] -= lFactor * a[c, k];
-					}
-				}
-				Matrix4x4 lResult = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						lResult[r, c] = (float)a[r, c + 4];
-				return lResult;
-			}
-		}
-
-		public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
-
-		public bool isIdentity { get { return this == identity; } }
-
-		public Vector3 MultiplyPoint(Vector3 point)
-		{
-			Vector3 lResult = MultiplyPoint3x4(point);
-			float lW = m30 * point.x + m31 * point.y + m32 * point.z + m33;
-			return lResult / lW;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 point)
-		{
-			return new Vector3(
-				m00 * point.x + m01 * point.y + m02 * point.z + m03,
-				m10 * point.x + m11 * point.y + m12 * point.z + m13,
-				m20 * point.x + m21 * point.y + m22 * point.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 vector)
-		{
-			return new Vector3(
-				m00 * vector.x + m01 * vector.y + m02 * vector.z,
-				m10 * vector.x + m11 * vector.y + m12 * vector.z,
-				m20 * vector.x + m21 * vector.y + m22 * vector.z);
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			Matrix4x4 lResult = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-				for (int c = 0; c < 4; c++)
-					lResult[r, c] = lhs[r, 0] * rhs[0, c] + lhs[r, 1] * rhs[1, c] + lhs[r, 2] * rhs[2, c] + lhs[r, 3] * rhs[3, c];
-			return lResult;
-		}
-
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 vector)
-		{
-			return new Vector4(Vector4.Dot(lhs.GetRow(0), vector), Vector4.Dot(lhs.GetRow(1), vector), Vector4.Dot(lhs.GetRow(2), vector), Vector4.Dot(lhs.GetRow(3), vector));
 		}
 
 		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)

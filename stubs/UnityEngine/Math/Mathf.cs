@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI * 2f / 360f;
 		public const float Rad2Deg = 1f / Deg2Rad;
 		public static readonly float Epsilon = float.Epsilon;
@@ -37,18 +36,11 @@ namespace UnityEngine
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp(float power) { return (float)Math.Exp(power); }
-		public static float Log(float f, float p) { return (float)Math.Log(f, p); }
-		public static float Log(float f) { return (float)Math.Log(f); }
-		public static float Log10(float f) { return (float)Math.Log10(f); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
@@ -61,50 +53,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float lMin = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] < lMin)
-					lMin = values[i];
-			return lMin;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int lMin = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] < lMin)
-					lMin = values[i];
-			return lMin;
-		}
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float lMax = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] > lMax)
-					lMax = values[i];
-			return lMax;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int lMax = values[0];
-			for (int i = 1; i < values.Length; i++)
-				if (values[i] > lMax)
-					lMax = values[i];
-			return lMax;
-		}
 
 		public static float Clamp(float value, float min, float max)
 		{
@@ -132,15 +80,6 @@ namespace UnityEngine
 		}
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-
-		public static float LerpAngle(float a, float b, float t)
-		{
-			float lDelta = Repeat(b - a, 360f);
-			if (lDelta > 180f)
-				lDelta -= 360f;
-			return a + lDelta * Clamp01(t);
-		}
 
 		public static float InverseLerp(float a, float b, float value)
 		{
@@ -152,59 +91,6 @@ namespace UnityEngine
 			if (Abs(target - current) <= maxDelta)
 				return target;
 			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float lDelta = DeltaAngle(current, target);
-			if (-maxDelta < lDelta && lDelta < maxDelta)
-				return target;
-			return MoveTowards(current, current + lDelta, maxDelta);
-		}
-
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, FrameDeltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, FrameDeltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float lOmega = 2f / smoothTime;
-			float lX = lOmega * deltaTime;
-			float lExp = 1f / (1f + lX + 0.48f * lX * lX + 0.235f * lX * lX * lX);
-			float lChange = current - target;
-			float lOriginalTo = target;
-			float lMaxChange = maxSpeed * smoothTime;
-			lChange = Clamp(lChange, -lMaxChange, lMaxChange);
-			target = current - lChange;
-			float lTemp = (currentVelocity + lOmega * lChange) * deltaTime;
-			currentVelocity = (currentVelocity - lOmega * lTemp) * lExp;
-			float lOutput = target + (lChange + lTemp) * lExp;
-			if (lOriginalTo - current > 0f == lOutput > lOriginalTo)
-			{
-				lOutput = lOriginalTo;
-				currentVelocity = (lOutput - lOriginalTo) / deltaTime;
-			}
-			return lOutput;
-		}
-
-		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
-		{
-			target = current + DeltaAngle(current, target);
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime);
 		}
 
 		public static bool Approximately(float a, float b)
@@ -221,24 +107,6 @@ namespace UnityEngine
 		{
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float lDelta = Repeat(target - current, 360f);
-			if (lDelta > 180f)
-				lDelta -= 360f;
-			return lDelta;
-		}
-
-		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-
-		public static int NextPowerOfTwo(int value)
-		{
-			int lResult = 1;
-			while (lResult < value && lResult > 0)
-				lResult <<= 1;
-			return lResult;
 		}
 	}
 }

@@ -23,17 +23,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
-		}
-
-		public Quaternion normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
-
 		public static Quaternion Normalize(Quaternion q)
 		{
 			float lMag = (float)Math.Sqrt(Dot(q, q));
@@ -95,16 +84,6 @@ namespace UnityEngine
 			return new Quaternion(lAxis.x * lSin, lAxis.y * lSin, lAxis.z * lSin, (float)Math.Cos(lHalf));
 		}
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f)
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float lSin = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-			axis = lSin > 1E-04f ? new Vector3(q.x / lSin, q.y / lSin, q.z / lSin) : Vector3.right;
-		}
-
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -119,9 +98,6 @@ namespace UnityEngine
 			Vector3 lY = Vector3.Cross(lZ, lX);
 			return FromAxes(lX, lY, lZ);
 		}
-
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
 		/// <summary>The rotation whose matrix has the given orthonormal columns.</summary>
 		internal static Quaternion FromAxes(Vector3 lX, Vector3 lY, Vector3 lZ)
@@ -169,8 +145,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(lCross.x, lCross.y, lCross.z, 1f + lDot));
 		}
 
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-
 		public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		public static Quaternion Inverse(Quaternion rotation)
@@ -181,12 +155,6 @@ namespace UnityEngine
 			return new Quaternion(-rotation.x / lSqr, -rotation.y / lSqr, -rotation.z / lSqr, rotation.w / lSqr);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float lDot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return lDot > 1f - kEpsilon ? 0f : (float)Math.Acos(lDot) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -194,33 +162,6 @@ namespace UnityEngine
 			if (Dot(a, b) < 0f)
 				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			float lDot = Dot(a, b);
-			if (lDot < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				lDot = -lDot;
-			}
-			if (lDot > 0.9995f)
-				return LerpUnclamped(a, b, t);
-			double lTheta = Math.Acos(Math.Min(lDot, 1f));
-			double lSin = Math.Sin(lTheta);
-			float lWa = (float)(Math.Sin((1f - t) * lTheta) / lSin);
-			float lWb = (float)(Math.Sin(t * lTheta) / lSin);
-			return Normalize(new Quaternion(a.x * lWa + b.x * lWb, a.y * lWa + b.y * lWb, a.z * lWa + b.z * lWb, a.w * lWa + b.w * lWb));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float lAngle = Angle(from, to);
-			if (lAngle == 0f)
-				return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / lAngle));
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)

@@ -20,28 +20,5 @@ namespace UnityEngine
 				return min;
 			return max + 1 + s_Random.Next(0, min - max);
 		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float lAngle = value * Mathf.PI * 2f;
-				float lRadius = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(lAngle) * lRadius, Mathf.Sin(lAngle) * lRadius);
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float lZ = Range(-1f, 1f);
-				float lAngle = value * Mathf.PI * 2f;
-				float lRadius = Mathf.Sqrt(1f - lZ * lZ);
-				return new Vector3(Mathf.Cos(lAngle) * lRadius, Mathf.Sin(lAngle) * lRadius, lZ);
-			}
-		}
-
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
 	}
 }

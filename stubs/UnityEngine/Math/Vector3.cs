@@ -7,7 +7,6 @@ namespace UnityEngine
 	public struct Vector3 : IEquatable<Vector3>
 	{
 		public const float kEpsilon = 1E-05f;
-		public const float kEpsilonNormalSqrt = 1E-15f;
 
 		public float x;
 		public float y;
@@ -54,27 +53,16 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { return Normalize(this); } }
 
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
-
 		public void Normalize() { this = Normalize(this); }
-		public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
 
 		public static Vector3 Normalize(Vector3 value)
 		{
@@ -90,8 +78,6 @@ namespace UnityEngine
 		}
 
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Magnitude(Vector3 vector) { return vector.magnitude; }
-		public static float SqrMagnitude(Vector3 vector) { return vector.sqrMagnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
@@ -106,91 +92,9 @@ namespace UnityEngine
 			return vector;
 		}
 
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float lDenominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (lDenominator < kEpsilonNormalSqrt)
-				return 0f;
-			float lDot = Mathf.Clamp(Dot(from, to) / lDenominator, -1f, 1f);
-			return (float)Math.Acos(lDot) * Mathf.Rad2Deg;
-		}
-
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			return Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float lSqr = Dot(onNormal, onNormal);
-			if (lSqr < Mathf.Epsilon)
-				return zero;
-			return onNormal * (Dot(vector, onNormal) / lSqr);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal) { return vector - Project(vector, planeNormal); }
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 lTo = target - current;
-			float lSqr = lTo.sqrMagnitude;
-			if (lSqr == 0f || (maxDistanceDelta >= 0f && lSqr <= maxDistanceDelta * maxDistanceDelta))
-				return target;
-			return current + lTo / (float)Math.Sqrt(lSqr) * maxDistanceDelta;
-		}
-
-		/// <summary>Turns the direction of current towards target by at most maxRadiansDelta and moves its length by at most maxMagnitudeDelta.</summary>
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float lCurMag = current.magnitude;
-			float lTargetMag = target.magnitude;
-			if (lCurMag < kEpsilon || lTargetMag < kEpsilon)
-				return MoveTowards(current, target, maxMagnitudeDelta);
-			Vector3 lFrom = current / lCurMag;
-			Vector3 lTo = target / lTargetMag;
-			float lAngle = (float)Math.Acos(Mathf.Clamp(Dot(lFrom, lTo), -1f, 1f));
-			float lNewMag = Mathf.MoveTowards(lCurMag, lTargetMag, maxMagnitudeDelta);
-			if (lAngle < kEpsilon)
-				return lTo * lNewMag;
-			float lStep = Mathf.Min(maxRadiansDelta, lAngle);
-			Vector3 lAxis = Cross(lFrom, lTo);
-			if (lAxis.sqrMagnitude < kEpsilonNormalSqrt)
-			{
-				lAxis = Cross(lFrom, Math.Abs(lFrom.x) < 0.9f ? right : up);
-			}
-			Vector3 lDir = Quaternion.AngleAxis(lStep * Mathf.Rad2Deg, lAxis) * lFrom;
-			return lDir.normalized * lNewMag;
-		}
-
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-
-		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			float lMagA = a.magnitude;
-			float lMagB = b.magnitude;
-			if (lMagA < kEpsilon || lMagB < kEpsilon)
-				return LerpUnclamped(a, b, t);
-			float lAngle = Angle(a, b);
-			Vector3 lAxis = Cross(a, b);
-			if (lAxis.sqrMagnitude < kEpsilonNormalSqrt)
-			{
-				if (Dot(a, b) > 0f)
-					return LerpUnclamped(a, b, t);
-				lAxis = Cross(a, Math.Abs(a.x / lMagA) < 0.9f ? right : up);
-			}
-			Vector3 lDir = Quaternion.AngleAxis(lAngle * t, lAxis) * (a / lMagA);
-			return lDir * (lMagA + (lMagB - lMagA) * t);
-		}
-
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Mathf.FrameDeltaTime);
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.FrameDeltaTime);
 		}
 
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -211,12 +115,6 @@ namespace UnityEngine
 				currentVelocity = (lOutput - lOriginalTo) / deltaTime;
 			}
 			return lOutput;
-		}
-
-		public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-		{
-			normal = Normalize(normal);
-			tangent = Normalize(ProjectOnPlane(tangent, normal));
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
