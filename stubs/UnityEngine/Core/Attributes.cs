@@ -61,11 +61,7 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -78,9 +74,7 @@ namespace UnityEngine
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
-		public AddComponentMenu(string menuName, int order) : this(menuName) { componentOrder = order; }
 		public string componentMenu { get; }
-		public int componentOrder { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double s_Time, s_Unscaled, s_FixedTime, s_LevelLoad;
+		internal static double s_Time, s_Unscaled, s_FixedTime;
 		internal static float s_Delta, s_UnscaledDelta;
 		internal static int s_FrameCount;
 
@@ -132,7 +132,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
 			s_AsyncOps.Clear();
-			Time.s_Time = Time.s_Unscaled = Time.s_FixedTime = Time.s_LevelLoad = 0;
+			Time.s_Time = Time.s_Unscaled = Time.s_FixedTime = 0;
 			Time.s_Delta = Time.s_UnscaledDelta = 0f;
 			Time.s_FrameCount = 0;
 			Time.timeScale = 1f;
@@ -274,7 +274,7 @@ namespace UnityEngine
 				return;
 			object lResult = Invoke(m, mb, null);
 			if (msg == Msg.Start && lResult is IEnumerator e && mb.isActiveAndEnabled)
-				StartCoroutine(mb, e, null);
+				StartCoroutine(mb, e);
 		}
 
 		internal static bool SendMessageTo(GameObject go, string name, object arg)
@@ -405,9 +405,8 @@ namespace UnityEngine
 				return go.m_Transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && !t.IsAbstract && go.GetComponent(t) == null)
-						AddComponent(go, t);
+				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && go.GetComponent(r.m_Type0) == null)
+					AddComponent(go, r.m_Type0);
 			Component c = (Component)Cloner.Create(type);
 			if (c == null)
 				return null;
@@ -519,7 +518,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -531,7 +530,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+			Coroutine c = new Coroutine { m_Owner = owner };
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 
@@ -47,8 +47,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Root;
-		internal string m_MethodName;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal Func<bool> m_Ready;
 		internal int m_Phase;
@@ -118,7 +116,6 @@ namespace UnityEngine
 		public float progress { get { return m_Progress; } }
 		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
-		Action<AsyncOperation> m_Completed;
 
 		/// <summary>Called once a frame by the Engine until done.</summary>
 		internal void Step()
@@ -139,7 +136,6 @@ namespace UnityEngine
 			}
 			m_Progress = 1f;
 			m_Done = true;
-			m_Completed?.Invoke(this);
 		}
 	}
 

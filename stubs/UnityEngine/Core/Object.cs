@@ -34,7 +34,6 @@ namespace UnityEngine
 		static int s_NextId;
 		internal string m_Name = "";
 		internal bool m_Destroyed;
-		internal bool m_DontDestroy;
 		HideFlags m_HideFlags;
 		readonly int m_InstanceId = ++s_NextId;
 
@@ -94,16 +93,8 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			if (IsGone(target))
-				return;
-			GameObject lGo = target as GameObject ?? (target as Component)?.gameObject;
-			if (lGo != null)
-				lGo.transform.root.gameObject.m_DontDestroy = true;
-			else
-				target.m_DontDestroy = true;
-		}
+		/// <summary>Scene loads destroy nothing here, so there is nothing to keep.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 
 		// ---- Find ----
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (engine): animation as plain holders. Animator keeps its parameters by name hash and the state
-// last played; nothing is animated. StateMachineBehaviour gives the overridable state callbacks.
+// Stand-in for UnityEngine (engine): animation as plain holders. Animator keeps its parameters by name hash; nothing is
+// animated. StateMachineBehaviour gives the overridable state callbacks.
 using System.Collections.Generic;
 using UnityEngine.Animations;
 
@@ -7,17 +7,8 @@ namespace UnityEngine
 {
 	public struct AnimatorStateInfo
 	{
-		internal int m_FullPath;
-		internal int m_ShortName;
-		internal float m_NormalizedTime;
-		internal float m_Length;
-		internal float m_Speed;
-
-		public bool IsName(string name)
-		{
-			int lHash = Animator.StringToHash(name);
-			return lHash == m_FullPath || lHash == m_ShortName;
-		}
+		/// <summary>No state is played (see Animator): the state's hash is 0.</summary>
+		public bool IsName(string name) { return Animator.StringToHash(name) == 0; }
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -30,14 +21,12 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 	}
 
-	/// <summary>Parameters kept by hash (SetTrigger stays set until ResetTrigger); Play records the state for GetCurrentAnimatorStateInfo.</summary>
+	/// <summary>Parameters kept by hash (SetTrigger stays set until ResetTrigger).</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 		readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
-		readonly Dictionary<int, int> m_States = new Dictionary<int, int>();
-		readonly Dictionary<int, float> m_StateStart = new Dictionary<int, float>();
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
@@ -80,24 +69,13 @@ namespace UnityEngine
 		public void SetTrigger(string name) { m_Bools[StringToHash(name)] = true; }
 		public void ResetTrigger(string name) { m_Bools[StringToHash(name)] = false; }
 
-		/// <summary>The state last played on the layer; normalizedTime counts seconds since then at speed (a one-second state).</summary>
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-		{
-			int lState;
-			float lStart;
-			m_States.TryGetValue(layerIndex, out lState);
-			m_StateStart.TryGetValue(layerIndex, out lStart);
-			return new AnimatorStateInfo { m_FullPath = lState, m_ShortName = lState, m_Length = 1f, m_Speed = speed, m_NormalizedTime = (Time.time - lStart) * speed };
-		}
-
-		public void Update(float deltaTime) { }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 	}
 
 	public sealed class Animation : Behaviour
 	{
 		bool m_Playing;
 		float m_End;
-		string m_Current;
 
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
@@ -118,7 +96,6 @@ namespace UnityEngine
 		public bool Play(string animation)
 		{
 			m_Playing = true;
-			m_Current = animation;
 			bool lLoops = wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || (clip != null && (clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong));
 			m_End = clip != null && !lLoops ? Time.time + clip.length : 0f;
 			return true;
@@ -138,16 +115,9 @@ namespace UnityEngine
 
 namespace UnityEngine.Animations
 {
-	/// <summary>The controller playable handed to state callbacks; its parameters go to the animator it stands for.</summary>
+	/// <summary>The controller playable handed to state callbacks (no animator state calls them here).</summary>
 	public struct AnimatorControllerPlayable
 	{
-		readonly Animator m_Animator;
-
-		public AnimatorControllerPlayable(Animator animator)
-		{
-			m_Animator = animator;
-		}
-
-		public void SetTrigger(string name) { m_Animator?.SetTrigger(name); }
+		public void SetTrigger(string name) { }
 	}
 }

@@ -149,7 +149,6 @@ namespace UnityEngine
 		}
 
 		public TextureFormat format { get; private set; }
-		internal byte[] m_Image;
 
 		public void SetPixel(int x, int y, Color color)
 		{
@@ -167,10 +166,9 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Keeps the bytes; takes the size from a PNG header when there is one. No pixels are decoded.</summary>
+		/// <summary>Takes the size from a PNG header when there is one. No pixels are decoded.</summary>
 		public bool LoadImage(byte[] data)
 		{
-			m_Image = data;
 			if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
 				Resize((data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19], (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23]);
 			return true;
@@ -235,7 +233,6 @@ namespace UnityEngine
 	{
 		Material[] m_Shared = new Material[0];
 		bool m_Instanced;
-		MaterialPropertyBlock m_Block;
 
 		public int sortingOrder { get; set; }
 
@@ -306,7 +303,7 @@ namespace UnityEngine
 			m_Instanced = true;
 		}
 
-		public void SetPropertyBlock(MaterialPropertyBlock properties) { m_Block = properties; }
+		public void SetPropertyBlock(MaterialPropertyBlock properties) { }
 	}
 
 	public class MeshRenderer : Renderer
@@ -343,14 +340,6 @@ namespace UnityEngine
 
 	public sealed class Font : Object
 	{
-		public Font()
-		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
 	}
 
 	public sealed class TextMesh : Component
@@ -368,20 +357,10 @@ namespace UnityEngine
 		public struct MinMaxCurve
 		{
 			public float constant;
-			public float constantMin;
-			public float constantMax;
 
 			public MinMaxCurve(float constant)
 			{
 				this.constant = constant;
-				constantMin = constantMax = constant;
-			}
-
-			public MinMaxCurve(float min, float max)
-			{
-				constant = max;
-				constantMin = min;
-				constantMax = max;
 			}
 
 			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
@@ -390,20 +369,10 @@ namespace UnityEngine
 		public struct MinMaxGradient
 		{
 			public Color color;
-			public Color colorMin;
-			public Color colorMax;
 
 			public MinMaxGradient(Color color)
 			{
 				this.color = color;
-				colorMin = colorMax = color;
-			}
-
-			public MinMaxGradient(Color min, Color max)
-			{
-				color = max;
-				colorMin = min;
-				colorMax = max;
 			}
 
 			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }

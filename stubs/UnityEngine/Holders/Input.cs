@@ -152,13 +152,10 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int s_Level = 2;
-
-		public static string[] names { get; set; } = { "Low", "Medium", "High" };
 		public static float lodBias { get; set; } = 1f;
 
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = Mathf.Clamp(index, 0, names.Length - 1); }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
 	}
 
 	public class TouchScreenKeyboard

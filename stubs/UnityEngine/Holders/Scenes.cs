@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 		public bool isLoaded { get { return Entry != null && Entry.Loaded; } }
 		public bool IsValid() { return Entry != null; }
 
-		public static bool operator ==(Scene lhs, Scene rhs) { return lhs.m_Handle == rhs.m_Handle; }
-		public static bool operator !=(Scene lhs, Scene rhs) { return lhs.m_Handle != rhs.m_Handle; }
 		public bool Equals(Scene other) { return m_Handle == other.m_Handle; }
 		public override bool Equals(object other) { return other is Scene && Equals((Scene)other); }
 		public override int GetHashCode() { return m_Handle; }

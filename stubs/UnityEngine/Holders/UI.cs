@@ -17,24 +17,9 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public GUIStyle()
-		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-			fontSize = other.fontSize;
-			alignment = other.alignment;
-			wordWrap = other.wordWrap;
-			font = other.font;
-		}
-
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public int fontSize { get; set; }
 		public TextAnchor alignment { get; set; }
-		public bool wordWrap { get; set; }
-		public Font font { get; set; }
 	}
 
 	/// <summary>Nothing is drawn; controls report no interaction.</summary>
@@ -139,8 +124,6 @@ namespace UnityEngine.EventSystems
 
 	public abstract class AbstractEventData
 	{
-		public bool used { get; private set; }
-		public virtual void Reset() { used = false; }
 	}
 
 	public class BaseEventData : AbstractEventData

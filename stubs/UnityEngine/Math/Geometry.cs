@@ -19,10 +19,6 @@ namespace UnityEngine
 			this.height = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
-		{
-		}
-
 		public float xMin
 		{
 			get { return Math.Min(x, x + width); }
