@@ -11,28 +11,6 @@ namespace UnityEngine
 		public const float Rad2Deg = 1f / Deg2Rad;
 		public static readonly float Epsilon = float.Epsilon;
 
-		static Func<float> s_DeltaTime;
-
-		/// <summary>Time.deltaTime of the engine loop, looked up by name so the maths needs no core type (0.02 without one).</summary>
-		internal static float FrameDeltaTime
-		{
-			get
-			{
-				if (s_DeltaTime == null)
-				{
-					System.Reflection.PropertyInfo lProp = typeof(Mathf).Assembly.GetType("UnityEngine.Time")?.GetProperty("deltaTime");
-					System.Reflection.FieldInfo lField = lProp == null ? typeof(Mathf).Assembly.GetType("UnityEngine.Time")?.GetField("deltaTime") : null;
-					if (lProp != null)
-						s_DeltaTime = () => (float)lProp.GetValue(null);
-					else if (lField != null)
-						s_DeltaTime = () => (float)lField.GetValue(null);
-					else
-						s_DeltaTime = () => 0.02f;
-				}
-				return s_DeltaTime();
-			}
-		}
-
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
