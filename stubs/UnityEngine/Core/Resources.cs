@@ -73,7 +73,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
-		static readonly string[] s_ArtTypes = { "Texture", "Texture2D", "Sprite", "AudioClip", "Material", "Font", "Mesh", "Shader" };
+		static readonly string[] s_ArtTypes = { "Texture", "Texture2D", "AudioClip", "Material", "Font", "Mesh", "Shader" };
 		static readonly Dictionary<string, Object> s_Registered = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
