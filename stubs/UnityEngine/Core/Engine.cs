@@ -187,9 +187,10 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		static bool IsCoreBase(Type t)
+		/// <summary>The engine's own base classes (and object, ValueType), where the walks up a type's bases stop.</summary>
+		internal static bool IsCoreBase(Type t)
 		{
-			return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(ScriptableObject) || t == typeof(object);
+			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
 		}
 
 		/// <summary>An instance method by name and parameter count, declared below the engine's own base classes.</summary>

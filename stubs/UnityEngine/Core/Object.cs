@@ -209,11 +209,6 @@ namespace UnityEngine
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
-		static bool IsCoreBase(Type t)
-		{
-			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
-		}
-
 		/// <summary>A new component or asset of the type, its serialized fields filled; null, the constructor's exception
 		/// logged, if the constructor throws.</summary>
 		internal static object Create(Type type)
@@ -237,7 +232,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void FillSerialized(object o, int depth = 0)
 		{
-			for (Type t = o.GetType(); t != null && !IsCoreBase(t) && t.Assembly != s_Stubs; t = t.BaseType)
+			for (Type t = o.GetType(); t != null && !Engine.IsCoreBase(t) && t.Assembly != s_Stubs; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -266,7 +261,7 @@ namespace UnityEngine
 
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
 		{
-			for (Type t = from.GetType(); t != null && !IsCoreBase(t); t = t.BaseType)
+			for (Type t = from.GetType(); t != null && !Engine.IsCoreBase(t); t = t.BaseType)
 			{
 				bool lStub = t.Assembly == s_Stubs;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
