@@ -164,7 +164,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			GameObject lGo = new GameObject(source.m_Name, true);
+			GameObject lGo = new GameObject(source.m_Name);
 			map[source] = lGo;
 			lGo.m_ActiveSelf = source.m_ActiveSelf;
 			lGo.layer = source.layer;
