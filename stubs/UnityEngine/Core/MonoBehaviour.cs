@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine): MonoBehaviour (coroutines, Invoke) and the yield instructions
-// (WaitForSeconds, WaitUntil, AsyncOperation...). The messages (Awake, Start, Update...) are found by name by the Engine.
+// (WaitForSeconds, AsyncOperation...). The messages (Awake, Start, Update...) are found by name by the Engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (engine): the Java bridge (AndroidJavaClass/Object/Runnable/Proxy) with no Java behind it:
+// Stand-in for UnityEngine (engine): the Java bridge (AndroidJavaClass/Object/Runnable) with no Java behind it:
 // calls do nothing and return default values; a call asking for a Java object gets a plain one so call chains go on.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (engine): audio as plain holders (AudioSource, AudioClip, AudioListener, UnityEngine.Audio mixer).
+// Stand-in for UnityEngine (engine): audio as plain holders (AudioSource, AudioClip, AudioListener, UnityEngine.Audio mixer group).
 // Nothing is heard: a source plays from Play until Stop/Pause, or until its clip's length has passed on Time.time.
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine): the rendering types as plain holders (Shader, Material, textures, meshes,
-// renderers, particles, lights, Graphics/GL/Gizmos). Values set are kept and given back; nothing is drawn.
+// renderers, particles, Graphics/GL/Gizmos). Values set are kept and given back; nothing is drawn.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine): WWW, real HTTP through the framework's HttpClient (GET, or POST when there is a body),
-// usable as a coroutine yield; UnityEngine.Networking.UnityWebRequest holds the URL escaping helpers.
+// usable as a coroutine yield; UnityEngine.Networking (UnityWebRequest) is there for the game's using directive.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

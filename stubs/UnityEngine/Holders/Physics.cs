@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (engine): 3D physics as plain holders. There is no 3D physics world: Physics.Raycast finds
-// nothing; colliders give their world bounds from their transform. LayerMask knows Unity's built-in layers plus a registry.
+// Stand-in for UnityEngine (engine): 3D physics as plain holders. There is no 3D physics world: Physics.Raycast hits
+// the colliders' world bounds, which they give from their transform. LayerMask knows Unity's built-in layers.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine): AssetBundle (its assets come from the shipped Resources under the bundle's name),
-// UnityEngine.Analytics (events logged, answered Ok), UnityEngine.Assertions (throwing), UnityEngine.Profiling (no-op)
+// UnityEngine.Analytics (events logged, answered Ok), UnityEngine.Assertions and UnityEngine.Profiling (for the game's using directives)
 // and AOT.MonoPInvokeCallbackAttribute (a marker).
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (engine): immediate-mode GUI (no-op drawing, values kept), UnityEngine.Events (UnityEvent,
-// UnityAction), UnityEngine.EventSystems (EventSystem, handler interfaces, ExecuteEvents calling the target's handlers)
+// Stand-in for UnityEngine (engine): immediate-mode GUI (no-op drawing, values kept), UnityEngine.Events (UnityEvent<T0>,
+// UnityAction), UnityEngine.EventSystems (EventSystem, ExecuteEvents calling the target's handlers)
 // and the uGUI pieces the game builds (UnityEngine.UI Text, InputField, HorizontalLayoutGroup).
 using System;
 using System.Collections.Generic;
