@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (engine): the device: Input as a simulated state the host or a test sets (touches, mouse,
-// keys, axes; a press counts as "Down" until the next frame has run), Screen (1920x1080 by default), SystemInfo,
+// Stand-in for UnityEngine (engine): the device: Input as a simulated state the host or a test sets (mouse and keys;
+// a press counts as "Down" until the next frame has run; no touches, axes at 0), Screen (1920x1080 by default), SystemInfo,
 // QualitySettings and TouchScreenKeyboard as plain values.
 using System;
 using System.Collections.Generic;
@@ -45,17 +45,14 @@ namespace UnityEngine
 	/// <summary>Input read by the game; the Set* methods (not Unity API) are how a host or test drives it.</summary>
 	public static class Input
 	{
-		static Touch[] s_Touches = new Touch[0];
 		static readonly Dictionary<KeyCode, int> s_Down = new Dictionary<KeyCode, int>();
-		static readonly Dictionary<KeyCode, int> s_Up = new Dictionary<KeyCode, int>();
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool mousePresent { get; set; } = true;
 
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static int touchCount { get { return s_Touches.Length; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
+		public static int touchCount { get { return 0; } }
 
 		public static bool anyKey { get { return s_Held.Count > 0; } }
 
@@ -81,15 +78,11 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
-		public static float GetAxis(string axisName)
-		{
-			float lValue;
-			return s_Axes.TryGetValue(axisName, out lValue) ? lValue : 0f;
-		}
+		public static float GetAxis(string axisName) { return 0f; }
 
 		// ---- simulation (host / tests) ----
 
-		/// <summary>Presses or releases a key; Down/Up read true until the next frame has run.</summary>
+		/// <summary>Presses or releases a key; Down reads true until the next frame has run.</summary>
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (pressed == s_Held.Contains(key))
@@ -100,10 +93,7 @@ namespace UnityEngine
 				s_Down[key] = Time.frameCount + 1;
 			}
 			else
-			{
 				s_Held.Remove(key);
-				s_Up[key] = Time.frameCount + 1;
-			}
 		}
 
 		public static void SetMouseButton(int button, bool pressed) { SetKey(KeyCode.Mouse0 + button, pressed); }
@@ -115,13 +105,13 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
-	/// <summary>A 1920x1080 landscape screen unless the host calls SetResolution; safeArea is the whole screen unless set.</summary>
+	/// <summary>A 1920x1080 landscape screen; safeArea is the whole screen unless set.</summary>
 	public static class Screen
 	{
 		static Rect? s_SafeArea;
 
-		public static int width { get; private set; } = 1920;
-		public static int height { get; private set; } = 1080;
+		public static int width { get; } = 1920;
+		public static int height { get; } = 1080;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		public static Rect safeArea
