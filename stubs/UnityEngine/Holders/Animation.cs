@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (engine): animation as plain holders. Animator keeps its parameters by name hash; nothing is
-// animated. StateMachineBehaviour gives the overridable state callbacks.
+// Stand-in for UnityEngine (engine): animation as plain holders. Animator keeps its float and bool parameters by name
+// hash; nothing is animated. StateMachineBehaviour gives the overridable state callbacks.
 using System.Collections.Generic;
 using UnityEngine.Animations;
 
@@ -21,11 +21,10 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 	}
 
-	/// <summary>Parameters kept by hash (SetTrigger stays set until ResetTrigger).</summary>
+	/// <summary>Float and bool parameters kept by hash (SetTrigger stays set until ResetTrigger).</summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-		readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -55,7 +54,7 @@ namespace UnityEngine
 			return m_Floats.TryGetValue(id, out lValue) ? lValue : 0f;
 		}
 
-		public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
+		public void SetInteger(string name, int value) { }
 
 		public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }

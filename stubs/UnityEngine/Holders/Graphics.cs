@@ -11,13 +11,11 @@ namespace UnityEngine
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
-	/// <summary>A shader known by name; property names get stable ids; global values are kept.</summary>
+	/// <summary>A shader known by name; property names get stable ids.</summary>
 	public sealed class Shader : Object
 	{
 		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 		static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
-		static readonly List<string> s_Names = new List<string>();
-		internal static readonly Dictionary<int, object> s_Globals = new Dictionary<int, object>();
 
 		public static Shader Find(string name)
 		{
@@ -38,19 +36,18 @@ namespace UnityEngine
 			int lId;
 			if (!s_Ids.TryGetValue(name, out lId))
 			{
-				lId = s_Names.Count;
-				s_Names.Add(name);
+				lId = s_Ids.Count;
 				s_Ids[name] = lId;
 			}
 			return lId;
 		}
 
-		public static void SetGlobalFloat(string name, float value) { s_Globals[PropertyToID(name)] = value; }
-		public static void SetGlobalFloat(int nameID, float value) { s_Globals[nameID] = value; }
-		public static void SetGlobalColor(int nameID, Color value) { s_Globals[nameID] = value; }
-		public static void SetGlobalVector(string name, Vector4 value) { s_Globals[PropertyToID(name)] = value; }
-		public static void SetGlobalVector(int nameID, Vector4 value) { s_Globals[nameID] = value; }
-		public static void SetGlobalTexture(int nameID, Texture value) { s_Globals[nameID] = value; }
+		public static void SetGlobalFloat(string name, float value) { }
+		public static void SetGlobalFloat(int nameID, float value) { }
+		public static void SetGlobalColor(int nameID, Color value) { }
+		public static void SetGlobalVector(string name, Vector4 value) { }
+		public static void SetGlobalVector(int nameID, Vector4 value) { }
+		public static void SetGlobalTexture(int nameID, Texture value) { }
 	}
 
 	/// <summary>Property values by id, shared by Material and MaterialPropertyBlock.</summary>
@@ -74,7 +71,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
-		readonly HashSet<string> m_Keywords = new HashSet<string>();
 		int m_RenderQueue = -1;
 
 		public Material(Shader shader)
@@ -82,7 +78,7 @@ namespace UnityEngine
 			this.shader = shader;
 		}
 
-		/// <summary>A copy of the source: its shader, values and keywords.</summary>
+		/// <summary>A copy of the source: its shader and values.</summary>
 		public Material(Material source)
 		{
 			if (source == null)
@@ -92,7 +88,6 @@ namespace UnityEngine
 			m_RenderQueue = source.m_RenderQueue;
 			foreach (KeyValuePair<int, object> kv in source.m_Block.m_Values)
 				m_Block.m_Values[kv.Key] = kv.Value;
-			m_Keywords.UnionWith(source.m_Keywords);
 		}
 
 		public Shader shader { get; set; }
@@ -102,8 +97,8 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
-		public void EnableKeyword(string keyword) { m_Keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { m_Keywords.Remove(keyword); }
+		public void EnableKeyword(string keyword) { }
+		public void DisableKeyword(string keyword) { }
 
 		public void SetFloat(string name, float value) { m_Block.SetFloat(name, value); }
 		public void SetFloat(int nameID, float value) { m_Block.SetFloat(nameID, value); }
@@ -127,11 +122,9 @@ namespace UnityEngine
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
-	/// <summary>A texture holding its pixels in memory (SetPixel/GetPixel work; LoadImage keeps the bytes).</summary>
+	/// <summary>A texture of a size; its pixels are not kept (nothing reads them).</summary>
 	public class Texture2D : Texture
 	{
-		Color[] m_Pixels;
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
 		{
 		}
@@ -145,16 +138,11 @@ namespace UnityEngine
 			m_Width = width;
 			m_Height = height;
 			format = textureFormat;
-			m_Pixels = new Color[Math.Max(0, width * height)];
 		}
 
 		public TextureFormat format { get; private set; }
 
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
-				m_Pixels[y * m_Width + x] = color;
-		}
+		public void SetPixel(int x, int y, Color color) { }
 
 		public void Apply() { }
 
@@ -162,7 +150,6 @@ namespace UnityEngine
 		{
 			m_Width = width;
 			m_Height = height;
-			m_Pixels = new Color[width * height];
 			return true;
 		}
 
