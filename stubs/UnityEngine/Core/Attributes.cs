@@ -14,7 +14,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	public class HeaderAttribute : PropertyAttribute
@@ -51,13 +50,6 @@ namespace UnityEngine
 		public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
 	}
 
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-		public readonly int lines;
-		public MultilineAttribute() { lines = 3; }
-		public MultilineAttribute(int lines) { this.lines = lines; }
-	}
-
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 	public sealed class ContextMenu : Attribute
 	{
@@ -69,11 +61,7 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -83,15 +71,10 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class SelectionBase : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { componentMenu = menuName; }
-		public AddComponentMenu(string menuName, int order) : this(menuName) { componentOrder = order; }
 		public string componentMenu { get; }
-		public int componentOrder { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -99,7 +82,6 @@ namespace UnityEngine
 	{
 		public string menuName { get; set; }
 		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	public enum RuntimeInitializeLoadType

@@ -10,18 +10,15 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double s_Time, s_Unscaled, s_FixedTime, s_LevelLoad;
+		internal static double s_Time, s_Unscaled, s_FixedTime;
 		internal static float s_Delta, s_UnscaledDelta;
 		internal static int s_FrameCount;
 
 		public static float deltaTime { get { return Engine.s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-		public static float smoothDeltaTime { get { return s_Delta; } }
 		public static float time { get { return (float)(Engine.s_InFixed ? s_FixedTime : s_Time); } }
 		public static float unscaledTime { get { return (float)s_Unscaled; } }
 		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoad); } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -135,7 +132,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_PendingDestroy.Clear();
 			s_AsyncOps.Clear();
-			Time.s_Time = Time.s_Unscaled = Time.s_FixedTime = Time.s_LevelLoad = 0;
+			Time.s_Time = Time.s_Unscaled = Time.s_FixedTime = 0;
 			Time.s_Delta = Time.s_UnscaledDelta = 0f;
 			Time.s_FrameCount = 0;
 			Time.timeScale = 1f;
@@ -145,15 +142,6 @@ namespace UnityEngine
 			s_ShutDown = false;
 			Resources.Clear();
 			PlayerPrefs.Unload();
-		}
-
-		/// <summary>Destroys the root objects not kept by DontDestroyOnLoad (a scene change).</summary>
-		public static void ClearScene()
-		{
-			foreach (GameObject go in s_GameObjects.ToArray())
-				if (go.m_Transform.m_Parent == null && !go.m_DontDestroy && !go.m_Asset)
-					DestroyNow(go);
-			Time.s_LevelLoad = Time.s_Time;
 		}
 
 		/// <summary>Sends OnApplicationPause(paused) to every behaviour.</summary>
@@ -199,9 +187,10 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		static bool IsCoreBase(Type t)
+		/// <summary>The engine's own base classes (and object, ValueType), where the walks up a type's bases stop.</summary>
+		internal static bool IsCoreBase(Type t)
 		{
-			return t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(ScriptableObject) || t == typeof(object);
+			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
 		}
 
 		/// <summary>An instance method by name and parameter count, declared below the engine's own base classes.</summary>
@@ -286,7 +275,7 @@ namespace UnityEngine
 				return;
 			object lResult = Invoke(m, mb, null);
 			if (msg == Msg.Start && lResult is IEnumerator e && mb.isActiveAndEnabled)
-				StartCoroutine(mb, e, null);
+				StartCoroutine(mb, e);
 		}
 
 		internal static bool SendMessageTo(GameObject go, string name, object arg)
@@ -417,9 +406,8 @@ namespace UnityEngine
 				return go.m_Transform;
 			}
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && !t.IsAbstract && go.GetComponent(t) == null)
-						AddComponent(go, t);
+				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && go.GetComponent(r.m_Type0) == null)
+					AddComponent(go, r.m_Type0);
 			Component c = (Component)Cloner.Create(type);
 			if (c == null)
 				return null;
@@ -531,7 +519,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -543,7 +531,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+			Coroutine c = new Coroutine { m_Owner = owner };
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);

@@ -34,7 +34,6 @@ namespace UnityEngine
 		static int s_NextId;
 		internal string m_Name = "";
 		internal bool m_Destroyed;
-		internal bool m_DontDestroy;
 		HideFlags m_HideFlags;
 		readonly int m_InstanceId = ++s_NextId;
 
@@ -47,8 +46,6 @@ namespace UnityEngine
 
 		[JsonIgnore]
 		public HideFlags hideFlags { get { return m_HideFlags; } set { m_HideFlags = value; } }
-
-		public int GetInstanceID() { return m_InstanceId; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -78,15 +75,10 @@ namespace UnityEngine
 		// ---- Instantiate ----
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Clone(original, parent, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false, null, null); }
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, true, position, rotation); }
 
 		// ---- Destroy ----
 
@@ -100,18 +92,9 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
-		public static void DontDestroyOnLoad(Object target)
-		{
-			if (IsGone(target))
-				return;
-			GameObject lGo = target as GameObject ?? (target as Component)?.gameObject;
-			if (lGo != null)
-				lGo.transform.root.gameObject.m_DontDestroy = true;
-			else
-				target.m_DontDestroy = true;
-		}
+		/// <summary>Scene loads destroy nothing here, so there is nothing to keep.</summary>
+		public static void DontDestroyOnLoad(Object target) { }
 
 		// ---- Find ----
 
@@ -181,7 +164,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			GameObject lGo = new GameObject(source.m_Name, true);
+			GameObject lGo = new GameObject(source.m_Name);
 			map[source] = lGo;
 			lGo.m_ActiveSelf = source.m_ActiveSelf;
 			lGo.layer = source.layer;
@@ -226,11 +209,6 @@ namespace UnityEngine
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
-		static bool IsCoreBase(Type t)
-		{
-			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object) || t == typeof(ValueType);
-		}
-
 		/// <summary>A new component or asset of the type, its serialized fields filled; null, the constructor's exception
 		/// logged, if the constructor throws.</summary>
 		internal static object Create(Type type)
@@ -254,7 +232,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void FillSerialized(object o, int depth = 0)
 		{
-			for (Type t = o.GetType(); t != null && !IsCoreBase(t) && t.Assembly != s_Stubs; t = t.BaseType)
+			for (Type t = o.GetType(); t != null && !Engine.IsCoreBase(t) && t.Assembly != s_Stubs; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -283,7 +261,7 @@ namespace UnityEngine
 
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
 		{
-			for (Type t = from.GetType(); t != null && !IsCoreBase(t); t = t.BaseType)
+			for (Type t = from.GetType(); t != null && !Engine.IsCoreBase(t); t = t.BaseType)
 			{
 				bool lStub = t.Assembly == s_Stubs;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
