@@ -49,7 +49,7 @@ namespace GameSparks.Core
 		}
 	}
 
-	public static class GSServer
+	public static partial class GSServer
 	{
 		private static readonly Dictionary<string, Func<GSRequestData, GSData>> s_Events = new Dictionary<string, Func<GSRequestData, GSData>>();
 		private static readonly Dictionary<string, Func<GSRequestData, GSData>> s_Requests = new Dictionary<string, Func<GSRequestData, GSData>>();
@@ -66,7 +66,7 @@ namespace GameSparks.Core
 		/// <summary>The server clock (UTC).</summary>
 		public static Func<DateTime> Clock = () => DateTime.UtcNow;
 
-		/// <summary>Script data of every sign-in answer (the server adds SessionCount). Default: an empty configData.</summary>
+		/// <summary>Script data of every sign-in answer (the server adds SessionCount). Default: the data file SignIn (the game config).</summary>
 		public static GSRequestData AuthScriptData;
 
 		/// <summary>When set, every sign-in answers these errors (with AuthScriptData as script data): a server in
@@ -117,7 +117,7 @@ namespace GameSparks.Core
 			RealtimeServer = null;
 			Synchronous = false;
 			Clock = () => DateTime.UtcNow;
-			AuthScriptData = new GSRequestData().AddObject("configData", new GSData());
+			AuthScriptData = new GSRequestData(Data("SignIn"));
 			AuthErrors = null;
 			GS.Instance.AuthToken = null;
 			GS.Instance.Available = true;
@@ -340,7 +340,18 @@ namespace GameSparks.Core
 			return lHex.ToString();
 		}
 
+		/// <summary>The text of a data file the stand-in ships (GameSparks/Data/NAME.json, copied beside the assembly as GameSparksData/).</summary>
+		public static string Data(string lName)
+		{
+			return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "GameSparksData", lName + ".json"));
+		}
+
 		// ---- built-in handlers: what the server keeps ----
+
+		// What the game's play sends (one file each): matches, the economy (packs, store, adverts, cards), the social side.
+		static partial void MatchEvents();
+		static partial void EconomyEvents();
+		static partial void SocialEvents();
 
 		private static void BuiltIns()
 		{
@@ -410,6 +421,9 @@ namespace GameSparks.Core
 			OnRequest(".ListChallengeRequest", lRequest => new GSRequestData().AddObjectList("challengeInstances", new List<GSData>()));
 			// Receipts are never taken as valid here; a test may register its own handler.
 			OnRequest(".GooglePlayBuyGoodsRequest", lRequest => { throw new GSServerException("verificationError", 1); });
+			MatchEvents();
+			EconomyEvents();
+			SocialEvents();
 		}
 
 		private static GSRequestData Store(string lType, string lDoc)
