@@ -25,7 +25,7 @@ public class CloudConflictTests
 		lPopup.CloseMenu();
 		Engine.RunFrames(10);
 		Assert.True(lPopup.IsScreenActive);
-		Assert.Equal("750", lPopup.GetComponentInChildren<CloudDocumentSummary>(true).transform.Find("m_CoinsLabel").GetComponent<UILabel>().text);
+		Assert.Equal("750", ((CloudDocumentSummary)MainSceneBoot.Get(lPopup, "m_RemoteSummary")).transform.Find("m_CoinsLabel").GetComponent<UILabel>().text);
 
 		lPopup.ButtonEvent_RemoteSelected();
 		Engine.RunFrames(10);

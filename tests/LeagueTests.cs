@@ -68,25 +68,13 @@ public class LeagueTests
 	public void ThePromotionPopupShowsTheLeagueTypesItsHeaderAfterTheIntroAndCallsBackWhenClosed()
 	{
 		LeagueChangePopup lPopup = UI.Instance.GetScreen<LeagueChangePopup>();
-		GameObject lWindow = new GameObject("LeagueChangePopupInner");
-		lWindow.SetActive(false);
-		lWindow.transform.SetParent(lPopup.transform, false);
-		lWindow.AddComponent<FFPooledWindow>();
-		MainSceneBoot.Set(lWindow.AddComponent<TweenGroupController>(), "_tweenGroups", new[] { new TweenGroupController.TweenGroup { TweenGroupName = "Intro", TweenGroupIndex = 0 } });
-		lWindow.AddComponent<TweenedPopupMarker>();
-		GameObject lContent = new GameObject("Content");
-		lContent.transform.SetParent(lWindow.transform, false);
-		lContent.AddComponent<UIWidget>();
-		TweenAlpha lIntro = lContent.AddComponent<TweenAlpha>();
-		lIntro.duration = 0.3f;
-		lIntro.tweenGroup = 0;
 		bool lClosed = false;
 
 		lPopup.DisplayPromotion(LeagueConfigUtility.GetLeagueFromIndex(2), null, () => lClosed = true);
 		Engine.RunSeconds(1);
 
 		Assert.True(lPopup.IsScreenActive);
-		Assert.Equal("Promotion message: League semi pro two", lPopup.transform.Find("m_MessageLabel").GetComponent<UILabel>().text);
+		Assert.Equal("Promotion message: League semi pro two", ((UILabel)MainSceneBoot.Get(lPopup, "m_MessageLabel")).text);
 		Assert.True(((LetterByLetter)MainSceneBoot.Get(lPopup, "m_HeaderDisplay")).IsShowing);
 		lPopup.HideMenu();
 		Assert.True(lClosed);

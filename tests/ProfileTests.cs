@@ -33,7 +33,7 @@ public class ProfileTests
 		m_Name = m_Profile.GetComponentInChildren<UIInput>(true);
 	}
 
-	bool NotAllowedShown { get { return m_Profile.transform.Find("m_NotAllowed").gameObject.activeSelf; } }
+	bool NotAllowedShown { get { return ((GameObject)MainSceneBoot.Get(m_Profile, "m_NotAllowed")).activeSelf; } }
 
 	void Submit(string lName)
 	{
