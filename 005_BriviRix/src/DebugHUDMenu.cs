@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
+using Generic = MoonBug.Common.Utility.Generic;
 
 /// <summary>
 /// Developer panel built at runtime from registered toggles, stepping sliders, action buttons and

@@ -96,26 +96,6 @@ public class MainMenu : UIScreen
 	}
 
 	/// <summary>
-	/// Shows or hides a panel and its navigation button.
-	/// </summary>
-	public void SetMenuActive(string lName, bool lActive)
-	{
-		UISwipeMenuPanel lPanel = GetMenuPanel(lName);
-
-		if (lPanel != null)
-		{
-			lPanel.gameObject.SetActive(lActive);
-		}
-
-		SwipeNavigationBar lNavBar = GetComponentInChildren<SwipeNavigationBar>(true);
-
-		if (lNavBar != null)
-		{
-			lNavBar.SetButtonActiveState(lName, lActive);
-		}
-	}
-
-	/// <summary>
 	/// Hides the menu's window under a full screen (card info) without closing the menu.
 	/// </summary>
 	public void DisplayMenu(bool lDisplay)

@@ -12,16 +12,6 @@ public static class MathUtil
 		return Mathf.Abs(lA - lB) < EPSILON;
 	}
 
-	public static bool FloatGreater(float lA, float lB)
-	{
-		return lA - lB > EPSILON;
-	}
-
-	public static bool FloatLower(float lA, float lB)
-	{
-		return lB - lA > EPSILON;
-	}
-
 	/// <summary>
 	/// Eases in and out from lFrom to lTo as lT goes from 0 to 1.
 	/// </summary>

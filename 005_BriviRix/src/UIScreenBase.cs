@@ -35,7 +35,6 @@ public class UIScreenBase : MonoBehaviour
 
 	private GameObject m_Window;
 	private FFPooledWindowMarker m_WindowMarker;
-	private string m_FTUXFocus;
 
 	public bool IsPopup { get { return m_Popup; } }
 	public bool IsScreenActive { get; private set; }
@@ -139,26 +138,6 @@ public class UIScreenBase : MonoBehaviour
 		if (IsPopup)
 		{
 			HideMenu();
-		}
-	}
-
-	/// <summary>
-	/// Shows the child named lFocus (e.g. "MedicFocus") and hides the one shown before; an empty
-	/// name only hides it.
-	/// </summary>
-	public void SetFocusForFTUX(string lFocus)
-	{
-		SetChildActive(m_FTUXFocus, false);
-		m_FTUXFocus = lFocus;
-		SetChildActive(m_FTUXFocus, true);
-	}
-
-	private void SetChildActive(string lName, bool lActive)
-	{
-		Transform lChild = FindChild(lName);
-		if (lChild != null)
-		{
-			lChild.gameObject.SetActive(lActive);
 		}
 	}
 

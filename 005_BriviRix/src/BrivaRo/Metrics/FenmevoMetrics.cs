@@ -544,11 +544,6 @@ namespace BrivaRo.Metrics
             LogFtuxFlag("HasAppliedInjuryHeal");
         }
 
-        public void LogHasAppliedFirstContract()
-        {
-            LogFtuxFlag("HasAppliedFirstContract");
-        }
-
         public void LogHasAppliedFirstStaminaBoost()
         {
             LogFtuxFlag("HasAppliedFirstStaminaBoost");
@@ -620,16 +615,6 @@ namespace BrivaRo.Metrics
             LogEvent(MetricsFlag.CAT_SOCIAL, "FacebookLogoutAttempt");
         }
 
-        public void LogFacebookLogoutSuccess()
-        {
-            LogEvent(MetricsFlag.CAT_SOCIAL, "FacebookLogoutSuccess");
-        }
-
-        public void LogFacebookLogoutFailure()
-        {
-            LogEvent(MetricsFlag.CAT_SOCIAL, "FacebookLogoutFailure");
-        }
-
         /// <summary>
         /// Hands the league to the Exponea module, which keeps it with every event it sends.
         /// </summary>
@@ -654,32 +639,6 @@ namespace BrivaRo.Metrics
         private ExponeaAnalyticsModule GetExponeaModule()
         {
             return m_Modules == null ? null : System.Array.Find(m_Modules, lModule => lModule is ExponeaAnalyticsModule) as ExponeaAnalyticsModule;
-        }
-
-        public void LogStartMatch(BigDataController lBigDataController, PlayerDataPack lPlayerDataPack)
-        {
-            // With a null controller, no GameStarted event is sent.
-            if (lBigDataController != null)
-            {
-                int softCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount;
-                int hardCurrencyAmount = lBigDataController.GetCurrency(CurrencyData.eType.PREMIUM).CurrentAmount;
-                int trophyCount = lBigDataController.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
-                int managerLevel = lBigDataController.Experience.CurrentLevel;
-
-                LogEvent(MetricsFlag.CAT_STARTMATCH, "GameStarted", new Dictionary<string, object>
-                {
-                    { "ActiveTeamSlot0", lPlayerDataPack.CardDataPackList[0] },
-                    { "ActiveTeamSlot1", lPlayerDataPack.CardDataPackList[1] },
-                    { "ActiveTeamSlot2", lPlayerDataPack.CardDataPackList[2] },
-                    { "ActiveTeamSlot3", lPlayerDataPack.CardDataPackList[3] },
-                    { "ActiveTeamSlot4", lPlayerDataPack.CardDataPackList[4] },
-                    { "Formation", lPlayerDataPack.teamFormation },
-                    { "SoftCurrencyAmount", softCurrencyAmount },
-                    { "HardCurrencyAmount", hardCurrencyAmount },
-                    { "TrophyCount", trophyCount },
-                    { "ManagerLevel", managerLevel }
-                });
-            }
         }
 
         public void BriviRix_LogEndOfMatch(LobbyMatchResults lResults, LobbyPlayer lLocalPlayer, LobbyPlayer lOpponentPlayer, string lFormationId)

@@ -126,10 +126,5 @@ namespace BriviRix.FixedMath
         {
             return new FpValue((int)((long)lDegrees.m_RawValue * PI.m_RawValue / (180L << FpValue.ExponentSize)));
         }
-
-        public static FpValue RadiansToDegrees(FpValue lRadians)
-        {
-            return new FpValue((int)((long)lRadians.m_RawValue * (180L << FpValue.ExponentSize) / PI.m_RawValue));
-        }
     }
 }
