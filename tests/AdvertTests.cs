@@ -25,31 +25,23 @@ public class AdvertTests
 }
 
 /// <summary>
-/// A rewarded advert in the booted game (host/Scene.cs), as an advert shield asks for it.
+/// A rewarded advert (job 11) in the booted game (host/Scene.cs): the store's free coins tile, its advert offered
+/// by the server's sign-in config.
 /// </summary>
 public class RewardedAdvertTests
 {
 	[Fact]
-	public void RewardedAdvertGrantsItsCoinsThroughTheAdsManager()
+	public void FreeCoinsAdvertGrantsTheServersCoinsThenWaitsOutItsCooldown()
 	{
-		MainSceneBoot.ToMainMenu(() => GameSparks.Core.GSServer.AuthScriptData.AddJSONStringAsObject("configData", "{ \"ActiveConfig\": true, \"MinimumClientVersion\": \"1.0.0\", "
-			+ "\"Android_MinimumClientVersion\": \"1.0.0\", \"AdvertData\": { \"FreeCoins\": { \"RefreshMinutes\": 60 } }, \"FacebookReward\": {}, \"StoreFlags\": { \"StartDay\": 0, \"Days\": [] } }"),
-			lPlayer =>
-			{
-				lPlayer.Wallet.AddNumber("Coin", 100);
-				GameSparks.Core.GSServer.On("AdvertStart", lRequest => new GameSparks.Core.GSRequestData().AddString("AdvertKey", "advert-1"));
-				GameSparks.Core.GSServer.On("AdvertCompleteNext", lRequest => lRequest.GetString("AdvertKey") != "advert-1" ? null : new GameSparks.Core.GSRequestData()
-					.AddNumber("CurrencyRewardSoft", 50).AddObject("CurrencyNEW", new GameSparks.Core.GSRequestData().AddNumber("Coin", 150)));
-			});
-		bool? lSuccess = null;
-		int lCoins = 0;
+		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 100));
+		UIFreeCurrencyShield lTile = UI.Instance.GetScreen<MainMenu>().StorePanel.GetComponentInChildren<UIFreeCurrencyShield>(true);
+		Engine.RunSeconds(2);
 
-		Assert.True(FenmevoAdsManager.Instance.AdvertAvailable("FreeCoins"));
-		Assert.True(FenmevoAdsManager.Instance.ShowAd("FreeCoins", (lOk, lPack, lSoft, lHard, lData) => { lSuccess = lOk; lCoins = lSoft; }));
-		Assert.True(Engine.RunUntil(() => lSuccess != null, 300));
+		lTile.OnButtonPressed();
+		Engine.RunFrames(60);
 
-		Assert.True(lSuccess);
-		Assert.Equal(50, lCoins);
 		Assert.Equal(150, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+		Assert.Equal(150, GameSparks.Core.GSServer.Player.Wallet.GetLong("Coin"));
+		Assert.False(FenmevoAdsManager.Instance.AdvertAvailable("FreeCoins"));
 	}
 }

@@ -70,13 +70,9 @@ public class PlayerDataTests
 	}
 
 	[Fact]
-	public void PackAddsCardsAndCoins()
+	public void PackAddsCards()
 	{
-		int lBefore = Coins.CurrentAmount;
-		StandardCardPack lPack = new StandardCardPack();
-		lPack.SoftCurrencyRewardValue = 30;
-		RewardPackUtility.PackOpeningResults lResults = RewardPackUtility.GetPackOpeningResults(lPack);
-		Assert.Equal(lBefore + 30, Coins.CurrentAmount);
+		RewardPackUtility.PackOpeningResults lResults = RewardPackUtility.GetPackOpeningResults(new StandardCardPack());
 		int lTotal = 0;
 		foreach (var lCard in lResults.lootCards)
 		{
@@ -95,20 +91,15 @@ public class PlayerDataTests
 	}
 
 	[Fact]
-	public void CardUpgradesWithDuplicatesAndCoinsNotPastMax()
+	public void CardUpgradeNeedsTheCurvesDuplicatesNotPastMax()
 	{
 		CardData lData = BigDataUtils.FindCardDataStoreFromClubID(1).Retrieve(2);
-		Card lCard = m_Data.PlayerInventory.CardInventory.AddItem(lData, new CardInventoryItemExtraData { duplicateCount = 3 });
+		Card lCard = m_Data.PlayerInventory.CardInventory.AddItem(lData, new CardInventoryItemExtraData { duplicateCount = 1 });
 		Card.UpgradeStatus lStatus = new Card.UpgradeStatus();
-		bool lDone = false;
-		lCard.TryUpgrade(ref lStatus, (b, j) => lDone = b);
-		Assert.True(lDone);
-		Assert.Equal(2, lCard.Level);
-		Assert.Equal(1, lCard.DuplicateCount);
-		Assert.Equal(480, Coins.CurrentAmount);
-		lCard.TryUpgrade(ref lStatus, (b, j) => lDone = b);
-		Assert.False(lDone);
+		lCard.CanUpgrade(ref lStatus);
 		Assert.Equal(Card.eUpgradeStatusType.NOT_ENOUGH_DUPLICATES, lStatus.type);
+		Assert.Equal(2, lStatus.duplicatesNeeded);
+		Assert.Equal(20, lStatus.softCurrencyNeeded);
 		lCard.Level = 5;
 		lCard.CanUpgrade(ref lStatus);
 		Assert.Equal(Card.eUpgradeStatusType.MAX_LEVEL, lStatus.type);

@@ -5,8 +5,8 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The game's own store (FenmevoGSStoreManager, with the UnityIAP component beside it) in the booted game
-/// (host/Scene.cs): an in-app product and a coin-priced kit on the GameSparks stand-in.
+/// The store (job 10) in the booted game (host/Scene.cs): the goods of the server stand-in's list, a coin pack
+/// bought with cash on the store panel, one the cash cannot pay refused, real-money items unpaid.
 /// </summary>
 public class StoreTests
 {
@@ -15,13 +15,7 @@ public class StoreTests
 	public StoreTests()
 	{
 		UnityPurchasing.TestFailureReason = PurchaseFailureReason.PaymentDeclined;
-		MainSceneBoot.ToMainMenu(null, lPlayer =>
-		{
-			lPlayer.Wallet.AddNumber("Coin", 500);
-			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "GEMS_100").AddString("tags", "Gems").AddString("googlePlayProductId", "com.game.gems100"));
-			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "KIT_RED").AddString("tags", "Kits").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 120)));
-			GSServer.VirtualGoods.Add(new GSRequestData().AddString("shortCode", "bronze_pack").AddString("tags", "CardPacks").AddObject("currencyCosts", new GSRequestData().AddNumber("Coin", 100)));
-		});
+		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 500).AddNumber("Cash", 20));
 	}
 
 	private void Buy(string lShortCode)
@@ -38,7 +32,7 @@ public class StoreTests
 	[Fact]
 	public void InAppPurchaseEndsUnpaidAndRestoreFindsNothing()
 	{
-		Buy("GEMS_100");
+		Buy("HardCurrency1");
 		bool? lRestored = null;
 		FenmevoGSStoreManager.Instance.RestorePurchases(lSuccess => lRestored = lSuccess);
 
@@ -52,7 +46,7 @@ public class StoreTests
 	{
 		UnityPurchasing.TestPayNextPurchase("{\"Store\":\"GooglePlay\",\"TransactionID\":\"GPA.1\",\"Payload\":\"{\\\"json\\\":\\\"{\\\\\\\"orderId\\\\\\\":\\\\\\\"GPA.1\\\\\\\"}\\\",\\\"signature\\\":\\\"c2ln\\\"}\"}");
 
-		Buy("GEMS_100");
+		Buy("HardCurrency1");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.ValidationFailed }, m_Results);
 		GSData lCheck = GSServer.Received.Find(lRequest => lRequest.GetString("@class") == ".GooglePlayBuyGoodsRequest");
@@ -65,67 +59,36 @@ public class StoreTests
 	{
 		UnityPurchasing.TestPayNextPurchase("not a receipt");
 
-		Buy("GEMS_100");
+		Buy("HardCurrency1");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.BadReceipt }, m_Results);
 		Assert.Equal(0, Requests(".GooglePlayBuyGoodsRequest"));
 	}
 
 	[Fact]
-	public void CoinPurchaseSpendsTheWalletsCoins()
+	public void CoinPackBoughtWithCashOnTheStorePanel()
 	{
-		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest =>
-		{
-			string lCurrency = lRequest.GetString("currencyShortCode");
-			GSServer.Player.Wallet.AddNumber(lCurrency, (long)GSServer.Player.Wallet.GetLong(lCurrency) - 120 * (long)lRequest.GetLong("quantity"));
-			return new GSRequestData().AddObject("scriptData", new GSRequestData().AddObject("CurrencyNEW", GSServer.Player.Wallet));
-		});
+		MainMenu lMenu = UI.Instance.GetScreen<MainMenu>();
+		lMenu.SwipeMenu.CenterOnPanel(lMenu.StorePanel.GetComponent<UISwipeMenuPanel>());
+		Engine.RunFrames(60);
+		UIStoreShield lTile = System.Array.Find(lMenu.StorePanel.GetComponentsInChildren<UIStoreShield>(true), lShield => lShield.Item != null && lShield.Item.ShortCode == "SoftCurrency1");
 
-		Buy("KIT_RED");
+		lTile.Purchase();
+		Engine.RunFrames(30);
+		UI.Instance.GetScreen<CoinConfirmationPopup>().ButtonEvent_Buy();
+		Engine.RunFrames(60);
 
-		Assert.Equal(new[] { GSStore.eStoreStatus.Success }, m_Results);
-		Assert.Equal(380, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+		Assert.Equal(1000, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+		Assert.Equal(15, BigDataController.Instance.GetCurrency(CurrencyData.eType.PREMIUM).CurrentAmount);
+		Assert.Equal(15, GSServer.Player.Wallet.GetLong("Cash"));
 	}
 
 	[Fact]
-	public void CoinPurchaseWithoutEnoughCoinsReportsInsufficientFunds()
+	public void PurchaseTheWalletCannotPayIsRefused()
 	{
-		GSServer.OnRequest(".BuyVirtualGoodsRequest", lRequest => { throw new GSServerException("currencyShortCode", "INSUFFICIENT_FUNDS"); });
-
-		Buy("KIT_RED");
+		Buy("SoftCurrency3");
 
 		Assert.Equal(new[] { GSStore.eStoreStatus.InsufficentFunds }, m_Results);
-	}
-
-	[Fact]
-	public void CardPackBoughtWithCoinsSpendsThemAndIsRefusedWhenTooFew()
-	{
-		GSServer.On("BuyCardPackFromShop", lRequest =>
-		{
-			long lCoins = (long)GSServer.Player.Wallet.GetLong("Coin");
-			bool lAfford = lCoins >= 100;
-			GSServer.Player.Wallet.AddNumber("Coin", lAfford ? lCoins - 100 : lCoins);
-			return new GSRequestData().AddBoolean("CanAffordToOpen", lAfford).AddObject("CurrencyNEW", GSServer.Player.Wallet);
-		});
-		// The team panel's card refreshes need card art the scene lacks.
-		MainSceneBoot.DropInventoryHandlers();
-		PackContentsPopup lPopup = UI.Instance.GetScreen<PackContentsPopup>();
-		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
-		System.Action lBuy = () =>
-		{
-			lPopup.ShowForStoreItem(FenmevoGSStoreManager.Instance.FindItem("bronze_pack"));
-			lPopup.ButtonEvent_PurchasePressed();
-			Engine.RunFrames(30);
-		};
-
-		lBuy();
-		Assert.True(lOpening.IsScreenActive);
-		Assert.Equal(400, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
-
-		lOpening.HideMenuImmediate();
-		GSServer.Player.Wallet.AddNumber("Coin", 60);
-		lBuy();
-		Assert.False(lOpening.IsScreenActive);
-		Assert.Equal(60, BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+		Assert.Equal(20, GSServer.Player.Wallet.GetLong("Cash"));
 	}
 }

@@ -219,27 +219,39 @@ public class Card : IBigDataItemUpdatable, ITeamValueCalculable
 	}
 
 	/// <summary>
-	/// Raises the level when the duplicates and the coins allow it, spending both. lOnComplete gets
-	/// whether the card was upgraded.
+	/// Asks the server to raise the level (it charges the coins when the duplicates and the coins allow
+	/// it); the wallet takes its answer, and on its yes the duplicates are spent and the level raised.
+	/// lOnComplete gets whether the card was upgraded and the answer's JSON.
 	/// </summary>
 	public void TryUpgrade(ref UpgradeStatus lStatus, Action<bool, string> lOnComplete)
 	{
 		CanUpgrade(ref lStatus);
+		int lDuplicates = lStatus.duplicatesNeeded;
 
-		Currency lSoft = SingletonMonoBehaviour<BigDataController>.Instance.PlayerWallet.GetCurrency(CurrencyData.eType.SOFT);
-		bool lUpgraded = lStatus.type == eUpgradeStatusType.CAN_UPGRADE && lSoft.CurrentAmount >= lStatus.softCurrencyNeeded;
-		if (lUpgraded)
-		{
-			lSoft.Spend(lStatus.softCurrencyNeeded);
-			m_DuplicateCount -= lStatus.duplicatesNeeded;
-			m_Level++;
-			InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_CHANGE_CARD_STATUS, this);
-		}
+		new GameSparks.Api.Requests.LogEventRequest_UpgradePlayer()
+			.Set_CardId(m_CardDataID)
+			.Set_CardTier((int)m_Tier)
+			.Set_AppVersion(BigDataUtils.GetCurrentAppVersion())
+			.Send(lResponse =>
+			{
+				bool lUpgraded = !lResponse.HasErrors && (lResponse.ScriptData.GetBoolean("CanUpgrade") ?? false);
+				if (!lResponse.HasErrors)
+				{
+					SingletonMonoBehaviour<BigDataController>.Instance.PlayerWallet.UpdateCurrency(lResponse.ScriptData);
+				}
 
-		if (lOnComplete != null)
-		{
-			lOnComplete(lUpgraded, null);
-		}
+				if (lUpgraded)
+				{
+					m_DuplicateCount -= lDuplicates;
+					m_Level++;
+					InventoryEvents.Instance.SendEvent(InventoryEvents.eType.ON_CHANGE_CARD_STATUS, this);
+				}
+
+				if (lOnComplete != null)
+				{
+					lOnComplete(lUpgraded, lResponse.JSONString);
+				}
+			});
 	}
 
 	/// <summary>

@@ -100,7 +100,7 @@ public class Injury
 	}
 
 	[JsonConstructor]
-	public Injury(int injuryDataID)
+	public Injury([JsonProperty("m_InjuryDataID")] int injuryDataID)
 	{
 		m_InjuryDataID = injuryDataID;
 		ItemDataStore<InjuryData> itemDataStore = BigDataController.RetrieveDataStore<InjuryData>(ItemDatabaseDefines.INJURIES_DATA_STORE_NAME);

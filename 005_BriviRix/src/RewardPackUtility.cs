@@ -28,7 +28,8 @@ public static class RewardPackUtility
 
 	/// <summary>
 	/// Rolls the pack and gives its contents: cards to the inventory at their rolled tiers,
-	/// consumables to the consumable inventory, and the coins and cash to the wallet.
+	/// consumables to the consumable inventory. The coins and cash are the server's, already in the
+	/// wallet its answer set.
 	/// </summary>
 	public static PackOpeningResults GetPackOpeningResults(BoosterPack lPack)
 	{
@@ -195,17 +196,6 @@ public static class RewardPackUtility
 			{
 				lInventory.ConsumableInventory.AddItem((ConsumableData)lConsumable.Key.ItemData, new ConsumableInventoryItemExtraData { duplicateCount = lConsumable.Value });
 			}
-		}
-
-		Wallet lWallet = SingletonMonoBehaviour<BigDataController>.Instance.PlayerWallet;
-		if (lResults.softCurrency > 0)
-		{
-			lWallet.GetCurrency(CurrencyData.eType.SOFT).Award(lResults.softCurrency);
-		}
-
-		if (lResults.hardCurrency > 0)
-		{
-			lWallet.GetCurrency(CurrencyData.eType.PREMIUM).Award(lResults.hardCurrency);
 		}
 	}
 }

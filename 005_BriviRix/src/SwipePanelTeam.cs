@@ -138,6 +138,9 @@ public class SwipePanelTeam : SwipePanelBase
         FormationMenu.OnFormationSelection += MenuEvent_OnFormationSelection;
 
         m_PremiumPlayerGrid.Init(FenmevoGSStoreManager.Instance);
+
+        // The panel starts once the menu shows, after the data has loaded, so the grids take it now.
+        PopulateFormationGrids();
     }
 
     private void OnEnable()//when you go to the formations menu

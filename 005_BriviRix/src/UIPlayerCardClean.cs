@@ -428,8 +428,9 @@ public class UIPlayerCardClean : MonoBehaviour
         {
             m_StaminaBar.value = GetCard.CurrentStamina / GetCard.MaxStamina;
             // The stamina bar must have a UIProgressColourizer in its hierarchy, because the
-            // result is used without a null check.
-            UIProgressColourizer colourizer = m_StaminaBar.gameObject.GetComponentInChildren<UIProgressColourizer>();
+            // result is used without a null check; it is found while the bar is hidden too (a
+            // locked card's).
+            UIProgressColourizer colourizer = m_StaminaBar.gameObject.GetComponentInChildren<UIProgressColourizer>(true);
             colourizer.Refresh(m_StaminaBar.value);
         }
     }

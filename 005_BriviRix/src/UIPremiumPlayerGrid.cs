@@ -47,6 +47,10 @@ public class UIPremiumPlayerGrid : UIStoreCardGroup {
         }
     }
 
+    void OnDestroy() {
+        InventoryEvents.Instance.OnActiveClubChange -= RefreshPremiumCardOffers;
+    }
+
     public void PopulateNewOffers(PlayerInventory lPlayersInventory, bool lIsFTUX)  {
 
         if ( BigDataController.Instance.PlayerData != null ) {

@@ -73,9 +73,6 @@ namespace GameSparks.Core
 		/// maintenance ("maintenance": true) or asking for an update ("upgrade": true). Default: null.</summary>
 		public static GSData AuthErrors;
 
-		/// <summary>The virtual goods ListVirtualGoodsRequest lists (GSData as the SDK sends them).</summary>
-		public static readonly List<GSData> VirtualGoods = new List<GSData>();
-
 		/// <summary>Picks the message sent after a MatchmakingRequest; null (the default) or a null answer sends MatchNotFoundMessage.</summary>
 		public static Func<GSRequestData, GSData> Matchmaker;
 
@@ -111,7 +108,6 @@ namespace GameSparks.Core
 			s_Players.Clear();
 			s_Queue.Clear();
 			Received.Clear();
-			VirtualGoods.Clear();
 			Player = null;
 			Matchmaker = null;
 			RealtimeServer = null;
@@ -367,7 +363,6 @@ namespace GameSparks.Core
 			On("GetPlayerData", lRequest => Load("Data"));
 			On("GetPlayerInventory", lRequest => Load("Inventory"));
 			On("GetPlayerFreePacks", lRequest => Load("FreePackData"));
-			On("GetWalletData", lRequest => new GSRequestData().AddObject("CurrencyNEW", Player.Wallet));
 			On("ResetPlayerData", lRequest =>
 			{
 				Player.Docs.Clear();
@@ -416,7 +411,6 @@ namespace GameSparks.Core
 				return null;
 			});
 			OnRequest(".AnalyticsRequest", lRequest => null);
-			OnRequest(".ListVirtualGoodsRequest", lRequest => new GSRequestData().AddObjectList("virtualGoods", VirtualGoods));
 			OnRequest(".GetMyTeamsRequest", lRequest => new GSRequestData().AddObjectList("teams", new List<GSData>()));
 			OnRequest(".ListChallengeRequest", lRequest => new GSRequestData().AddObjectList("challengeInstances", new List<GSData>()));
 			// Receipts are never taken as valid here; a test may register its own handler.

@@ -350,4 +350,30 @@ namespace GameSparks.Api.Requests
 			return this;
 		}
 	}
+
+	public class LogEventRequest_UpgradePlayer : GSTypedRequest<LogEventRequest_UpgradePlayer, LogEventResponse>
+	{
+		public LogEventRequest_UpgradePlayer() : base(".LogEventRequest")
+		{
+			request.AddString("eventKey", "UpgradePlayer");
+		}
+
+		public LogEventRequest_UpgradePlayer Set_AppVersion(long value)
+		{
+			request.AddNumber("AppVersion", value);
+			return this;
+		}
+
+		public LogEventRequest_UpgradePlayer Set_CardId(long value)
+		{
+			request.AddNumber("CardId", value);
+			return this;
+		}
+
+		public LogEventRequest_UpgradePlayer Set_CardTier(long value)
+		{
+			request.AddNumber("CardTier", value);
+			return this;
+		}
+	}
 }
