@@ -1,13 +1,14 @@
 using System.Collections.Generic;
+using System.Linq;
 using BrivaRo.KoS;
 using GameSparks.Api.Requests;
+using GameSparks.Api.Responses;
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
 public class ChallengeFriendTests
 {
-	private readonly List<GSRequestData> m_Challenges = new List<GSRequestData>();
 	private readonly ChallengeFriendController m_Controller;
 
 	public ChallengeFriendTests()
@@ -15,28 +16,30 @@ public class ChallengeFriendTests
 		Engine.Reset();
 		GSServer.Reset();
 		GSServer.Synchronous = true;
+		GSServer.Players.Add(new GSPlayer { Id = "friend-7", DisplayName = "Friend" });
 		new DeviceAuthenticationRequest().Send(lResponse => { });
-		GSServer.OnRequest(".CreateChallengeRequest", lRequest =>
-		{
-			m_Challenges.Add(lRequest);
-			return new GSRequestData().AddString("challengeInstanceId", "challenge-1");
-		});
 		m_Controller = new GameObject("Social").AddComponent<ChallengeFriendController>();
 		Engine.Frame();
 	}
 
+	List<ListChallengeResponse._Challenge> Listed()
+	{
+		List<ListChallengeResponse._Challenge> lListed = null;
+		m_Controller.FetchChallengeList(lErrors => { }, lResponse => lListed = lResponse.ChallengeInstances.ToList());
+		return lListed;
+	}
+
 	[Fact]
-	public void ChallengingAFriendSendsAPrivateChallengeToThem()
+	public void AChallengeSentToAFriendIsListedAsIssuedByThePlayer()
 	{
 		string lInstanceId = null;
 
 		m_Controller.SendChallengeRequest("friend-7", lErrors => { }, lResponse => lInstanceId = lResponse.ChallengeInstanceId);
 
-		Assert.Equal("challenge-1", lInstanceId);
-		GSRequestData lChallenge = Assert.Single(m_Challenges);
-		Assert.Equal(new[] { "friend-7" }, lChallenge.GetStringList("usersToChallenge"));
-		Assert.Equal("friendlyChallenge", lChallenge.GetString("challengeShortCode"));
-		Assert.Equal("PRIVATE", lChallenge.GetString("accessType"));
+		ListChallengeResponse._Challenge lChallenge = Assert.Single(Listed());
+		Assert.Equal(lInstanceId, lChallenge.ChallengeId);
+		Assert.Equal("ISSUED", lChallenge.State);
+		Assert.Equal(GSServer.Player.Id, lChallenge.Challenger.Id);
 	}
 
 	[Fact]
@@ -47,6 +50,6 @@ public class ChallengeFriendTests
 		m_Controller.SendChallengeRequest("", lErrors => lFailed = lErrors == null, lResponse => { });
 
 		Assert.True(lFailed);
-		Assert.Empty(m_Challenges);
+		Assert.Empty(Listed());
 	}
 }

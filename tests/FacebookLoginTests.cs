@@ -31,5 +31,6 @@ public class FacebookLoginTests : System.IDisposable
 		Assert.True(lFetched);
 		Assert.Equal(1, ObscuredPrefs.GetInt("gamesparks.auth.facebookenabled"));
 		Assert.Contains(lPlayer.Logins, lLogin => lLogin.StartsWith("FB:"));
+		Assert.True(Engine.RunUntil(() => ProfilePicHandler.Instance.ProfilePicture.name == "Local", 3000));
 	}
 }

@@ -1,37 +1,28 @@
+using System.Linq;
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The profile popup: the manager name the player types is saved on the server once, and a name
-/// the server turns down for profanity shows the warning and is sent again on the next submit.
+/// The profile popup: the manager name the player types is saved on the server once and shows on
+/// the match panel, and a name the server turns down for profanity shows the warning and is sent
+/// again on the next submit.
 /// </summary>
 public class ProfileTests
 {
 	readonly ProfileStatsPopup m_Profile;
 	readonly UIInput m_Name;
-	int m_Saves;
 
 	public ProfileTests()
 	{
 		MainSceneBoot.ToMainMenu();
-		GSServer.On("SaveManagerName", lRequest =>
-		{
-			m_Saves++;
-			if (lRequest.GetString("ManagerName") == "Rude")
-			{
-				throw new GSServerException(new GSRequestData().AddString("ProfanityError", "Rude"));
-			}
-			GSServer.Player.DisplayName = lRequest.GetString("ManagerName");
-			return null;
-		});
 		MainSceneBoot.GiveDeck();
 		m_Profile = UI.Instance.GetScreen<ProfileStatsPopup>();
-		// The popup's own intro tweens (the host's scene hands it the transition's controller).
-		MainSceneBoot.Set(m_Profile, "m_TweenGroupController", m_Profile.gameObject.AddComponent<TweenGroupController>());
 		m_Profile.ShowMenu();
 		m_Name = m_Profile.GetComponentInChildren<UIInput>(true);
 	}
+
+	int Saves { get { return GSServer.Received.Count(r => r.GetString("eventKey") == "SaveManagerName"); } }
 
 	bool NotAllowedShown { get { return m_Profile.transform.Find("m_NotAllowed").gameObject.activeSelf; } }
 
@@ -43,7 +34,7 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void TheNewManagerNameIsSavedOnceAndAnUnchangedOneIsNotSent()
+	public void TheNewManagerNameIsSavedOnceShownAtOnceAndAnUnchangedOneIsNotSent()
 	{
 		Assert.Equal("Player", m_Name.value);
 
@@ -51,20 +42,21 @@ public class ProfileTests
 		Submit("Gaffer");
 
 		Assert.Equal("Gaffer", GSServer.Player.DisplayName);
-		Assert.Equal(1, m_Saves);
+		Assert.Equal("Gaffer", Object.FindObjectOfType<SwipePanelMatch>().ProfileName);
+		Assert.Equal(1, Saves);
 		Assert.False(NotAllowedShown);
 	}
 
 	[Fact]
 	public void ARefusedNameShowsTheWarningAndIsSentAgain()
 	{
-		Submit("Rude");
+		Submit("Damn it");
 		Assert.True(NotAllowedShown);
-		Submit("Rude");
-		Assert.Equal(2, m_Saves);
+		Submit("Damn it");
+		Assert.Equal(2, Saves);
 
 		Submit("");
-		Assert.Equal(2, m_Saves);
+		Assert.Equal(2, Saves);
 		Assert.Equal("Player", GSServer.Player.DisplayName);
 	}
 }

@@ -80,6 +80,7 @@ public class SwipePanelMatch : SwipePanelBase
         // Subscribes in Awake with no matching unsubscribe. Every instance that wakes stays
         // attached to the static event for as long as the handler holds it.
         ProfilePicHandler.OnProfilePicUpdated += SetLocalProfilePicture;
+        RegisterForLocalPlayerName();
     }
 
     public void SetLocalProfilePicture(Texture lProfileTexture)

@@ -79,6 +79,7 @@ namespace Facebook.Unity
 				AccessToken lToken = new AccessToken(Guid.NewGuid().ToString("N"), LocalGraph.PlayerId, DateTime.UtcNow + TOKEN_LIFETIME,
 					permissions == null ? new List<string>() : permissions.ToList(), DateTime.UtcNow);
 				AccessToken.CurrentAccessToken = lToken;
+				LocalGraph.Issued(lToken);
 				lResult.AccessToken = lToken;
 				lResult.SetDictionary(new Dictionary<string, object>
 				{

@@ -1,6 +1,8 @@
 // Stand-in for the Facebook Graph API (Facebook.Unity): an in-memory graph holding the local player, who has no
 // friends. It answers "me", "{id}", "me/friends" and "{id}/picture"
-// (redirect=false gives data.url, otherwise a blank texture), GET only, for a signed-in player.
+// (redirect=false gives data.url, a picture served on this machine by LocalPictures, otherwise a blank texture),
+// GET only, for a signed-in player. It knows the user each access token it issued stands for (as Facebook tells a
+// game server that asks).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +14,26 @@ namespace Facebook.Unity
 	{
 		public static string PlayerId { get; } = "100000000000001";
 		public static string PlayerName { get; } = "Local Player";
+
+		private static readonly Dictionary<string, string> s_Tokens = new Dictionary<string, string>();
+
+		/// <summary>The user an access token that FB issued stands for; null for a token it never issued.</summary>
+		public static string UserOfToken(string lToken)
+		{
+			string lUser;
+			return lToken != null && s_Tokens.TryGetValue(lToken, out lUser) ? lUser : null;
+		}
+
+		/// <summary>The ids of a user's friends (the local player has none).</summary>
+		public static List<string> FriendsOf(string lUserId)
+		{
+			return new List<string>();
+		}
+
+		internal static void Issued(AccessToken lToken)
+		{
+			s_Tokens[lToken.TokenString] = lToken.UserId;
+		}
 
 		internal static LocalResult Answer(string query, HttpMethod method)
 		{
@@ -40,7 +62,7 @@ namespace Facebook.Unity
 			}
 			else if (lPath[1] == "friends")
 			{
-				List<object> lFriends = new List<object>();
+				List<object> lFriends = FriendsOf(lId).Select(lFriend => (object)new Dictionary<string, object> { { "id", lFriend } }).ToList();
 				lResult.ResultList = lFriends;
 				lResult.SetDictionary(new Dictionary<string, object>
 				{
@@ -56,7 +78,7 @@ namespace Facebook.Unity
 					{
 						{ "data", new Dictionary<string, object>
 							{
-								{ "url", "http://graph.facebook.com/" + lId + "/picture?type=large" },
+								{ "url", LocalPictures.Url(lId) },
 								{ "is_silhouette", true },
 								{ "width", 200 },
 								{ "height", 200 }

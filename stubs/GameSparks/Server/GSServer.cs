@@ -19,7 +19,7 @@ namespace GameSparks.Core
 		public string UserName;
 		public string Password;
 		public int SessionCount;
-		/// <summary>Login keys that reach this player ("device:ID", "FB:TOKEN", ...).</summary>
+		/// <summary>Login keys that reach this player ("device:ID", "FB:" + the Facebook user the access token stands for, ...).</summary>
 		public readonly List<string> Logins = new List<string>();
 		/// <summary>Saved player documents (JSON text) by data type: "Data", "Inventory", "FreePackData".</summary>
 		public readonly Dictionary<string, string> Docs = new Dictionary<string, string>();
@@ -292,7 +292,7 @@ namespace GameSparks.Core
 			else
 			{
 				string lLogin = lClass == ".DeviceAuthenticationRequest" ? "device:" + lRequest.GetString("deviceId")
-					: lClass == ".FacebookConnectRequest" ? "FB:" + (lRequest.GetString("accessToken") ?? lRequest.GetString("code"))
+					: lClass == ".FacebookConnectRequest" ? "FB:" + FacebookUser(lRequest.GetString("accessToken"))
 					: lClass == ".GameCenterConnectRequest" ? "GC:" + lRequest.GetString("externalPlayerId")
 					: "GP:" + lRequest.GetString("code");
 				lPlayer = Find(lLogin);
@@ -321,6 +321,7 @@ namespace GameSparks.Core
 			Player = lPlayer;
 			GS.Instance.AuthToken = Hash(lPlayer.Id + lPlayer.SessionCount);
 			GSRequestData lScript = new GSRequestData(AuthScriptData).AddNumber("SessionCount", lPlayer.SessionCount);
+			SignedIn(lPlayer, lScript);
 			GSRequestData lAnswer = new GSRequestData().AddString("authToken", GS.Instance.AuthToken).AddString("displayName", lPlayer.DisplayName)
 				.AddBoolean("newPlayer", lNew).AddString("userId", lPlayer.Id).AddObject("scriptData", lScript);
 			if (lPrevious != null && lPrevious != lPlayer && lClass != ".DeviceAuthenticationRequest" && lClass != ".AuthenticationRequest")
@@ -352,6 +353,8 @@ namespace GameSparks.Core
 		static partial void MatchEvents();
 		static partial void EconomyEvents();
 		static partial void SocialEvents();
+		/// <summary>What the social side adds to the script data of a sign-in answer for this player.</summary>
+		static partial void SignedIn(GSPlayer lPlayer, GSRequestData lScript);
 
 		private static void BuiltIns()
 		{
@@ -390,11 +393,6 @@ namespace GameSparks.Core
 				Player.ServerData.Clear();
 				return new GSRequestData().AddStringList("ClearedDataTypes", lCleared);
 			});
-			On("SaveManagerName", lRequest =>
-			{
-				Player.DisplayName = lRequest.GetString("ManagerName") ?? Player.DisplayName;
-				return null;
-			});
 			On("CheckServerValidity", lRequest => null);
 			// The server holds no newer static data than the game ships: "no update".
 			On("GetStaticData", lRequest => null);
@@ -417,8 +415,6 @@ namespace GameSparks.Core
 			});
 			OnRequest(".AnalyticsRequest", lRequest => null);
 			OnRequest(".ListVirtualGoodsRequest", lRequest => new GSRequestData().AddObjectList("virtualGoods", VirtualGoods));
-			OnRequest(".GetMyTeamsRequest", lRequest => new GSRequestData().AddObjectList("teams", new List<GSData>()));
-			OnRequest(".ListChallengeRequest", lRequest => new GSRequestData().AddObjectList("challengeInstances", new List<GSData>()));
 			// Receipts are never taken as valid here; a test may register its own handler.
 			OnRequest(".GooglePlayBuyGoodsRequest", lRequest => { throw new GSServerException("verificationError", 1); });
 			MatchEvents();
