@@ -24,7 +24,7 @@ public class ProfileTests
 
 	int Saves { get { return GSServer.Received.Count(r => r.GetString("eventKey") == "SaveManagerName"); } }
 
-	bool NotAllowedShown { get { return m_Profile.transform.Find("m_NotAllowed").gameObject.activeSelf; } }
+	bool NotAllowedShown { get { return ((GameObject)MainSceneBoot.Get(m_Profile, "m_NotAllowed")).activeSelf; } }
 
 	void Submit(string lName)
 	{
