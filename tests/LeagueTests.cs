@@ -19,9 +19,6 @@ public class LeagueTests
 			lPlayer.Wallet.AddNumber("Trophy", 120);
 		});
 		m_Display = Object.FindObjectOfType<LeagueProgressDisplay>();
-		// The display's own tweens (the host's scene hands it the transition's controller).
-		MainSceneBoot.Set(m_Display, "m_TweenController", m_Display.gameObject.AddComponent<TweenGroupController>());
-		MainSceneBoot.Set(m_Display, "m_ValueChangeCurve", AnimationCurve.Linear(0f, 0f, 2f, 2f));
 	}
 
 	string Label(string lField)

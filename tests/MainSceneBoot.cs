@@ -15,6 +15,7 @@ static class MainSceneBoot
 		Engine.Reset();
 		GSServer.Reset();
 		DropInventoryHandlers();
+		DropConfigHandlers();
 		DropQueuedSaves();
 		// The debug console's entries an earlier scene's objects registered.
 		((System.Collections.IList)typeof(MoonBug).GetField("s_Entries", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
@@ -65,6 +66,12 @@ static class MainSceneBoot
 				lField.SetValue(InventoryEvents.Instance, null);
 			}
 		}
+	}
+
+	/// <summary>The handlers an earlier scene's objects put on the game config's static update event.</summary>
+	public static void DropConfigHandlers()
+	{
+		typeof(GenericConfig).GetField("m_OnConfigUpdated", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, null);
 	}
 
 	/// <summary>Gives the player the starter pack's deck and makes its club the active one, without

@@ -16,6 +16,7 @@ public class PlayerDataTests
 		GSServer.Synchronous = true;
 		// Handlers and saves an earlier test's scene left go with that scene.
 		MainSceneBoot.DropInventoryHandlers();
+		MainSceneBoot.DropConfigHandlers();
 		MainSceneBoot.DropQueuedSaves();
 		GameObject lRoot = new GameObject("GameController");
 		GameController lGame = lRoot.AddComponent<GameController>();
