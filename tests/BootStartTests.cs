@@ -40,6 +40,39 @@ public class BootStartTests : System.IDisposable
 	}
 
 	/// <summary>
+	/// The app quit at the menu (a save's answer still out) and started twice more: the game's cached documents
+	/// the server finds current come back "no update", and each start reaches the menu.
+	/// </summary>
+	[Fact]
+	public void AReturningPlayerStartsAgainFromItsCachedDocuments()
+	{
+		string lFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boot-prefs-" + System.Guid.NewGuid().ToString("N") + ".json");
+		System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", lFile);
+		try
+		{
+			MainSceneBoot.ToMainMenu();
+			bool lNoUpdate = false;
+			Application.LogCallback lOnLog = (lText, lTrace, lType) => lNoUpdate |= lText.Contains("No updates from server for: Inventory");
+			Application.logMessageReceived += lOnLog;
+			for (int i = 0; i < 2; i++)
+			{
+				Engine.Shutdown();
+				Engine.Reset();
+				MainSceneBoot.DropQueuedSaves();
+				Scene.Start();
+				Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 3000));
+			}
+			Application.logMessageReceived -= lOnLog;
+			Assert.True(lNoUpdate);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", null);
+			System.IO.File.Delete(lFile);
+		}
+	}
+
+	/// <summary>
 	/// A fresh player goes into the tutorial match and plays its stages by drags on the puck each stage's guide
 	/// finger is on (a shot on the player's turn, a nudge on the opponent's); its end is saved and the end
 	/// screen's exit returns to the menu.

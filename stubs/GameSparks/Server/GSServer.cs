@@ -1,7 +1,9 @@
 // Stand-in for the GameSparks backend (no SDK API): a small in-memory server inside the process. It signs
 // players in, keeps what the game saves and gives it back, answers the game's events through handlers
-// registered by event key, finds no opponent in matchmaking, and pushes messages. Answers and messages are
-// delivered on a later engine frame (GameSparks.Unity.GSPump), or at once when Synchronous is set.
+// registered by event key, finds no opponent in matchmaking, and pushes messages. A player document asked for
+// with the timestamp it was stored at (PreviousTimestamp) comes back empty ("no update"); a new player's
+// documents start as the data file NewPlayer holds them. Answers and messages are delivered on a
+// later engine frame (GameSparks.Unity.GSPump), or at once when Synchronous is set.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -364,9 +366,9 @@ namespace GameSparks.Core
 				return Store(lType, ApplyDelta(lDoc, lRequest.GetString("Delta"))).AddBoolean("Exists", true);
 			});
 			On("SetPlayerFreePacks", lRequest => Store("FreePackData", lRequest.GetString("jsonString") ?? "{}"));
-			On("GetPlayerData", lRequest => Load("Data"));
-			On("GetPlayerInventory", lRequest => Load("Inventory"));
-			On("GetPlayerFreePacks", lRequest => Load("FreePackData"));
+			On("GetPlayerData", lRequest => Load("Data", lRequest));
+			On("GetPlayerInventory", lRequest => Load("Inventory", lRequest));
+			On("GetPlayerFreePacks", lRequest => Load("FreePackData", lRequest));
 			On("GetWalletData", lRequest => new GSRequestData().AddObject("CurrencyNEW", Player.Wallet));
 			On("ResetPlayerData", lRequest =>
 			{
@@ -470,14 +472,17 @@ namespace GameSparks.Core
 			}
 		}
 
-		/// <summary>Gives back a saved document as "Player" + type; a player without one gets an empty document.</summary>
-		private static GSData Load(string lType)
+		/// <summary>Gives back a saved document as "Player" + type; a player without one gets the data file NewPlayer's
+		/// (the slots the game's loaded data holds). When the request's PreviousTimestamp is the stored one (the game's
+		/// cached copy is current) the document is sent empty: "no update", the game keeps its copy.</summary>
+		private static GSData Load(string lType, GSRequestData lRequest)
 		{
 			if (!Player.Docs.ContainsKey(lType))
 			{
-				Store(lType, "{}");
+				Store(lType, JObject.Parse(Data("NewPlayer"))[lType].ToString(Newtonsoft.Json.Formatting.None));
 			}
-			return new GSRequestData().AddString("Player" + lType, Player.Docs[lType]).AddNumber("LatestTimestamp", Player.DocTimestamps[lType]);
+			bool lCurrent = lRequest.GetLong("PreviousTimestamp") == Player.DocTimestamps[lType];
+			return new GSRequestData().AddString("Player" + lType, lCurrent ? "" : Player.Docs[lType]).AddNumber("LatestTimestamp", Player.DocTimestamps[lType]);
 		}
 
 		/// <summary>
