@@ -23,4 +23,14 @@ public class TutorialEndTests
 		Assert.False(lEnd.IsScreenActive);
 		Assert.Same(lMenu.GetMenuPanel("MatchPanel"), lMenu.SwipeMenu.TargetPanel);
 	}
+
+	/// <summary>A player who quit after the starter pack (saved step FirstRun_BackToFrontend) is back at the front
+	/// end: the first run's FTUX ends, COMPLETE on the server.</summary>
+	[Fact]
+	public void BackAtTheFrontEndAfterTheStarterPackTheFirstRunIsComplete()
+	{
+		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.ServerData["PlayerDataV2"] = "{\"FTUXProgress\":{\"FirstRun\":\"FirstRun_BackToFrontend\"}}");
+
+		Assert.True(Engine.RunUntil(() => GameSparks.Core.GSServer.Player.ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"COMPLETE\""), 300));
+	}
 }
