@@ -3,8 +3,8 @@ using UnityEngine;
 namespace FuzzyBase
 {
 	/// <summary>
-	/// Plays one looping music track at a time on its AudioSource, fading a new track in unless it
-	/// is asked to start at once.
+	/// Plays one music track at a time on its AudioSource (a track by ID loops if it says so, a clip
+	/// always), fading a new track in unless it is asked to start at once; music switched off stops a track.
 	/// </summary>
 	[RequireComponent( typeof( AudioSource ) )]
 	public class FFMusicControllerBase : MonoBehaviour
@@ -72,6 +72,7 @@ namespace FuzzyBase
 				if ( lTrack.ID == lMusicID )
 				{
 					Play( lTrack.Audio, lImmediate );
+					Source.loop = lTrack.Loop;
 					return;
 				}
 			}
@@ -100,6 +101,10 @@ namespace FuzzyBase
 
 		protected virtual void OnMusicEnabledChanged( bool lMusicEnabled )
 		{
+			if ( !lMusicEnabled && System.Array.Exists( m_Tracks, lTrack => lTrack.Audio == Source.clip ) )
+			{
+				Stop();
+			}
 		}
 	}
 }

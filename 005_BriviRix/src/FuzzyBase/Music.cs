@@ -11,5 +11,7 @@ namespace FuzzyBase
 	{
 		public string		ID;
 		public AudioClip	Audio;
+		/// <summary>Repeats until stopped or replaced (a music bed); a jingle such as the goal's plays once.</summary>
+		public bool			Loop;
 	}
 }
