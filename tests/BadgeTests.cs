@@ -1,19 +1,6 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
-
-/// <summary>A badge handler as a menu in the scene holds one.</summary>
-public class TestBadge : FFBadgeHandlerBase
-{
-	public TestBadge Set(string lName, string lParent, params string[] lFosterChildren)
-	{
-		m_BadgeName = lName;
-		m_ParentName = lParent;
-		m_FosterChildren = lFosterChildren;
-		return this;
-	}
-
-	public GameObject Graphic { get { return m_BadgeGameObject; } }
-}
 
 public class BadgeTests : System.IDisposable
 {
@@ -27,11 +14,33 @@ public class BadgeTests : System.IDisposable
 
 	public void Dispose() { m_Errors.Dispose(); }
 
-	static TestBadge Badge(Transform lParent, string lName, string lParentName, params string[] lFosterChildren)
+	static FFBadgeHandler Badge(Transform lParent, string lName, string lParentName, params string[] lFosterChildren)
 	{
 		GameObject lObject = new GameObject(lName);
 		lObject.transform.SetParent(lParent, false);
-		return lObject.AddComponent<TestBadge>().Set(lName, lParentName, lFosterChildren);
+		FFBadgeHandler lBadge = lObject.AddComponent<FFBadgeHandler>();
+		MainSceneBoot.Set(lBadge, "m_BadgeName", lName);
+		MainSceneBoot.Set(lBadge, "m_ParentName", lParentName);
+		MainSceneBoot.Set(lBadge, "m_FosterChildren", lFosterChildren);
+		return lBadge;
+	}
+
+	static GameObject Graphic(FFBadgeHandler lBadge)
+	{
+		return (GameObject)MainSceneBoot.Get(lBadge, "m_BadgeGameObject");
+	}
+
+	/// <summary>New store offers (as the store's card group makes them) show their count on the main menu's store tab.</summary>
+	[Fact]
+	public void NewStoreOffersShowOnTheStoreTab()
+	{
+		MainSceneBoot.ToMainMenu();
+
+		new CardOfferUtility().GetOrGenerateCurrentOffers(true);
+
+		FFBadgeHandler lTab = UI.Instance.GetScreen<MainMenu>().GetComponentsInChildren<FFBadgeHandler>().Single(lBadge => lBadge.BadgeName == "StoreBadge");
+		Assert.True(Graphic(lTab).activeSelf);
+		Assert.Equal("1", Graphic(lTab).GetComponentInChildren<UILabel>(true).text);
 	}
 
 	[Fact]
@@ -40,13 +49,14 @@ public class BadgeTests : System.IDisposable
 		// The menus prefab: the manager, with its serialized UI root and badge graphic, above the menus' handlers.
 		GameObject lGraphic = new GameObject("Badge");
 		lGraphic.SetActive(false);
+		new GameObject("Count").AddComponent<UILabel>().transform.SetParent(lGraphic.transform, false);
 		Engine.MakePrefab(lGraphic);
 		GameObject lPrefab = new GameObject("Menus");
 		lPrefab.SetActive(false);
 		FFBadgeManager lSource = lPrefab.AddComponent<FFBadgeManager>();
 		GameObject lUIPrefab = new GameObject("UI");
 		lUIPrefab.transform.SetParent(lPrefab.transform, false);
-		TestBadge lMenuPrefab = Badge(lUIPrefab.transform, "Menu", "");
+		FFBadgeHandler lMenuPrefab = Badge(lUIPrefab.transform, "Menu", "");
 		Badge(lMenuPrefab.transform, "Team", "Menu", "Cards");
 		Badge(lMenuPrefab.transform, "Store", "Menu");
 		MainSceneBoot.Set(lSource, "m_RootUITransform", lUIPrefab.transform);
@@ -57,31 +67,31 @@ public class BadgeTests : System.IDisposable
 		FFBadgeManager lManager = FFBadgeManager.Instance;
 		Assert.Same(lMenus, lManager.gameObject);
 		GameObject lUI = lMenus.transform.Find("UI").gameObject;
-		TestBadge[] lBadges = lUI.GetComponentsInChildren<TestBadge>();
-		TestBadge lMenu = lBadges[0], lTeam = lBadges[1], lStore = lBadges[2];
+		FFBadgeHandler[] lBadges = lUI.GetComponentsInChildren<FFBadgeHandler>();
+		FFBadgeHandler lMenu = lBadges[0], lTeam = lBadges[1], lStore = lBadges[2];
 
 		lManager.SetBadge("Cards", 2);
 		lManager.SetBadge("Store", true);
 		Assert.Equal(3, lManager.GetBadgeCount("Menu"));
 		Assert.Equal(2, lManager.GetBadgeCount("Team"));
-		Assert.True(lMenu.Graphic.activeSelf && lTeam.Graphic.activeSelf && lStore.Graphic.activeSelf);
-		Assert.Same(lMenu.transform, lMenu.Graphic.transform.parent);
+		Assert.True(Graphic(lMenu).activeSelf && Graphic(lTeam).activeSelf && Graphic(lStore).activeSelf);
+		Assert.Same(lMenu.transform, Graphic(lMenu).transform.parent);
 
 		lManager.SetBadge("Cards", 0);
-		Assert.False(lTeam.Graphic.activeSelf);
-		Assert.True(lMenu.Graphic.activeSelf);
+		Assert.False(Graphic(lTeam).activeSelf);
+		Assert.True(Graphic(lMenu).activeSelf);
 		lManager.SetBadge("Unknown", 5);
 		Assert.Equal(1, lManager.GetBadgeCount("Menu"));
 
 		// Hiding the menus destroys each graphic at the end of the frame; showing them makes a new one.
-		GameObject lOld = lMenu.Graphic;
+		GameObject lOld = Graphic(lMenu);
 		lUI.SetActive(false);
 		lUI.SetActive(true);
 		Assert.True(lOld != null);
 		Engine.Frame();
 		Assert.True(lOld == null);
 		Assert.Equal(3, lMenu.transform.childCount);
-		Assert.True(lMenu.Graphic.activeSelf);
+		Assert.True(Graphic(lMenu).activeSelf);
 		Assert.Empty(m_Errors);
 	}
 }

@@ -10,29 +10,21 @@ using Xunit;
 public class CrowdTests
 {
 	readonly CrowdController m_Crowd;
-	readonly AudioPoolClip m_Ambience = new AudioPoolClip { m_Clip = new AudioClip { name = "Crowd", length = 60f }, m_Volume = 1f, m_Loop = true };
-	readonly AudioPoolClip m_Loop = new AudioPoolClip { m_Clip = new AudioClip { name = "CheerLoop", length = 10f }, m_Volume = 0.6f, m_Loop = true };
 
 	public CrowdTests()
 	{
 		MainSceneBoot.ToMainMenu();
-		FFSoundCollection lCollection = ScriptableObject.CreateInstance<FFSoundCollection>();
-		lCollection.name = "Crowd";
-		lCollection.AddClip("Cheer", new AudioPoolRandomClip { m_Clips = new[] { new AudioPoolClip { m_Clip = new AudioClip { name = "Cheer", length = 2f }, m_Volume = 1f } } });
-		lCollection.AddClip("CheerLoop", new AudioPoolRandomClip { m_Clips = new[] { m_Loop } });
-		FFSoundManager.Instance.AddCollection(lCollection);
 		m_Crowd = CrowdController.Instance;
-		MainSceneBoot.Set(m_Crowd, "m_CrowdAmbient", m_Ambience);
-		MainSceneBoot.Set(m_Crowd, "m_CheerSound", new FFSoundMarker("Crowd", "Cheer"));
-		MainSceneBoot.Set(m_Crowd, "m_CheerLoop", new FFSoundMarker("Crowd", "CheerLoop"));
-		MainSceneBoot.Set(m_Crowd, "m_FadeInTime", 1f);
-		MainSceneBoot.Set(m_Crowd, "m_FadeOutTime", 0.5f);
-		MainSceneBoot.Set(m_Crowd, "m_VolumeBoost", 0.3f);
 	}
 
+	/// <summary>The pooled source playing the scene's cheer loop (the clip its marker names).</summary>
 	AudioSource LoopSource
 	{
-		get { return System.Array.Find(AudioPoolManager.Instance.GetComponentsInChildren<AudioSource>(true), s => s.clip == m_Loop.m_Clip); }
+		get
+		{
+			AudioClip lLoop = ((FFSoundMarker)MainSceneBoot.Get(m_Crowd, "m_CheerLoop")).GetClip().m_Clips[0].m_Clip;
+			return System.Array.Find(AudioPoolManager.Instance.GetComponentsInChildren<AudioSource>(true), s => s.clip == lLoop);
+		}
 	}
 
 	[Fact]
@@ -41,7 +33,7 @@ public class CrowdTests
 		m_Crowd.StartCrowd();
 		AudioSource lAmbience = m_Crowd.GetComponent<AudioSource>();
 		Assert.True(lAmbience.isPlaying);
-		Assert.Same(m_Ambience.m_Clip, lAmbience.clip);
+		Assert.Same(((AudioPoolClip)MainSceneBoot.Get(m_Crowd, "m_CrowdAmbient")).m_Clip, lAmbience.clip);
 
 		m_Crowd.StartCheer(true);
 		AudioSource lLoop = LoopSource;

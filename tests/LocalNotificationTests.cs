@@ -19,9 +19,6 @@ public class LocalNotificationTests : System.IDisposable
 	public void SuspendingTheGameSchedulesTheComeBackReminder()
 	{
 		MainSceneBoot.ToMainMenu();
-		DelayedLocalNotifications lReminders = new GameObject("Reminders").AddComponent<DelayedLocalNotifications>();
-		JsonUtility.FromJsonOverwrite("{\"m_Notifications\":[{\"m_NotificationId\":\"ComeBack3\",\"m_MessageSubject\":\"NotificationMsg_LongBreak\",\"m_MessageBody\":\"NotificationMsg_LongBreak\",\"m_DaysToNotify\":3}]}", lReminders);
-		Engine.Frame();
 
 		Engine.Pause(true);
 

@@ -12,37 +12,57 @@ public class SettingsTests
 {
 	readonly SettingsMenu m_Settings;
 	readonly MusicAmbienceController m_Music;
-	readonly AudioClip m_MenuTrack = new AudioClip { name = "MenuMusic" };
-	readonly AudioClip m_MenuAmbience = new AudioClip { name = "MenuAmbience" };
 
 	public SettingsTests()
 	{
 		MainSceneBoot.ToMainMenu();
 		m_Music = GameController.Instance.MusicController;
-		MainSceneBoot.Set(m_Music, "m_Tracks", new[] { new Music { ID = "Menu", Audio = m_MenuTrack } });
-		MainSceneBoot.Set(m_Music, "m_AmbientTracks", new[] { new Music { ID = "Menu", Audio = m_MenuAmbience } });
 		m_Settings = UI.Instance.GetScreen<SettingsMenu>();
 		m_Settings.ShowMenu();
 	}
 
-	AudioClip Playing { get { AudioSource lSource = m_Music.GetComponent<AudioSource>(); return lSource.isPlaying ? lSource.clip : null; } }
+	AudioSource Source { get { return m_Music.GetComponent<AudioSource>(); } }
+	AudioClip Playing { get { return Source.isPlaying ? Source.clip : null; } }
 
+	/// <summary>The clip the scene's music controller holds for an ID among its tracks or its ambience tracks.</summary>
+	AudioClip Track(string lField, string lID)
+	{
+		return System.Array.Find((Music[])MainSceneBoot.Get(m_Music, lField), lTrack => lTrack.ID == lID).Audio;
+	}
+
+	/// <summary>
+	/// Sound off leaves the menu music; music off then silences it; sound on again plays the menu's ambience and
+	/// the toggle's sound on a pooled source; music on plays the menu music.
+	/// </summary>
 	[Fact]
 	public void MusicAndSoundTogglesSwitchTheMenuMusicAndTheSoundsAndAreKept()
 	{
-		m_Settings.ButtonEvent_ToggleMusic();
-		Assert.False(m_Music.MusicOn);
-		Assert.Same(m_MenuAmbience, Playing);
-
+		Assert.Same(Track("m_Tracks", "Menu"), Playing);
 		m_Settings.ButtonEvent_ToggleSound();
 		Assert.False(FFSoundManager.Instance.SoundsOn);
-		Assert.Null(Playing);
+		Assert.Same(Track("m_Tracks", "Menu"), Playing);
 
 		m_Settings.ButtonEvent_ToggleMusic();
-		Assert.True(m_Music.MusicOn);
-		Assert.Same(m_MenuTrack, Playing);
-		Assert.False(User.Instance.SfxOn);
+		Assert.False(m_Music.MusicOn);
+		Assert.Null(Playing);
+
+		m_Settings.ButtonEvent_ToggleSound();
+		Assert.Same(Track("m_AmbientTracks", "Menu"), Playing);
+		Assert.Contains(AudioPoolManager.Instance.GetComponentsInChildren<AudioSource>(true), lSource => lSource.isPlaying && lSource.clip != null);
+
+		m_Settings.ButtonEvent_ToggleMusic();
+		Assert.Same(Track("m_Tracks", "Menu"), Playing);
+		Assert.True(User.Instance.SfxOn);
 		Assert.True(User.Instance.MusicOn);
+	}
+
+	[Fact]
+	public void TheGoalMusicPlaysOnce()
+	{
+		m_Music.Play("Goal");
+		Assert.Same(Track("m_Tracks", "Goal"), Playing);
+		Engine.RunSeconds(Track("m_Tracks", "Goal").length + 1f);
+		Assert.Null(Playing);
 	}
 
 	[Fact]
