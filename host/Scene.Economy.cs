@@ -12,13 +12,13 @@ public static partial class Scene
 	static partial void EconomyScreens(GameObject lRoot, GameObject lUI)
 	{
 		// The tiles: a player card, a consumable or currency, a pack in a match panel slot.
-		Component lCard = Prefab("UIPlayerCardClean", lTile =>
+		Component lCard = Template("UIPlayerCardClean", lTile =>
 		{
-			Component lStamina = (Component)Field(lTile.GetType(), "m_StaminaBar").GetValue(lTile);
+			Component lStamina = Own(lTile, "m_StaminaBar");
 			lStamina.gameObject.AddComponent(Find("UIProgressColourizer"));
 		});
-		Component lConsumable = Prefab("UILootDisplayConsumable", null);
-		Component lLoot = Prefab("UILootItem", lItem => Groups((Component)Field(lItem.GetType(), "m_TweenGroupController").GetValue(lItem), "Show", "Timer", "ShineAnimation"));
+		Component lConsumable = Template("UILootDisplayConsumable", null);
+		Component lLoot = Template("UILootItem", lItem => Groups(Own(lItem, "m_TweenGroupController"), "Show", "Timer", "ShineAnimation"));
 
 		Component lOpening = lUI.GetComponentInChildren(Find("PackOpeningScreen"), true);
 		TweenGroups(lOpening, "CardReveal", "SummaryShift", "PackReveal", "PackBounce", "NoMoreItems", "Advert");
@@ -39,21 +39,21 @@ public static partial class Scene
 		Component lTeam = lUI.GetComponentInChildren(Find("SwipePanelTeam"), true);
 		foreach (string lGrid in new[] { "m_PlayerGrid", "m_TeamDisplay" })
 		{
-			Component lDisplay = (Component)Field(lTeam.GetType(), lGrid).GetValue(lTeam);
+			Component lDisplay = Own(lTeam, lGrid);
 			Put(lDisplay, "m_CardTemplate", lCard);
 			// A scroll view scrolls its panel.
-			((Component)Field(lDisplay.GetType(), "m_ScrollView").GetValue(lDisplay)).gameObject.AddComponent(Find("UIPanel"));
+			Own(lDisplay, "m_ScrollView").gameObject.AddComponent(Find("UIPanel"));
 		}
 		// The line-up: its cards on the markers of the user's formation.
-		Component lLineup = (Component)Field(lTeam.GetType(), "m_TeamDisplay").GetValue(lTeam);
+		Component lLineup = Own(lTeam, "m_TeamDisplay");
 		Component lMarkers = lLineup.gameObject.AddComponent(Find("UIFormationDisplay"));
 		Wire(lLineup.gameObject, lMarkers, 0);
 		Put(lMarkers, "m_Markers", Enumerable.Range(0, 5).Select(i => Child(lLineup.gameObject, "Marker" + i).transform).ToArray());
 		Put(lMarkers, "m_ActiveUserFormation", true);
-		Put(lMarkers, "m_EmptyMarkerPrefab", Prefab("UIPlayerCardSlot", null));
+		Put(lMarkers, "m_EmptyMarkerPrefab", Template("UIPlayerCardSlot", null));
 		// A contract's tile shows no stamina.
-		Component lContract = Prefab("UIPlayerCardClean", lTile => Put(lTile, "m_StaminaBar", null));
-		Component lPremium = (Component)Field(lTeam.GetType(), "m_PremiumPlayerGrid").GetValue(lTeam);
+		Component lContract = Template("UIPlayerCardClean", lTile => Put(lTile, "m_StaminaBar", null));
+		Component lPremium = Own(lTeam, "m_PremiumPlayerGrid");
 		Put(lPremium, "m_ItemTemplate", lContract.gameObject);
 		Put(lPremium, "m_TeamLinkTemplate", lContract.gameObject);
 		Put(lPremium, "m_PremiumPositions", Enumerable.Range(0, 3).Select(i => Child(lPremium.gameObject, "Position" + i).transform).ToArray());
@@ -68,7 +68,7 @@ public static partial class Scene
 		Put(lRoot.GetComponentInChildren(Find("FormationController"), true), "m_FormationList", lList);
 		Component lPopup = lUI.GetComponentInChildren(Find("FormationsPopup"), true);
 		Put(lPopup, "m_Formations", lFormations);
-		Put(lPopup, "m_PitchPrefab", Prefab("FormationPreview", lPreview =>
+		Put(lPopup, "m_PitchPrefab", Template("FormationPreview", lPreview =>
 		{
 			TweenGroups(lPreview, "FormationUnlock");
 			Array lPlayers = Array.CreateInstance(Find("FormationPlayer"), 5);
@@ -83,11 +83,11 @@ public static partial class Scene
 
 		// The store: in its scroll view the free coins and free pack advert tiles, then its storefront groups.
 		Component lStore = lUI.GetComponentInChildren(Find("SwipePanelStore"), true);
-		GameObject lItems = ((Component)Field(lStore.GetType(), "m_ItemsScrollView").GetValue(lStore)).gameObject;
+		GameObject lItems = Own(lStore, "m_ItemsScrollView").gameObject;
 		Put(Tile(lItems, "UIFreeCurrencyShield", "FreeCoins"), "m_StorefrontId", "FreeCoins");
 		Tile(lItems, "UIAdvertPackShield", "FreePack");
-		Component lShield = Prefab("UIStoreShield", null);
-		Component lPackCard = Prefab("UICardPackCard", null);
+		Component lShield = Template("UIStoreShield", null);
+		Component lPackCard = Template("UICardPackCard", null);
 		Put(lUI.GetComponentInChildren(Find("AdditionalPurchasePopup"), true), "m_PackPrefab", lShield.gameObject);
 		Groups(Inner(lUI.GetComponentInChildren(Find("PurchasePopup"), true)).AddComponent(Find("TweenGroupController")));
 		foreach (string lFront in new[] { "CardPacks", "SoftCurrency", "HardCurrency" })
@@ -102,7 +102,7 @@ public static partial class Scene
 	}
 
 	/// <summary>A prefab holding a component of this type, its references wired within it, then set up further.</summary>
-	static Component Prefab(string lType, Action<Component> lSetUp)
+	static Component Template(string lType, Action<Component> lSetUp)
 	{
 		GameObject lPrefab = new GameObject(lType);
 		lPrefab.SetActive(false);

@@ -368,12 +368,6 @@ namespace GameSparks.Core
 			return Player.Docs.TryGetValue(lType, out lDoc) && Read(lDoc) is JObject lObject ? lObject : new JObject();
 		}
 
-		/// <summary>The Data part of the game's static data file Resources/PreCache/StaticData_NAME.json.</summary>
-		private static JToken StaticData(string lName)
-		{
-			return Read(File.ReadAllText(Path.Combine(UnityEngine.Resources.Root, "PreCache", "StaticData_" + lName + ".json")))["Data"];
-		}
-
 		/// <summary>JSON text as written (dates stay text); null for none.</summary>
 		private static JToken Read(string lJson)
 		{

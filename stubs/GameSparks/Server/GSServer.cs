@@ -1,7 +1,9 @@
 // Stand-in for the GameSparks backend (no SDK API): a small in-memory server inside the process. It signs
 // players in, keeps what the game saves and gives it back, answers the game's events through handlers
-// registered by event key, finds no opponent in matchmaking, and pushes messages. Answers and messages are
-// delivered on a later engine frame (GameSparks.Unity.GSPump), or at once when Synchronous is set.
+// registered by event key, finds no opponent in matchmaking, and pushes messages. A player document asked for
+// with the timestamp it was stored at (PreviousTimestamp) comes back empty ("no update"); a new player's
+// documents start as the data file NewPlayer holds them. Answers and messages are delivered on a
+// later engine frame (GameSparks.Unity.GSPump), or at once when Synchronous is set.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -19,7 +21,7 @@ namespace GameSparks.Core
 		public string UserName;
 		public string Password;
 		public int SessionCount;
-		/// <summary>Login keys that reach this player ("device:ID", "FB:TOKEN", ...).</summary>
+		/// <summary>Login keys that reach this player ("device:ID", "FB:" + the Facebook user the access token stands for, ...).</summary>
 		public readonly List<string> Logins = new List<string>();
 		/// <summary>Saved player documents (JSON text) by data type: "Data", "Inventory", "FreePackData".</summary>
 		public readonly Dictionary<string, string> Docs = new Dictionary<string, string>();
@@ -288,7 +290,7 @@ namespace GameSparks.Core
 			else
 			{
 				string lLogin = lClass == ".DeviceAuthenticationRequest" ? "device:" + lRequest.GetString("deviceId")
-					: lClass == ".FacebookConnectRequest" ? "FB:" + (lRequest.GetString("accessToken") ?? lRequest.GetString("code"))
+					: lClass == ".FacebookConnectRequest" ? "FB:" + FacebookUser(lRequest.GetString("accessToken"))
 					: lClass == ".GameCenterConnectRequest" ? "GC:" + lRequest.GetString("externalPlayerId")
 					: "GP:" + lRequest.GetString("code");
 				lPlayer = Find(lLogin);
@@ -317,6 +319,7 @@ namespace GameSparks.Core
 			Player = lPlayer;
 			GS.Instance.AuthToken = Hash(lPlayer.Id + lPlayer.SessionCount);
 			GSRequestData lScript = new GSRequestData(AuthScriptData).AddNumber("SessionCount", lPlayer.SessionCount);
+			SignedIn(lPlayer, lScript);
 			GSRequestData lAnswer = new GSRequestData().AddString("authToken", GS.Instance.AuthToken).AddString("displayName", lPlayer.DisplayName)
 				.AddBoolean("newPlayer", lNew).AddString("userId", lPlayer.Id).AddObject("scriptData", lScript);
 			if (lPrevious != null && lPrevious != lPlayer && lClass != ".DeviceAuthenticationRequest" && lClass != ".AuthenticationRequest")
@@ -348,6 +351,8 @@ namespace GameSparks.Core
 		static partial void MatchEvents();
 		static partial void EconomyEvents();
 		static partial void SocialEvents();
+		/// <summary>What the social side adds to the script data of a sign-in answer for this player.</summary>
+		static partial void SignedIn(GSPlayer lPlayer, GSRequestData lScript);
 
 		private static void BuiltIns()
 		{
@@ -360,9 +365,9 @@ namespace GameSparks.Core
 				return Store(lType, ApplyDelta(lDoc, lRequest.GetString("Delta"))).AddBoolean("Exists", true);
 			});
 			On("SetPlayerFreePacks", lRequest => Store("FreePackData", lRequest.GetString("jsonString") ?? "{}"));
-			On("GetPlayerData", lRequest => Load("Data"));
-			On("GetPlayerInventory", lRequest => Load("Inventory"));
-			On("GetPlayerFreePacks", lRequest => Load("FreePackData"));
+			On("GetPlayerData", lRequest => Load("Data", lRequest));
+			On("GetPlayerInventory", lRequest => Load("Inventory", lRequest));
+			On("GetPlayerFreePacks", lRequest => Load("FreePackData", lRequest));
 			On("ResetPlayerData", lRequest =>
 			{
 				Player.Docs.Clear();
@@ -385,11 +390,6 @@ namespace GameSparks.Core
 				Player.ServerData.Clear();
 				return new GSRequestData().AddStringList("ClearedDataTypes", lCleared);
 			});
-			On("SaveManagerName", lRequest =>
-			{
-				Player.DisplayName = lRequest.GetString("ManagerName") ?? Player.DisplayName;
-				return null;
-			});
 			On("CheckServerValidity", lRequest => null);
 			// The server holds no newer static data than the game ships: "no update".
 			On("GetStaticData", lRequest => null);
@@ -411,8 +411,6 @@ namespace GameSparks.Core
 				return null;
 			});
 			OnRequest(".AnalyticsRequest", lRequest => null);
-			OnRequest(".GetMyTeamsRequest", lRequest => new GSRequestData().AddObjectList("teams", new List<GSData>()));
-			OnRequest(".ListChallengeRequest", lRequest => new GSRequestData().AddObjectList("challengeInstances", new List<GSData>()));
 			// Receipts are never taken as valid here; a test may register its own handler.
 			OnRequest(".GooglePlayBuyGoodsRequest", lRequest => { throw new GSServerException("verificationError", 1); });
 			MatchEvents();
@@ -464,14 +462,17 @@ namespace GameSparks.Core
 			}
 		}
 
-		/// <summary>Gives back a saved document as "Player" + type; a player without one gets an empty document.</summary>
-		private static GSData Load(string lType)
+		/// <summary>Gives back a saved document as "Player" + type; a player without one gets the data file NewPlayer's
+		/// (the slots the game's loaded data holds). When the request's PreviousTimestamp is the stored one (the game's
+		/// cached copy is current) the document is sent empty: "no update", the game keeps its copy.</summary>
+		private static GSData Load(string lType, GSRequestData lRequest)
 		{
 			if (!Player.Docs.ContainsKey(lType))
 			{
-				Store(lType, "{}");
+				Store(lType, JObject.Parse(Data("NewPlayer"))[lType].ToString(Newtonsoft.Json.Formatting.None));
 			}
-			return new GSRequestData().AddString("Player" + lType, Player.Docs[lType]).AddNumber("LatestTimestamp", Player.DocTimestamps[lType]);
+			bool lCurrent = lRequest.GetLong("PreviousTimestamp") == Player.DocTimestamps[lType];
+			return new GSRequestData().AddString("Player" + lType, lCurrent ? "" : Player.Docs[lType]).AddNumber("LatestTimestamp", Player.DocTimestamps[lType]);
 		}
 
 		/// <summary>
