@@ -17,9 +17,6 @@ static class MainSceneBoot
 		DropInventoryHandlers();
 		DropConfigHandlers();
 		DropQueuedSaves();
-		// The store data and restart listeners an earlier scene's panels registered.
-		typeof(GSStoreManager<FenmevoGSStoreManager>).GetField("m_OnStoreDataUpdated", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-		typeof(GameController).GetField("OnPreRestart", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(null, null);
 		// The debug console's entries an earlier scene's objects registered.
 		((System.Collections.IList)typeof(MoonBug).GetField("s_Entries", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
 		GSPlayer lPlayer = new GSPlayer { Id = "returning", DisplayName = "Player" };

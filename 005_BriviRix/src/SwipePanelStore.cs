@@ -105,6 +105,12 @@ public class SwipePanelStore : SwipePanelBase
         m_ItemsScrollView.ResetPosition();
     }
 
+    private void OnDestroy()
+    {
+        FenmevoGSStoreManager.OnStoreDataUpdated -= OnStoreDataUpdated;
+        GameController.OnPreRestart -= OnPreRestart;
+    }
+
     public override void GainedTargeting()
     {
         base.GainedTargeting();
