@@ -695,10 +695,10 @@ public class CardInfoScreen : UIScreen
 			healCostPerHour = Mathf.Max((float)SingletonMonoBehaviour<GameController>.Instance.GenericConfiguration.InjuryCostPerHour, 0f);
 		}
 		
-		// Time left is rounded up to whole hours. Example: at a rate of 1, 30.2 minutes left
-		// costs 1.
-		int hoursRemaining =  Mathf.CeilToInt((float)lInjury.TimeLeft.TotalHours);
-		int healCost = Mathf.CeilToInt(healCostPerHour * hoursRemaining);
+		// Time left is rounded up to whole minutes. Example: at a rate of 1, 30.2 minutes left
+		// costs 31.
+		int minutesRemaining =  Mathf.CeilToInt((float)lInjury.TimeLeft.TotalMinutes);
+		int healCost = Mathf.CeilToInt(healCostPerHour * minutesRemaining);
 		
 		return healCost;
 	}

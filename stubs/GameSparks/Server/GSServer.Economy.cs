@@ -15,8 +15,8 @@
 //   ceil(minutes left / 10) x PacksCostPerTenMinutes cash (StaticData_GenericConfiguration) with PayForQuickUnlock
 //   (CanOpen, CostToSkip). OpenFreePack opens the bronze pack (id 1) while the FreePackData document holds one
 //   (m_FreeChestsAvailable) or one more came due (one each 240 minutes from m_NextChestRewardTime) (CanOpenAPack).
-// - HealPlayer heals the Inventory document's card (CardId, CardTier) for ceil(hours left of its injury) x
-//   InjuryCostPerHour cash (CanHeal, CostToHeal). UpgradePlayer charges the card's next level: its tier's upgrade curve
+// - HealPlayer heals the Inventory document's card (CardId, CardTier) for ceil(minutes left of its injury) x
+//   InjuryCostPerHour cash, rounded up, as the card screen prices it (CanHeal, CostToHeal). UpgradePlayer charges the card's next level: its tier's upgrade curve
 //   (StaticData_<Tier>UpgradeCurveCache.json) at its level gives the duplicates it must hold and the coins
 //   (CanUpgrade). The documents themselves stay the game's to save.
 // - Adverts: the sign-in config's AdvertData (GameSparks/Data/SignIn.json) lists the advert ids, each with its cooldown
@@ -162,7 +162,7 @@ namespace GameSparks.Core
 				throw new GSServerException("CardId", "NOT_INJURED");
 			}
 			TimeSpan lLeft = Time(lCard["m_Injury"]["m_FinishTime"]) - Clock();
-			long lCost = lLeft.Ticks <= 0 ? 0 : (long)Math.Ceiling(lLeft.TotalHours) * Math.Max(0, (long)StaticData("GenericConfiguration")["InjuryCostPerHour"]);
+			long lCost = lLeft.Ticks <= 0 ? 0 : (long)Math.Ceiling(Math.Ceiling(lLeft.TotalMinutes) * Math.Max(0, (double)StaticData("GenericConfiguration")["InjuryCostPerHour"]));
 			bool lHeal = Balance("Cash") >= lCost;
 			if (lHeal)
 			{
