@@ -1,7 +1,7 @@
 // The start's part of the main scene (jobs 1, 2, 3, 14, 15, 16): the music controller's tracks and ambience tracks,
 // the sound collections the settings toggles' and the crowd's sound markers name, and the crowd's values (the clips
 // blank, of a length); the badge manager's UI root and badge graphic, with badge handlers on the main menu's tabs;
-// the local notifications' publishers.
+// the FTUX object that ends the first run as the starter pack's screen closes; the local notifications' publishers.
 using System.Collections.Generic;
 using FuzzyBase;
 using IxmeZa;
@@ -38,6 +38,10 @@ public static partial class Scene
 		{
 			Field(typeof(FFBadgeHandlerBase), "m_BadgeName").SetValue(Child(lNavBar, lPanel + "Panel").AddComponent<FFBadgeHandler>(), lPanel + "Badge");
 		}
+
+		// The first run ends as the starter pack's screen closes: an FTUX object on its window completes the
+		// back-to-front-end step's event as the window goes (the front end's next focus would, too).
+		Field(typeof(FTUXEvent), "m_EventName").SetValue(Inner(lUI.GetComponentInChildren<PackOpeningScreen>(true)).AddComponent<FTUXObject>(), "StarterPackClosed");
 
 		// The local notifications beside their manager: the long break reminder and a come-back reminder.
 		GameObject lNotifications = Child(lRoot, "LocalNotifications");

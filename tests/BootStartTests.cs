@@ -75,7 +75,8 @@ public class BootStartTests : System.IDisposable
 	/// <summary>
 	/// A fresh player goes into the tutorial match and plays its stages by drags on the puck each stage's guide
 	/// finger is on (a shot on the player's turn, a nudge on the opponent's); its end is saved and the end
-	/// screen's exit returns to the menu.
+	/// screen's exit returns to the menu, where the welcome screen hands over the starter pack: once its
+	/// screen closes, its five cards are the line-up and the first run is complete on the server.
 	/// </summary>
 	[Fact]
 	public void AFreshPlayerPlaysTheTutorialMatchThroughToTheMenu()
@@ -95,6 +96,13 @@ public class BootStartTests : System.IDisposable
 
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive, 600));
 		Assert.True(Engine.RunUntil(() => GSServer.Players[0].ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"AddStarterPack\""), 600));
+
+		UI.Instance.GetScreen<WelcomeScreen>().HideMenu();
+		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
+		Assert.True(Engine.RunUntil(() => lOpening.IsScreenActive, 120));
+		CardPackTests.TapThrough(lOpening);
+		Assert.Equal(5, SingletonMonoBehaviour<TeamManagementController>.Instance.ActiveCards.FindAll(lCard => !lCard.IsDummy).Count);
+		Assert.True(Engine.RunUntil(() => GSServer.Players[0].ServerData["PlayerDataV2"].Contains("\"FirstRun\":\"COMPLETE\""), 300));
 	}
 
 	[Theory]

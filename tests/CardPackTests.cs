@@ -15,7 +15,7 @@ public class CardPackTests
 		get { return BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount; }
 	}
 
-	private static void TapThrough(PackOpeningScreen lOpening)
+	internal static void TapThrough(PackOpeningScreen lOpening)
 	{
 		for (int i = 0; i < 40 && lOpening.IsScreenActive; i++)
 		{
