@@ -66,7 +66,7 @@ namespace GameSparks.Core
 		/// <summary>The server clock (UTC).</summary>
 		public static Func<DateTime> Clock = () => DateTime.UtcNow;
 
-		/// <summary>Script data of every sign-in answer (the server adds SessionCount). Default: the data file SignIn (the game config).</summary>
+		/// <summary>Script data of every sign-in answer (the server adds SessionCount, and the player's active match as ActiveMatch). Default: the data file SignIn (the game config).</summary>
 		public static GSRequestData AuthScriptData;
 
 		/// <summary>When set, every sign-in answers these errors (with AuthScriptData as script data): a server in
@@ -321,6 +321,10 @@ namespace GameSparks.Core
 			Player = lPlayer;
 			GS.Instance.AuthToken = Hash(lPlayer.Id + lPlayer.SessionCount);
 			GSRequestData lScript = new GSRequestData(AuthScriptData).AddNumber("SessionCount", lPlayer.SessionCount);
+			if (lPlayer.State.GetGSData("ActiveMatch") != null)
+			{
+				lScript.AddObject("ActiveMatch", lPlayer.State.GetGSData("ActiveMatch"));
+			}
 			GSRequestData lAnswer = new GSRequestData().AddString("authToken", GS.Instance.AuthToken).AddString("displayName", lPlayer.DisplayName)
 				.AddBoolean("newPlayer", lNew).AddString("userId", lPlayer.Id).AddObject("scriptData", lScript);
 			if (lPrevious != null && lPrevious != lPlayer && lClass != ".DeviceAuthenticationRequest" && lClass != ".AuthenticationRequest")
