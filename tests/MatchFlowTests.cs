@@ -1,3 +1,4 @@
+using System.Linq;
 using BriviRix.Multiplayer;
 using GameSparks.Core;
 using GameStates;
@@ -12,7 +13,6 @@ using Xunit.Abstractions;
 public class MatchFlowTests
 {
 	readonly ITestOutputHelper m_Out;
-	int m_TrophiesBefore;
 
 	public MatchFlowTests(ITestOutputHelper lOut)
 	{
@@ -21,33 +21,28 @@ public class MatchFlowTests
 		GSServer.Reset();
 	}
 
-	const string Bot = "{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"0.5\",\"ShotThinkTimeMax\":\"1\",\"MaxPositionalNudges\":1,\"MaxShotBlockingNudges\":1}";
-
-	/// <summary>A bot that thinks past every turn's end and never nudges: only the player's shots move the match.</summary>
-	const string IdleBot = "{\"Accuracy\":\"0.9\",\"ShotThinkTimeMin\":\"99\",\"ShotThinkTimeMax\":\"99\",\"MaxPositionalNudges\":0,\"MaxShotBlockingNudges\":0}";
-
-	static string Participant(string lId)
+	/// <summary>A returning player (10 trophies, 100 coins) at the main menu, whose saved club 1 holds five cards, all in the lineup.</summary>
+	internal static void BootToMenu()
 	{
-		return "{\"PlayerId\":\"" + lId + "\",\"Formation\":\"2-2-1\",\"ClubId\":1,\"UserName\":\"" + lId + "\",\"KitSelection\":\"Home\",\"Pucks\":["
-			+ "{\"CardId\":1,\"Position\":\"DF\",\"Level\":1},{\"CardId\":2,\"Position\":\"DF\",\"Level\":1},{\"CardId\":3,\"Position\":\"MF\",\"Level\":1},"
-			+ "{\"CardId\":4,\"Position\":\"MF\",\"Level\":1},{\"CardId\":5,\"Position\":\"ST\",\"Level\":1}]}";
+		DropLobbyHandlers();
+		MainSceneBoot.ToMainMenu(null, p =>
+		{
+			string lCards = string.Join(",", Enumerable.Range(1, 5).Select(i => "{\"m_CardDataID\":" + i + ",\"m_ClubDataID\":1,\"m_Tier\":\"COMMON\",\"m_Level\":1}"));
+			string lLineup = string.Join(",", Enumerable.Range(1, 5).Select(i => "{\"cardID\":" + i + ",\"cardTier\":\"COMMON\",\"isPremium\":false}"));
+			p.Docs["Inventory"] = "{\"m_CardInventory\":{\"m_Decks\":{\"1\":{\"m_ClubID\":1,\"m_Cards\":[" + lCards + "]}}}}";
+			p.Docs["Data"] = "{\"m_ActiveTeamLookup\":[{\"m_ClubDataID\":1,\"m_ActiveCards\":[" + lLineup + "]}]}";
+			p.DocTimestamps["Inventory"] = p.DocTimestamps["Data"] = GSServer.Now;
+			p.Wallet.AddNumber("Coin", 100).AddNumber("Trophy", 10);
+		});
 	}
 
-	/// <summary>A returning player (90 trophies, 100 coins) at the main menu; the server answers CreateBotMatch with a bot match of this bot
-	/// and EndActiveMatch with the wallet before and after.</summary>
-	static void BootToMenu(string lBotConfig, int lNewTrophies = 120)
+	/// <summary>The handlers an earlier scene left on the lobby's game-wide events (a rejoin's search, a match end processor).</summary>
+	static void DropLobbyHandlers()
 	{
-		// The handlers an earlier scene left on the lobby's game-wide events (a rejoin's search, a match end processor).
 		foreach (string lEvent in new[] { "OnMatchmakingMessageChanged", "OnMatchEndedWithResult" })
 		{
 			typeof(LobbyManager).GetField(lEvent, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 		}
-		MainSceneBoot.ToMainMenu(null, p => p.Wallet.AddNumber("Coin", 100).AddNumber("Trophy", 90));
-		GSServer.On("CreateBotMatch", r => new GSRequestData().AddJSONStringAsObject("MatchData", "{\"MatchId\":\"m1\",\"Seed\":7,\"Type\":1,"
-			+ "\"BotConfig\":" + lBotConfig + ","
-			+ "\"ParticipantPlayerIds\":[\"returning\",\"bot\"],\"ParticipantDetails\":[" + Participant("returning") + "," + Participant("bot") + "]}"));
-		GSServer.On("EndActiveMatch", r => new GSRequestData().AddJSONStringAsObject("CurrencyOLD", "{\"Coin\":100,\"Trophy\":90}")
-			.AddJSONStringAsObject("CurrencyNEW", "{\"Coin\":150,\"Trophy\":" + lNewTrophies + "}").AddJSONStringAsObject("VirtualGoodsChanges", "[]").AddNumber("MatchDurationSeconds", 60));
 	}
 
 	internal static BriviRix.Match CurrentMatch
@@ -94,85 +89,67 @@ public class MatchFlowTests
 		typeof(EndFlowScreen).GetMethod("ButtonEvent_Exit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(lEnd, null);
 	}
 
-	/// <summary>Starts a bot match from the match panel and plays it to its end, shooting with the drag on every
-	/// local turn; the count of shots that left the turn before its time ran out.</summary>
-	int PlayFromTheMatchPanel(string lBotConfig, int lNewTrophies)
+	/// <summary>Starts a bot match from the match panel and waits for its first turn.</summary>
+	static void StartFromTheMatchPanel()
 	{
-		BootToMenu(lBotConfig, lNewTrophies);
-		m_TrophiesBefore = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
+		BootToMenu();
 		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
-		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
+		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State == "MatchState_ReadInput"; }, 3000));
+	}
+
+	/// <summary>The match panel's bot match played to its end with a drag shot on every local turn: the server's
+	/// answer to the result moves the game's wallet, the end screen shows that change, and its exit goes back to the menu.</summary>
+	[Fact]
+	public void ABotMatchFromTheMatchPanelPlaysDragShotsToTheServersResultAndBackToTheMenu()
+	{
+		StartFromTheMatchPanel();
+		// A shot is confirmed no sooner than the match's minimum turn time; the wait stays inside the turn's own time.
+		int lConfirm = (int)((GameController.Instance.GenericConfiguration.MinimumTurnTime + 5) / Engine.FrameDelta);
 		int lShots = 0;
 		while (Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return CurrentMatch == null || (State == "MatchState_ReadInput" && CurrentMatch.ActivePlayer == CurrentMatch.LocalPlayer); }, 3000) && CurrentMatch != null)
 		{
 			Engine.RunFrames(10);
 			Shoot(4);
-			// The shot waits only for the bot's background thinking, far less than the turn's time.
-			if (Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State != "MatchState_ReadInput"; }, 120))
-			{
-				lShots++;
-			}
+			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State != "MatchState_ReadInput"; }, lConfirm));
+			lShots++;
 		}
 		m_Out.WriteLine(lShots + " shots");
-		return lShots;
-	}
-
-	[Fact]
-	public void ABotMatchFromTheMatchPanelPlaysDragShotsToAResultAndBackToTheMenu()
-	{
-		// An answer that keeps the player in the league, so no league change popup stands before the menu.
-		Assert.True(PlayFromTheMatchPanel(Bot, 95) > 0);
 		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
 		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
+		MatchResults lResults = (MatchResults)MainSceneBoot.Get(lEnd, "m_Results");
+		Assert.Equal(GSServer.Player.Wallet.GetLong("Trophy"), BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount);
+		Assert.Equal(GSServer.Player.Wallet.GetLong("Coin"), BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
+		Assert.Equal(GSServer.Player.Wallet.GetLong("Trophy") - 10, lResults.TrophyReward);
+		Assert.Equal(GSServer.Player.Wallet.GetLong("Coin") - 100, lResults.SoftCurrencyReward);
 		Exit(lEnd);
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
-	/// <summary>The server's answer to the match end moves the player from 90 to 120 trophies (into the second league)
-	/// and from 100 to 150 coins: a win pays out and promotes from the first league, a loss takes the trophies without
-	/// a league change, a draw leaves the wallet.</summary>
-	[Fact]
-	public void TheMatchEndAppliesTheServersRewardsAndLeagueChangeAndTheEndScreenShowsThem()
-	{
-		PlayFromTheMatchPanel(IdleBot, 120);
-		EndFlowScreen lEnd = UI.Instance.GetScreen<EndFlowScreen>();
-		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return lEnd.IsScreenActive; }, 3000));
-		MatchResults lResults = (MatchResults)MainSceneBoot.Get(lEnd, "m_Results");
-		m_Out.WriteLine("result " + lResults.MyScore + "-" + lResults.OpponentScore);
-		int lTrophies = BigDataController.Instance.GetCurrency(CurrencyData.eType.TROPHY).CurrentAmount;
-		int lLeague = LeagueConfigUtility.GetLeagueIndexFromTrophyCount(m_TrophiesBefore);
-		if (lResults.IsDraw)
-		{
-			Assert.Equal(m_TrophiesBefore, lTrophies);
-			Assert.Equal(0, lResults.TrophyReward);
-		}
-		else
-		{
-			Assert.Equal(120, lTrophies);
-			Assert.Equal(30, lResults.TrophyReward);
-			Assert.Equal(lResults.IsLocalWin && lLeague == 0, lResults.IsPromotion);
-			Assert.Equal(lResults.IsLocalWin ? 50 : 0, lResults.SoftCurrencyReward);
-			Assert.Equal(lResults.IsLocalWin ? 1 : lLeague, ServerData.ServerDataController.Instance.PlayerData.Data.CurrentLeagueIndex);
-		}
-	}
-
 	/// <summary>The game restarted while its match runs (the process ends, the player starts it again): the server
-	/// reports the player's active match at sign-in, and the front end offers the rejoin (the search screen, the lobby
-	/// resuming the match).</summary>
+	/// reports the player's active match at sign-in, the front end offers the rejoin on the search screen, which
+	/// says so and goes once the rejoin gives up (a bot match's server ran in the ended game), back at the menu.</summary>
 	[Fact]
-	public void ARestartDuringAMatchOffersTheRejoin()
+	public void ARestartDuringAMatchOffersTheRejoinAndItsSearchScreenGoesWhenItEnds()
 	{
-		BootToMenu(Bot);
-		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
-		Assert.True(Engine.RunUntil(() => State == "MatchState_ReadInput", 3000));
-		GSServer.AuthScriptData.AddJSONStringAsObject("ActiveMatch", "{\"MatchId\":\"m1\",\"Type\":2,\"Host\":\"127.0.0.1\",\"Port\":5000,\"AccessToken\":\"t\"}");
-		Assert.True(FrontEndState.RejoinEnabled);
+		StartFromTheMatchPanel();
 
+		// A new process: the engine and the game's static events start empty, the server keeps its players.
 		Engine.Reset();
+		MainSceneBoot.DropInventoryHandlers();
+		DropLobbyHandlers();
 		Scene.Start();
 
-		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<LookingForOpponentScreen>().IsScreenActive, 3000));
-		Assert.True(Object.FindObjectOfType<LobbyManager>().IsResumingMatch);
+		LookingForOpponentScreen lSearch = null;
+		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && (lSearch = UI.Instance.GetScreen<LookingForOpponentScreen>()).IsScreenActive, 3000));
+		Assert.Equal("Rejoining match", ((UILabel)MainSceneBoot.Get(lSearch, "m_MessageLabel")).text);
+		using (LoggedErrors lErrors = new LoggedErrors())
+		{
+			Assert.True(Engine.RunUntil(() => !lSearch.IsScreenActive, 30 * 20));
+			Engine.RunFrames(2);
+			Assert.Empty(lErrors);
+		}
+		Assert.True(UI.Instance.GetScreen<MainMenu>().IsScreenActive);
+		Assert.Null(Object.FindObjectOfType<LobbyManager>().CurrentLobby);
 	}
 
 	/// <summary>A player past the training camp searches online; the server finds no opponent, and the search
@@ -180,10 +157,8 @@ public class MatchFlowTests
 	[Fact]
 	public void AnOnlineSearchWithNoOpponentFallsBackToABotMatch()
 	{
-		BootToMenu(Bot);
-		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+		StartFromTheMatchPanel();
 
-		Assert.True(Engine.RunUntil(() => CurrentMatch != null, 3000));
 		Assert.IsType<BotStandardLobbyMatch>(Object.FindObjectOfType<LobbyManager>().CurrentLobby.LobbyMatch);
 		System.Collections.Generic.List<string> lSent = GSServer.Received.ConvertAll(r => r.GetString("@class") + " " + r.GetString("eventKey"));
 		int lSearch = lSent.FindIndex(r => r.StartsWith(".MatchmakingRequest"));

@@ -7,7 +7,6 @@ using BriviRix.FixedMath;
 using BriviRix.LocalServer;
 using BriviRix.Physics2D;
 using BriviRix.Visual;
-using GameSparks.Core;
 using GameStates;
 using UnityEngine;
 using Xunit;
@@ -20,7 +19,16 @@ public class MatchTests
 {
 	public MatchTests()
 	{
-		MainSceneBoot.ToMainMenu();
+		MatchFlowTests.BootToMenu();
+	}
+
+	/// <summary>A bot match the server holds active for the player, asked for as the lobby asks; its id.</summary>
+	static string BotMatchId()
+	{
+		string lId = null;
+		new GameSparks.Api.Requests.LogEventRequest_CreateBotMatch().Send(r => lId = r.ScriptData.GetGSData("MatchData").GetString("MatchId"));
+		Assert.True(Engine.RunUntil(() => lId != null, 10));
+		return lId;
 	}
 
 	/// <summary>Stands in for the match's art: records each event and runs its callbacks (not the skip ones) a frame later.</summary>
@@ -159,9 +167,8 @@ public class MatchTests
 		// it does not nudge, so that a copy of the simulation can tell what a local shot makes.
 		OP_MATCH_DATA_DATA lData = new OP_MATCH_DATA_DATA(Side("A", "2-2-1", "DF", "DF", "MF", "MF", "ST"), Side("B", "2-2-1", "DF", "DF", "MF", "MF", "ST"), 1, 0, null);
 		Player_SimulatedBot.Settings lBot = new Player_SimulatedBot.Settings { Accuracy = (FpValue)0.9, ShotThinkTimeMin = (FpValue)0.5, ShotThinkTimeMax = FpValue.one, MaxPositionalNudges = 0, MaxShotBlockingNudges = 0 };
-		GSServer.On("EndActiveMatch", r => new GSRequestData("{\"CurrencyOLD\":{},\"CurrencyNEW\":{},\"VirtualGoodsChanges\":[],\"MatchDurationSeconds\":60}"));
 		Vis lVis = NewVis();
-		string lFirst = Play(Match.GameCategory.Regular, lData, "bot-match", -1, lBot, lVis);
+		string lFirst = Play(Match.GameCategory.Regular, lData, BotMatchId(), -1, lBot, lVis);
 
 		// Turns went both ways, a local shot the copy showed scoring scored (checked in Play), and the result is
 		// the goals the shots made.
@@ -171,6 +178,6 @@ public class MatchTests
 		string[] lScore = lFirst.Split(' ')[0].Split('-');
 		Assert.Equal(int.Parse(lScore[0]), lVis.Log.Count(l => l.StartsWith("Event_GoalScored A")));
 		Assert.Equal(int.Parse(lScore[1]), lVis.Log.Count(l => l.StartsWith("Event_GoalScored B")));
-		Assert.Equal(lFirst, Play(Match.GameCategory.Regular, lData, "bot-match", -1, lBot, NewVis()));
+		Assert.Equal(lFirst, Play(Match.GameCategory.Regular, lData, BotMatchId(), -1, lBot, NewVis()));
 	}
 }

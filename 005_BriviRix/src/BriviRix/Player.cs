@@ -378,7 +378,9 @@ namespace BriviRix
 
             if (m_SimulatedShots != null)
             {
-                while (m_SimulatedShots.MoveNext())
+                // Idle is set just before the worker's task completes, so the enumerator may still
+                // hand out a null (nothing queued) once the last shot is taken.
+                while (m_SimulatedShots.MoveNext() && m_SimulatedShots.Current != null)
                 {
                     lSimulatedShots.Add((BotSimulation.SimulatedShot)m_SimulatedShots.Current);
                 }

@@ -514,8 +514,12 @@ namespace BriviRix.Multiplayer
       {
         BroadcastMatchmakingMsg(LobbyManager.eMatchmakingMsg.InMatch_FatalError);
 
-        // Cancelling the match here expects a lobby that already holds a match.
-        m_CurrentLobby.LobbyMatch.CancelMatch();
+        // A bot match resumes into no lobby, so there is a lobby match to cancel only for a PvP resume
+        // that got as far as building it.
+        if (m_CurrentLobby != null && m_CurrentLobby.LobbyMatch != null)
+        {
+          m_CurrentLobby.LobbyMatch.CancelMatch();
+        }
 
         TheNextFlow.UnityPlugins.MobileNativePopups.OpenAlertDialog(
           SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.ConnectionLost_Title),
