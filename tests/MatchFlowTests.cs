@@ -125,6 +125,26 @@ public class MatchFlowTests
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
+	/// <summary>In a match from the menu (whose camera is the menu's), the taunts are hooked to the first match, and an
+	/// emoji taunt button shows that emoji in the player's bubble.</summary>
+	[Fact]
+	public void InTheFirstMatchTheTauntsAreHookedAndAnEmojiButtonShowsItInThePlayersBubble()
+	{
+		BootToMenu();
+		Assert.Equal("MenuCamera", BriviRix.CameraController.Instance.CurrentBehaviour.name);
+		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State == "MatchState_ReadInput"; }, 3000));
+
+		TauntController lTaunts = UI.Instance.GetScreen<BriviRix.GameHUDController>().GetComponentInChildren<TauntController>(true);
+		System.Delegate lHooked = (System.Delegate)MainSceneBoot.Get(Object.FindObjectOfType<LobbyManager>().CurrentLobby.LobbyMatch, "Ev_OnTauntReceived");
+		Assert.Contains(lHooked.GetInvocationList(), d => d.Target == lTaunts);
+		UIButton.current = ((GameObject[])MainSceneBoot.Get(lTaunts, "m_EmojiTaunts"))[1].GetComponent<UIButton>();
+		lTaunts.OnEmojiTauntSelected();
+		UIButton.current = null;
+		UITaunt lBubble = (UITaunt)MainSceneBoot.Get(lTaunts, "m_PlayerTaunt");
+		Assert.True(lBubble.gameObject.activeSelf && ((GameObject[])MainSceneBoot.Get(lBubble, "m_Emojis"))[1].activeSelf);
+	}
+
 	/// <summary>The game restarted while its match runs (the process ends, the player starts it again): the server
 	/// reports the player's active match at sign-in, the front end offers the rejoin on the search screen, which
 	/// says so and goes once the rejoin gives up (a bot match's server ran in the ended game), back at the menu.</summary>

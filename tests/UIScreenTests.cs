@@ -134,6 +134,7 @@ public class UIScreenTests
 	public void ScreenWithoutMarkerOpensAndClosesAtOnce()
 	{
 		GameObject lRoot = Root();
+		Child(lRoot, "Localisation").AddComponent<LocalisationManager>();
 		LookingForOpponentScreen lScreen = Child(lRoot, "LookingForOpponent").AddComponent<LookingForOpponentScreen>();
 		GameObject lWindow = Child(lScreen.gameObject, "LookingForOpponentInner");
 		lWindow.SetActive(false);
