@@ -102,7 +102,14 @@ public class MatchFlowTests
 	[Fact]
 	public void ABotMatchFromTheMatchPanelPlaysDragShotsToTheServersResultAndBackToTheMenu()
 	{
-		StartFromTheMatchPanel();
+		BootToMenu();
+		Object.FindObjectOfType<SwipePanelMatch>().ButtonEvent_UpdateToPreMatch();
+		// The intro shows the opponent's five cards on the pre-match lineup; they go with it.
+		BriviRix.UILineupDisplay lLineup = UI.Instance.GetScreen<BriviRix.GameHUDController>().GetComponentInChildren<BriviRix.UILineupDisplay>(true);
+		System.Func<int> lCards = () => ((System.Collections.Generic.List<Transform>)MainSceneBoot.Get(lLineup, "m_PlayerAnchors")).Sum(a => a.childCount);
+		Assert.True(Engine.RunUntil(() => lLineup.gameObject.activeInHierarchy && lCards() == 5, 3000));
+		Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(1); return State == "MatchState_ReadInput"; }, 3000));
+		Assert.Equal(0, lCards());
 		// A shot is confirmed no sooner than the match's minimum turn time; the wait stays inside the turn's own time.
 		int lConfirm = (int)((GameController.Instance.GenericConfiguration.MinimumTurnTime + 5) / Engine.FrameDelta);
 		int lShots = 0;
@@ -143,6 +150,23 @@ public class MatchFlowTests
 		UIButton.current = null;
 		UITaunt lBubble = (UITaunt)MainSceneBoot.Get(lTaunts, "m_PlayerTaunt");
 		Assert.True(lBubble.gameObject.activeSelf && ((GameObject[])MainSceneBoot.Get(lBubble, "m_Emojis"))[1].activeSelf);
+	}
+
+	/// <summary>A fresh player's tutorial match: the guide finger the HUD puts over the pitch lands, on the screen, on
+	/// the puck the first stage points at (the UI camera maps it back as the match camera showed it).</summary>
+	[Fact]
+	public void TheTutorialsGuideFingerLandsOnThePuckItPointsAt()
+	{
+		Scene.Start();
+		Assert.True(Engine.RunUntil(() => GameController.Instance != null && GameController.Instance.IsInMatch && State == "MatchState_FtuxReadInput", 3000));
+		Engine.RunFrames(10);
+
+		GameObject lFinger = (GameObject)MainSceneBoot.Get(UI.Instance.GetScreen<BriviRix.GameHUDController>().Tutorial, "m_FingerRoot");
+		int lPuckId = ZenveVio.Singleton<BriviRix.FtuxController>.Instance[0].FingerAttachmentIndex;
+		Vector3 lPuck = Camera.main.WorldToScreenPoint(System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform.position);
+		Vector3 lAt = UI.Instance.UICameraRef.WorldToScreenPoint(lFinger.transform.position);
+		Assert.True(lFinger.activeInHierarchy);
+		Assert.True(Mathf.Abs(lAt.x - lPuck.x) < 1f && Mathf.Abs(lAt.y - lPuck.y) < 1f, lAt + " " + lPuck);
 	}
 
 	/// <summary>The game restarted while its match runs (the process ends, the player starts it again): the server
