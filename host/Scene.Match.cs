@@ -42,6 +42,12 @@ public static partial class Scene
 		Field(typeof(TauntController), "m_EmojiTaunts").SetValue(lTaunts, Enumerable.Range(0, 4).Select(i => Button(lSelection, "Emoji" + i)).ToArray());
 		Field(typeof(TauntController), "m_TextTaunts").SetValue(lTaunts, lTexts.Select(lText => Button(lSelection, lText)).ToArray());
 		Field(typeof(TauntController), "m_TextTauntEnums").SetValue(lTaunts, lTexts);
+		// The controller's tween groups by the indices it plays: 34 taunts switched off, 35 the selection drawer.
+		Component lTweens = Groups((Component)Field(typeof(TauntController), "m_TweenController").GetValue(lTaunts), "TauntsOff", "TauntSelection");
+		foreach (TweenGroupController.TweenGroup lGroup in (TweenGroupController.TweenGroup[])Field(typeof(TweenGroupController), "_tweenGroups").GetValue(lTweens))
+		{
+			lGroup.TweenGroupIndex += 34;
+		}
 		foreach (string lBubble in new[] { "m_PlayerTaunt", "m_OpponentTaunt" })
 		{
 			UITaunt lTaunt = (UITaunt)Field(typeof(TauntController), lBubble).GetValue(lTaunts);
