@@ -41,12 +41,6 @@ namespace GameSparks.Core
 			});
 		}
 
-		/// <summary>The game's static data file Resources/PreCache/StaticData_NAME.json, its "Data" part.</summary>
-		private static JToken StaticData(string lName)
-		{
-			return JObject.Parse(File.ReadAllText(Path.Combine(UnityEngine.Resources.Root, "PreCache", "StaticData_" + lName + ".json")))["Data"];
-		}
-
 		private static JObject Doc(string lType)
 		{
 			string lDoc;
