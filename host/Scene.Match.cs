@@ -1,8 +1,9 @@
 // The match's part of the main scene (jobs 4, 5, 6, 17): the lobby's matchmaking group and version; the menu's camera
 // behaviour (the one the front end uses); the NGUI camera, orthographic; the HUD's pre-match lineup beside its window
-// (it shows during the intro, while the window is hidden) and hidden until the intro shows it; the taunt controller
-// beside the window too (it hooks the match's taunts when the first match begins), its panel under the window with
-// four emoji buttons, the text taunts the localisation names and the two bubbles; the promotion popup's stadium icons.
+// (it shows during the intro, while the window is hidden) and hidden until the intro shows it; the taunt controller and
+// its tweens beside the window too (it hooks the match's taunts when the first match begins), its panel under the
+// window with four emoji buttons, the text taunts the localisation names and the two bubbles; the promotion popup's
+// stadium icons.
 using System.Linq;
 using BriviRix;
 using UnityEngine;
@@ -31,8 +32,9 @@ public static partial class Scene
 		lPreMatch.SetActive(false);
 
 		TauntController lTaunts = (TauntController)Field(typeof(GameHUDController), "m_TauntController").GetValue(lHUD);
+		Component lTweens = (Component)Field(typeof(TauntController), "m_TweenController").GetValue(lTaunts);
 		GameObject lPanel = Child(Inner(lHUD), "Taunts");
-		foreach (Transform lPart in lTaunts.transform.Cast<Transform>().ToList())
+		foreach (Transform lPart in lTaunts.transform.Cast<Transform>().Where(t => t != lTweens.transform).ToList())
 		{
 			lPart.SetParent(lPanel.transform, false);
 		}
@@ -43,7 +45,7 @@ public static partial class Scene
 		Field(typeof(TauntController), "m_TextTaunts").SetValue(lTaunts, lTexts.Select(lText => Button(lSelection, lText)).ToArray());
 		Field(typeof(TauntController), "m_TextTauntEnums").SetValue(lTaunts, lTexts);
 		// The controller's tween groups by the indices it plays: 34 taunts switched off, 35 the selection drawer.
-		Component lTweens = Groups((Component)Field(typeof(TauntController), "m_TweenController").GetValue(lTaunts), "TauntsOff", "TauntSelection");
+		Groups(lTweens, "TauntsOff", "TauntSelection");
 		foreach (TweenGroupController.TweenGroup lGroup in (TweenGroupController.TweenGroup[])Field(typeof(TweenGroupController), "_tweenGroups").GetValue(lTweens))
 		{
 			lGroup.TweenGroupIndex += 34;
