@@ -11,7 +11,8 @@
 // - EndActiveMatch ends the player's active match of that id (another id answers an error). The result is the
 //   reported scores (gameEndData's GameEndPlayerData, the player's against the other's). The league is the one the
 //   wallet's trophies reach in the shipped tournament config: a win adds its Reward coins and WinTrophies trophies; a
-//   loss takes its LoseTrophies trophies, down to none; a draw moves nothing; suppressTrophyChange 1 keeps trophies.
+//   loss takes its LoseTrophies trophies, down to none; suppressTrophyChange 1 keeps trophies. A win or a loss adds the
+//   player's goals to the Goal balance (the goal chest's), up to the game's ChallengeData goals. A draw moves nothing.
 //   The league's Cost is not charged: the game shows no entry fee and its end flow counts the coins only of a win.
 //   It answers the wallet before and after (CurrencyOLD, CurrencyNEW), no virtual goods changes, the seconds since the
 //   match was created, and the challenge event the match was created for.
@@ -164,6 +165,11 @@ namespace GameSparks.Core
 			else if (lMine < lTheirs)
 			{
 				Player.Wallet.AddNumber("Trophy", lKeepTrophies ? lTrophies : Math.Max(0, lTrophies - (long)lLeague["LoseTrophies"]));
+			}
+			if (lMine != lTheirs)
+			{
+				long lTarget = (long)StaticData("GenericConfiguration")["ChallengeData"]["goals"];
+				Player.Wallet.AddNumber("Goal", Math.Min(lTarget, (Player.Wallet.GetLong("Goal") ?? 0) + lMine));
 			}
 			GSRequestData lAnswer = new GSRequestData().AddObject("CurrencyOLD", lOld).AddObject("CurrencyNEW", new GSRequestData(Player.Wallet))
 				.AddObjectList("VirtualGoodsChanges", new List<GSData>()).AddNumber("MatchDurationSeconds", (Now - (lMatch.GetLong("CreatedOn") ?? Now)) / 1000);
