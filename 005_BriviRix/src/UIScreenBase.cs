@@ -66,8 +66,16 @@ public class UIScreenBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The window waits closed until the screen is shown: what is under it starts when it opens (the UI has
+	/// set the screen up as the scene woke).
+	/// </summary>
 	public virtual void Awake()
 	{
+		if (FindChild(m_ScreenName) != null)
+		{
+			Window.SetActive(false);
+		}
 	}
 
 	public virtual void ShowMenu()

@@ -75,9 +75,6 @@ namespace GameSparks.Core
 		/// maintenance ("maintenance": true) or asking for an update ("upgrade": true). Default: null.</summary>
 		public static GSData AuthErrors;
 
-		/// <summary>The virtual goods ListVirtualGoodsRequest lists (GSData as the SDK sends them).</summary>
-		public static readonly List<GSData> VirtualGoods = new List<GSData>();
-
 		/// <summary>Picks the message sent after a MatchmakingRequest; null (the default) or a null answer sends MatchNotFoundMessage.</summary>
 		public static Func<GSRequestData, GSData> Matchmaker;
 
@@ -113,7 +110,6 @@ namespace GameSparks.Core
 			s_Players.Clear();
 			s_Queue.Clear();
 			Received.Clear();
-			VirtualGoods.Clear();
 			Player = null;
 			Matchmaker = null;
 			RealtimeServer = null;
@@ -376,7 +372,6 @@ namespace GameSparks.Core
 			On("GetPlayerData", lRequest => Load("Data", lRequest));
 			On("GetPlayerInventory", lRequest => Load("Inventory", lRequest));
 			On("GetPlayerFreePacks", lRequest => Load("FreePackData", lRequest));
-			On("GetWalletData", lRequest => new GSRequestData().AddObject("CurrencyNEW", Player.Wallet));
 			On("ResetPlayerData", lRequest =>
 			{
 				Player.Docs.Clear();
@@ -420,7 +415,6 @@ namespace GameSparks.Core
 				return null;
 			});
 			OnRequest(".AnalyticsRequest", lRequest => null);
-			OnRequest(".ListVirtualGoodsRequest", lRequest => new GSRequestData().AddObjectList("virtualGoods", VirtualGoods));
 			// Receipts are never taken as valid here; a test may register its own handler.
 			OnRequest(".GooglePlayBuyGoodsRequest", lRequest => { throw new GSServerException("verificationError", 1); });
 			MatchEvents();
