@@ -352,9 +352,7 @@ namespace GameSparks.Core
 		{
 			foreach (JToken lCard in Doc("Inventory").SelectTokens("m_CardInventory.m_Decks.*.m_Cards[*]"))
 			{
-				JToken lTier = lCard["m_Tier"];
-				int lIndex = lTier == null ? 0 : lTier.Type == JTokenType.Integer ? (int)lTier : Array.FindIndex(s_Tiers, lName => lName.ToUpperInvariant() == (string)lTier);
-				if ((int?)lCard["m_CardDataID"] == lRequest.GetInt("CardId") && lIndex == (lRequest.GetInt("CardTier") ?? 0))
+				if ((int?)lCard["m_CardDataID"] == lRequest.GetInt("CardId") && TierIndex(lCard["m_Tier"]) == (lRequest.GetInt("CardTier") ?? 0))
 				{
 					return lCard;
 				}

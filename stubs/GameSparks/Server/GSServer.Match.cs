@@ -27,7 +27,6 @@ namespace GameSparks.Core
 {
 	public static partial class GSServer
 	{
-		private static readonly string[] s_TierNames = { "COMMON", "UNCOMMON", "RARE", "EPIC", "LEGENDARY" };
 		private static readonly Dictionary<string, string> s_PositionStats = new Dictionary<string, string> { { "GK", "Goalkeeper" }, { "DF", "Defender" }, { "MF", "Midfielder" }, { "ST", "Striker" } };
 
 		static partial void MatchEvents()
@@ -42,15 +41,10 @@ namespace GameSparks.Core
 			});
 		}
 
-		private static JObject SavedDoc(string lType)
-		{
-			string lDoc;
-			return Player.Docs.TryGetValue(lType, out lDoc) && !string.IsNullOrEmpty(lDoc) ? JObject.Parse(lDoc) : new JObject();
-		}
-
+		/// <summary>A saved card tier's index, written as a number or as its name ("COMMON"...); -1 for a name it doesn't know.</summary>
 		private static int TierIndex(JToken lTier)
 		{
-			return lTier == null ? 0 : lTier.Type == JTokenType.Integer ? (int)lTier : Math.Max(0, Array.IndexOf(s_TierNames, (string)lTier));
+			return lTier == null ? 0 : lTier.Type == JTokenType.Integer ? (int)lTier : Array.FindIndex(s_Tiers, lName => lName.ToUpperInvariant() == (string)lTier);
 		}
 
 		private static JObject Puck(int lCardId, string lPosition, int lTier, int lLevel, float? lStamina, bool lPremium)
@@ -63,7 +57,7 @@ namespace GameSparks.Core
 
 		private static GSData CreateBotMatch(GSRequestData lRequest)
 		{
-			JObject lData = SavedDoc("Data"), lInventory = SavedDoc("Inventory");
+			JObject lData = Doc("Data"), lInventory = Doc("Inventory");
 			JObject lStores = (JObject)StaticData("ItemDatabase")["m_DataStores"];
 			int lClub = (int?)lData["m_CurrentClubSelection"] > 0 ? (int)lData["m_CurrentClubSelection"] : 1;
 			JToken lTeam = (lData["m_ActiveTeamLookup"] as JArray ?? new JArray()).FirstOrDefault(lOne => (int?)lOne["m_ClubDataID"] == lClub);
