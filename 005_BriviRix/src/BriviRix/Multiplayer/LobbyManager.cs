@@ -514,12 +514,8 @@ namespace BriviRix.Multiplayer
       {
         BroadcastMatchmakingMsg(LobbyManager.eMatchmakingMsg.InMatch_FatalError);
 
-        // A bot match resumes into no lobby, so there is a lobby match to cancel only for a PvP resume
-        // that got as far as building it.
-        if (m_CurrentLobby != null && m_CurrentLobby.LobbyMatch != null)
-        {
-          m_CurrentLobby.LobbyMatch.CancelMatch();
-        }
+        // Cancelling the match here expects a lobby that already holds a match.
+        m_CurrentLobby.LobbyMatch.CancelMatch();
 
         TheNextFlow.UnityPlugins.MobileNativePopups.OpenAlertDialog(
           SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.ConnectionLost_Title),
