@@ -90,6 +90,12 @@ public static partial class Scene
 		Component lPackCard = Template("UICardPackCard", null);
 		Put(lUI.GetComponentInChildren(Find("AdditionalPurchasePopup"), true), "m_PackPrefab", lShield.gameObject);
 		Groups(Inner(lUI.GetComponentInChildren(Find("PurchasePopup"), true)).AddComponent(Find("TweenGroupController")));
+		// The day's offers of the player's own cards (new offers badge the store's tab).
+		GameObject lOffers = Child(lItems, "PlayerCards");
+		lOffers.AddComponent(Find("UIWidget"));
+		Component lOfferGroup = lOffers.AddComponent(Find("UIPlayerCardStoreGroup"));
+		Wire(lOffers, lOfferGroup, 0);
+		Put(lOfferGroup, "m_ItemTemplate", Template("UIPlayerStoreCard", lTile => Own(lTile, "m_StaminaBar").gameObject.AddComponent(Find("UIProgressColourizer"))).gameObject);
 		foreach (string lFront in new[] { "CardPacks", "SoftCurrency", "HardCurrency" })
 		{
 			GameObject lGroup = Child(lItems, lFront);

@@ -30,13 +30,12 @@ public class BadgeTests : System.IDisposable
 		return (GameObject)MainSceneBoot.Get(lBadge, "m_BadgeGameObject");
 	}
 
-	/// <summary>New store offers (as the store's card group makes them) show their count on the main menu's store tab.</summary>
+	/// <summary>The day's new store offers, made as the main menu first shows and the store panel loads its groups,
+	/// show their count on the main menu's store tab.</summary>
 	[Fact]
 	public void NewStoreOffersShowOnTheStoreTab()
 	{
 		MainSceneBoot.ToMainMenu();
-
-		new CardOfferUtility().GetOrGenerateCurrentOffers(true);
 
 		FFBadgeHandler lTab = UI.Instance.GetScreen<MainMenu>().GetComponentsInChildren<FFBadgeHandler>().Single(lBadge => lBadge.BadgeName == "StoreBadge");
 		Assert.True(Graphic(lTab).activeSelf);

@@ -30,6 +30,8 @@ public class MainMenu : UIScreen
 
 	private UISwipeMenuPanel m_ReturnPanel;
 
+	private bool m_StoreLoaded;
+
 	protected override string m_ScreenName { get { return "MainMenuInner"; } }
 
 	public UISwipeMenu SwipeMenu { get { return m_SwipeMenu; } }
@@ -47,11 +49,18 @@ public class MainMenu : UIScreen
 
 	/// <summary>
 	/// Opens on the panel set to return to, else stays on the panel it was on, else opens on the
-	/// default panel.
+	/// default panel. The first time, the store panel loads its groups.
 	/// </summary>
 	public override void ShowMenu()
 	{
 		base.ShowMenu();
+
+		// The first show follows the game's load: the store panel builds its groups from the loaded store.
+		if (!m_StoreLoaded)
+		{
+			m_StoreLoaded = true;
+			StorePanel.InitialiseStorePanel(true);
+		}
 
 		UISwipeMenuPanel lPanel = m_ReturnPanel;
 		m_ReturnPanel = null;
