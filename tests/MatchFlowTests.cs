@@ -82,6 +82,11 @@ public class MatchFlowTests
 		Engine.RunFrames(2);
 	}
 
+	static string ScoreCard(string lField)
+	{
+		return ((UILabel)MainSceneBoot.Get(MainSceneBoot.Get(UI.Instance.GetScreen<BriviRix.GameHUDController>(), lField), "m_Label")).text;
+	}
+
 	/// <summary>The end screen's exit button, as its NGUI binding calls it, 60 frames after the screen came up.</summary>
 	internal static void Exit(EndFlowScreen lEnd)
 	{
@@ -128,6 +133,9 @@ public class MatchFlowTests
 		Assert.Equal(GSServer.Player.Wallet.GetLong("Coin"), BigDataController.Instance.GetCurrency(CurrencyData.eType.SOFT).CurrentAmount);
 		Assert.Equal(GSServer.Player.Wallet.GetLong("Trophy") - 10, lResults.TrophyReward);
 		Assert.Equal(GSServer.Player.Wallet.GetLong("Coin") - 100, lResults.SoftCurrencyReward);
+		// The HUD's two score cards, the player's first, show each side's own goals.
+		m_Out.WriteLine(lResults.MyScore + "-" + lResults.OpponentScore);
+		Assert.Equal(lResults.MyScore + "-" + lResults.OpponentScore, ScoreCard("m_PlayerAScore") + "-" + ScoreCard("m_PlayerBScore"));
 		Exit(lEnd);
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
