@@ -136,5 +136,9 @@ public class MatchPhysicsTests
 		PositionStatCollection lStats = ZenveVio.Singleton<PositionStatCollection>.Instance;
 		Assert.True(ZenveVio.Validation.Validator.Validate(lStats).Valid);
 		Assert.True(lStats["ST"][4][5].PuckStats.ShotPower > lStats["ST"][0][1].PuckStats.ShotPower);
+		// A full shot of the weakest puck at full stamina (the highest drag) glides more than half a pitch's length
+		// (shot speed over drag), so a match can see goals.
+		BriviRix.PuckStats lWeakest = lStats["ST"][0][1].PuckStats;
+		Assert.True((float)(lWeakest.ShotPower / lWeakest.LinearDrag(lWeakest.MaxStamina)) > 6f);
 	}
 }
