@@ -19,7 +19,7 @@ public static partial class Scene
 		lMenuCamera.transform.localPosition = new Vector3(0f, 20f, 0f);
 		lMenuCamera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 		CameraBehaviour_Menu lMenu = lMenuCamera.AddComponent<CameraBehaviour_Menu>();
-		Field(typeof(CameraBehaviour_Menu), "m_ResolutionHeight").SetValue(lMenu, 360);
+		Put(lMenu, "m_ResolutionHeight", 360);
 		Wire(lRoot, lMenu, 0);
 
 		Camera lUICamera = lUI.GetComponent<UI>().UICameraRef;
@@ -32,7 +32,7 @@ public static partial class Scene
 		lPreMatch.SetActive(false);
 
 		TauntController lTaunts = (TauntController)Field(typeof(GameHUDController), "m_TauntController").GetValue(lHUD);
-		Component lTweens = (Component)Field(typeof(TauntController), "m_TweenController").GetValue(lTaunts);
+		Component lTweens = Own(lTaunts, "m_TweenController");
 		GameObject lPanel = Child(Inner(lHUD), "Taunts");
 		foreach (Transform lPart in lTaunts.transform.Cast<Transform>().Where(t => t != lTweens.transform).ToList())
 		{
@@ -41,20 +41,16 @@ public static partial class Scene
 		lTaunts.transform.SetParent(lHUD.transform, false);
 		GameObject lSelection = (GameObject)Field(typeof(TauntController), "m_TauntSelectionWindow").GetValue(lTaunts);
 		string[] lTexts = { "Taunt_a", "Taunt_b", "Taunt_c", "Taunt_d", "Taunt_e", "Taunt_f", "Taunt_g", "Taunt_h" };
-		Field(typeof(TauntController), "m_EmojiTaunts").SetValue(lTaunts, Enumerable.Range(0, 4).Select(i => Button(lSelection, "Emoji" + i)).ToArray());
-		Field(typeof(TauntController), "m_TextTaunts").SetValue(lTaunts, lTexts.Select(lText => Button(lSelection, lText)).ToArray());
-		Field(typeof(TauntController), "m_TextTauntEnums").SetValue(lTaunts, lTexts);
+		Put(lTaunts, "m_EmojiTaunts", Enumerable.Range(0, 4).Select(i => Button(lSelection, "Emoji" + i)).ToArray());
+		Put(lTaunts, "m_TextTaunts", lTexts.Select(lText => Button(lSelection, lText)).ToArray());
+		Put(lTaunts, "m_TextTauntEnums", lTexts);
 		// The controller's tween groups by the indices it plays: 34 taunts switched off, 35 the selection drawer.
-		Groups(lTweens, "TauntsOff", "TauntSelection");
-		foreach (TweenGroupController.TweenGroup lGroup in (TweenGroupController.TweenGroup[])Field(typeof(TweenGroupController), "_tweenGroups").GetValue(lTweens))
-		{
-			lGroup.TweenGroupIndex += 34;
-		}
+		Group(lTweens, "TauntsOff", 34, "TauntSelection", 35);
 		foreach (string lBubble in new[] { "m_PlayerTaunt", "m_OpponentTaunt" })
 		{
 			UITaunt lTaunt = (UITaunt)Field(typeof(TauntController), lBubble).GetValue(lTaunts);
-			Field(typeof(UITaunt), "m_Emojis").SetValue(lTaunt, Enumerable.Range(0, 4).Select(i => Child(lTaunt.gameObject, "Emoji" + i)).ToArray());
-			Groups((Component)Field(typeof(UITaunt), "m_TweenController").GetValue(lTaunt), "Intro");
+			Put(lTaunt, "m_Emojis", Enumerable.Range(0, 4).Select(i => Child(lTaunt.gameObject, "Emoji" + i)).ToArray());
+			TweenGroups(lTaunt, "Intro");
 			lTaunt.gameObject.SetActive(false);
 		}
 

@@ -15,7 +15,7 @@ public static partial class Scene
 		Component lMatch = lUI.GetComponentInChildren(Find("SwipePanelMatch"), true);
 		GameObject lChest = Child((GameObject)Field(lMatch.GetType(), "m_BonusPacks").GetValue(lMatch), "ChallengeDisplay");
 		Component lDisplay = lChest.AddComponent(Find("UIChallengeDisplay"));
-		Field(lDisplay.GetType(), "m_TweenGroupController").SetValue(lDisplay, Groups(Child(lChest, "Tweens").AddComponent(Find("TweenGroupController")), "Locked", "Unlocked", "Ball"));
+		Put(lDisplay, "m_TweenGroupController", Groups(Child(lChest, "Tweens").AddComponent(Find("TweenGroupController")), "Locked", "Unlocked", "Ball"));
 		Wire(lRoot, lDisplay, 0);
 		Child((GameObject)Field(lDisplay.GetType(), "m_BallSprite").GetValue(lDisplay), "Particles").AddComponent<ParticleSystem>();
 		// The display finds its ball's particles among the active objects as the UI sets its panels up (UI.Awake):
@@ -31,8 +31,8 @@ public static partial class Scene
 		Array lTimes = Array.CreateInstance(Find("UILabel"), 2);
 		lTimes.SetValue(((GameObject)Field(lEvent.GetType(), "m_EventInfo_EndsIn").GetValue(lEvent)).AddComponent(Find("UILabel")), 0);
 		lTimes.SetValue(((GameObject)Field(lEvent.GetType(), "m_Playing").GetValue(lEvent)).AddComponent(Find("UILabel")), 1);
-		Field(lEvent.GetType(), "m_TimeLables").SetValue(lEvent, lTimes);
-		Groups(Own(lEvent, "m_TweenController"), "Intro", "EventIntro", "NoProgress", "ChallengeFailed", "MarkerFinishBurst");
+		Put(lEvent, "m_TimeLables", lTimes);
+		TweenGroups(lEvent, "Intro", "EventIntro", "NoProgress", "ChallengeFailed", "MarkerFinishBurst");
 		// The event type the server's events name (Rule WinLoseDraw), on a blank atlas; the event rank icons.
 		Type lCustomisation = Find("EventCustomisation");
 		Array lEvents = Array.CreateInstance(lCustomisation, 1);

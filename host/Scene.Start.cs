@@ -36,17 +36,17 @@ public static partial class Scene
 		GameObject lNavBar = (GameObject)Field(typeof(MainMenu), "m_NavBar").GetValue(lUI.GetComponentInChildren<MainMenu>(true));
 		foreach (string lPanel in new[] { "Store", "Social", "Event" })
 		{
-			Field(typeof(FFBadgeHandlerBase), "m_BadgeName").SetValue(Child(lNavBar, lPanel + "Panel").AddComponent<FFBadgeHandler>(), lPanel + "Badge");
+			Put(Child(lNavBar, lPanel + "Panel").AddComponent<FFBadgeHandler>(), "m_BadgeName", lPanel + "Badge");
 		}
 
 		// The first run ends as the starter pack's screen closes: an FTUX object on its window completes the
 		// back-to-front-end step's event as the window goes (the front end's next focus would, too).
-		Field(typeof(FTUXEvent), "m_EventName").SetValue(Inner(lUI.GetComponentInChildren<PackOpeningScreen>(true)).AddComponent<FTUXObject>(), "StarterPackClosed");
+		Put(Inner(lUI.GetComponentInChildren<PackOpeningScreen>(true)).AddComponent<FTUXObject>(), "m_EventName", "StarterPackClosed");
 
 		// The local notifications beside their manager: the long break reminder and a come-back reminder.
 		GameObject lNotifications = Child(lRoot, "LocalNotifications");
 		lNotifications.AddComponent<LongBreakLocalNotification>();
-		Field(typeof(DelayedLocalNotifications), "m_Notifications").SetValue(lNotifications.AddComponent<DelayedLocalNotifications>(), new[]
+		Put(lNotifications.AddComponent<DelayedLocalNotifications>(), "m_Notifications", new[]
 		{
 			new DelayedLocalNotifications.DelayedNotification { m_NotificationId = "ComeBack3", m_MessageSubject = "NotificationMsg_LongBreak", m_MessageBody = "NotificationMsg_LongBreak", m_DaysToNotify = 3 },
 		});

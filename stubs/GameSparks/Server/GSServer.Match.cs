@@ -83,7 +83,7 @@ namespace GameSparks.Core
 			{
 				lFormation = (string)JObject.Parse(File.ReadAllText(Path.Combine(UnityEngine.Resources.Root, "FormationController.asset.json")))["m_Formations"][0]["m_FormationId"];
 			}
-			long lTrophies = Player.Wallet.GetLong("Trophy") ?? 0;
+			long lTrophies = Balance("Trophy");
 			int lSeed = new Random().Next();
 			Random lDraw = new Random(lSeed);
 
@@ -134,6 +134,14 @@ namespace GameSparks.Core
 			return lMatch;
 		}
 
+		/// <summary>The league the wallet's trophies reach (the "Extras" of the shipped tournament config's last league
+		/// whose PromotionTrophies they reach, else its first).</summary>
+		private static JToken League()
+		{
+			long lTrophies = Balance("Trophy");
+			return StaticData("TournamentConfig")["Configs"].Select(c => c["Extras"]).Where((e, i) => i == 0 || lTrophies >= (long)e["PromotionTrophies"]).Last();
+		}
+
 		private static GSData EndActiveMatch(GSRequestData lRequest)
 		{
 			GSData lMatch = ActiveMatch(lRequest.GetString("matchId"));
@@ -141,19 +149,12 @@ namespace GameSparks.Core
 			int lMine = lScores.Where(lOne => (string)lOne["PlayerId"] == Player.Id).Sum(lOne => (int?)lOne["Score"] ?? 0);
 			int lTheirs = lScores.Where(lOne => (string)lOne["PlayerId"] != Player.Id).Sum(lOne => (int?)lOne["Score"] ?? 0);
 			GSRequestData lOld = new GSRequestData(Player.Wallet);
-			long lTrophies = Player.Wallet.GetLong("Trophy") ?? 0;
-			JToken lLeague = null;
-			foreach (JToken lOne in StaticData("TournamentConfig")["Configs"])
-			{
-				if (lLeague == null || lTrophies >= (long)lOne["Extras"]["PromotionTrophies"])
-				{
-					lLeague = lOne["Extras"];
-				}
-			}
+			long lTrophies = Balance("Trophy");
+			JToken lLeague = League();
 			bool lKeepTrophies = lRequest.GetLong("suppressTrophyChange") == 1;
 			if (lMine > lTheirs)
 			{
-				Player.Wallet.AddNumber("Coin", (Player.Wallet.GetLong("Coin") ?? 0) + (long)lLeague["Reward"]);
+				Pay("Coin", (long)lLeague["Reward"]);
 				Player.Wallet.AddNumber("Trophy", lKeepTrophies ? lTrophies : lTrophies + (long)lLeague["WinTrophies"]);
 			}
 			else if (lMine < lTheirs)
@@ -163,7 +164,7 @@ namespace GameSparks.Core
 			if (lMine != lTheirs)
 			{
 				long lTarget = (long)StaticData("GenericConfiguration")["ChallengeData"]["goals"];
-				Player.Wallet.AddNumber("Goal", Math.Min(lTarget, (Player.Wallet.GetLong("Goal") ?? 0) + lMine));
+				Player.Wallet.AddNumber("Goal", Math.Min(lTarget, Balance("Goal") + lMine));
 			}
 			GSRequestData lAnswer = new GSRequestData().AddObject("CurrencyOLD", lOld).AddObject("CurrencyNEW", new GSRequestData(Player.Wallet))
 				.AddObjectList("VirtualGoodsChanges", new List<GSData>()).AddNumber("MatchDurationSeconds", (Now - (lMatch.GetLong("CreatedOn") ?? Now)) / 1000);

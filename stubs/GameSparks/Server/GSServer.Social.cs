@@ -42,7 +42,6 @@ namespace GameSparks.Core
 	{
 		private static readonly List<GSRequestData> s_Challenges = new List<GSRequestData>();
 		private static readonly List<GSRequestData> s_Teams = new List<GSRequestData>();
-		private static readonly Random s_Roll = new Random();
 
 		static partial void SocialEvents()
 		{
@@ -141,16 +140,16 @@ namespace GameSparks.Core
 		{
 			JToken lChallenge = StaticData("GenericConfiguration")["ChallengeData"];
 			long lOpened = Player.State.GetLong("GoalChestOpened") ?? long.MinValue / 2;
-			bool lOpen = (Player.Wallet.GetLong("Goal") ?? 0) >= (long)lChallenge["goals"] && Now - lOpened >= (long)lChallenge["cooldownHours"] * 3600000;
+			bool lOpen = Balance("Goal") >= (long)lChallenge["goals"] && Now - lOpened >= (long)lChallenge["cooldownHours"] * 3600000;
 			GSRequestData lAnswer = new GSRequestData().AddBoolean("CanOpenChest", lOpen).AddObject("CurrencyOLD", Player.Wallet);
 			if (lOpen)
 			{
-				long lTrophies = Player.Wallet.GetLong("Trophy") ?? 0;
-				JToken lLeague = StaticData("TournamentConfig")["Configs"].Select(c => c["Extras"]).Where((e, i) => i == 0 || lTrophies >= (long)e["PromotionTrophies"]).Last();
-				JToken lPack = StaticData("ItemDatabase")["m_DataStores"]["Card Packs"]["m_Items"][(string)lLeague["DailyChallengeChestReward"]];
-				int lCoins = s_Roll.Next((int)lPack["minSoftCurrency"], (int)lPack["maxSoftCurrency"] + 1);
-				int lCash = s_Roll.Next((int)lPack["minHardCurrency"], (int)lPack["maxHardCurrency"] + 1);
-				Player.Wallet.AddNumber("Goal", 0).AddNumber("Coin", (Player.Wallet.GetLong("Coin") ?? 0) + lCoins).AddNumber("Cash", (Player.Wallet.GetLong("Cash") ?? 0) + lCash);
+				JToken lPack = Pack((int)League()["DailyChallengeChestReward"]);
+				int lCoins = s_Random.Next((int)lPack["minSoftCurrency"], (int)lPack["maxSoftCurrency"] + 1);
+				int lCash = s_Random.Next((int)lPack["minHardCurrency"], (int)lPack["maxHardCurrency"] + 1);
+				Player.Wallet.AddNumber("Goal", 0);
+				Pay("Coin", lCoins);
+				Pay("Cash", lCash);
 				Player.State.AddNumber("GoalChestOpened", Now);
 				lAnswer.AddNumber("CurrencyRewardSoft", lCoins).AddNumber("CurrencyRewardHard", lCash);
 			}
