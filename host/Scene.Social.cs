@@ -22,12 +22,12 @@ public static partial class Scene
 		// the main menu's window is open when the scene loads.
 		Inner(lUI.GetComponentInChildren(Find("MainMenu"), true)).SetActive(true);
 
-		Set(lUI, "SwipePanelSocial", "m_Friends_Prefab", Prefab("FriendRow", "UIFriendPanel"));
+		Set(lUI, "SwipePanelSocial", "m_Friends_Prefab", Template("UIFriendPanel", null).gameObject);
 		Group(Own(lUI.GetComponentInChildren(Find("SwipePanelSocial"), true), "m_TweenController"), "NoConnectionPanelOpen", 0, "Intro", 1);
 
 		Component lEvent = lUI.GetComponentInChildren(Find("SwipePanelEvent"), true);
-		Set(lUI, "SwipePanelEvent", "m_LifePrefab", Prefab("Life", "Life"));
-		Set(lUI, "SwipePanelEvent", "m_EventInfo_CardPackPrefab", Prefab("CardPack", "UICardPackCard"));
+		Set(lUI, "SwipePanelEvent", "m_LifePrefab", Template("Life", null).gameObject);
+		Set(lUI, "SwipePanelEvent", "m_EventInfo_CardPackPrefab", Template("UICardPackCard", null).gameObject);
 		Array lTimes = Array.CreateInstance(Find("UILabel"), 2);
 		lTimes.SetValue(((GameObject)Field(lEvent.GetType(), "m_EventInfo_EndsIn").GetValue(lEvent)).AddComponent(Find("UILabel")), 0);
 		lTimes.SetValue(((GameObject)Field(lEvent.GetType(), "m_Playing").GetValue(lEvent)).AddComponent(Find("UILabel")), 1);
@@ -101,16 +101,6 @@ public static partial class Scene
 			lFade.enabled = i == 0;
 		}
 		Add(lWindow, "TweenedPopupMarker");
-	}
-
-	/// <summary>A prefab of one component of this type, its references wired within it.</summary>
-	static GameObject Prefab(string lName, string lType)
-	{
-		GameObject lPrefab = new GameObject(lName);
-		lPrefab.SetActive(false);
-		Wire(lPrefab, lPrefab.AddComponent(Find(lType)), 0);
-		Engine.MakePrefab(lPrefab);
-		return lPrefab;
 	}
 
 	/// <summary>The component a field of the owner holds.</summary>
