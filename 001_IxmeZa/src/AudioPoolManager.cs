@@ -163,9 +163,10 @@ public class AudioPoolManager : SingletonMonoBehaviour<AudioPoolManager>
 			// find an audio source which is not used
 			for (int i = 0; i < m_AudiosSourceStack.Count; i++)
 			{
-				// Free means neither playing nor reserved; a paused source reports not playing and
-				// could be reused.
-				if (!m_AudiosSourceStack[i].isPlaying && !m_ReservedAudiosSourceStack.Contains (m_AudiosSourceStack[i]))
+				// Free means neither playing, reserved nor waiting to be resumed; a paused source
+				// reports not playing, so it is checked separately.
+				if (!m_AudiosSourceStack[i].isPlaying && !m_ReservedAudiosSourceStack.Contains (m_AudiosSourceStack[i])
+					&& (m_RestoreOnUnpause == null || !m_RestoreOnUnpause.Contains (m_AudiosSourceStack[i])))
 				{
 					m_ReservedAudiosSourceStack.Add (m_AudiosSourceStack[i]);
 					return m_AudiosSourceStack[i];
