@@ -57,7 +57,7 @@ public class BallPassingTrigger : MonoBehaviour
             // A collider without a Ball in its parents gives null here.
             Ball lBall = lOther.gameObject.GetComponentInParent<Ball>();
             //Set reaction based on which goalie - we assume that the trigger is attached to the following goalie, giving the correct reaction
-            float lBallVelocity = lBall.Velocity.magnitude;
+            float lBallVelocity = lBall != null ? lBall.Velocity.magnitude : 0f;
 
             if (m_ReactionDirection != eReactionDirection.None && lBallVelocity  >= BALLSPEED_THRESHOLD)
             {
