@@ -74,7 +74,7 @@ namespace BrivaRo.Metrics
         public override void LogTransaction(string lProductId, decimal lPrice, string lCurrency, string lReceipt, string lSignature)
         {
             if (m_Infinario != null)
-               m_Infinario.TrackVirtualPayment(lCurrency, 3L, lProductId, string.Empty);
+               m_Infinario.TrackVirtualPayment(lCurrency, Convert.ToInt64(lPrice), lProductId, string.Empty);
         }
 
         public override void ApplicationPaused(bool lPausedState)
