@@ -27,7 +27,7 @@ namespace BrivaRo.Physics2D {
 			return false;
 		}
 		public override int GetHashCode () {
-			return base.GetHashCode();
+			return ( a == null ? 0 : a.GetHashCode() ) ^ ( b == null ? 0 : b.GetHashCode() );
 		}
 
 	}
