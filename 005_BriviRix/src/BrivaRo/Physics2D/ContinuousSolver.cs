@@ -73,7 +73,7 @@ namespace BrivaRo.Physics2D
 
                         if (Neighbours[i] is PhysicsBox)
                         {
-                            SweepTest = FuzzyPhysics.CircleBoxSweepTest(lCircle.PhysicsCollider, VelocityThisFrame, (Neighbours[i] as PhysicsBox).PhysicsCollider);
+                            SweepTest = FuzzyPhysics.CircleBoxSweepTest(lCircle.PhysicsCollider, VelocityThisFrame * collisionTime, (Neighbours[i] as PhysicsBox).PhysicsCollider);
                         }
                         else
                         {
@@ -109,6 +109,7 @@ namespace BrivaRo.Physics2D
                         mIntersection.Normal = FirstCollision.collisionNormal;
                         mIntersection.UnitNormal = FirstCollision.collisionNormal;
                         mIntersection.Penetration = FpValue.zero;
+                        PhysicsManager.DiscreteCollisions.ResolveVelocity(mIntersection);
 
                         VelocityThisFrame = lCircle.Velocity * PhysicsManager.Instance.TimeStep;
                         // The remaining fraction shrinks by the hit time, e.g. 1 at hit time 0.25
@@ -181,6 +182,7 @@ namespace BrivaRo.Physics2D
                 mIntersection.Point = SweepTest.position;
                 mIntersection.Normal = mIntersection.UnitNormal = SweepTest.collisionNormal;
                 mIntersection.Penetration = FpValue.zero;
+                PhysicsManager.DiscreteCollisions.ResolveVelocity(mIntersection);
 
                 // After snapping to the contact point, the circle travels the rest of the step,
                 // the fraction 1 minus the hit time.
