@@ -320,7 +320,7 @@ namespace BrivaRo.Physics2D
             // * For a theoretical explanation: normal = vectorBetweenAAndBCenter, penetration = overlappingArea and collisionPoint is in the middle of their midpoint
             FpVector2 relativeVelocity = 
                 lIntersection.BodyB.linearVelocity + FpVector2.Cross(angularVelocityB, relativeSeparationB)
-                - ( lIntersection.BodyA.linearVelocity - FpVector2.Cross(angularVelocityA, relativeSeparationA) );
+                - ( lIntersection.BodyA.linearVelocity + FpVector2.Cross(angularVelocityA, relativeSeparationA) );
 
 
             //4 get cos(O) between velocity and normal - if 0 then ignore - we need the angle between these two vectors
@@ -378,10 +378,10 @@ namespace BrivaRo.Physics2D
                     lIntersection.BodyA.body.Velocity += (-lIntersection.BodyA.body.InverseMass * impulse);
                     // BodyA takes the impulse with a negative sign because the normal points from
                     // A toward B.
-                    lIntersection.BodyA.body.AngularVelocity += (lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(relativeSeparationA, impulse));
+                    lIntersection.BodyA.body.AngularVelocity += (-lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(relativeSeparationA, impulse));
 
                     lIntersection.BodyB.body.Velocity += (lIntersection.BodyB.body.InverseMass * impulse);
-                    lIntersection.BodyB.body.AngularVelocity += (-lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(relativeSeparationB, impulse));
+                    lIntersection.BodyB.body.AngularVelocity += (lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(relativeSeparationB, impulse));
 
 
 
@@ -426,10 +426,10 @@ namespace BrivaRo.Physics2D
 
                     //15 apply impulse to the body with separation factored
                     lIntersection.BodyA.body.Velocity += -lIntersection.BodyA.body.InverseMass * frictionalImpulse;
-                    lIntersection.BodyA.body.AngularVelocity += lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(relativeSeparationA, frictionalImpulse);
+                    lIntersection.BodyA.body.AngularVelocity += -lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(relativeSeparationA, frictionalImpulse);
 
                     lIntersection.BodyB.body.Velocity += lIntersection.BodyB.body.InverseMass * frictionalImpulse;
-                    lIntersection.BodyB.body.AngularVelocity += -lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(relativeSeparationB, frictionalImpulse);
+                    lIntersection.BodyB.body.AngularVelocity += lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(relativeSeparationB, frictionalImpulse);
                 }
             }
         }
