@@ -126,7 +126,7 @@ namespace BrivaRo.Physics2D
 				{
 					// The time is the distance to contact over the movement length. For example,
 					// contact 2 along a movement of 8 gives 0.25.
-					result.time = (result.position - lCircle.Position).magnitude / lMovementVector.magnitude;
+					result.time = FpVector2.Dot(result.position - lCircle.Position, lMovementVector) / lMovementVector.sqrMagnitude;
 
 					// Hits outside the range 0 to 1 lie behind the start or beyond this frame's
 					// movement.
@@ -168,10 +168,9 @@ namespace BrivaRo.Physics2D
 			FpVector2 intersectPoint;
 			if(GetNearestIntersectionPoint(a, line, out intersectPoint))
 			{
-				result.collision = true;
-
 				// Determine the timestamp of the collsion (%percent of movement path before collision)
-				result.time = (intersectPoint - lCircleB.Position).magnitude /  dir.magnitude;
+				result.time = FpVector2.Dot(intersectPoint - lCircleB.Position, dir) / dir.sqrMagnitude;
+				result.collision = result.time >= FpValue.zero && result.time <= FpValue.one;
 			}
 
 			return result;
