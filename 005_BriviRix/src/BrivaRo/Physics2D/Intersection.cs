@@ -122,10 +122,9 @@ namespace BrivaRo.Physics2D
             if (lData.Normal.magnitude == FpValue.zero)
                 lData.Normal = FpVector2.up;
 
-            // This uses the raw, unnormalised normal. The point lands on A's rim only when the
-            // centres are one unit apart.
-            lData.Point = lCircleA.Position + lData.Normal * lCircleA.Radius;
+            // This uses the unit normal, so the point lands on A's rim.
             lData.UnitNormal = lData.Normal.normalized;
+            lData.Point = lCircleA.Position + lData.UnitNormal * lCircleA.Radius;
 
            // The test compares squared values to avoid a square root. Circles that exactly touch
            // count as intersecting.
