@@ -66,9 +66,9 @@ namespace BrivaRo.Physics2D
             get { return m_PointA; }
             set
             {
-                // The A and B setters do not move m_Position, so it keeps its previous value after
-                // either endpoint changes.
+                // The A and B setters move m_Position to the new midpoint of A and B.
                 m_PointA = value;
+                m_Position = m_PointA + (m_PointB - m_PointA) * FpValue.half;
                 _Refresh();
             }
         }
@@ -79,6 +79,7 @@ namespace BrivaRo.Physics2D
             set
             {
                 m_PointB = value;
+                m_Position = m_PointA + (m_PointB - m_PointA) * FpValue.half;
                 _Refresh();
             }
         }
@@ -144,8 +145,8 @@ namespace BrivaRo.Physics2D
         ///<param name="lPoint">The point from which we are checking</param> 
         public FpValue DistanceToLine(FpVector2 lPoint)
         {
-            // This is the projection scaled by AB's length, not a Euclidean distance.
-            return FpVector2.Dot(lPoint - A, AB);
+            // This is the Euclidean distance to the closest point on the segment.
+            return (lPoint - GetClosestPointOnLine(lPoint)).magnitude;
         }
 
         /// <summary>
