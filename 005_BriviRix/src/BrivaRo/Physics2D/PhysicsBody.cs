@@ -130,7 +130,7 @@ namespace BrivaRo.Physics2D
 				// mass was never assigned through the setter, and static bodies report their state
 				// again.
 				if (m_InverseMass == FpValue.zero)
-					Mass = Mass;
+					Mass = m_Mass;
 				return m_InverseMass;
 			}
 		}
@@ -520,7 +520,9 @@ namespace BrivaRo.Physics2D
 		#region Transformation Methods
         public void RefreshTransform()
         {
-            transform.position = PhysicsUtils.ToWorldVector(Position);
+            Vector3 l_worldPosition = PhysicsUtils.ToWorldVector(Position);
+            l_worldPosition.y = transform.position.y;
+            transform.position = l_worldPosition;
             // Physics rotation is in radians and becomes yaw about world Y. The X and Z tilt is
             // kept.
             transform.rotation = Quaternion.Euler(transform.eulerAngles.x, Mathf.Rad2Deg * m_Rotation.FloatValue, transform.eulerAngles.z);
