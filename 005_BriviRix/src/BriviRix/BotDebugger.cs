@@ -344,6 +344,7 @@ namespace BriviRix
                             int lFind;
                             if (int.TryParse(lValue, out lFind))
                             {
+                                BotSimulation.ShotScores[lShotScore.Key] = lFind;
                                 BotSimulation.BotSimulationObject.ShotThink("Rescored Shot", BotSimulation.SimulationObject, SelectedTraceSet.PlayerId);
                             }
                         });
