@@ -124,10 +124,10 @@ namespace BriviRix
 				}
 
 
-				if( m_FollowRotation )
+				if( m_Target != null && m_FollowRotation )
 				{
-					// Reads m_Target, so an immediate call with rotation following needs a target
-					// set. This includes calls made through the position-only overloads.
+					// Reads m_Target, so rotation is only snapped when a target is set. This includes
+					// calls made through the position-only overloads.
 					transform.rotation = Quaternion.LookRotation( ( m_Target.position - transform.position ), Vector3.up );
 				}
 			}
