@@ -417,7 +417,7 @@ namespace BriviRix
 
             Vector3 position;
             Vector3 position2 = Vector3.zero;
-            if (!IsPositionWithinView(CameraController.Instance.Camera, lPositionA, out position) || !IsPositionWithinView(CameraController.Instance.Camera, lPositionB, out position2))
+            if (IsPositionWithinView(CameraController.Instance.Camera, lPositionA, out position) || IsPositionWithinView(CameraController.Instance.Camera, lPositionB, out position2))
             {
                 Vector3 a = Vector3.Lerp(lPositionA, lPositionB, 0.5f);
                 a.y = 0.0f;
