@@ -42,7 +42,7 @@ namespace BriviRix
                 int lNewHeight = Mathf.RoundToInt(m_ResolutionHeight * CameraController.Instance.Camera.aspect);
                 // The texture is created once and kept across uses, so later aspect changes do not
                 // resize it.
-                m_RenderTexture = new RenderTexture(lNewHeight, m_ResolutionHeight, 7);
+                m_RenderTexture = new RenderTexture(lNewHeight, m_ResolutionHeight, 16);
                 m_RenderTexture.name = "CameraBehaviour_Menu_DownscaleTarget";
                 m_RenderTexture.filterMode = m_FilterMode;
                 m_RenderTexture.autoGenerateMips = false;
