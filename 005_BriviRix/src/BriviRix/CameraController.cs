@@ -428,7 +428,7 @@ namespace BriviRix
                 float t = 0f;
                 m_Shaking = true;
 
-                while (t < duration)
+                while (t < duration && m_CurrentBehaviour != null)
                 {
                     // The behaviour position is re-read every frame, so the shake stays centred on
                     // a moving camera.
@@ -457,7 +457,8 @@ namespace BriviRix
 
                 // The shake ends by restoring the behaviour's position so that no offset is left
                 // behind.
-                m_MainCamera.transform.position = m_CurrentBehaviour.Position;
+                if (m_CurrentBehaviour != null)
+                    m_MainCamera.transform.position = m_CurrentBehaviour.Position;
             }
             m_Shaking = false;
         }
