@@ -140,6 +140,26 @@ public class MatchFlowTests
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && UI.Instance.GetScreen<MainMenu>().IsScreenActive && !lEnd.IsScreenActive, 600));
 	}
 
+	/// <summary>A pull held half way between the drag thresholds the input data sets (0.5 to 3 units) charges the shot half
+	/// way: the charge runs from the dead zone's edge to the full pull.</summary>
+	[Fact]
+	public void APullHalfWayBetweenTheDragThresholdsChargesHalfTheForce()
+	{
+		StartFromTheMatchPanel();
+		Engine.RunFrames(10);
+		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == 4).transform;
+		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
+		Vector3 lBack = (lPuck.position - lBall).normalized;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f));
+		Input.SetMouseButton(0, true);
+		Engine.RunFrames(2);
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * 1.75f));
+		Engine.RunFrames(5);
+		Assert.InRange(CurrentMatch.Input.ForcePercentage, 0.45f, 0.55f);
+		Input.SetMouseButton(0, false);
+		Engine.RunFrames(2);
+	}
+
 	/// <summary>In a match from the menu (whose camera is the menu's), the taunts are hooked to the first match, and an
 	/// emoji taunt button shows that emoji in the player's bubble.</summary>
 	[Fact]

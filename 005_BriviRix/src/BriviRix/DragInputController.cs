@@ -305,12 +305,12 @@ namespace BriviRix
         {
             InputData lData = ZenveVio.Singleton<InputData>.Instance;
             // Drags shorter than the first threshold give no force. Above it, the percentage is
-            // the length divided by the threshold span. For example, with thresholds (1, 5) a
-            // length of 2 gives 2/4 = 0.5, which the force curve then shapes. The z component of
+            // the length past the first threshold divided by the threshold span. For example, with
+            // thresholds (1, 5) a length of 3 gives 2/4 = 0.5, which the force curve then shapes. The z component of
             // the world vector becomes the y component of the force.
             if (lForce.sqrMagnitude > lData.DragThresholds.x * lData.DragThresholds.x)
             {
-                ForcePercentage = Mathf.Clamp01(lForce.magnitude /
+                ForcePercentage = Mathf.Clamp01((lForce.magnitude - lData.DragThresholds.x) /
                                                 (lData.DragThresholds.y - lData.DragThresholds.x));
                 lForce = Vector3.Normalize(lForce) * lData.ForceCurve.Evaluate(ForcePercentage);
                 Force = new FpVector2((FpValue)lForce.x, (FpValue)lForce.z);
