@@ -360,7 +360,7 @@ namespace BriviRix.FixedMath
         public int CompareTo(FpValue lOther)
         {
             if (this < lOther)
-                return lOther.m_RawValue - m_RawValue;
+                return m_RawValue - lOther.m_RawValue;
             if (this > lOther)
                 return m_RawValue - lOther.m_RawValue;
             return 0;
