@@ -54,10 +54,21 @@ namespace BriviRix
 		#region Public Methods
 
 		/// <summary>
-		/// The argument is matched against FormationName, not FormationId.
+		/// The argument is matched against FormationId first, then against FormationName.
 		/// </summary>
 		public Formation GetFormation( string lFormationId )
 		{
+			if( m_Formations != null )
+			{
+				foreach( Formation tFormation in m_Formations )
+				{
+					if( tFormation && tFormation.FormationId == lFormationId )
+					{
+						return tFormation;
+					}
+				}
+			}
+
 			return this[ lFormationId ];
 		}
 
