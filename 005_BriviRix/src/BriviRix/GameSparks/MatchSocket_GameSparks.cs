@@ -136,6 +136,7 @@ namespace BriviRix.GameSparks
       {
         Debug.LogError("[MatchSocket_Gamesparks] OP_MATCH_DATA object failed validation " + lValidationResult.Log);
         OP_GAME_EXCEPTION_FATAL(new OP_GAME_EXCEPTION_FATAL_DATA(100));
+        return;
       }
 
       OP_MATCH_DATA(lRTData.ToMatchSocketType());
