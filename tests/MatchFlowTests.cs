@@ -214,7 +214,12 @@ public class MatchFlowTests
 		LookingForOpponentScreen lSearch = null;
 		Assert.True(Engine.RunUntil(() => MainSceneBoot.Top is FrontEndState && (lSearch = UI.Instance.GetScreen<LookingForOpponentScreen>()).IsScreenActive, 3000));
 		Assert.Equal("Rejoining match", ((UILabel)MainSceneBoot.Get(lSearch, "m_MessageLabel")).text);
-		Assert.True(Engine.RunUntil(() => !lSearch.IsScreenActive, 30 * 20));
+		using (LoggedErrors lErrors = new LoggedErrors())
+		{
+			Assert.True(Engine.RunUntil(() => !lSearch.IsScreenActive, 30 * 20));
+			Engine.RunFrames(2);
+			Assert.Empty(lErrors);
+		}
 		Assert.True(UI.Instance.GetScreen<MainMenu>().IsScreenActive);
 		Assert.Null(Object.FindObjectOfType<LobbyManager>().CurrentLobby);
 	}

@@ -514,8 +514,9 @@ namespace BriviRix.Multiplayer
       {
         BroadcastMatchmakingMsg(LobbyManager.eMatchmakingMsg.InMatch_FatalError);
 
-        // Cancelling the match here expects a lobby that already holds a match.
-        m_CurrentLobby.LobbyMatch.CancelMatch();
+        // The match is cancelled only when the lobby exists and holds one.
+        if (m_CurrentLobby != null && m_CurrentLobby.LobbyMatch != null)
+          m_CurrentLobby.LobbyMatch.CancelMatch();
 
         TheNextFlow.UnityPlugins.MobileNativePopups.OpenAlertDialog(
           SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(LocalisationEnum.ConnectionLost_Title),
@@ -662,6 +663,8 @@ namespace BriviRix.Multiplayer
           if (lResponse.HasErrors)
           {
             Debug.LogError("[LobbyManager]::FindMatch - Request_CreateBotMatch - Returned error: " + lResponse.Errors.JSON);
+            lLobbyManager.BroadcastMatchmakingMsg(eMatchmakingMsg.Failed_ResponseServerError);
+            lLobbyManager.CancelFindMatch();
           }
           else
           {
