@@ -86,7 +86,7 @@ namespace BriviRix.Physics2D
 
                         if (lNeighbours[i] is PhysicsBox)
                         {
-                            lResult = FuzzyPhysics.CircleBoxSweepTest(lCircle.PhysicsCollider, lDisplacement, (lNeighbours[i] as PhysicsBox).PhysicsCollider);
+                            lResult = FuzzyPhysics.CircleBoxSweepTest(lCircle.PhysicsCollider, lDisplacement * lTimeLeft, (lNeighbours[i] as PhysicsBox).PhysicsCollider);
                         }
                         else continue; //only boxes are swept here, other shapes are ignored
 
