@@ -91,6 +91,20 @@ public class MatchPhysicsTests
 	}
 
 	[Fact]
+	public void FrictionAtAContactBrakesTheSpinOfTheCircleHit()
+	{
+		// A circle spinning at 20 rad/s is hit head-on; friction works against the slip at the contact, so it spins slower.
+		PhysicsManager lManager = NewManager(out int[] lHits);
+		PhysicsCircle a = Circle(lManager, -2, 0, 5, 0);
+		PhysicsCircle b = Circle(lManager, 0, 0, 0, 0);
+		a.PhysicsMaterial = b.PhysicsMaterial = new FuzzyPhysicsMaterial();
+		b.AngularVelocity = F(20);
+		Run(lManager, 60);
+		Assert.True(lHits[0] >= 1);
+		Assert.True(b.AngularVelocity < F(20));
+	}
+
+	[Fact]
 	public void IgnoredLayersPassThroughEachOther()
 	{
 		UnityEngine.Physics.IgnoreLayerCollision(8, 9, true);

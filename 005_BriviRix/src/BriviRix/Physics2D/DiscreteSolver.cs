@@ -258,7 +258,7 @@ namespace BriviRix.Physics2D
             // Relative velocity of B with respect to A at the contact point, including the spin
             // contribution of each body about its centre.
             FpVector2 lRelativeVelocity = lIntersection.BodyB.linearVelocity + FpVector2.Cross(lRotationB, lRb)
-                    - (lIntersection.BodyA.linearVelocity - FpVector2.Cross(lRotationA, lRa));
+                    - (lIntersection.BodyA.linearVelocity + FpVector2.Cross(lRotationA, lRa));
 
             FpVector2 lVelocityDir = lRelativeVelocity.normalized;
             FpValue lDot = FpVector2.Dot(lVelocityDir, lIntersection.UnitNormal);
@@ -297,10 +297,10 @@ namespace BriviRix.Physics2D
             FpVector2 impulse = j * lIntersection.UnitNormal;
 
             lIntersection.BodyA.body.Velocity += -lIntersection.BodyA.body.InverseMass * impulse;
-            lIntersection.BodyA.body.AngularVelocity += lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(lRa, impulse);
+            lIntersection.BodyA.body.AngularVelocity += -lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(lRa, impulse);
 
             lIntersection.BodyB.body.Velocity += lIntersection.BodyB.body.InverseMass * impulse;
-            lIntersection.BodyB.body.AngularVelocity += -lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(lRb, impulse);
+            lIntersection.BodyB.body.AngularVelocity += lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(lRb, impulse);
 
             // Friction coefficients are combined as the root of the sum of squares; values of 0.3
             // and 0.4 give 0.5.
@@ -325,10 +325,10 @@ namespace BriviRix.Physics2D
             }
 
             lIntersection.BodyA.body.Velocity += -lIntersection.BodyA.body.InverseMass * frictionImpulse;
-            lIntersection.BodyA.body.AngularVelocity += lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(lRa, frictionImpulse);
+            lIntersection.BodyA.body.AngularVelocity += -lIntersection.BodyA.body.InverseInertia * FpVector2.Cross(lRa, frictionImpulse);
 
             lIntersection.BodyB.body.Velocity += lIntersection.BodyB.body.InverseMass * frictionImpulse;
-            lIntersection.BodyB.body.AngularVelocity += -lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(lRb, frictionImpulse);
+            lIntersection.BodyB.body.AngularVelocity += lIntersection.BodyB.body.InverseInertia * FpVector2.Cross(lRb, frictionImpulse);
         }
 
         /// <summary>
