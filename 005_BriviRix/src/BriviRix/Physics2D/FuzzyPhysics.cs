@@ -109,7 +109,7 @@ namespace BriviRix.Physics2D
                 {
                     // Distance travelled divided by full movement length. For example, a hit 3
                     // units along a move of length 6 gives time 0.5.
-                    collision.time = (collision.position - lCircle.Position).magnitude / lMovementVector.magnitude;
+                    collision.time = FpVector2.Dot(collision.position - lCircle.Position, lMovementVector) / lMovementVector.sqrMagnitude;
                     if (collision.time < FpValue.zero || collision.time > FpValue.one)
                     {
                         collision.collision = false;
@@ -143,8 +143,12 @@ namespace BriviRix.Physics2D
             FpVector2 intersection;
             if (GetNearestIntersectionPoint(intrCircle, movLine, out intersection))
             {
-                collision.collision = true;
-                collision.time = (intersection - lCircleB.Position).magnitude / relativeMovement.magnitude;
+                FpValue time = FpVector2.Dot(intersection - lCircleB.Position, relativeMovement) / relativeMovement.sqrMagnitude;
+                if (time >= FpValue.zero && time <= FpValue.one)
+                {
+                    collision.collision = true;
+                    collision.time = time;
+                }
             }
 
             return collision;
