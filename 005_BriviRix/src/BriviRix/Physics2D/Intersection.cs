@@ -73,7 +73,7 @@ namespace BriviRix.Physics2D
                 // by zero.
                 lData.Normal = FpVector2.up;
             }
-            lData.Point = lCircleA.Position + lData.Normal * lCircleA.Radius;
+            lData.Point = lCircleA.Position + lData.Normal.normalized * lCircleA.Radius;
 
             lData.UnitNormal = lData.Normal.normalized;
 
