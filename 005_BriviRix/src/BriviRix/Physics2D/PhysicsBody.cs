@@ -145,7 +145,7 @@ namespace BriviRix.Physics2D
                 {
                     // For a box, inertia depends on Size, so setting Size after Mass leaves a
                     // stale inertia value.
-                    m_InverseMass = FpValue.one / Mass;
+                    m_InverseMass = FpValue.one / m_Mass;
                     m_Inertia = CalculateInertia(m_Mass);
                     // A shape whose inertia works out to zero, such as a zero-radius circle, would
                     // divide by zero on the next line.
