@@ -27,17 +27,20 @@ namespace BriviRix.Physics2D.Pooling
 		
 		public T Get()
 		{
-			if (m_Available.Count > 0) 
+			lock (m_InUse) 
 			{
-				T t = m_Available.Pop();
-				m_InUse.Add(t);
-				return t;
-			}
-			else
-			{
-				T t = new T();
-				m_InUse.Add(t);
-				return t;
+				if (m_Available.Count > 0) 
+				{
+					T t = m_Available.Pop();
+					m_InUse.Add(t);
+					return t;
+				}
+				else
+				{
+					T t = new T();
+					m_InUse.Add(t);
+					return t;
+				}
 			}
 		}
 
