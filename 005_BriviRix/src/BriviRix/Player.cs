@@ -357,11 +357,10 @@ namespace BriviRix
                 FpVector2 lPositionalForce = lPositionalTargetPosition - lPuck.Position;
 
                 // Only pucks more than 4 units from their formation spot (squared distance 16) are
-                // candidates; the raw offset is stored as the direction and is perturbed without
-                // first being normalised.
+                // candidates; the offset is normalised before being stored as the direction.
                 if (lPositionalForce.sqrMagnitude > lMaxPuckFormationSqrDistance)
                 {
-                    lPositionalNudges.Add(new PossibleNudge(new Nudge(lPuck, lPositionalForce), lPositionalForce.sqrMagnitude));
+                    lPositionalNudges.Add(new PossibleNudge(new Nudge(lPuck, lPositionalForce.normalized), lPositionalForce.sqrMagnitude));
                 }
 
                 lPuckIndex ++;
