@@ -6,10 +6,9 @@ namespace BriviRix.RTDataParsers {
 		}
 		private RTData_ShotAggregate[] m_TurnData;
 		/// <summary>
-		/// m_TurnData stays null with this constructor, so both turn properties and ToRTData need
-		/// it set some other way first.
+		/// m_TurnData starts with two empty slots with this constructor, one for each player.
 		/// </summary>
-		public RTData_OpShotConfirmData() { }
+		public RTData_OpShotConfirmData() { m_TurnData = new RTData_ShotAggregate[2]; }
 		public RTData_OpShotConfirmData(global::GameSparks.RT.RTData lData) : base(lData) {
 			// Key 2 is unpacked once here and cached; later edits to m_Data key 2 are not seen by
 			// the turn properties.
