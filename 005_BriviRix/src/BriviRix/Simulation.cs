@@ -1020,9 +1020,9 @@ namespace BriviRix
             // entries as its team has pucks.
             int i = 0;
 
-            // This writes to m_World even when an override is active, while the puck accessors use
+            // This stops movement in the active world, the same one the puck accessors use via
             // GetWorld.
-            m_World.PhysicsManager.StopAllMovement();
+            GetWorld().PhysicsManager.StopAllMovement();
 
             SimulationState = SimulationState.Resting;
 
