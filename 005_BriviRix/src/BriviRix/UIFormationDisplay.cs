@@ -49,11 +49,19 @@ namespace BriviRix
             }
         }
 
+        protected virtual void OnDestroy()
+        {
+            if(m_ActiveUserFormation)
+            {
+                InventoryEvents.Instance.OnFormationChanged -= SetFormation;
+            }
+        }
+
         void OnEnable()
         {
             // Player data may not be loaded yet when the object first enables; without it there is
             // no active formation to show.
-            if(BigDataController.Instance.PlayerData != null)
+            if(m_ActiveUserFormation && BigDataController.Instance.PlayerData != null)
             {
                 SetFormation(FormationController.Instance.GetActiveFormationId());
             }
