@@ -599,8 +599,9 @@ namespace BriviRix.Visual
 			int lLightningCount = (int)m_LightningParameters.Interpolate(lForcePercentage);
 
 			var lMainModule = m_OrbEffectParameters.m_ParticleSystem.main;
-			lMainModule.startSize = lOrbCount;
-			lMainModule.maxParticles = lLightningCount;
+			lMainModule.maxParticles = (int)lOrbCount;
+			var lLightningModule = m_LightningParameters.m_ParticleSystem.main;
+			lLightningModule.maxParticles = lLightningCount;
         }
 
         public void HideShotIndicator()
