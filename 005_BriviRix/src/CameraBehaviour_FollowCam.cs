@@ -123,7 +123,7 @@ public class CameraBehaviour_FollowCam : CameraBehaviour
         }
 
         // Immediate snaps to the goal instead of easing. The rotation snap reads m_Target, so it
-        // needs a target assigned when FollowRotation is on.
+        // is skipped when no target is assigned.
         if(lImmediate)
         {
             if(m_FollowPosition)
@@ -138,7 +138,7 @@ public class CameraBehaviour_FollowCam : CameraBehaviour
                 }
             }
 
-            if(m_FollowRotation)
+            if(m_FollowRotation && m_Target != null)
             {
                 transform.rotation = Quaternion.LookRotation(m_Target.position - transform.position, Vector3.up);
             }
