@@ -353,7 +353,7 @@ public class CameraBehaviour_MatchCam : CameraBehaviour_FollowCam
 		Vector3 lCenterPoint;
 
 		Vector3 lScreenSpaceA, lScreenSpaceB;
-		if (!IsPositionWithinView(SingletonMonoBehaviour<CameraController>.Instance.Camera, lPositionA, out lScreenSpaceA) || !IsPositionWithinView(SingletonMonoBehaviour<CameraController>.Instance.Camera, lPositionB, out lScreenSpaceB))
+		if (IsPositionWithinView(SingletonMonoBehaviour<CameraController>.Instance.Camera, lPositionA, out lScreenSpaceA) || IsPositionWithinView(SingletonMonoBehaviour<CameraController>.Instance.Camera, lPositionB, out lScreenSpaceB))
 		{
 			lCenterPoint = Vector3.Lerp(lPositionA, lPositionB, 0.5f);
 			lCenterPoint.y = 0;
