@@ -30,8 +30,8 @@ public class CameraBehaviour_MatchEnd : CameraBehaviour
 		// Reset first so a replayed match end starts the pan from its beginning.
 		m_TweenController.Reset("CameraPan");
 		m_TweenController.PlayTweenGroupForward("CameraPan", false);
-		// Subscribed each BeginUse with no unsubscribe, so repeated uses call the completion more
-		// than once per finish.
+		// Removed before subscribing so repeated uses keep a single subscription.
+		m_TweenController.OnTweenGroupFinished -= TweenGroupComplete;
 		m_TweenController.OnTweenGroupFinished += TweenGroupComplete;
 	}
 
