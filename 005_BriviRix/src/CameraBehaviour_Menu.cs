@@ -24,7 +24,7 @@ public class CameraBehaviour_Menu : CameraBehaviour
 		if (m_RenderTexture == null)
 		{
 			// Width follows the main camera aspect; height 360 at 16:9 gives 640.
-			m_RenderTexture = new RenderTexture(Mathf.RoundToInt(m_ResolutionHeight * SingletonMonoBehaviour<CameraController>.Instance.Camera.aspect), m_ResolutionHeight, 7);
+			m_RenderTexture = new RenderTexture(Mathf.RoundToInt(m_ResolutionHeight * SingletonMonoBehaviour<CameraController>.Instance.Camera.aspect), m_ResolutionHeight, 16);
 			m_RenderTexture.name = "CameraBehaviour_Menu_DownscaleTarget";
             m_RenderTexture.filterMode = m_FilterMode; 
             m_RenderTexture.autoGenerateMips = false;
