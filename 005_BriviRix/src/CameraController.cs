@@ -202,9 +202,8 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 
 	public CameraBehaviour BeginUse(string lName, bool lUseTransition = true)
 	{
-		// This overload uses m_TransitionTime, the length of the previous blend, while the
-		// CameraBehaviour overload uses m_TransitionDuration.
-		return BeginUse(lName, lUseTransition ? m_TransitionTime : 0.0f);
+		// Like the CameraBehaviour overload, this overload uses m_TransitionDuration.
+		return BeginUse(lName, lUseTransition ? m_TransitionDuration : 0.0f);
 	}
 
 	public CameraBehaviour BeginUse(string lName, float lTransitionTime)
@@ -362,7 +361,7 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 		float t = 0.0f;
 		m_Shaking = true;
 
-		while (t < duration)
+		while (t < duration && m_CurrentBehaviour != null)
 		{
 			// Rereads the behaviour each step so the shake stays centred on a moving camera.
 			Vector3 lOriginalCamPos = m_CurrentBehaviour.Position;//update position to where the camera is right now
@@ -385,7 +384,8 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
         }
         
         // Snaps back to the behaviour pose so no leftover offset remains once the shake ends.
-        Camera.main.transform.position = m_CurrentBehaviour.Position;
+        if (m_CurrentBehaviour != null)
+            Camera.main.transform.position = m_CurrentBehaviour.Position;
         m_Shaking = false;
     }
 }
