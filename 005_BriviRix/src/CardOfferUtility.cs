@@ -52,9 +52,11 @@ public class CardOfferUtility
 
         int lRandomIndex = 0;
         // Each pass takes at most one card per pool without repeats; if all pools run dry before 3
-        // offers, this never exits.
+        // offers, the loop stops with fewer offers.
         while(lOffers.Count < OFFER_COUNT)
         {
+            if (lCommonCards.Count == 0 && lUncommonCards.Count == 0 && lRareCards.Count == 0)
+                break;
             if (lCommonCards.Count > 0)
             {
                 lRandomIndex = Random.Range(0, lCommonCards.Count);
