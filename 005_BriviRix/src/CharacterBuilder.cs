@@ -686,6 +686,8 @@ using UnityEngine;
 
             lKitMesh = lMeshRenderer.sharedMesh;
             lKitMaterials = lMeshRenderer.sharedMaterials;
+
+            if (Application.isPlaying) { GameObject.Destroy(lClonedHierarchy); } else { GameObject.DestroyImmediate(lClonedHierarchy); }
         }
 
         /// <summary>
