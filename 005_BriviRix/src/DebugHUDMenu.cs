@@ -381,16 +381,17 @@ public class DebugHUDMenu : SingletonMonoBehaviour< DebugHUDMenu >
                                 DebugVariable lVariable = m_Variables[i];
                                 lVariable.CurrentValue = Mathf.Clamp(lVariable.CurrentValue + lVariable.StepValue, lVariable.MinValues, lVariable.MaxValue);
                                 m_Variables[i] = lVariable;
-                                // Called with no null check, so sliders that are dragged need a
-                                // change callback.
-                                m_Variables[i].OnValueChange(m_Variables[i].CurrentValue);
+                                // The change callback is optional and is skipped when not set.
+                                if (m_Variables[i].OnValueChange != null)
+                                    m_Variables[i].OnValueChange(m_Variables[i].CurrentValue);
                             }
                             else if (lSlider.value < 0.5f)
                             {
                                 DebugVariable lVariable = m_Variables[i];
                                 lVariable.CurrentValue = Mathf.Clamp(lVariable.CurrentValue - lVariable.StepValue, lVariable.MinValues, lVariable.MaxValue);
                                 m_Variables[i] = lVariable;
-                                m_Variables[i].OnValueChange(m_Variables[i].CurrentValue);
+                                if (m_Variables[i].OnValueChange != null)
+                                    m_Variables[i].OnValueChange(m_Variables[i].CurrentValue);
                             }
 
                             UpdateCounter = 0;
@@ -436,14 +437,16 @@ public class DebugHUDMenu : SingletonMonoBehaviour< DebugHUDMenu >
                                 DebugVariable lVariable = m_CardStats[i];
                                 lVariable.CurrentValue = Mathf.Clamp(lVariable.CurrentValue + lVariable.StepValue, lVariable.MinValues, lVariable.MaxValue);
                                 m_CardStats[i] = lVariable;
-                                m_CardStats[i].OnValueChange(m_CardStats[i].CurrentValue);
+                                if (m_CardStats[i].OnValueChange != null)
+                                    m_CardStats[i].OnValueChange(m_CardStats[i].CurrentValue);
                             }
                             else if (lSlider.value < 0.5f)
                             {
                                 DebugVariable lVariable = m_CardStats[i];
                                 lVariable.CurrentValue = Mathf.Clamp(lVariable.CurrentValue - lVariable.StepValue, lVariable.MinValues, lVariable.MaxValue);
                                 m_CardStats[i] = lVariable;
-                                m_CardStats[i].OnValueChange(m_CardStats[i].CurrentValue);
+                                if (m_CardStats[i].OnValueChange != null)
+                                    m_CardStats[i].OnValueChange(m_CardStats[i].CurrentValue);
                             }
 
                             UpdateCounter = 0;
@@ -485,9 +488,9 @@ public class DebugHUDMenu : SingletonMonoBehaviour< DebugHUDMenu >
                 DebugToggle lToggle = m_Toggles[i];
                 lToggle.Active = !m_Toggles[i].Active;
                 m_Toggles[i] = lToggle;
-                // Invoked without a null check, so toggles registered without a callback will
-                // throw when clicked.
-                m_Toggles[i].OnValueChange(lToggle.Active);
+                // Toggles registered without a callback only flip their state and sprite.
+                if (m_Toggles[i].OnValueChange != null)
+                    m_Toggles[i].OnValueChange(lToggle.Active);
                 RefreshSprites(lToggleObj.GetComponentInChildren<UISprite>(), lToggle.Active);
             }
         }
@@ -499,7 +502,8 @@ public class DebugHUDMenu : SingletonMonoBehaviour< DebugHUDMenu >
         {
             if (m_Functions[i].FunctionLabel == lFunctionObj.name)
             {
-                m_Functions[i].CallbackFunction();
+                if (m_Functions[i].CallbackFunction != null)
+                    m_Functions[i].CallbackFunction();
             }
         }
     }
