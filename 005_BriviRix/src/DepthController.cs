@@ -37,8 +37,8 @@ public class DepthController
             s_Camera = gameObject.AddComponent<Camera>();
             s_Camera.enabled = false;
             s_Camera.clearFlags = CameraClearFlags.SolidColor;
-            // White is the far-depth clear value; the per-frame setup below overrides it with
-            // black.
+            // White is the far-depth clear value; the per-frame setup below sets it again after
+            // CopyFrom.
             s_Camera.backgroundColor = new Color(1, 1, 1, 1);// Camera.Clear(1f) from RenderZDepth, farthest point away is Z=1
         }
     }
@@ -60,7 +60,7 @@ public class DepthController
         s_Camera.CopyFrom(lCamera);
         s_Camera.enabled = false;
         s_Camera.clearFlags = CameraClearFlags.SolidColor;
-        s_Camera.backgroundColor = new Color(0, 0, 0, 0);
+        s_Camera.backgroundColor = new Color(1, 1, 1, 1);
         s_Camera.targetTexture = s_TempRenderBuffer;
 
         s_Camera.RenderWithShader(Shader.Find("Hidden/FFRendering/Depth"), "FFDepthMap");
