@@ -327,9 +327,9 @@ public class DragInputController : SingletonMonoBehaviour<DragInputController>
             Vector3 vect = -m_MultiDrag.CurrentVector;
             if (vect.sqrMagnitude > m_DragThresholds.x * m_DragThresholds.x)
             {
-                // Example: thresholds (1, 5) and a drag of 2 give 2 / 4 = 0.5; the divisor is the
-                // range width, not the max, so full charge comes at 4.
-                m_ForcePercentage = Mathf.Clamp01(vect.magnitude / (m_DragThresholds.y - m_DragThresholds.x));
+                // Example: thresholds (1, 5) and a drag of 3 give (3 - 1) / 4 = 0.5; full charge
+                // comes at the max, 5.
+                m_ForcePercentage = Mathf.Clamp01((vect.magnitude - m_DragThresholds.x) / (m_DragThresholds.y - m_DragThresholds.x));
                 // The direction is kept and the length comes from the curve at that percentage.
                 vect = Vector3.Normalize(vect) * m_ForceCurve.Evaluate(m_ForcePercentage);
                 return vect;
@@ -441,12 +441,14 @@ public class DragInputController : SingletonMonoBehaviour<DragInputController>
         {
             if (SingletonMonoBehaviour<MatchController>.Instance.CurrentPlayer is PlayerLocal && team == SingletonMonoBehaviour<MatchController>.Instance.CurrentPlayer.UserTeam ||SingletonMonoBehaviour<MatchController>.Instance.ActiveGame.InActivePlayer is PlayerLocal && team == SingletonMonoBehaviour<MatchController>.Instance.ActiveGame.InActivePlayer.UserTeam)
             {
+                m_TargetPuckIndex = team.GetPuckIndex(target);
                 return target;
             }
             return null;
         }
         if (team == m_ActiveTeam)
         {
+            m_TargetPuckIndex = team.GetPuckIndex(target);
             return target;
         }
         return null;
