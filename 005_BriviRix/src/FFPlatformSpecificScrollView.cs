@@ -183,6 +183,7 @@ public class FFPlatformSpecificScrollView : UIScrollView
                 // Destroy is deferred in play mode; outside play mode it would not run, so the
                 // branch below uses DestroyImmediate for the context menu case.
                 Destroy(horizontalScrollBar.gameObject);
+                horizontalScrollBar = null;
             }
 
             if (verticalScrollBar != null)
@@ -196,6 +197,7 @@ public class FFPlatformSpecificScrollView : UIScrollView
                     removeVertical = Mathf.Max(removeVertical, verticalScrollBar.foregroundWidget.width);
                 }
                 Destroy(verticalScrollBar.gameObject);
+                verticalScrollBar = null;
             }
         }
         else
