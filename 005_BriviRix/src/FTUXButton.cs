@@ -52,6 +52,7 @@ public class FTUXButton : FTUXEvent, IEventSystemHandler
 
   private void OnDisable()
   {
+    CancelInvoke("ShowTutorialPointer");
     // This assumes onClick is non-null. OnEnable only guarantees that when a UIButton is attached,
     // as RequireComponent ensures.
     UIButton m_AttachedButton = gameObject.GetComponent<UIButton>();
@@ -66,6 +67,7 @@ public class FTUXButton : FTUXEvent, IEventSystemHandler
   #region Public Methods
   public override void CompleteFTUXEvent()
   {
+    CancelInvoke("ShowTutorialPointer");
     if (m_Active)
     {
       m_Active = false;
@@ -125,6 +127,7 @@ public class FTUXButton : FTUXEvent, IEventSystemHandler
 
   public override void OnFTUXStepStop()
   {
+    CancelInvoke("ShowTutorialPointer");
     if (m_Active)
     {
       SingletonMonoBehaviour<UIObjectHighlighter>.Instance.Hide();
