@@ -231,11 +231,16 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
 
   public bool IsFTUXRequestSequenceComplete(FTUXRequest lFTUXRequest)
   {
-    if (!string.IsNullOrEmpty(lFTUXRequest.FTUXSequenceName) &&
-        m_CurrentSequence != null &&
-        m_CurrentSequence.SequenceName == lFTUXRequest.FTUXSequenceName)
+    if (!string.IsNullOrEmpty(lFTUXRequest.FTUXSequenceName))
     {
-      return m_CurrentSequence.GetFTUXSequenceState == FTUXSequence.eFTUXSequenceState.Finished;
+      for (int i = 0; i < m_Sequences.Length; ++i)
+      {
+        if (m_Sequences[i] != null && m_Sequences[i].SequenceName == lFTUXRequest.FTUXSequenceName &&
+            m_Sequences[i].GetFTUXSequenceState == FTUXSequence.eFTUXSequenceState.Finished)
+        {
+          return true;
+        }
+      }
     }
 
     return false;
