@@ -37,8 +37,9 @@ namespace Fenmevo.Authentication
             }
 
             Debug.LogError("Failed to find any working authentication mechanism");
-            // With no module available the caller still gets an answer, null, but the in-progress
-            // flag stays set.
+            // With no module available the caller still gets an answer, null, and the in-progress
+            // flag is cleared first.
+            m_AuthInProgress = false;
             m_AuthResultHandler.Invoke(null);
         }
 
