@@ -308,7 +308,7 @@ public class Football : PhysicsCircle {
 		m_BallKicked = false;
 		if (m_NearMissObject != null && m_NearMissObject.IsInBox) {
 			// A near miss only reacts when the ball is in the other team's box.
-			if (Puck.ActivePuck.Team.Team != m_NearMissObject.Team) {
+			if (Puck.ActivePuck != null && Puck.ActivePuck.Team.Team != m_NearMissObject.Team) {
 				Puck.ActivePuck.PlayerAnimator.PlayReaction("MissGoal", false, true);
 				AudioSource lAudio = m_NearMissObject.NearMissAudio.Play();
 				if (lAudio != null) {
@@ -450,7 +450,7 @@ public class Football : PhysicsCircle {
 			m_BounceVelocity *= -m_BounceRestitution;
 
 			FpValue lOldBounceVelocity = m_BounceVelocity;
-			m_BounceVelocity -= m_Gravity * lAnticipatedLandingTime;
+			m_BounceVelocity += m_Gravity * lAnticipatedLandingTime;
 
 			// A sign flip or zero means the rebound is too weak to lift off again.
 			if ((m_BounceVelocity * lOldBounceVelocity) <= FpValue.zero) {
@@ -510,9 +510,8 @@ public class Football : PhysicsCircle {
 		}
 
 		tempList.Reverse();
-		// After reversing, the first puck in the chain is dropped; an empty chain makes this
-		// throw.
-		tempList.RemoveAt(0);
+		// After reversing, the first puck in the chain is dropped; an empty chain stays empty.
+		if (tempList.Count > 0) tempList.RemoveAt(0);
 		return tempList;
 	}
 
