@@ -14,6 +14,7 @@ public class FuzzNetMatchmaker : IMatchmaker
 {
     private FuzzNetRealtimeMatch m_ActiveMatch;
     private bool m_Cancelled;
+    private int m_RequestId;
 
     public IMultiplayerMatch ActiveMatch
     {
@@ -32,6 +33,7 @@ public class FuzzNetMatchmaker : IMatchmaker
         // LeaveActiveMatch has just raised the flag, so it is cleared here to let this request's
         // replies through.
         m_Cancelled = false;
+        int lRequestId = ++m_RequestId;
 
         TournamentAccessRequest lAccessRequest = new TournamentAccessRequest();
         lAccessRequest.TournamentConfig = lMatchType;
@@ -42,7 +44,7 @@ public class FuzzNetMatchmaker : IMatchmaker
         {
             // The search was left after the request was sent. The caller gets no callback in this
             // case.
-            if (m_Cancelled)
+            if (m_Cancelled || lRequestId != m_RequestId)
             {
                 Debug.LogWarning("[FuzzNetMatchmaker] Tournament join request returned, but cancel flag raised, ignoring response.");
                 return;
@@ -76,7 +78,7 @@ public class FuzzNetMatchmaker : IMatchmaker
 
                     // The channel is open but no match will own it, so it is closed here rather
                     // than left connected.
-                    if (m_Cancelled)
+                    if (m_Cancelled || lRequestId != m_RequestId)
                     {
                         Debug.LogWarning("[FuzzNetMatchmaker] Channel join response returned, but cancel flag raised, ignoring and closing connection.");
                         RealtimeChannelManager.Instance.CloseChannel(lChannel);
