@@ -46,9 +46,14 @@ public class FyberAdModule : BaseAdModule
 		string gameID = null;
 		string securityToken = null;
 		
-		// The Android ID and token are always used here, even on iOS builds.
+		// The iOS ID and token are used on iOS builds, and the Android ones otherwise.
+#if UNITY_IOS
+		gameID = m_IOSGameID;
+		securityToken = m_IOSSecurityToken;
+#else
 		gameID = m_AndroidGameID;
 		securityToken = m_AndroidSecurityToken;
+#endif
 
 		if (string.IsNullOrEmpty(gameID))
 		{
