@@ -67,10 +67,9 @@ public class GSMatchmaking : MonoBehaviour
         if (!GameSparks.Core.GS.Authenticated)
         {
             Debug.LogError("Unable to FindMatch if not authenticated with GameSparks first.");
-            if (m_FindMatchCallback != null)
+            if (lFindMatchCallback != null)
             {
-                m_FindMatchCallback(null, "Not authenticated.");
-                m_FindMatchCallback = null;
+                lFindMatchCallback(null, "Not authenticated.");
             }
         }
         else
