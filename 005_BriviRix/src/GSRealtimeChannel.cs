@@ -217,7 +217,7 @@ public class GSRealtimeChannel : MonoBehaviour
 
     public void ForceTimeSync(float lTimeToSyncSecs = 0)
     {
-        m_SyncTimer = lTimeToSyncSecs;
+        m_SyncTimer = Mathf.Max(lTimeToSyncSecs, float.Epsilon);
     }
 
     public void DisableAveragePingThreshold()
@@ -227,8 +227,8 @@ public class GSRealtimeChannel : MonoBehaviour
 
     void Update()
     {
-        // Nothing fires while the timer is at or below zero. ForceTimeSync(0) therefore stops the
-        // periodic sync until the channel becomes ready again or a positive value is given.
+        // Nothing fires while the timer is at or below zero. ForceTimeSync keeps the timer positive,
+        // so a zero value sends on the next frame.
         if (m_SyncTimer > 0 && doUpdateTimer)
         {
             // Unscaled time keeps the sync interval in real seconds when Time.timeScale is changed
