@@ -138,7 +138,11 @@ public class GSStoreManager<T> : SingletonMonoBehaviour<T> where T : GSStoreMana
             {
                 if (!string.IsNullOrEmpty(entry.GooglePlayProductId) || !string.IsNullOrEmpty(entry.IosAppStoreProductId))
                 {
+#if UNITY_IOS
+                    m_UnityIAP.AddProduct(entry.ShortCode, entry.IosAppStoreProductId, ProductType.Consumable);
+#else
                     m_UnityIAP.AddProduct(entry.ShortCode, entry.GooglePlayProductId, ProductType.Consumable);
+#endif
                 }
             }
         }
