@@ -63,9 +63,9 @@ public class GSTeam : MonoBehaviour
             {
                 foreach (var lTeam in lResponse.Teams)
                 {
-                    // Teams are appended without clearing or checking for duplicates, so each
-                    // fetch can add ids that are already listed.
-                    TeamIds.Add(lTeam.TeamId);
+                    // Teams are appended only when not already listed.
+                    if (!TeamIds.Contains(lTeam.TeamId))
+                        TeamIds.Add(lTeam.TeamId);
                 }
             }
 
@@ -117,9 +117,9 @@ public class GSTeam : MonoBehaviour
         lRequest.SetTeamId(lTeamId);
         lRequest.Send((JoinTeamResponse lResponse) =>
         {
-            // Unlike CreateTeam, the id is added without checking HasErrors, so a failed join can
-            // add a null or stale id.
-            TeamIds.Add(lResponse.TeamId);
+            // Like CreateTeam, the id is added only when the response has no errors.
+            if (!lResponse.HasErrors)
+                TeamIds.Add(lResponse.TeamId);
             lCallback(lResponse);
         });
     }
@@ -134,7 +134,8 @@ public class GSTeam : MonoBehaviour
 
         lRequest.Send((JoinTeamResponse lResponse) =>
         {
-            TeamIds.Add(lResponse.TeamId);
+            if (!lResponse.HasErrors)
+                TeamIds.Add(lResponse.TeamId);
             lCallback(lResponse);
         });
     }
