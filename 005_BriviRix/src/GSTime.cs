@@ -212,6 +212,7 @@ public class GSTime : MonoBehaviour
             // The interval restarts when the request is sent, so a slow reply does not cause a
             // second request on the next frame.
             m_IntervalTimer = m_SyncInterval;
+            m_LastRecordedLocalTimestamp = LocalTimestamp;
             return true;
         }
         else
