@@ -86,7 +86,14 @@ public class HexGrid : MonoBehaviour
 
         for (int i = 0; i < lChildren.Count; ++i)
         {
-            Destroy(lChildren[i].gameObject);
+            if (Application.isPlaying)
+            {
+                Destroy(lChildren[i].gameObject);
+            }
+            else if (lChildren[i] != m_CellTemplate.transform)
+            {
+                DestroyImmediate(lChildren[i].gameObject);
+            }
         }
     }
 
