@@ -252,6 +252,7 @@ public class HexTransition : HexGrid, ISuspendable
     {
         StopAllCoroutines();
         m_TweenController.Reset();
+        m_PlayDirection = ePlayDirection.NONE;
         m_MidwayCallback = null;
         m_CompleteCallback = null;
     }
