@@ -224,6 +224,15 @@ public sealed class InventoryEvents
 			}
 			break;
 		}
+		case InventoryEvents.eType.ON_FTUX_PROGRESS:
+		{
+			Action onFtuxProgress = this.OnFtuxProgress;
+			if (onFtuxProgress != null)
+			{
+				onFtuxProgress();
+			}
+			break;
+		}
 		case InventoryEvents.eType.ON_FORMATION_CHANGED:
 		{
 			Action<string> onFormationChanged = this.OnFormationChanged;
