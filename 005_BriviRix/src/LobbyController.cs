@@ -146,6 +146,7 @@ public class LobbyController : SingletonMonoBehaviour<LobbyController>, IPostLoa
         Debug.Log("[LobbyController] CancelFind");
         MatchProvider.LeaveActiveMatch();
         ActiveConfig = null;
+        CancelInvoke("Invoke_PreparationTimeout");
 
         if (m_MatchPrepRoutine != null)
         {
