@@ -44,6 +44,11 @@ public sealed class LocalNotificationID : IEquatable<LocalNotificationID>
         return m_IntegerID == other.IntegerID;
     }
 
+    public override int GetHashCode()
+    {
+        return m_IntegerID;
+    }
+
     #region Members
 
     [JsonProperty]
