@@ -24,9 +24,9 @@ public sealed class LocalNotificationPublisherAndroid : LocalNotificationPublish
             return false;
         }
 
-        // lFireDate from LongBreakLocalNotification is UTC while DateTime.Now is local time, so
-        // the delay is off by the local UTC offset.
-        TimeSpan timeTillFire = lFireDate.Subtract(DateTime.Now);
+        // lFireDate from LongBreakLocalNotification is UTC while other callers may pass local time, so
+        // both sides are compared in universal time.
+        TimeSpan timeTillFire = lFireDate.ToUniversalTime().Subtract(DateTime.UtcNow);
         
         // The delay is cut to whole minutes; example: 3 days gives 4320.
         m_NotificationSystem.ScheduleNotification(lNotifcationID.IntegerID, (int)timeTillFire.TotalMinutes, lMessage);
