@@ -180,25 +180,31 @@ public abstract class LootBox {
                 //Remove all old cards from the list where the current player already has that card.
                 List<LootItem> wAllLootableRemainingItems = new List<LootItem>(m_Items);
                 LeagueConfig wCurrentLeague = LeagueConfigUtility.GetCurrentLeague();
-                for(int i = wAllLootableRemainingItems.Count - 1; i > 0; i--) {
+                for(int i = wAllLootableRemainingItems.Count - 1; i >= 0; i--) {
                     CardData wCurrentLootItemAsCard = wAllLootableRemainingItems[i].ItemData as CardData;
                     for(int j = 0; j < wUserClubCards.Count; j++) {
                         if(wUserClubCards[j].Data == wCurrentLootItemAsCard) {
                             wAllLootableRemainingItems.RemoveAt(i);
+                            break;
                         }
                     }
                 }
-                for(int i = 0; i < m_Items.Count; i++) {
-                    CardData wCurrentLootItemAsCard = m_Items[i].ItemData as CardData;
+                int wRemainingWeight = 0;
+                foreach(LootItem wLootItem in wAllLootableRemainingItems) {
+                    wRemainingWeight += wLootItem.Weight;
+                }
+                wWeightToMatch = UnityEngine.Random.Range(0, wRemainingWeight);
+                for(int i = 0; i < wAllLootableRemainingItems.Count; i++) {
+                    CardData wCurrentLootItemAsCard = wAllLootableRemainingItems[i].ItemData as CardData;
                     // If the roll lands on an item that fails the league or ID check, its weight
                     // is still subtracted, so the roll passes to the next item that qualifies.
-                    if(wWeightToMatch < m_Items[i].Weight 
+                    if(wWeightToMatch < wAllLootableRemainingItems[i].Weight 
                         && wCurrentLootItemAsCard.UnlockLevel <= (int)wCurrentLeague.UnlockLevel
                         && wCurrentLootItemAsCard.ID <= m_MAX_ID_NUMBER) {
-                        wItem = m_Items[i];
+                        wItem = wAllLootableRemainingItems[i];
                         break;
                     } else {
-                        wWeightToMatch -= m_Items[i].Weight;
+                        wWeightToMatch -= wAllLootableRemainingItems[i].Weight;
                     }
                 }
             }
