@@ -109,7 +109,7 @@ public class ObscuredVector2Converter : JsonConverter
         JToken lVec2Token = JToken.ReadFrom(reader);
         // Depends on Newtonsoft converting the token to Vector2 and on how WriteJson below
         // serializes it.
-        Vector2 lVec2Value = lVec2Token.Value<Vector2>();
+        Vector2 lVec2Value = lVec2Token.ToObject<Vector2>(serializer);
         return (ObscuredVector2)lVec2Value;
     }
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
