@@ -359,6 +359,7 @@ public class PackOpeningScreen : UIScreen
                     {
                         StopCoroutine(m_CountingCoroutine);
                         m_CountingCoroutine = null;
+                        m_Card = null;
                     }
 
                     if (m_DelayedAudioRoutine != null)
