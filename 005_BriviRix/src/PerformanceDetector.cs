@@ -231,7 +231,7 @@ public class PerformanceDetector : SingletonMonoBehaviour<PerformanceDetector>
 			int idx = 0;
 			Dictionary<string, object> deviceSetting = null;
 			// Blocks are tried in config order and stop once every setting is written.
-			for( ; idx < m_SaveData.Count && m_OutstandingSettings != 0; idx++ )
+			for( ; m_OutstandingSettings != 0 && idx < m_SaveData.Count; idx++ )
 			{
 				deviceSetting = (Dictionary<string, object>)m_SaveData[ idx ];
 
@@ -410,8 +410,6 @@ public class PerformanceDetector : SingletonMonoBehaviour<PerformanceDetector>
 		if ( ( m_OutstandingSettings & (int)lSetting ) != 0 )
 		{
 			m_OutstandingSettings &= ~(int)lSetting;
-			// Only reaches true through the mask of 15 set after the fallbacks.
-			isComplete = m_OutstandingSettings == 0;
 			switch ( lSetting )
 			{
 				case PerformanceSetting.PERFORMANCE_LEVEL:
@@ -445,6 +443,8 @@ public class PerformanceDetector : SingletonMonoBehaviour<PerformanceDetector>
 			QualitySettings.SetQualityLevel( qualityLevel );
 			QualitySettings.lodBias = lodBias;
 			Application.targetFrameRate = targetFPS;
+			// Only reaches true through the mask of 15 set after the fallbacks.
+			isComplete = m_OutstandingSettings == 0;
 		}
 	}
 
