@@ -61,8 +61,9 @@ public class PerformanceThresholdData
         {
 			Debug.LogError( "Performance Threshold expected to be evaluated only when PerformanceDetector has completed" );
         }
-		// Setting android to false makes this always true, which removes the object.
-		if ( android == false )
+		// On Android or iPhone, setting the matching flag to false makes this true, which removes the object.
+		if ( ( Application.platform == RuntimePlatform.Android && android == false ) ||
+		     ( Application.platform == RuntimePlatform.IPhonePlayer && iPhone == false ) )
 		{
 			return true;
 		}
