@@ -265,7 +265,8 @@ public abstract class PlayerBase : MatchmakingPlayer
         SingletonMonoBehaviour<MatchController>.Instance.BetweenTurnResets();
 
         //--Direction puck based on ball location.
-        turnTaker.TurnToDirection(SingletonMonoBehaviour<MatchController>.Instance.MatchBall.transform.position, true);
+        turnTaker.TurnToDirection(SingletonMonoBehaviour<MatchController>.Instance.MatchBall.transform.position -
+            turnTaker.transform.position, true);
         // ActivePuck and its StaticPosition must be set before ApplyForce so the physics step sees
         // which puck is moving and where it started.
         Puck.ActivePuck = turnTaker;
