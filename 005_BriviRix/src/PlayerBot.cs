@@ -276,7 +276,7 @@ public class PlayerBot : PlayerBase
             {
                 lTeamPucks.RemoveAt(lRandomPuck);
                 lRandomPuck = UnityEngine.Random.Range(0, lTeamPucks.Count);
-                m_BotSelectedPuck = UserTeam.Players[lRandomPuck];
+                m_BotSelectedPuck = lTeamPucks[lRandomPuck];
             }
         }
         catch {
