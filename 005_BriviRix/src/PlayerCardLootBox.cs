@@ -46,6 +46,7 @@ public class PlayerCardLootBox : NonRepeatingLootBox {
             }
 
             RemoveLevelLockedItems();
+            CalculateMaxLevelDuplicateCardRewardValue(RemoveMaxLevelItems());
             // Set after the level filter so the box is filled only once per instance. The flag is
             // not saved.
             m_HasAddedItems = true;
