@@ -279,8 +279,7 @@ public sealed class PlayerData
 
   public void SetActiveClub(int lClubDataID, string lKit)
   {
-    // Club 1 has its own lookup entry. Every other club reuses entry 0 and only changes its club
-    // id, so the lookup must already hold at least one entry for such clubs.
+    // Each club has its own lookup entry, which is created the first time that club is selected.
     if (lClubDataID == 1)
     {
       m_CurrentActiveTeamData = m_ActiveTeamLookup.Find((activeTeamData) => { return activeTeamData.ClubDataID == lClubDataID; });
@@ -292,8 +291,12 @@ public sealed class PlayerData
     }
     else
     {
-      m_CurrentActiveTeamData = m_ActiveTeamLookup[0];
-      m_CurrentActiveTeamData.SetClubId(lClubDataID);
+      m_CurrentActiveTeamData = m_ActiveTeamLookup.Find((activeTeamData) => { return activeTeamData.ClubDataID == lClubDataID; });
+      if (m_CurrentActiveTeamData == null)
+      {
+        m_CurrentActiveTeamData = new ActiveTeamData(lClubDataID);
+        m_ActiveTeamLookup.Add(m_CurrentActiveTeamData);
+      }
     }
 
     m_CurrentActiveTeamData.SetKitSelection(lKit);
