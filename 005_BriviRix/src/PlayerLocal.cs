@@ -16,18 +16,25 @@ public class PlayerLocal : PlayerBase
 
     public event Action OnNudgeRegistered;
 
+    private static PlayerLocal s_FormationListener;
+
     /// <summary>
-    /// A local player starts ready, and the formation subscription lasts until this object is
-    /// finalized.
+    /// A local player starts ready, and the formation subscription lasts until the next local
+    /// player is created or this object is finalized.
     /// </summary>
     public PlayerLocal(string lClientID, string lName) : base(lClientID, lName) {
         SetReadyToPlay(true);
+        if (s_FormationListener != null)
+        {
+            InventoryEvents.Instance.OnFormationChanged -= s_FormationListener.Event_OnLocalFormationSet;
+        }
         InventoryEvents.Instance.OnFormationChanged += Event_OnLocalFormationSet;
+        s_FormationListener = this;
     }
 
     /// <summary>
-    /// The handler is only removed on finalization, so the static inventory events keep this player
-    /// alive and receiving formation changes until then.
+    /// Removes the handler on finalization in case this player is still subscribed to the static
+    /// inventory events.
     /// </summary>
     ~PlayerLocal() {
         InventoryEvents.Instance.OnFormationChanged -= Event_OnLocalFormationSet;
