@@ -24,9 +24,9 @@ public class PlayerRemote : PlayerBase
     public void OnRemoteShotDataRecieved(ShotData lShotMessage)
     {
         UnityEngine.Debug.Log("PlayerRemote shot data recieved.");
-        // A shot is applied only when both the X and Z forces are non-zero. Otherwise the message
+        // A shot is applied only when at least one of the X and Z forces is non-zero. Otherwise the message
         // is dropped and no callback runs.
-        if (lShotMessage.X_Force != BrivaRo.Physics2D.FpValue.zero && lShotMessage.Z_Force != BrivaRo.Physics2D.FpValue.zero)
+        if (lShotMessage.X_Force != BrivaRo.Physics2D.FpValue.zero || lShotMessage.Z_Force != BrivaRo.Physics2D.FpValue.zero)
         {
             // A missing team or an out-of-range index logs a warning and leaves the turn
             // unprocessed.
