@@ -90,11 +90,13 @@ public class PositionSensitiveIcons : MonoBehaviour, IPositionSensitive {
     }
 
     /// <summary>
-    /// CurrentIcon ends up as the last non-null icon handled, which is index 2, not the active one.
+    /// CurrentIcon ends up as the non-null icon that is made active.
     /// </summary>
     private void SetIcon(int lIconValue, bool lActive) {
         if (m_PositionIcons[lIconValue] != null) {
-            CurrentIcon = m_PositionIcons[lIconValue];
+            if (lActive) {
+                CurrentIcon = m_PositionIcons[lIconValue];
+            }
             m_PositionIcons[lIconValue].gameObject.SetActive(lActive);
         }
     }
