@@ -200,8 +200,8 @@ public class PremiumCardOfferUtility
 
         int numAvailableCards = 0;
         
-        for (int lIndex = 0; lIndex < m_Offers.Count; lIndex++) {
-            m_CreatedOffers.Add(m_Offers[lIndex].Card);            
+        for (int lIndex = 0; lIndex < lOldCardOffers.Count; lIndex++) {
+            m_CreatedOffers.Add(lOldCardOffers[lIndex].Card);            
         }
 
         // The new list is rebuilt in slot order so that m_Offers[GridSlot] is the newly created
