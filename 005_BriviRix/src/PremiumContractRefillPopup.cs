@@ -83,7 +83,7 @@ public class PremiumContractRefillPopup : UIPopup
     //--------------------------------------------------------------------
     public void ButtonEvent_BuyPlayer()
     {
-        // Success only hides the menu and leaves the card under the anchor; failure goes through
+        // Success hides the menu and destroys the spawned card; failure goes through
         // the full cancel path.
         m_PremiumCard.PurchaseRefill(true, lValue => 
         {
@@ -91,6 +91,7 @@ public class PremiumContractRefillPopup : UIPopup
             {
                 HideMenu();
                 m_Callback?.Invoke(m_Card, true);
+                Generic.DestroyChildren(m_CardAnchor.transform);
             }
             else
             {
