@@ -313,6 +313,11 @@ public class ProfilePicHandler : SingletonMonoBehaviour<ProfilePicHandler>
                 UpdateOpponentProfilePic(lProfilePicReadyCallback);
             }           
         }
+        else
+        {
+            UpdateOpponentProfilePic(lProfilePicReadyCallback);
+            return;
+        }
 
         // This runs on every path that doesn't return early, so the event can fire twice after a
         // resource load.
