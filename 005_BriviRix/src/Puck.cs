@@ -256,7 +256,7 @@ public class Puck : PhysicsCircle
 						m_SelectedPuck.SetPuckState(ePuckState.FullHighlight);
 				}
 
-				if (m_SelectedPuck != null)
+				if (MatchController.Instance.ActiveGame != null && m_SelectedPuck != null)
 				{
 					// Run shot selector runner for the newly selected puck
 					m_SelectedPuck.RunShotSelector();
