@@ -95,8 +95,8 @@ public sealed class PuckPowerUpEffectController : MonoBehaviour
         //Now apply the changes to the particle system
         ParticleSystem.MainModule orbMain = m_OrbEffectParameters.m_ParticleSystem.main;
         orbMain.startSize = orbSize;
-        // The lightning amount is written to the orb system's max particles; the lightning system
-        // itself is never changed here.
-        orbMain.maxParticles = lightningAmount;
+        // The lightning amount is written to the lightning system's max particles.
+        ParticleSystem.MainModule lightningMain = m_LightningParameters.m_ParticleSystem.main;
+        lightningMain.maxParticles = lightningAmount;
     }
 }
