@@ -96,6 +96,9 @@ public class ReplayController : SingletonMonoBehaviour<ReplayController>
     {
         // Stops a running replay so it does not go on into the restarted match.
         StopAllCoroutines();
+        Time.timeScale = 1f;
+        m_ReplayPlaying = false;
+        m_ReplaysShown = 0;
         m_ReplayData = null;
     }
 
@@ -204,6 +207,12 @@ public class ReplayController : SingletonMonoBehaviour<ReplayController>
 
             // remove so it can't be selected again
             validCams.RemoveAt(camIndex);
+        }
+
+        if (m_ShotQueue.Count == 0)
+        {
+            OnReplayComplete();
+            return;
         }
 
         StartCoroutine(TransitionsAndReplay());
