@@ -29,8 +29,8 @@ using UnityEngine;
         public bool Setup()
         {
             // Removing before adding keeps a repeated Setup from subscribing the callback twice.
-            GSTime.OnServerTimeUpdated -= OnSuccess;
-            GSTime.OnServerTimeUpdated += OnSuccess;
+            GSTime.OnServerTimeUpdated -= NotifySuccess;
+            GSTime.OnServerTimeUpdated += NotifySuccess;
 
             bool syncAccepted = SingletonMonoBehaviour<GameController>.Instance.GameSparksTime.TrySync();
 
@@ -39,6 +39,7 @@ using UnityEngine;
 
         public void Cancel()
         {
+            GSTime.OnServerTimeUpdated -= NotifySuccess;
             
         }
 
@@ -50,6 +51,7 @@ using UnityEngine;
         {
             if (SingletonMonoBehaviour<GameController>.Instance == null )
             {
+                GSTime.OnServerTimeUpdated -= NotifySuccess;
                 return true;
             }
 
@@ -72,6 +74,7 @@ using UnityEngine;
         
         private void NotifySuccess(GSTime lGSTime)
         {
+            GSTime.OnServerTimeUpdated -= NotifySuccess;
             m_HasResynced = true;
 
             if (OnSuccess != null)
@@ -86,6 +89,7 @@ using UnityEngine;
         /// </summary>
         private void NotifyTimeout()
         {
+            GSTime.OnServerTimeUpdated -= NotifySuccess;
             if (OnTimeout != null)
             {
                 OnTimeout();
