@@ -261,9 +261,9 @@ public class RewardPacks : MonoBehaviour, ILocalNotificationPublishable, ISuspen
             AddFreeChestAvailableClamp(-1);
 
             screen.ShowWithPack(new StandardCardPack(), null, null);
-            // The timer is restarted only when below the cap. With 2 packs stored before opening,
-            // 1 remains, so this still applies.
-            if (FreeChestsAvailable < MAX_CHESTS)
+            // The timer is restarted only when the cap was held before opening, since no countdown
+            // was running then. With 2 packs stored before opening, 1 remains, so this applies.
+            if (FreeChestsAvailable == MAX_CHESTS - 1)
             {
                 NextChestRewardTime = GSTime.Convert(SingletonMonoBehaviour<GameController>.Instance.UtcNow.Add(new System.TimeSpan(4, 0, 0)));
             }
