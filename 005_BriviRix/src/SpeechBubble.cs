@@ -137,7 +137,7 @@ public class SpeechBubble : Tooltip
     {
         base.OnHide();
 
-        if (GetCurrentState() == StateEnum.SHOWING)
+        if (GetCurrentState() == StateEnum.SHOWING || GetCurrentState() == StateEnum.TRANSITIONING_IN)
         {
             SetState(StateEnum.TRANSITIONING_OUT);
         }
