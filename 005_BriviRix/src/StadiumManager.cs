@@ -86,13 +86,13 @@ public class StadiumManager : SingletonMonoBehaviour<StadiumManager>
     private void OnSceneLoaded(Scene lScene, LoadSceneMode lLoadingMode)
     {
         //Stadium is ready
-        Boolean lSuccess = true;
+        Boolean lSuccess = false;
 
-        // As written, loading the requested stadium reports false and loading any other scene
-        // reports true.
+        // Loading the requested stadium reports true and loading any other scene
+        // reports false.
         if (lScene.name == m_SceneName)
         {
-            lSuccess = false;
+            lSuccess = true;
         }
 
         // The callback is cleared after one use, so each load request is answered once at most.
