@@ -82,8 +82,8 @@ public class StarRatingDetailPopup : UIPopup
 	{
 		if (m_PositionWarningGroup != null)
 		{
-            // The group is shown only when IsAPlayerOutOfPosition returns false.
-            m_PositionWarningGroup.SetActive(!SingletonMonoBehaviour<TeamManagementController>.Instance.IsAPlayerOutOfPosition());
+            // The group is shown only when IsAPlayerOutOfPosition returns true.
+            m_PositionWarningGroup.SetActive(SingletonMonoBehaviour<TeamManagementController>.Instance.IsAPlayerOutOfPosition());
 		}
 	}
 
