@@ -52,9 +52,11 @@ public class SwipeNavigationBar : UIComponent
         }
 
         m_ButtonGrid.gameObject.SetActive(true);
-        // m_Highlight is used here without a null check, even though the tooltip says it can be
-        // null.
-        m_Highlight.gameObject.SetActive(true);
+        // m_Highlight is optional: the tooltip says it can be null.
+        if (m_Highlight != null)
+        {
+            m_Highlight.gameObject.SetActive(true);
+        }
     }
 
 	public void SetHighlightTarget(UISwipeMenuPanel lTarget)
