@@ -82,8 +82,7 @@ public class SwipePanelStore : SwipePanelBase
         }
 
         // Removing the handler before adding it keeps the subscription single when this runs
-        // again; the store update event above has no such guard and gains another handler on each
-        // call.
+        // again; the store update event above does the same in its add accessor.
         GameController.OnPreRestart -= OnPreRestart;
         GameController.OnPreRestart += OnPreRestart;
 
