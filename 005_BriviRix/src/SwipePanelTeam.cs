@@ -280,8 +280,8 @@ public class SwipePanelTeam : SwipePanelBase
         if(m_SwapMode != eSwapMode.Inactive)
         {
             m_SwapPlayerSound.Play();
-            // The swap methods hide the waiting label again when they finish, except on the early
-            // return for a press on the pending card itself.
+            // The swap methods hide the waiting label again when they finish; on their early
+            // return for a press on the pending card itself, ResetSwap below hides it.
             m_WaitingLabel.SetActive(true);
             if(m_SwapMode == eSwapMode.GridToTeam)
             {
@@ -448,6 +448,7 @@ public class SwipePanelTeam : SwipePanelBase
         m_TopBar.SetActive(true);
         GetMainMenu.DisplayNavBar(true);
         m_CancelSwapBlocker.SetActive(false);
+        m_WaitingLabel.SetActive(false);
         m_TeamDisplay.SetContentsShaking(false);
         m_SwapModeGroup.SetActive(false);
         // Deselects before m_SwapCard is cleared and the grid is shown again.
