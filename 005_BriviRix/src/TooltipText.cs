@@ -27,9 +27,9 @@ public class TooltipText : Tooltip
     protected override void OnSetup(TooltipController lTooltipController)
     {
         base.OnSetup(lTooltipController);
-        // Only active children are found here, since inactive ones are skipped by default; tweens
-        // under inactive objects at setup are never played or reset.
-        m_Tweens = GetComponentsInChildren<UITweener>();
+        // Inactive children are included, so tweens under objects inactive at setup are still
+        // played and reset.
+        m_Tweens = GetComponentsInChildren<UITweener>(true);
         InitialiseStates();
     }
 
