@@ -405,8 +405,8 @@ public class TweenGroupController : MonoBehaviour
 			_tweenCompleteCount.Add(lTweenGroupIndex, new TweenState() { tweens = relevantTweens, playDirection = lPlayForwards ? Direction.Forward : Direction.Reverse });
 		}
 
-		// The start event is raised only for forward play; a reverse play never raises it.
-		if (lPlayForwards && OnTweenGroupStarted != null)
+		// The start event is raised for both forward and reverse play.
+		if (OnTweenGroupStarted != null)
 			OnTweenGroupStarted(lTweenGroupIndex, lPlayForwards ? Direction.Forward : Direction.Reverse);
 	}
 	
@@ -437,9 +437,10 @@ public class TweenGroupController : MonoBehaviour
 			// missing key.
 			if (_tweenCompleteCount.ContainsKey(_keysToRemove[i]))
 			{
-				TweenGroupFinished(_keysToRemove[i], _tweenCompleteCount[_keysToRemove[i]].playDirection);
+				Direction lDirection = _tweenCompleteCount[_keysToRemove[i]].playDirection;
+				_tweenCompleteCount.Remove(_keysToRemove[i]);
+				TweenGroupFinished(_keysToRemove[i], lDirection);
 			}
-			_tweenCompleteCount.Remove(_keysToRemove[i]);
 		}
 		_keysToRemove.Clear();
 	}
