@@ -242,9 +242,9 @@ public class UI : UIBase<UI>
                 }
                 else if (UI.eSpriteAspectMode.PreserveWidth == lMode)
                 {
-                    // Keeps the width and multiplies it by width/height, so for a wide sprite the
-                    // height grows instead of shrinking.
-                    lSprite.SetDimensions(lSprite.width, (int)(lSprite.width * lSprite.aspectRatio));
+                    // Keeps the width and divides it by width/height, so for a wide sprite the
+                    // height shrinks.
+                    lSprite.SetDimensions(lSprite.width, (int)(lSprite.width / lSprite.aspectRatio));
                 }
             }
             return lResult;
