@@ -19,6 +19,7 @@ public class UIBadgeControl : MonoBehaviour
 
     private bool m_IsSetup;
     private int m_Depth;
+    private bool m_EventSet;
 
     public void SetUp(bool lSetEvent, int lDepth)
     {
@@ -34,9 +35,19 @@ public class UIBadgeControl : MonoBehaviour
             if(lSetEvent)
             {
                 InventoryEvents.Instance.OnActiveClubChange += Event_OnActiveClubChange;
+                m_EventSet = true;
             }
 
             m_IsSetup = true;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if(m_EventSet)
+        {
+            InventoryEvents.Instance.OnActiveClubChange -= Event_OnActiveClubChange;
+            m_EventSet = false;
         }
     }
 
