@@ -68,4 +68,15 @@ public class UIBadgeTextureDisplay : UIComponent
     {
         ChangeBadge();
     }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (m_IsSetup)
+        {
+            InventoryEvents.Instance.OnActiveClubChange -= Event_OnActiveClubChange;
+            LoadingTask_PrepareGame.OnStartTask -= Event_OnPrepareGameStartLoadingTask;
+            m_IsSetup = false;
+        }
+    }
 }
