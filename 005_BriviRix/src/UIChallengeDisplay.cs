@@ -82,6 +82,12 @@ public class UIChallengeDisplay : UIComponent, ISuspendable
 	{
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		ChallengeController.OnChallengeUpdated -= OnChallengeUpdated;
+	}
+
 	private void Update()
 	{
 		// Registers on the first Update rather than in setup. The flag keeps registration to once
