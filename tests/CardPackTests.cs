@@ -70,4 +70,18 @@ public class CardPackTests
 		Assert.Equal(lLeft, Coins);
 		Assert.Equal(lLeft, GSServer.Player.Wallet.GetLong("Coin"));
 	}
+
+	/// <summary>A pack sold for coins shows its price beside the coin icon, not the cash one.</summary>
+	[Fact]
+	public void PackSoldForCoinsShowsItsPriceInCoins()
+	{
+		MainSceneBoot.ToMainMenu();
+		PackContentsPopup lPopup = UI.Instance.GetScreen<PackContentsPopup>();
+
+		lPopup.ShowForStoreItem(FenmevoGSStoreManager.Instance.FindItem("bronze_pack"));
+
+		object lCost = MainSceneBoot.Get(lPopup, "m_CostDisplay");
+		Assert.True(((GameObject)MainSceneBoot.Get(lCost, "m_SoftCurrencySprite")).activeSelf);
+		Assert.False(((GameObject)MainSceneBoot.Get(lCost, "m_HardCurrencySprite")).activeSelf);
+	}
 }

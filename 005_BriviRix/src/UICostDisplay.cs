@@ -28,6 +28,11 @@ public class UICostDisplay : MonoBehaviour
 		Currency.OnCurrencyChanged += OnCurrencyChanged;
 	}
 
+	private void OnDestroy()
+	{
+		Currency.OnCurrencyChanged -= OnCurrencyChanged;
+	}
+
 	public bool SetCost(GSStore.StoreItem lItem)
 	{
 		// Everything is hidden first, so a null item leaves the display blank.
@@ -110,7 +115,7 @@ public class UICostDisplay : MonoBehaviour
 		}
 		else
 		{
-			ShowHardCurrencySprite(true);
+			ShowSoftCurrencySprite(true);
 			m_CurrencyLabel.text = lValue.ToString();
 		}
 		if (m_Cost <= 0)
