@@ -50,6 +50,12 @@ public class UICurrencyDisplay : UIComponent
 		Currency.OnCurrencyChanged += Event_OnCurrencyChanged;
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		Currency.OnCurrencyChanged -= Event_OnCurrencyChanged;
+	}
+
 	private void OnEnable()
 	{
 		// Syncs to the wallet on enable. The guard makes this do nothing before player data
