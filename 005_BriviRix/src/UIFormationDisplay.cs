@@ -66,6 +66,14 @@ public class UIFormationDisplay : MonoBehaviour
         }
     }
 
+    protected virtual void OnDestroy()
+    {
+        if (m_ActiveUserFormation)
+        {
+            InventoryEvents.Instance.OnFormationChanged -= SetFormation;
+        }
+    }
+
 
 
     private void OnEnable()
@@ -155,8 +163,11 @@ public class UIFormationDisplay : MonoBehaviour
             float lNewPositionZ =
                 lPositionOffsetZ + DisplayedFormation.Positions[i].position.x * lScaleZ;
 
-            m_Markers[i].transform.localPosition =
-                new Vector3(lNewPositionX, lNewPositionZ, 0.0f);
+            if (m_Markers[i] != null)
+            {
+                m_Markers[i].transform.localPosition =
+                    new Vector3(lNewPositionX, lNewPositionZ, 0.0f);
+            }
 
             // Slots were only spawned for non-null markers, so their indices can fall behind the
             // marker indices; the count check keeps the lookup in range.
