@@ -37,8 +37,8 @@ public class UILineupDisplay : MonoBehaviour
 
         if (m_Players != null)
         {
-            // Slot i shows squad card i, so m_Players needs at least as many entries as the squad
-            // has cards.
+            // Slot i shows squad card i; squad cards beyond the number of entries in m_Players are
+            // not shown.
             List<PlayerDataPack.CardDataPack> lClubSquad = localPlayer.DataPack.CardDataPackList;
 
             for (int i = 0; i < lClubSquad.Count; i++)
@@ -48,7 +48,7 @@ public class UILineupDisplay : MonoBehaviour
                 m_OpponentDeck[i].Level = lClubSquad[i].Level;
             }
 
-            for (int i = 0; i < m_OpponentDeck.Count; i++)
+            for (int i = 0; i < m_OpponentDeck.Count && i < m_Players.Count; i++)
             {
                 // Null deck entries or null slots are logged and skipped rather than aborting the
                 // remaining slots.
