@@ -40,6 +40,7 @@ public class UILootDisplayConsumable : MonoBehaviour, ILootDisplay
 		// Assumes the loot item holds ConsumableData; any other type leaves itemData null and the
 		// next uses throw.
 		ConsumableData itemData = lItem.ItemData as ConsumableData;
+		m_Amount = lAmount;
 
 		m_SoftCurrencySprite.SetActive(false);
 		m_HardCurrencySprite.SetActive(false);
@@ -106,11 +107,12 @@ public class UILootDisplayConsumable : MonoBehaviour, ILootDisplay
 		if(m_DuplicateBar != null)
 		{
 			m_DuplicateBar.value = 0f;
-			// m_Amount is not set by either init, so GetAmount returns whatever it held before.
+			// m_Amount is set by each init, so GetAmount returns the amount last passed.
 			m_DuplicateLabel.text = string.Format("+ {0}", lAmount);
 		}
 
 		m_CurrencyType = lType;
+		m_Amount = lAmount;
 		m_ItemSprite.gameObject.SetActive(false);
 
 		// Types other than PREMIUM and SOFT keep the previous currency sprites and name.
