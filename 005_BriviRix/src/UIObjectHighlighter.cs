@@ -44,10 +44,14 @@ public class UIObjectHighlighter : SingletonMonoBehaviour<UIObjectHighlighter>
 	public void AddObject(GameObject lUIObject)
 	{
 		// Only one object waits for Show; a second AddObject before Show replaces it.
+		if (m_SwipeMenuDragScrollView != null)
+		{
+			m_SwipeMenuDragScrollView.enabled = true;
+		}
 		m_NextObject = lUIObject;
 		//Disable the scroll view - we don't want scrolling to happen on objects that are being highlighted
 		m_SwipeMenuDragScrollView = m_NextObject.GetComponentInChildren<UISwipeMenuDragScrollView>();
-		// The reference is kept until Hide re-enables it, and a later AddObject overwrites it.
+		// The reference is kept until Hide or a later AddObject re-enables it.
 		if (m_SwipeMenuDragScrollView != null)
 		{
 			m_SwipeMenuDragScrollView.enabled = false;
