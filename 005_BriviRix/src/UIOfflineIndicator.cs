@@ -16,6 +16,7 @@ public class UIOfflineIndicator : MonoBehaviour {
 	#region UNITY
 	private void Start() {
 		m_Indicator.SetActive( false );
+		enabled = false;
 		GameSparks.Core.GS.Instance.GameSparksAvailable += OnAvailabilityChanged;
 	}
 	private void OnDestroy() {
