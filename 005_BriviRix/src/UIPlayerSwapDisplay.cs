@@ -37,6 +37,12 @@ public class UIPlayerSwapDisplay : UISelectableCardDisplay
         Injury.OnInjuryHealed += Refresh;
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        Injury.OnInjuryHealed -= Refresh;
+    }
+
 
 
     public void Refresh()
