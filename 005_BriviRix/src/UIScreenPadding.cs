@@ -59,7 +59,7 @@ public class UIScreenPadding : MonoBehaviour {
                 lUI.leftAnchor.Set( 0f, 0f );
                 break;
             case eSide.Right:
-                lUI.rightAnchor.Set( 0f, 0f );
+                lUI.rightAnchor.Set( 1f, 0f );
                 break;
             }
         } else {
