@@ -35,6 +35,15 @@ public class UISpriteColorTint : UIComponent {
 		}
 	}
 
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		if ( m_IsSetup ) {
+			InventoryEvents.Instance.OnActiveClubChange -= Event_OnActiveClubChange;
+			LoadingTask_PrepareGame.OnStartTask -= Event_OnPrepareGameStartLoadingTask;
+			m_IsSetup = false;
+		}
+	}
+
 	void ChangeColor() {
 		ClubData lClub = BigDataController.Instance.PlayerData.ActiveClub;
 		JsonColor lColor = lClub.PrimaryUIColor;
