@@ -45,7 +45,7 @@ public class UIStarLevelDisplay : MonoBehaviour {
 						m_Label.text = lLevel.ToString();
 						break;
 					case eLabelMode.Percent:
-						m_Label.text = Mathf.CeilToInt( lPercent * 100 ).ToString();
+						m_Label.text = Mathf.RoundToInt( lPercent * 100 ).ToString();
 						break;
 				}
 			}
