@@ -54,7 +54,7 @@ public class WrappedInt
 			{
 				// Below the minimum, the value wraps down from the maximum. With min 0 and max 10,
 				// -3 becomes 7.
-				m_Value = m_MaxLimit - (m_MinLimit - value) % (m_MaxLimit - m_MinLimit);
+				m_Value = m_MinLimit + (m_MaxLimit - m_MinLimit - (m_MinLimit - value) % (m_MaxLimit - m_MinLimit)) % (m_MaxLimit - m_MinLimit);
 			}
 			else
 			{
