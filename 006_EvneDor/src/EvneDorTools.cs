@@ -97,6 +97,16 @@ namespace EvneDor {
 						continue;
 					}
 					
+					if(array[i] is double) {
+						if(typeof(TYPE) == typeof(float)) {
+							converted[i] = (TYPE)(object)(float)(double)array[i];
+							continue;
+						} else if(typeof(TYPE) == typeof(int)) {
+							converted[i] = (TYPE)(object)(int)(double)array[i];
+							continue;
+						}
+					}
+
 					try {
 						converted[i] = (TYPE)array[i];
 					} catch (InvalidCastException) {
