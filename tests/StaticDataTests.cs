@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using EvneDor;
 using EvneDor.Fenmevo.StaticData;
 using EvneDor.Fenmevo.StoreItems;
@@ -42,5 +44,31 @@ public class StaticDataTests : FuzzNetTestBase
 		Fetch(lCache);
 		Assert.True(m_Changed);
 		Assert.Equal("Gems", Assert.IsType<StoreFront>(lCache.GetDocumentSync()["Main"]).Items[0].Name);
+	}
+
+	/// <summary>A server that never answers: the fetch times out and the callback gets the error and the cached document.</summary>
+	[Fact]
+	public void AFetchThatTimesOutHandsBackTheCachedDocument()
+	{
+		m_Server.SetStaticData("Store", STORE, 10);
+		StoreDataCache lCache = new StoreDataCache();
+		Fetch(lCache);
+		TcpListener lSilent = new TcpListener(IPAddress.Loopback, 0);
+		lSilent.Start();
+		try
+		{
+			BasicFuzzNetter lFuzzNetter = new BasicFuzzNetter(new List<string> { m_Seed });
+			lFuzzNetter.endPointUrls = new List<string> { "127.0.0.1:" + ((IPEndPoint)lSilent.LocalEndpoint).Port };
+			lFuzzNetter.RequestTimeout = 1f;
+			m_Changed = null;
+			lCache.GetDocument((e, d, c) => { m_Error = e; m_Data = d; m_Changed = c; }, lFuzzNetter);
+			Assert.True(Wait(() => m_Changed != null));
+			Assert.Equal("Timed Out", Assert.IsType<FuzznetNetworkAccessError>(m_Error).message);
+			Assert.Equal("Coins", Assert.IsType<StoreFront>(m_Data["Main"]).Items[0].Name);
+		}
+		finally
+		{
+			lSilent.Stop();
+		}
 	}
 }

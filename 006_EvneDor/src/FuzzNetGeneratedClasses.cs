@@ -282,7 +282,6 @@ public class BasicFuzzNetter
 			FuzzNetWWWSpool.SendRequest (urlsToUse, "/api", GenerateRequestBytes (requestString.ToString ()), headers, (www, timedOut) => {
 				if (timedOut) {
 					HandleTimeout (www, requests, options);
-					return;
 				} else if (string.IsNullOrEmpty (www.error)) {
 					HandleResponses (www, requests, options);
 				} else {
@@ -365,6 +364,11 @@ public class BasicFuzzNetter
 			FuzzNetResponse result = (FuzzNetResponse)FuzzNetObjectCreator.CreateObject ((string)thedata ["$classname"]);
 			if (result == null) {
 				Debug.LogError ("[FuzzNet] Server Error: " + (string)thedata ["$classname"] + " is not a valid return type.");
+				requests [i].fuzznetError = new FuzzNetError ();
+				requests [i].fuzznetError.message = "Server Error: " + (string)thedata ["$classname"] + " is not a valid return type.";
+				requests [i].fuzznetResponse = null;
+				i++;
+				continue;
 			}
 			
 			result.Deserialise (thedata);
