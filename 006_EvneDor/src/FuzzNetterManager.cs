@@ -107,11 +107,12 @@ namespace EvneDor {
 
 		void OnDestroy() {
 			Debug.LogWarning(@"FuzzNetterManager is being destroyed, cleaning up associated FuzzNetters.");
-			if (m_FuzznetConnections != null && m_FuzznetConnections.GetFuzzNetterCount() > 0) {
+			if (m_Instance == this && m_FuzznetConnections != null && m_FuzznetConnections.GetFuzzNetterCount() > 0) {
 				for (int i = 0; i < m_FuzznetConnections.GetFuzzNetterCount(); i++) {
 					Debug.LogWarning(@"Destroying FuzzNetter: " + m_FuzznetConnections.GetFuzzNetter(i).Name);
-					// If initialization never finished, m_FuzzNetter is null and this throws.
-					m_FuzznetConnections.GetFuzzNetter(i).m_FuzzNetter.Destroy();
+					// If initialization never finished, m_FuzzNetter is null and is skipped.
+					if (m_FuzznetConnections.GetFuzzNetter(i).m_FuzzNetter != null)
+						m_FuzznetConnections.GetFuzzNetter(i).m_FuzzNetter.Destroy();
 				}
 			}
 		}
