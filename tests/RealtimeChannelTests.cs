@@ -9,8 +9,7 @@ using RealtimeChannel = EvneDor.RealtimeChannel.RealtimeChannel.RealtimeChannel;
 public class RealtimeChannelTests : FuzzNetTestBase
 {
 	/// <summary>
-	/// The channels are closed (with their manager) before the relay goes: a channel whose
-	/// connection the server ends keeps reading.
+	/// The channels are closed (with their manager) before the relay goes.
 	/// </summary>
 	public override void Dispose()
 	{

@@ -207,7 +207,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
                     // Encoding.ASCII decodes any byte above 127 as '?'.
                     m_IncomingString += Encoding.ASCII.GetString(m_ReadBuffer, 0, bytesRead);
 
-                    if (m_Closing == false)
+                    if (m_Closing == false && bytesRead > 0)
                     {
                         m_Stream.BeginRead(m_ReadBuffer, 0, BUFFER_SIZE, _ReceiveCallback, null);
                     }
@@ -307,7 +307,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
 
                             // Create internal client list and send to delegate, removing this client's own anonymous identifier
                             List<string> internalClientList = new List<string>();
-                            if (receivedClientList.ClientIdentifiers != null && m_OnOtherClientConnect != null)
+                            if (receivedClientList.ClientIdentifiers != null)
                             {
                                 for (int i = 0; i < receivedClientList.ClientIdentifiers.Length; i++)
                                 {
