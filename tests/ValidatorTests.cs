@@ -28,6 +28,14 @@ public class TestTeam : IValidatable
 	public override string ToString() { return "Team"; }
 }
 
+/// <summary>A base class whose rule sits on a private field.</summary>
+public class TestClub
+{
+	[SerializeField, StringMinLength(3)] private string m_Ground = "XY";
+}
+
+public class TestYouthClub : TestClub { }
+
 public class ValidatorTests
 {
 	public ValidatorTests() { Engine.Reset(); }
@@ -53,5 +61,11 @@ public class ValidatorTests
 		lResult = Validator.Validate(new TestTeam { m_Kits = new[] { new TestKit { m_Colour = "#00FF00" } }, m_Stars = 0, m_Chants = null });
 		Assert.Equal("Team: No stars." + System.Environment.NewLine, lResult.Log);
 		Assert.True(Validator.Validate(new TestTeam { m_Kits = new TestKit[0], m_Stars = 5 }).Valid);
+	}
+
+	[Fact]
+	public void ChecksTheRulesOfABaseClassesPrivateFields()
+	{
+		Assert.Equal("TestYouthClub.Ground: Requires minimum of 3 characters, has 2" + System.Environment.NewLine, Validator.Validate(new TestYouthClub()).Log);
 	}
 }

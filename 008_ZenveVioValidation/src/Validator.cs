@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -68,12 +69,14 @@ namespace ZenveVio.Validation
             using (lResultBuilder.PushObject(lInstance))
             {
                 // Get all members, including ones in parent classes.
-                var fields = lInstance.GetType()
-                    .GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy)
-                    .ToArray();
+                var fields = new List<FieldInfo>();
+                for (var type = lInstance.GetType(); type != null; type = type.BaseType)
+                {
+                    fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                }
     
-                // Private fields are included, but private fields declared in base classes are not
-                // returned by GetFields on the derived type, so rules on them are not checked.
+                // Private fields are included, also those declared in base classes, so rules on
+                // them are checked.
                 foreach (var field in fields)
                 {
                     using (lResultBuilder.PushField(field))
