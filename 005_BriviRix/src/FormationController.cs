@@ -24,13 +24,22 @@ public class FormationController : SingletonMonoBehaviour<FormationController>
     #endregion
     #region Public
     /// <summary>
-    /// Returns the first formation whose name contains lName as a substring, so a short name can
-    /// match a longer one. Returns null when nothing matches or the list is unset.
+    /// Returns the formation whose FormationId is lName, else the first formation whose name
+    /// contains lName as a substring, so a short name can match a longer one. Returns null when
+    /// nothing matches or the list is unset.
     /// </summary>
     public Formation GetFormation(string lName)
     {
         if(m_FormationList != null)
         {
+            for(int i = 0; i < m_FormationList.Count; i++)
+            {
+                if(m_FormationList[i].FormationId == lName)
+                {
+                    return m_FormationList[i];
+                }
+            }
+
             for(int i = 0; i < m_FormationList.Count; i++)
             {
                 if(m_FormationList[i].FormationName.Contains(lName))
