@@ -1091,7 +1091,7 @@ public class PlayerBot : PlayerBase
     public Puck GetClosestPuckAndTurn()
     {
         Puck lCloestPuck = UserTeam.GetClosestPlayerToBall(SingletonMonoBehaviour<MatchController>.Instance.MatchBall);
-        lCloestPuck.TurnToDirection(new Vector3(SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.x.FloatValue, 0.0f, SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.y.FloatValue), false);
+        lCloestPuck.TurnToDirection(new Vector3((SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.x - lCloestPuck.Position.x).FloatValue, 0.0f, (SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.y - lCloestPuck.Position.y).FloatValue), false);
         return lCloestPuck;
     }
 
@@ -1102,7 +1102,7 @@ public class PlayerBot : PlayerBase
     public Puck GetClosestPuckWithHighestStatAndTurn(FpValue lStatToCompare)
     {
         Puck lCloestPuck = UserTeam.GetClosestPlayerToBall(SingletonMonoBehaviour<MatchController>.Instance.MatchBall);
-        lCloestPuck.TurnToDirection(new Vector3(SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.x.FloatValue, 0.0f, SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.y.FloatValue), false);
+        lCloestPuck.TurnToDirection(new Vector3((SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.x - lCloestPuck.Position.x).FloatValue, 0.0f, (SingletonMonoBehaviour<MatchController>.Instance.MatchBall.Position.y - lCloestPuck.Position.y).FloatValue), false);
         return lCloestPuck;
     }
 
