@@ -97,6 +97,11 @@ public class UIPlayerGrid : UISelectableCardDisplay {
         m_ActiveFilterIndex = -1;
     }
 
+    protected override void OnDestroy() {
+        base.OnDestroy();
+        Injury.OnInjuryHealed -= Refresh;
+    }
+
     public override void DeselectCard(bool lDestroyDummyCardObject = true) {
         base.DeselectCard(lDestroyDummyCardObject);
     }
