@@ -21,6 +21,11 @@ public class UITeamStyleDisplay : UIComponent {
 		RecalculateStyle();
 	}
 
+	protected override void OnDestroy() {
+		base.OnDestroy();
+		InventoryEvents.Instance.OnTeamChanged -= RecalculateStyle;
+	}
+
 	#endregion
 
 	#region FUNCTIONS
