@@ -42,13 +42,19 @@ public class PaletteSampler : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // Subscribes to palette changes and never unsubscribes.
+        // Subscribes to palette changes until destroyed.
         SingletonMonoBehaviour<UI>.Instance.OnPaletteChanged += _SetPalette;
 
         m_Widget = GetComponent<UIWidget>();
 
         _SetPalette();
 	}
+
+    void OnDestroy() {
+        if (SingletonMonoBehaviour<UI>.Instance != null) {
+            SingletonMonoBehaviour<UI>.Instance.OnPaletteChanged -= _SetPalette;
+        }
+    }
 
     /// <summary>
     /// Passing false for lRefreshNow lets several settings be changed before a single refresh.
