@@ -47,6 +47,27 @@ public class CardPackTests
 	}
 
 	[Fact]
+	public void OpeningTheOneHeldFreePackKeepsTheNextPacksCountdown()
+	{
+		long lNext = 0;
+		MainSceneBoot.ToMainMenu(null, lPlayer =>
+		{
+			lNext = GSServer.Now + 3600000;
+			lPlayer.Docs["FreePackData"] = "{\"m_NextChestRewardTime\":" + lNext + ",\"m_FreeChestsAvailable\":1}";
+			lPlayer.DocTimestamps["FreePackData"] = GSServer.Now;
+		});
+		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
+		UIFreePackShield lTile = UI.Instance.GetScreen<MainMenu>().GetComponentInChildren<UIFreePackShield>(true);
+		Engine.RunFrames(60);
+
+		lTile.OnButtonPressed();
+		Assert.True(Engine.RunUntil(() => lOpening.IsScreenActive, 120));
+
+		Assert.Equal(0, BigDataController.Instance.FreePackData.FreeChestsAvailable);
+		Assert.Equal(lNext, BigDataController.Instance.FreePackData.NextChestRewardTime);
+	}
+
+	[Fact]
 	public void PackBoughtWithCoinsIsRefusedWhenTooFew()
 	{
 		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 160));

@@ -198,10 +198,13 @@ public class UIFreePackShield : UIAdvertShield, ILocalNotificationPublishable
                             HardCurrencyRewardValue = lHardCurrencyReward
                         };
                         lPackOpeningScreen.ShowWithPack(lPack, null, null);
-                        // The timer restarts from now on each open, which replaces any time
-                        // already built up toward the next pack.
+                        // The timer restarts from now only when the cap was held before opening,
+                        // since no countdown was running then; a running countdown is kept.
                         --FreeChestsAvailable;
-                        NextChestRewardTime = GSTime.Convert(SingletonMonoBehaviour<GameController>.Instance.UtcNow.AddMinutes(OPEN_PACK_TIME_MINUTES));
+                        if (FreeChestsAvailable == MAX_CHESTS - 1)
+                        {
+                            NextChestRewardTime = GSTime.Convert(SingletonMonoBehaviour<GameController>.Instance.UtcNow.AddMinutes(OPEN_PACK_TIME_MINUTES));
+                        }
                         m_State = FreeChestsAvailable > 0 ? State.BecomeAvailable : State.BecomeUnavailable;
                     }
                 });
