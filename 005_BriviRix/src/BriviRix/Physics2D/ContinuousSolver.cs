@@ -130,6 +130,7 @@ namespace BriviRix.Physics2D
                         lData.Normal = lFirstHit.collisionNormal;
                         lData.UnitNormal = lFirstHit.collisionNormal;
                         lData.Penetration = FpValue.zero;
+                        PhysicsManager.DiscreteCollisions.ResolveVelocity(lData);
 
                         // Displacement is recomputed from the current velocity, so any change to
                         // that velocity shapes the next sub-step.
@@ -182,6 +183,7 @@ namespace BriviRix.Physics2D
                 lData.Point = lResult.position;
                 lData.Normal = lData.UnitNormal = lResult.collisionNormal;
                 lData.Penetration = FpValue.zero;
+                PhysicsManager.DiscreteCollisions.ResolveVelocity(lData);
 
                 // After snapping to the contact point, the circle continues for the leftover share
                 // of the step; for a hit at time 0.25, it travels the remaining 0.75 of the
