@@ -72,6 +72,7 @@ namespace BriviRix.Physics2D
             set
             {
                 m_PointA = value;
+                m_Position = m_PointA + (m_PointB - m_PointA) * FpValue.half;
                 _Refresh();
             }
         }
@@ -85,6 +86,7 @@ namespace BriviRix.Physics2D
             set
             {
                 m_PointB = value;
+                m_Position = m_PointA + (m_PointB - m_PointA) * FpValue.half;
                 _Refresh();
             }
         }
