@@ -47,6 +47,27 @@ public class CardPackTests
 	}
 
 	[Fact]
+	public void OpeningTheOneHeldFreePackKeepsTheNextPacksCountdown()
+	{
+		long lNext = 0;
+		MainSceneBoot.ToMainMenu(null, lPlayer =>
+		{
+			lNext = GSServer.Now + 3600000;
+			lPlayer.Docs["FreePackData"] = "{\"m_NextChestRewardTime\":" + lNext + ",\"m_FreeChestsAvailable\":1}";
+			lPlayer.DocTimestamps["FreePackData"] = GSServer.Now;
+		});
+		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
+		UIFreePackShield lTile = UI.Instance.GetScreen<MainMenu>().GetComponentInChildren<UIFreePackShield>(true);
+		Engine.RunFrames(60);
+
+		lTile.OnButtonPressed();
+		Assert.True(Engine.RunUntil(() => lOpening.IsScreenActive, 120));
+
+		Assert.Equal(0, BigDataController.Instance.FreePackData.FreeChestsAvailable);
+		Assert.Equal(lNext, BigDataController.Instance.FreePackData.NextChestRewardTime);
+	}
+
+	[Fact]
 	public void PackBoughtWithCoinsIsRefusedWhenTooFew()
 	{
 		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 160));
@@ -69,5 +90,19 @@ public class CardPackTests
 		Assert.False(lOpening.IsScreenActive);
 		Assert.Equal(lLeft, Coins);
 		Assert.Equal(lLeft, GSServer.Player.Wallet.GetLong("Coin"));
+	}
+
+	/// <summary>A pack sold for coins shows its price beside the coin icon, not the cash one.</summary>
+	[Fact]
+	public void PackSoldForCoinsShowsItsPriceInCoins()
+	{
+		MainSceneBoot.ToMainMenu();
+		PackContentsPopup lPopup = UI.Instance.GetScreen<PackContentsPopup>();
+
+		lPopup.ShowForStoreItem(FenmevoGSStoreManager.Instance.FindItem("bronze_pack"));
+
+		object lCost = MainSceneBoot.Get(lPopup, "m_CostDisplay");
+		Assert.True(((GameObject)MainSceneBoot.Get(lCost, "m_SoftCurrencySprite")).activeSelf);
+		Assert.False(((GameObject)MainSceneBoot.Get(lCost, "m_HardCurrencySprite")).activeSelf);
 	}
 }
