@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames, Com.Google.Android.Gms): the types the tree's own SDK files
-// (005_BriviRix/src/GooglePlayGames, Com/Google) name but do not hold, and PlayGamesPlatform for the game's sign-in,
+// (src/GooglePlayGames, src/Com/Google) name but do not hold, and PlayGamesPlatform for the game's sign-in,
 // which hands out a server auth code for the local player.
 using System;
 
