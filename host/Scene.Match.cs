@@ -1,4 +1,4 @@
-// The match's part of the main scene (jobs 4, 5, 6, 17): the lobby's matchmaking group and version; the menu's camera
+// The match's part of the main scene: the lobby's matchmaking group and version; the menu's camera
 // behaviour (the one the front end uses); the NGUI camera, orthographic; the HUD's pre-match lineup beside its window
 // (it shows during the intro, while the window is hidden) and hidden until the intro shows it; the taunt controller and
 // its tweens beside the window too (it hooks the match's taunts when the first match begins), its panel under the

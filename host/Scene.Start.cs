@@ -1,4 +1,4 @@
-// The start's part of the main scene (jobs 1, 2, 3, 14, 15, 16): the music controller's tracks and ambience tracks,
+// The start's part of the main scene: the music controller's tracks and ambience tracks,
 // the sound collections the settings toggles' and the crowd's sound markers name, and the crowd's values (the clips
 // blank, of a length); the badge manager's UI root and badge graphic, with badge handlers on the main menu's tabs;
 // the FTUX object that ends the first run as the starter pack's screen closes; the local notifications' publishers.

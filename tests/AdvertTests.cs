@@ -25,7 +25,7 @@ public class AdvertTests
 }
 
 /// <summary>
-/// A rewarded advert (job 11) in the booted game (host/Scene.cs): the store's free coins tile, its advert offered
+/// A rewarded advert in the booted game (host/Scene.cs): the store's free coins tile, its advert offered
 /// by the server's sign-in config.
 /// </summary>
 public class RewardedAdvertTests

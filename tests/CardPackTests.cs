@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Card packs (job 8) in the booted game (host/Scene.cs): a ready pack in a match panel slot opened through the
+/// Card packs in the booted game (host/Scene.cs): a ready pack in a match panel slot opened through the
 /// server stand-in, a pack bought with coins from the store; the pack's coins are the server's, counted once.
 /// </summary>
 public class CardPackTests

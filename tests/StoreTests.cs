@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The store (job 10) in the booted game (host/Scene.cs): the goods of the server stand-in's list, a coin pack
+/// The store in the booted game (host/Scene.cs): the goods of the server stand-in's list, a coin pack
 /// bought with cash on the store panel, one the cash cannot pay refused, real-money items unpaid.
 /// </summary>
 public class StoreTests

@@ -3,7 +3,7 @@ using GameSparks.Core;
 using Xunit;
 
 /// <summary>
-/// The team (job 9) in the booted game (host/Scene.cs): a card upgraded from its info screen, charged on the server.
+/// The team in the booted game (host/Scene.cs): a card upgraded from its info screen, charged on the server.
 /// </summary>
 public class TeamTests
 {
