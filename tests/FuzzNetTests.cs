@@ -71,6 +71,20 @@ public abstract class FuzzNetTestBase : IDisposable
 	{
 		return Wait(() => lRequest.fuzznetResponse != null || lRequest.fuzznetError != null);
 	}
+
+	/// <summary>
+	/// A fuzznetter whose one end point is a listener on 127.0.0.1 that never answers, so its
+	/// requests time out after a second; the caller stops the listener.
+	/// </summary>
+	protected BasicFuzzNetter SilentFuzzNetter(out TcpListener lSilent)
+	{
+		lSilent = new TcpListener(IPAddress.Loopback, 0);
+		lSilent.Start();
+		BasicFuzzNetter lFuzzNetter = new BasicFuzzNetter(new List<string> { m_Seed });
+		lFuzzNetter.endPointUrls = new List<string> { "127.0.0.1:" + ((IPEndPoint)lSilent.LocalEndpoint).Port };
+		lFuzzNetter.RequestTimeout = 1f;
+		return lFuzzNetter;
+	}
 }
 
 public class FuzzNetTests : FuzzNetTestBase
@@ -124,13 +138,9 @@ public class FuzzNetTests : FuzzNetTestBase
 	{
 		// The manager brings the spool that sends every request.
 		_ = FuzzNetterManager.Instance;
-		TcpListener lSilent = new TcpListener(IPAddress.Loopback, 0);
-		lSilent.Start();
+		BasicFuzzNetter lFuzzNetter = SilentFuzzNetter(out TcpListener lSilent);
 		try
 		{
-			BasicFuzzNetter lFuzzNetter = new BasicFuzzNetter(new List<string> { m_Seed });
-			lFuzzNetter.endPointUrls = new List<string> { "127.0.0.1:" + ((IPEndPoint)lSilent.LocalEndpoint).Port };
-			lFuzzNetter.RequestTimeout = 1f;
 			GetServerList lList = new GetServerList();
 			lFuzzNetter.Send(lList, new BasicFuzzNetter.Options { networkErrorAsFuzzNetError = true });
 			Assert.True(Answered(lList));

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Sockets;
 using EvneDor;
 using EvneDor.Fenmevo.StaticData;
@@ -53,13 +52,9 @@ public class StaticDataTests : FuzzNetTestBase
 		m_Server.SetStaticData("Store", STORE, 10);
 		StoreDataCache lCache = new StoreDataCache();
 		Fetch(lCache);
-		TcpListener lSilent = new TcpListener(IPAddress.Loopback, 0);
-		lSilent.Start();
+		BasicFuzzNetter lFuzzNetter = SilentFuzzNetter(out TcpListener lSilent);
 		try
 		{
-			BasicFuzzNetter lFuzzNetter = new BasicFuzzNetter(new List<string> { m_Seed });
-			lFuzzNetter.endPointUrls = new List<string> { "127.0.0.1:" + ((IPEndPoint)lSilent.LocalEndpoint).Port };
-			lFuzzNetter.RequestTimeout = 1f;
 			m_Changed = null;
 			lCache.GetDocument((e, d, c) => { m_Error = e; m_Data = d; m_Changed = c; }, lFuzzNetter);
 			Assert.True(Wait(() => m_Changed != null));
