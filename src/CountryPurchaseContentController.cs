@@ -115,16 +115,16 @@ public class CountryPurchaseContentController : UIComponent
 			{
 				// Each day entry is a space-separated list of short code suffixes, and the
 				// featured items follow the order of that list.
-				string[] days = m_DailyOverride[m_Day].Split(' ');
+				string[] shortCodeSuffixes = m_DailyOverride[m_Day].Split(' ');
 
-				for (int i = 0; i < days.Length; i++)
+				for (int i = 0; i < shortCodeSuffixes.Length; i++)
 				{
 					for (int j = 0; j < sortedItems.Count; j++)
 					{
 						// Only the first item whose ShortCode ends with the suffix is moved. A
 						// suffix that matches nothing is skipped, and a repeated suffix takes the
 						// next matching item.
-						if (sortedItems[j].ShortCode.EndsWith(days[i]))
+						if (sortedItems[j].ShortCode.EndsWith(shortCodeSuffixes[i]))
 						{
 							priorityItems.Add(sortedItems[j]);
 							sortedItems.RemoveAt(j);
@@ -164,8 +164,8 @@ public class CountryPurchaseContentController : UIComponent
 		for (int i = 0; i < lSortedItems.Count; i++)
 		{
 			GSStore.StoreItem item = lSortedItems[i];
-			GameObject gameObject = NGUITools.AddChild(lGrid, m_UITeamPurchasedButtonPrefab);
-			UICountryButton button = gameObject.GetComponent<UICountryButton>();
+			GameObject buttonObject = NGUITools.AddChild(lGrid, m_UITeamPurchasedButtonPrefab);
+			UICountryButton button = buttonObject.GetComponent<UICountryButton>();
 
 			int itemCount = SingletonMonoBehaviour<GSInventoryManager>.Instance.CheckItem(item);
 			// Owned items get no press handler, so pressing them does nothing here.

@@ -41,13 +41,13 @@ public class DelayedLocalNotifications : MonoBehaviour, ILocalNotificationPublis
         {
             // This is an absolute fire time, not a duration. For example, with 3 days it fires at
             // the same clock time three days from now before adjustment.
-            DateTime lDuration = DateTime.Now.AddDays(lNotification.m_DaysToNotify);
+            DateTime lFireDate = DateTime.Now.AddDays(lNotification.m_DaysToNotify);
 
             var lData = new Notification(
                 lNotification.m_NotificationId,
                 LocalisationManager.Instance.GetLocalisation(lNotification.m_MessageSubject),
                 LocalisationManager.Instance.GetLocalisation(lNotification.m_MessageBody),
-                lDuration,
+                lFireDate,
                 Notification.DateAdjustmentType.AdjustForward,
                 Notification.NotificationProfiles.Default);
 

@@ -361,17 +361,17 @@ public class EndFlowScreen : UIScreen
 
 	private void SetupResultsLocalVsRemoteGame()
 	{
-		// Despite its name, this holds the coin reward shown in the coin counter; coins only count
+		// The coin reward shown in the coin counter; coins only count
 		// up on a local win under the reward cap.
-		int trophyReward = m_Results.SoftCurrencyReward;
+		int coinReward = m_Results.SoftCurrencyReward;
 
 		if (m_Results.IsLocalWin)
 		{
 			if (m_Results.CanAwardCurrency)
 			{
-				if (trophyReward > 0)
+				if (coinReward > 0)
 				{
-					m_CoinsCounterDisplay.Setup(0, trophyReward, m_CountingNumberStringFormatter);
+					m_CoinsCounterDisplay.Setup(0, coinReward, m_CountingNumberStringFormatter);
 
 					m_CoinsCounterDisplay.StartCount();
 				}
@@ -423,22 +423,22 @@ public class EndFlowScreen : UIScreen
 	{
 		// Callback runs right away unless a promotion popup takes over, which is handed the
 		// callback to run itself.
-		bool divisionChange = true;
+		bool runCallbackNow = true;
 		if (m_Results.WasDivisionChange)
 		{
 			LeagueConfig currentDivision = LeagueConfigUtility.GetCurrentLeague();
 			SingletonMonoBehaviour<BrivaRo.Metrics.FenmevoMetrics>.Instance.LogDivisionChange(m_Results.IsPromotion, currentDivision.Category, LeagueConfigUtility.GetCurrentLeagueIndex());
 			
-			divisionChange = !m_Results.IsPromotion; //Hide after promotion popup screen
+			runCallbackNow = !m_Results.IsPromotion; //Hide after promotion popup screen
 			if (m_Results.IsPromotion)
 			{
-				divisionChange = false;
+				runCallbackNow = false;
 				PromotionFullScreenPopup screen = SingletonMonoBehaviour<UI>.Instance.GetScreen<PromotionFullScreenPopup>();
 				screen.ShowMenu(lCallback);
 			}
 		}
 
-		if (divisionChange && lCallback != null)
+		if (runCallbackNow && lCallback != null)
 			lCallback();
 	}
 

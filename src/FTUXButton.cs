@@ -25,29 +25,29 @@ public class FTUXButton : FTUXEvent, IEventSystemHandler
     // A new delegate is made on each enable, so OnDisable must remove this exact instance.
     m_ButtonEventDelegate = new EventDelegate(CompleteFTUXEvent);
 
-    UIButton m_AttachedButton = gameObject.GetComponent<UIButton>();
-    if (m_AttachedButton != null)
+    UIButton lAttachedButton = gameObject.GetComponent<UIButton>();
+    if (lAttachedButton != null)
     {
-      if (m_AttachedButton.onClick == null)
+      if (lAttachedButton.onClick == null)
       {
-        m_AttachedButton.onClick = new List<EventDelegate>();
+        lAttachedButton.onClick = new List<EventDelegate>();
       }
       // Inserting at index 0 makes the step complete before the button's other onClick handlers
       // run, which may change the active step.
-      m_AttachedButton.onClick.Insert(0, m_ButtonEventDelegate);
+      lAttachedButton.onClick.Insert(0, m_ButtonEventDelegate);
     }
 
     // When this button is inactive the call returns its parent event name. The loop then retries
     // with that name, so the nearest active ancestor button is the one highlighted. It ends on an
     // empty string.
-    string m_NextEventName = SingletonMonoBehaviour<FTUXManager>.Instance.ActiveFTUXEventName;
+    string lNextEventName = SingletonMonoBehaviour<FTUXManager>.Instance.ActiveFTUXEventName;
     do
     {
       //prevent children showing if parent calls a complete
       //i.e. highlight button to press won't be overridden by another button as child is automatically set to active
-      m_NextEventName = OnFTUXStepUpdate(m_NextEventName, 0.5F);
+      lNextEventName = OnFTUXStepUpdate(lNextEventName, 0.5F);
 
-    } while (!string.IsNullOrEmpty(m_NextEventName));
+    } while (!string.IsNullOrEmpty(lNextEventName));
   }
 
   private void OnDisable()
@@ -55,11 +55,11 @@ public class FTUXButton : FTUXEvent, IEventSystemHandler
     CancelInvoke("ShowTutorialPointer");
     // This assumes onClick is non-null. OnEnable only guarantees that when a UIButton is attached,
     // as RequireComponent ensures.
-    UIButton m_AttachedButton = gameObject.GetComponent<UIButton>();
+    UIButton lAttachedButton = gameObject.GetComponent<UIButton>();
     //Probably shouldn't search everytime :(
-    if (m_AttachedButton.onClick.Contains(m_ButtonEventDelegate))
+    if (lAttachedButton.onClick.Contains(m_ButtonEventDelegate))
     {
-      m_AttachedButton.onClick.Remove(m_ButtonEventDelegate);
+      lAttachedButton.onClick.Remove(m_ButtonEventDelegate);
       m_ButtonEventDelegate = null;
     }
   }

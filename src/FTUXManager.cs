@@ -65,15 +65,15 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
       return;
     }
 
-    int m_LastUIDepth = 0;
+    int lMetricsCounter = 0;
 
     for (int i = 0; i < m_Sequences.Length; ++i)
     {
       if (m_Sequences[i] != null)
       {
-        // The depth is passed by ref, so each sequence continues from where the previous one left
-        // off. The array order sets the UI depth order.
-        m_Sequences[i].Init(ref m_LastUIDepth);
+        // The counter is passed by ref, so each sequence continues from where the previous one left
+        // off. The array order sets the metric order.
+        m_Sequences[i].Init(ref lMetricsCounter);
       }
       else
       {
@@ -113,9 +113,9 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
       // is in progress, m_CurrentSequence is left unchanged.
       if (m_Sequences[i] != null && m_Sequences[i].SequenceName == lSequenceName)
       {
-        FTUXSequence.eFTUXSequenceState m_SequenceState = m_Sequences[i].Setup(lStepName, m_MessagePrompt);
+        FTUXSequence.eFTUXSequenceState lSequenceState = m_Sequences[i].Setup(lStepName, m_MessagePrompt);
 
-        if (m_SequenceState == FTUXSequence.eFTUXSequenceState.InProgress)
+        if (lSequenceState == FTUXSequence.eFTUXSequenceState.InProgress)
         {
           m_CurrentSequence = m_Sequences[i];
         }
@@ -153,7 +153,7 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
   {
     if (m_CurrentSequence.GetFTUXSequenceState == FTUXSequence.eFTUXSequenceState.Finished)
     {
-      string m_LastSequence = m_CurrentSequence.SequenceName;
+      string lLastSequence = m_CurrentSequence.SequenceName;
       // Cleared before notifying, so a sequence fired by this completion can become current
       // without being overwritten.
       m_CurrentSequence = null;
@@ -163,7 +163,7 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
       {
         if (m_Sequences[i] != null)
         {
-          m_Sequences[i].OnFTUXSequenceCompleted(m_LastSequence);
+          m_Sequences[i].OnFTUXSequenceCompleted(lLastSequence);
         }
       }
     }
@@ -277,8 +277,8 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
       m_MessagePrompt.Hide();
     }
 
-    GameObject m_UIRoot = NGUITools.GetRoot(SingletonMonoBehaviour<UI>.Instance.gameObject);
-    ZenveVio.UnknowReceiverExtension.UnknownReceiver<FTUXEvent>(m_UIRoot, (lReciver) =>
+    GameObject lUIRoot = NGUITools.GetRoot(SingletonMonoBehaviour<UI>.Instance.gameObject);
+    ZenveVio.UnknowReceiverExtension.UnknownReceiver<FTUXEvent>(lUIRoot, (lReciver) =>
     {
       if (lReciver != null)
       {
@@ -292,17 +292,17 @@ public class FTUXManager : SingletonMonoBehaviour<FTUXManager>
 
   public HelpItem DEBUG_Info()
   {
-    string m_Info;
+    string lInfo;
     if (m_CurrentSequence == null)
     {
-      m_Info = "No Sequence";
+      lInfo = "No Sequence";
     }
     else
     {
-      m_Info = string.Format("Current Sequence : {0}\nCurrent Step : {1}\nCurrent Event : {2}", m_CurrentSequence.SequenceName, m_CurrentSequence.CurrentFTUXStepName, m_CurrentSequence.CurrentFTUXEventName);
+      lInfo = string.Format("Current Sequence : {0}\nCurrent Step : {1}\nCurrent Event : {2}", m_CurrentSequence.SequenceName, m_CurrentSequence.CurrentFTUXStepName, m_CurrentSequence.CurrentFTUXEventName);
     }
 
-    return new HelpItem(HelpType.Info, m_Info, HelpPosition.Top);
+    return new HelpItem(HelpType.Info, lInfo, HelpPosition.Top);
   }
 
   public void DEBUG_ForceCurrentStep(FTUXStep lStep)

@@ -199,8 +199,8 @@ public class FacebookLoginManager : MonoBehaviour
 
             // PreviousFacebookUserId is written on disconnect; a different account logging in
             // afterwards is treated as a conflict the listener must resolve.
-            var previousToken = PlayerPrefs.GetString("PreviousFacebookUserId", "none");
-            if (previousToken == "none" || previousToken == AccessToken.CurrentAccessToken.UserId)
+            var previousUserId = PlayerPrefs.GetString("PreviousFacebookUserId", "none");
+            if (previousUserId == "none" || previousUserId == AccessToken.CurrentAccessToken.UserId)
             {
                 LoginToFacebookWithAuthToken(AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString);
             }

@@ -69,11 +69,11 @@ public class FenmevoAdsManager : SingletonMonoBehaviour<FenmevoAdsManager>
 	{
 		if (m_Adverts.ContainsKey(lID) && m_AdvertTimer.ContainsKey(lID))
 		{
-			DateTime d = m_AdvertTimer[lID];
+			DateTime lLastViewTime = m_AdvertTimer[lID];
 			// Example: last view at 10:00 with 30 refresh minutes gives 10:30, so at 10:20 this
 			// returns ten minutes.
-			DateTime d2 = d.AddMinutes(m_Adverts[lID]);
-			return d2 - SingletonMonoBehaviour<GameController>.Instance.UtcNow;
+			DateTime lAvailableTime = lLastViewTime.AddMinutes(m_Adverts[lID]);
+			return lAvailableTime - SingletonMonoBehaviour<GameController>.Instance.UtcNow;
 		}
 		return TimeSpan.MaxValue;
 	}
@@ -86,17 +86,17 @@ public class FenmevoAdsManager : SingletonMonoBehaviour<FenmevoAdsManager>
 	{
 		m_AdModules = new List<BaseAdModule>();
 		m_AdvertTimer = new Dictionary<string, DateTime>();
-		BaseAdModule[] array = UnityEngine.Object.FindObjectsOfType<BaseAdModule>();
-		for (int i = 0; i < array.Length; i++)
+		BaseAdModule[] lFoundModules = UnityEngine.Object.FindObjectsOfType<BaseAdModule>();
+		for (int i = 0; i < lFoundModules.Length; i++)
 		{
-			if (array[i].IsPlatformValid())
+			if (lFoundModules[i].IsPlatformValid())
 			{
-				array[i].Initialise();
-				m_AdModules.Add(array[i]);
+				lFoundModules[i].Initialise();
+				m_AdModules.Add(lFoundModules[i]);
 			}
 			else
 			{
-				UnityEngine.Object.Destroy(array[i]);
+				UnityEngine.Object.Destroy(lFoundModules[i]);
 			}
 		}
 		LoadingTask_Connection.OnGameConfig += OnGameConfig;
@@ -113,11 +113,11 @@ public class FenmevoAdsManager : SingletonMonoBehaviour<FenmevoAdsManager>
 			Dictionary<string, Dictionary<string, object>> advertData = lGameConfig.AdvertData;
 			foreach (string key in advertData.Keys)
 			{
-				Dictionary<string, object> dictionary = advertData[key];
-				int value = Convert.ToInt32(dictionary["RefreshMinutes"]);
+				Dictionary<string, object> lAdvertEntry = advertData[key];
+				int lRefreshMinutes = Convert.ToInt32(lAdvertEntry["RefreshMinutes"]);
 				// Add throws on a duplicate key, so each config key must appear once; every entry
 				// must hold RefreshMinutes.
-				m_Adverts.Add(key, value);
+				m_Adverts.Add(key, lRefreshMinutes);
 				m_AdvertTimer.Add(key, default(DateTime));
 			}
 		}
@@ -194,24 +194,24 @@ public class FenmevoAdsManager : SingletonMonoBehaviour<FenmevoAdsManager>
 	{
 		if (lResponse.ContainsKey("Advert") && m_Adverts != null)
 		{
-			GameSparks.Core.GSData gSData = lResponse.GetGSData("Advert");
-			if (gSData != null)
+			GameSparks.Core.GSData lAdvertTimes = lResponse.GetGSData("Advert");
+			if (lAdvertTimes != null)
 			{
 				foreach (KeyValuePair<string, int> advert in m_Adverts)
 				{
-					GameSparks.Core.GSData gSData2 = gSData.GetGSData(advert.Key);
-					if (gSData2 != null)
+					GameSparks.Core.GSData lAdvertEntry = lAdvertTimes.GetGSData(advert.Key);
+					if (lAdvertEntry != null)
 					{
 						// Reading Value assumes every advert entry the server sends holds
 						// AdvertTimer; a missing one would throw.
-						long value = gSData2.GetLong("AdvertTimer").Value;
+						long lLastViewMilliseconds = lAdvertEntry.GetLong("AdvertTimer").Value;
 						if (m_AdvertTimer.ContainsKey(advert.Key))
 						{
-							m_AdvertTimer[advert.Key] = GSTime.Convert(value);
+							m_AdvertTimer[advert.Key] = GSTime.Convert(lLastViewMilliseconds);
 						}
 						else
 						{
-							m_AdvertTimer.Add(advert.Key, GSTime.Convert(value));
+							m_AdvertTimer.Add(advert.Key, GSTime.Convert(lLastViewMilliseconds));
 						}
 					}
 				}
@@ -242,14 +242,14 @@ public class FenmevoAdsManager : SingletonMonoBehaviour<FenmevoAdsManager>
 					// The wallet is updated from the server reply before the callback so the
 					// caller sees the new balances.
 					SingletonMonoBehaviour<BigDataController>.Instance.PlayerWallet.UpdateCurrency(lResponse.ScriptData);
-					int? @int = lResponse.ScriptData.GetInt("FreePackId");
+					int? lFreePackId = lResponse.ScriptData.GetInt("FreePackId");
 					// A missing reward field counts as zero, meaning no pack or no currency of
 					// that kind.
-					int lPackId = @int.HasValue ? @int.Value : 0;
-					int? int2 = lResponse.ScriptData.GetInt("CurrencyRewardSoft");
-					int lSoftCurrency = int2.HasValue ? int2.Value : 0;
-					int? int3 = lResponse.ScriptData.GetInt("CurrencyRewardHard");
-					int lHardCurrency = int3.HasValue ? int3.Value : 0;
+					int lPackId = lFreePackId.HasValue ? lFreePackId.Value : 0;
+					int? lSoftReward = lResponse.ScriptData.GetInt("CurrencyRewardSoft");
+					int lSoftCurrency = lSoftReward.HasValue ? lSoftReward.Value : 0;
+					int? lHardReward = lResponse.ScriptData.GetInt("CurrencyRewardHard");
+					int lHardCurrency = lHardReward.HasValue ? lHardReward.Value : 0;
 					Log("Server return Successful");
 					if (m_Callback != null)
 					{

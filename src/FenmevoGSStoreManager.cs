@@ -77,11 +77,11 @@ public class FenmevoGSStoreManager : GSStoreManager<FenmevoGSStoreManager>
         //if we have a label and a valid shortcode
         if(lLabel != null && !string.IsNullOrEmpty(lShortCode)) 
         {
-            var lCost = FindItem(lShortCode);
-            if(lCost != null && !lCost.IsIAP) 
+            var lItem = FindItem(lShortCode);
+            if(lItem != null && !lItem.IsIAP) 
             {
-                lLabel.text = lCost.Cost.ToString();
-                return lCost;
+                lLabel.text = lItem.Cost.ToString();
+                return lItem;
             }
         }
         return null;

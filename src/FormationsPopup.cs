@@ -61,8 +61,8 @@ public class FormationsPopup : UIPopup
 				// A formation missing from the store gets no preview and no dictionary entry.
 				continue;
 			}
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_PitchPrefab, m_PitchScroller.transform, false);
-			gameObject.name = m_Formations[i].name;
+			GameObject lPreviewObject = UnityEngine.Object.Instantiate(m_PitchPrefab, m_PitchScroller.transform, false);
+			lPreviewObject.name = m_Formations[i].name;
 			string activeFormationId = FormationController.Instance.GetActiveFormationId();
 			FormationPreview.eFormationAvailability lAvailability = FormationPreview.eFormationAvailability.NOT_PURCHASED;
 			if (activeFormationId.Equals(storeItem.ShortCode))
@@ -73,11 +73,11 @@ public class FormationsPopup : UIPopup
 			{
 				lAvailability = FormationPreview.eFormationAvailability.PURCHASED;
 			}
-			FormationPreview component = gameObject.GetComponent<FormationPreview>();
-			component.Init(m_Formations[i], storeItem, i, m_Formations.Length, lAvailability);
-			component.onPurchaseAttempt += Event_PurchaseFormation;
+			FormationPreview lPreview = lPreviewObject.GetComponent<FormationPreview>();
+			lPreview.Init(m_Formations[i], storeItem, i, m_Formations.Length, lAvailability);
+			lPreview.onPurchaseAttempt += Event_PurchaseFormation;
 			// Keyed by store short code; a duplicate code would make Add throw.
-			m_FormationPreviews.Add(storeItem.ShortCode, component);
+			m_FormationPreviews.Add(storeItem.ShortCode, lPreview);
 		}
 		m_PitchScroller.repositionNow = true;
 		m_PitchScroller.Reposition();
@@ -89,15 +89,15 @@ public class FormationsPopup : UIPopup
 
 	private void OnVisibleFormationChanged(GameObject lVisibleObject)
 	{
-		FormationPreview component = lVisibleObject.GetComponent<FormationPreview>();
-		m_VisibleFormation = component;
+		FormationPreview lPreview = lVisibleObject.GetComponent<FormationPreview>();
+		m_VisibleFormation = lPreview;
 		// The apply button shows only for a formation that is not active and is free or owned.
-		bool flag = !FormationController.Instance.GetActiveFormationId().Equals(component.StoreItem.ShortCode);
-		if (flag)
+		bool lShowApply = !FormationController.Instance.GetActiveFormationId().Equals(lPreview.StoreItem.ShortCode);
+		if (lShowApply)
 		{
-			flag = component.StoreItem.Cost <= 0 || FormationController.Instance.CheckFormationOwned(component.StoreItem.ShortCode);
+			lShowApply = lPreview.StoreItem.Cost <= 0 || FormationController.Instance.CheckFormationOwned(lPreview.StoreItem.ShortCode);
 		}
-		m_ApplyButton.SetActive(flag);
+		m_ApplyButton.SetActive(lShowApply);
 	}
 
 	public void ButtonEvent_ApplyFormation()
