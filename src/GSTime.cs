@@ -154,9 +154,9 @@ public class GSTime : MonoBehaviour
         m_SyncInterval = lSeconds;
     }
 
-    public void SetSyncChannel(GSRealtimeChannel m_Channel)
+    public void SetSyncChannel(GSRealtimeChannel lChannel)
     {
-        m_TimeChannel = m_Channel;
+        m_TimeChannel = lChannel;
     }
 
     /// <summary>

@@ -49,8 +49,8 @@ public class GameController : SingletonMonoBehaviour<GameController>
 	public BrivaRo.GameSparks.SocialModules.FacebookSocialModule Facebook {
 		get {
 			if (m_FacebookManager == null) {
-				GameSparksManager mGameSparks = GameObject.FindObjectOfType<GameSparksManager> ();
-				m_FacebookManager = mGameSparks.GetSocialModule<BrivaRo.GameSparks.SocialModules.FacebookSocialModule> ();
+				GameSparksManager lGameSparks = GameObject.FindObjectOfType<GameSparksManager> ();
+				m_FacebookManager = lGameSparks.GetSocialModule<BrivaRo.GameSparks.SocialModules.FacebookSocialModule> ();
 			}
 			return m_FacebookManager;
 		}

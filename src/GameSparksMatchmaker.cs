@@ -25,9 +25,9 @@ public class GameSparksMatchmaker : IMatchmaker
 	/// </summary>
 	public GameSparksMatchmaker()
 	{
-		GameSparksManager m_GameSparksManager = GameObject.FindObjectOfType<GameSparksManager>();
-		m_GameSparksTime = m_GameSparksManager.GetModule<GSTime>();
-		m_GameSparksMatchmaking = m_GameSparksManager.GetModule<GSMatchmaking>();
+		GameSparksManager lGameSparksManager = GameObject.FindObjectOfType<GameSparksManager>();
+		m_GameSparksTime = lGameSparksManager.GetModule<GSTime>();
+		m_GameSparksMatchmaking = lGameSparksManager.GetModule<GSMatchmaking>();
 	}
 
     public void FindMatch(string lMatchType, Matchmaking.FindMatchDelegate lCallback)

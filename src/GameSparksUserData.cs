@@ -101,11 +101,11 @@ public static class GameSparksUserData
 
 
 					string playerPref = UnityEngine.PlayerPrefs.GetString(PLAYER_PREFS_CACHE_EXISTING_DELTA+m_DataType.ToString(), "False");
-					bool createDataIfNotExists = playerPref == "False" ? false : true;
+					bool dataExists = playerPref == "False" ? false : true;
 
 					request.SetEventAttribute("Delta", deltaString);
 					request.SetEventAttribute("DataType", m_DataType.ToString());
-					request.SetEventAttribute("CreateIfNotExists", createDataIfNotExists ? "False" : "True");
+					request.SetEventAttribute("CreateIfNotExists", dataExists ? "False" : "True");
 				}
 				else
 				{
@@ -147,10 +147,10 @@ public static class GameSparksUserData
 
 
 							//We only know that they have no data if the script data exists and its false. If the scriptdata is null, then theyre not new
-							bool? didCreateData = response.ScriptData.GetBoolean("Exists");
-							if(didCreateData.HasValue)
+							bool? dataExists = response.ScriptData.GetBoolean("Exists");
+							if(dataExists.HasValue)
 							{
-								UnityEngine.PlayerPrefs.SetString(PLAYER_PREFS_CACHE_EXISTING_DELTA+m_DataType.ToString(), didCreateData.HasValue ? (didCreateData.Value ? "True" : "False") : "False");
+								UnityEngine.PlayerPrefs.SetString(PLAYER_PREFS_CACHE_EXISTING_DELTA+m_DataType.ToString(), dataExists.HasValue ? (dataExists.Value ? "True" : "False") : "False");
 								UnityEngine.PlayerPrefs.Save();
 							}
 

@@ -23,7 +23,7 @@ public class IdentifiablePlayerScreen : MonoBehaviour
 	private ICollection<Puck> m_TeamA;
 	private ICollection<Puck> m_TeamB;
 	private bool m_InfoToggle;
-	private int lToggleIndex;
+	private int m_ToggleIndex;
 	public void Initialise()
 	{
 	}

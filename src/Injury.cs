@@ -77,14 +77,14 @@ public class Injury
 		ItemDataStore<InjuryData> itemDataStore = BigDataController.RetrieveDataStore<InjuryData>(ItemDatabaseDefines.INJURIES_DATA_STORE_NAME);
 		// Picks a random injury among the ones matching the card tier; with none, the injury is
 		// left with ID 0 and no data.
-		InjuryData[] array = itemDataStore.Where((KeyValuePair<int, InjuryData> i) => i.Value != null).Where((KeyValuePair<int, InjuryData> i) => i.Value.Tier == lTier).Select((KeyValuePair<int, InjuryData> i) => i.Value)
+		InjuryData[] matchingInjuries = itemDataStore.Where((KeyValuePair<int, InjuryData> i) => i.Value != null).Where((KeyValuePair<int, InjuryData> i) => i.Value.Tier == lTier).Select((KeyValuePair<int, InjuryData> i) => i.Value)
 			.ToArray();
-		if (array == null || array.Length == 0)
+		if (matchingInjuries == null || matchingInjuries.Length == 0)
 		{
 			Debug.LogError("[Injury] Cannot find any injurys that match the required card tier.");
 			return;
 		}
-		m_InjuryDataID = array[UnityEngine.Random.Range(0, array.Length)].ID;
+		m_InjuryDataID = matchingInjuries[UnityEngine.Random.Range(0, matchingInjuries.Length)].ID;
 		if (itemDataStore.Exists(m_InjuryDataID))
 		{
 			m_InjuryData = itemDataStore.Retrieve(m_InjuryDataID);

@@ -68,16 +68,16 @@ public class InjuryReportPopup : UIPopup
 
 	public void DirectToCardInfoScreen()
 	{
-		MainMenu screen = UI.Instance.GetScreen<MainMenu>();
-		SwipePanelTeam componentInChildren = screen.GetComponentInChildren<SwipePanelTeam>(true);
+		MainMenu lMainMenu = UI.Instance.GetScreen<MainMenu>();
+		SwipePanelTeam lTeamPanel = lMainMenu.GetComponentInChildren<SwipePanelTeam>(true);
 		if (m_FirstPlayerCard != null)
 		{
-			for (int i = 0; i < componentInChildren.TeamDisplay.PlayerDisplays.Length; i++)
+			for (int i = 0; i < lTeamPanel.TeamDisplay.PlayerDisplays.Length; i++)
 			{
 				// Matches by card ID to find that player's display in the team panel.
-				if (componentInChildren.TeamDisplay.PlayerDisplays[i].GetCard.ID == m_FirstPlayerCard.ID)
+				if (lTeamPanel.TeamDisplay.PlayerDisplays[i].GetCard.ID == m_FirstPlayerCard.ID)
 				{
-					UI.Instance.GetScreen<CardInfoScreen>().ShowMenu(componentInChildren.TeamDisplay.PlayerDisplays[i]);
+					UI.Instance.GetScreen<CardInfoScreen>().ShowMenu(lTeamPanel.TeamDisplay.PlayerDisplays[i]);
 					break;
 				}
 			}

@@ -74,9 +74,9 @@ public class ItemDatabase : IEnumerable<KeyValuePair<string, IDataStore> >
         // null.
         lNamesList = new List<string>();
 
-        foreach(KeyValuePair<string, IDataStore> namesList in m_DataStores)
+        foreach(KeyValuePair<string, IDataStore> dataStoreObj in m_DataStores)
         {
-            lNamesList.Add(namesList.Key);
+            lNamesList.Add(dataStoreObj.Key);
         }
     }
 

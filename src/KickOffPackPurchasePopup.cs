@@ -33,14 +33,14 @@ public class KickOffPackPurchasePopup : BasePurchasePopup
 		m_StoreItem = FenmevoGSStoreManager.Instance.FindItem(m_ItemShortCode);
 		if (m_BannerPrefab != null)
 		{
-			GameObject gameObject = m_BannerPrefab.Init();
-			if (gameObject != null)
+			GameObject lBanner = m_BannerPrefab.Init();
+			if (lBanner != null)
 			{
-				UIButton componentInChildren = gameObject.GetComponentInChildren<UIButton>(true);
-				if (componentInChildren != null)
+				UIButton lBannerButton = lBanner.GetComponentInChildren<UIButton>(true);
+				if (lBannerButton != null)
 				{
 					// The banner's own button is hidden, leaving purchase to this popup.
-					componentInChildren.gameObject.SetActive(false);
+					lBannerButton.gameObject.SetActive(false);
 				}
 			}
 		}

@@ -304,15 +304,15 @@ public class LeagueProgressDisplay : MonoBehaviour
 
 		// Reciprocal of the whole span; e.g. ranges of 100 and 200 give 1/300, so the relegation
 		// bar fills a third. Equal thresholds give a zero span and an infinite result.
-		float totalRange = 1.0f / (leagueWinningRange + leagueRelegationRange);
+		float inverseTotalRange = 1.0f / (leagueWinningRange + leagueRelegationRange);
 
 		if(m_LeagueRelegationBar != null)
 		{
-			m_LeagueRelegationBar.fillAmount = leagueRelegationRange * totalRange;
+			m_LeagueRelegationBar.fillAmount = leagueRelegationRange * inverseTotalRange;
 		}
 
 		// This should result in the correct progress
-		float leadProgress = (lVisibleTrophyCount - lCurrentLeague.PromotionTrophies + leagueRelegationRange) * totalRange;
+		float leadProgress = (lVisibleTrophyCount - lCurrentLeague.PromotionTrophies + leagueRelegationRange) * inverseTotalRange;
 
 		UpdateValues(lVisibleTrophyCount, leadProgress);
 	}

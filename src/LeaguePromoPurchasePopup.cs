@@ -37,13 +37,13 @@ public class LeaguePromoPurchasePopup : BasePurchasePopup
 		m_StoreItem = FenmevoGSStoreManager.Instance.FindItem(lItemShortCode);
 		if (m_BannerPrefab != null)
 		{
-			GameObject gameObject = m_BannerPrefab.Init();
-			if (gameObject != null)
+			GameObject lBanner = m_BannerPrefab.Init();
+			if (lBanner != null)
 			{
-				UIButton componentInChildren = gameObject.GetComponentInChildren<UIButton>(true);
-				if (componentInChildren != null)
+				UIButton lBannerButton = lBanner.GetComponentInChildren<UIButton>(true);
+				if (lBannerButton != null)
 				{
-					componentInChildren.gameObject.SetActive(false);
+					lBannerButton.gameObject.SetActive(false);
 				}
 			}
 		}

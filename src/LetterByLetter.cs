@@ -166,23 +166,23 @@ public class LetterByLetter : MonoBehaviour
             nextLetter.name = "Letter_" + nextLabel.text;
             // Work out the width of our letter, which will determine its position value.
             nextLetter.ResetAndUpdateAnchors();
-            float letterWidth = nextLetter.width * 0.5f;
-            position.x += letterWidth;
+            float halfLetterWidth = nextLetter.width * 0.5f;
+            position.x += halfLetterWidth;
             nextLetter.transform.localPosition = position;
-            position.x += letterWidth;
+            position.x += halfLetterWidth;
 
             m_ActiveLabels.Add(nextLetter);
         }
 
         // Half the total width; shifting every letter by it centres the line on this transform.
         // With the example above, the centres move to -10 and 5.
-        float totalWidth = position.x * 0.5f;
+        float halfTotalWidth = position.x * 0.5f;
 
         for(int i = 0; i < m_ActiveLabels.Count; i++)
         {
             // Correct positions to even around center.
             position = m_ActiveLabels[i].transform.localPosition;
-            position.x -= totalWidth;
+            position.x -= halfTotalWidth;
             m_ActiveLabels[i].transform.localPosition = position;
 
             m_ActiveLabels[i].gameObject.SetActive(true);

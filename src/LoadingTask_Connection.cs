@@ -255,16 +255,16 @@ public class LoadingTask_Connection : LoadingTask
 	{
 		// Only the "updateandroid" link is read; if it is empty the update screen is not shown and
 		// the task just waits.
-		string text = null;
-		text = lResponse.ScriptData.GetString("updateandroid");
-		if (!string.IsNullOrEmpty(text))
+		string lUpdateURL = null;
+		lUpdateURL = lResponse.ScriptData.GetString("updateandroid");
+		if (!string.IsNullOrEmpty(lUpdateURL))
 		{
 			m_State = eTaskState.Update;
 			UpdateRequired screen = SingletonMonoBehaviour<UI>.Instance.GetScreen<UpdateRequired>();
 			if (screen != null)
 			{
 				m_Message.HideMenu();
-				screen.ShowMenu(text);
+				screen.ShowMenu(lUpdateURL);
 			}
 		}
 	}
@@ -300,15 +300,15 @@ public class LoadingTask_Connection : LoadingTask
 	private void CheckAppUpdated()
 	{
 		// The stored version only ever moves forward; a missing setting counts as 1.0.0.
-		string data = BuildConfig.GetData("AppVersion");
+		string lAppVersion = BuildConfig.GetData("AppVersion");
 		string lInUserSettings = string.Empty;
 		if (!SingletonMonoBehaviour<User>.Instance.GetSetting("AppVersion", out lInUserSettings))
 		{
 			lInUserSettings = "1.0.0";
 		}
-		if (BigDataUtils.GetVersionNumber(data) > BigDataUtils.GetVersionNumber(lInUserSettings))
+		if (BigDataUtils.GetVersionNumber(lAppVersion) > BigDataUtils.GetVersionNumber(lInUserSettings))
 		{
-			SingletonMonoBehaviour<User>.Instance.SetSetting("AppVersion", data);
+			SingletonMonoBehaviour<User>.Instance.SetSetting("AppVersion", lAppVersion);
 		}
 	}
 }

@@ -97,8 +97,8 @@ public class MatchmakingTileController: ISuspendable {
         SetLocalProfilePicture(lLocalPlayerProfilePicture);
     }
 
-    private void Event_OnOpponentProfilePictureChanged(Texture lLocalPlayerProfilePicture) {
-        SetOpponentProfilePicture(lLocalPlayerProfilePicture);
+    private void Event_OnOpponentProfilePictureChanged(Texture lOpponentProfilePicture) {
+        SetOpponentProfilePicture(lOpponentProfilePicture);
     }
 
     #endregion Callbacks

@@ -30,10 +30,10 @@ public class MiniShopPopup : UIPopup
 		{
 			m_CardGroups[i].Init(FenmevoGSStoreManager.Instance);
 		}
-		UIComponent[] componentsInChildren = GetComponentsInChildren<UIComponent>(true);
-		foreach (UIComponent obj in componentsInChildren)
+		UIComponent[] lComponents = GetComponentsInChildren<UIComponent>(true);
+		foreach (UIComponent lComponent in lComponents)
 		{
-			obj.Setup(lSwipePanelBase);
+			lComponent.Setup(lSwipePanelBase);
 		}
 		// Awake is called by hand, after the children are set up.
 		base.Awake();

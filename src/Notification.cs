@@ -95,13 +95,13 @@ public class Notification
             return lDate;
         }
 
-        int lAcceptableBevelStart = LocalNotificationManager.Instance.AcceptableStartHour;
-        int lAcceptableBevelEnd = LocalNotificationManager.Instance.AcceptableEndHour;
+        int lAcceptableStartHour = LocalNotificationManager.Instance.AcceptableStartHour;
+        int lAcceptableEndHour = LocalNotificationManager.Instance.AcceptableEndHour;
         DateTime lNewDate = lDate;
         // With the default end hour of 24 the upper checks can never be true, because Hour is at
         // most 23, so only the start hour applies.
-        if (lNewDate.Hour < lAcceptableBevelStart || lNewDate.Hour > lAcceptableBevelEnd
-            || (lNewDate.Hour == lAcceptableBevelEnd && lNewDate.Minute > 0))
+        if (lNewDate.Hour < lAcceptableStartHour || lNewDate.Hour > lAcceptableEndHour
+            || (lNewDate.Hour == lAcceptableEndHour && lNewDate.Minute > 0))
         {
             int lHoursAdjustment = 0;
             int lMinutesAdjustment = 0;
@@ -110,7 +110,7 @@ public class Notification
                 // Example with start 9 and end 22: 23:30 gives (9-23+24)%24=10 hours and 30
                 // minutes. One hour is dropped for the partial hour, so 23:30 plus 9h30m lands on
                 // 09:00.
-                lHoursAdjustment = (lAcceptableBevelStart - lNewDate.Hour + 24) % 24;
+                lHoursAdjustment = (lAcceptableStartHour - lNewDate.Hour + 24) % 24;
                 lMinutesAdjustment = (60 - lNewDate.Minute) % 60;
                 if (lMinutesAdjustment > 0)
                 {
@@ -120,7 +120,7 @@ public class Notification
             else
             {
                 // Example with end 22: 23:30 goes back 1 hour and 30 minutes, landing on 22:00.
-                lHoursAdjustment = ((lNewDate.Hour - lAcceptableBevelEnd + 24) % 24) * -1;
+                lHoursAdjustment = ((lNewDate.Hour - lAcceptableEndHour + 24) % 24) * -1;
                 if (lNewDate.Minute > 0)
                 {
                     lMinutesAdjustment = lNewDate.Minute * -1;

@@ -636,11 +636,11 @@ public sealed class PlayerData
 
       for (var i = 0; i < accountsCount; i++)
       {
-        var theBooleanElement = accounts[i];
+        var account = accounts[i];
 
-        var foundCard = currentUsersDeck.RetrieveByID(theBooleanElement.cardID, theBooleanElement.cardTier, theBooleanElement.isPremium);
+        var foundCard = currentUsersDeck.RetrieveByID(account.cardID, account.cardTier, account.isPremium);
         // Dummy ids are allowed even though the deck does not hold them.
-        if (foundCard == null && !Card.IsDummyID(theBooleanElement.cardID))
+        if (foundCard == null && !Card.IsDummyID(account.cardID))
         {
           return false;
         }

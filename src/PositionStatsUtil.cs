@@ -9,10 +9,9 @@ public static class PositionStatsUtil
 		JObject jObject = JObject.Parse(lJson);
 		// Expects the JSON path m_StatsManager.m_Curve.keys; if any part is missing, the lookup
 		// throws.
-		JToken[] second = jObject["m_StatsManager"]["m_Curve"]["keys"].Children().ToList().ToArray();
+		JToken[] keyframeTokens = jObject["m_StatsManager"]["m_Curve"]["keys"].Children().ToList().ToArray();
 		AnimationCurve animationCurve = new AnimationCurve();
-		JToken[] array = second;
-		foreach (JToken jToken in array)
+		foreach (JToken jToken in keyframeTokens)
 		{
 			Keyframe keyframe = jToken.ToObject<Keyframe>();
 			animationCurve.AddKey(keyframe);
