@@ -71,11 +71,11 @@ public static class RTDataPacketUtil {
     }
 
     public static bool GetFloat( uint lIndex, RTData lRTData, ref float lOutValue ) {
-        float? lTempStringValue = lRTData.GetFloat( lIndex );
-        bool lSuccess = CheckValueIsValid( lTempStringValue, lIndex );
+        float? lTempFloatValue = lRTData.GetFloat( lIndex );
+        bool lSuccess = CheckValueIsValid( lTempFloatValue, lIndex );
 
         if ( lSuccess ) {
-            lOutValue = lTempStringValue.Value;
+            lOutValue = lTempFloatValue.Value;
         }
 
         return lSuccess;

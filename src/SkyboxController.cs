@@ -70,13 +70,13 @@ public class SkyboxController : SingletonMonoBehaviour<SkyboxController>
         if (s_Camera != null)
             return; 
 
-        GameObject gameObject = new GameObject("FFSkyboxCamera");
-        gameObject.transform.position = Vector3.zero;
-        gameObject.transform.rotation = Quaternion.identity;
-        gameObject.transform.localScale = Vector3.zero;
-        gameObject.AddComponent<DontDestoryOnLoad>();
-        gameObject.hideFlags = HideFlags.HideAndDontSave | HideFlags.HideInInspector;
-        s_Camera = gameObject.AddComponent<Camera>();
+        GameObject cameraObject = new GameObject("FFSkyboxCamera");
+        cameraObject.transform.position = Vector3.zero;
+        cameraObject.transform.rotation = Quaternion.identity;
+        cameraObject.transform.localScale = Vector3.zero;
+        cameraObject.AddComponent<DontDestoryOnLoad>();
+        cameraObject.hideFlags = HideFlags.HideAndDontSave | HideFlags.HideInInspector;
+        s_Camera = cameraObject.AddComponent<Camera>();
         s_Camera.enabled = false;
         s_Camera.clearFlags = CameraClearFlags.SolidColor;
         s_Camera.backgroundColor = new Color(0, 0, 0, 0);

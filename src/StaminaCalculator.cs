@@ -48,22 +48,22 @@ public sealed class StaminaCalculator
 	public float NormaliseStamina(float lCurrentStamina, float lMaxStamina)
 	{
 		// Stamina is taken as a fraction of max, for example 30 of 60 gives 0.5.
-		float num = Mathf.Clamp01(Mathf.InverseLerp(0f, lMaxStamina, lCurrentStamina));
+		float lStaminaFraction = Mathf.Clamp01(Mathf.InverseLerp(0f, lMaxStamina, lCurrentStamina));
 		// Rounded through the fixed-point type so bucket matching gives the same result on every
 		// client.
-		FpValue fpValue = new FpValue(num.ToString());
+		FpValue lRoundedFraction = new FpValue(lStaminaFraction.ToString());
 		for (int i = 0; i < m_Buckets.Length; i++)
 		{
 			Bucket bucket = m_Buckets[i];
 			// MinValue is inclusive and MaxValue exclusive, so a fraction of exactly 1 falls
 			// through unless a bucket's max is above 1.
-			if ((float)fpValue >= bucket.MinValue && (float)fpValue < bucket.MaxValue)
+			if ((float)lRoundedFraction >= bucket.MinValue && (float)lRoundedFraction < bucket.MaxValue)
 			{
 				return Mathf.Clamp01(bucket.Value);
 			}
 		}
 		// With no matching bucket, the raw fraction is returned.
-		return Mathf.Clamp01(num);
+		return Mathf.Clamp01(lStaminaFraction);
 	}
 
 	private void PrepareBucketsForSerialization()
@@ -73,16 +73,16 @@ public sealed class StaminaCalculator
 			Bucket bucket = m_Buckets[i];
 			// Rounds the stored bucket values through the fixed-point type before writing, so
 			// saved data matches what matching will see.
-			FpValue fpValue = new FpValue(bucket.MinValue.ToString());
-			FpValue fpValue2 = new FpValue(bucket.MaxValue.ToString());
-			FpValue fpValue3 = new FpValue(bucket.Value.ToString());
-			Bucket value = new Bucket
+			FpValue lRoundedMin = new FpValue(bucket.MinValue.ToString());
+			FpValue lRoundedMax = new FpValue(bucket.MaxValue.ToString());
+			FpValue lRoundedValue = new FpValue(bucket.Value.ToString());
+			Bucket lRoundedBucket = new Bucket
 			{
-				MinValue = (float)fpValue,
-				MaxValue = (float)fpValue2,
-				Value = (float)fpValue3
+				MinValue = (float)lRoundedMin,
+				MaxValue = (float)lRoundedMax,
+				Value = (float)lRoundedValue
 			};
-			m_Buckets[i] = value;
+			m_Buckets[i] = lRoundedBucket;
 		}
 	}
 

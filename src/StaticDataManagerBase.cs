@@ -46,14 +46,12 @@ public abstract class StaticDataManagerBase<T, REP> : ZenveVio.Singleton<T>, ISe
             string[] split = m_VersionNumber.Split('.');
             for (int i = 0; i < split.Length; i++)
             {
-                int nosetize;
-                int.TryParse(split[i], out nosetize);
-                split[i] = nosetize.ToString("000");
+                int part;
+                int.TryParse(split[i], out part);
+                split[i] = part.ToString("000");
             }
 
-            int versionNumber;
-            versionNumber = int.Parse(split[0] + split[1] + split[2]);
-            return versionNumber;
+            return int.Parse(split[0] + split[1] + split[2]);
         }
     }
 

@@ -36,14 +36,14 @@ public class StatsManager
 
 	public int CalculateScaledLevel(int lCardLevel, Card.eTier lCardTier)
 	{
-		int num = (int)lCardTier;
+		int lTierIndex = (int)lCardTier;
 		if (lCardTier == Card.eTier.NUM_OF)
 		{
-			num = 0;
+			lTierIndex = 0;
 		}
 		// Tier counts as blocks of five levels, for example level 3 at tier 2 gives 13; NUM_OF is
 		// treated as tier 0.
-		return lCardLevel + num * 5;
+		return lCardLevel + lTierIndex * 5;
 	}
 
 	public LevelStats RetrievePuckStats(int lCardLevel, float lOutOfPositionPenaltyValue = 1f)
@@ -58,11 +58,11 @@ public class StatsManager
 		levelStats.ChipValueSpeed = new FpValue(CalculateStatValue(LowestLevelPuckStats.ChipValueSpeed, puckStats.ChipValueSpeed, lOutOfPositionPenaltyValue).ToString());
 		levelStats.ChipBarSize = new FpValue(CalculateStatValue(LowestLevelPuckStats.ChipBarSize, puckStats.ChipBarSize, lOutOfPositionPenaltyValue).ToString());
 		levelStats.NudgePower = new FpValue(CalculateStatValue(LowestLevelPuckStats.NudgePower, puckStats.NudgePower, lOutOfPositionPenaltyValue).ToString());
-		float num = CalculateStatValue(LowestLevelPuckStats.Stamina, puckStats.Stamina, lOutOfPositionPenaltyValue);
-		levelStats.Stamina = new FpValue(num.ToString());
+		float lStamina = CalculateStatValue(LowestLevelPuckStats.Stamina, puckStats.Stamina, lOutOfPositionPenaltyValue);
+		levelStats.Stamina = new FpValue(lStamina.ToString());
 		// Current and max stamina are both the full stamina here, so friction is worked out for a
 		// full-stamina puck.
-		levelStats.LinearDragFriction = new FpValue(CalculateLinearDragFrictionValue(lCardLevel, num, num).ToString());
+		levelStats.LinearDragFriction = new FpValue(CalculateLinearDragFrictionValue(lCardLevel, lStamina, lStamina).ToString());
 		levelStats.Attack = new FpValue(CalculateStatValue(LowestLevelCardStats.Attack, cardStats.Attack, lOutOfPositionPenaltyValue).ToString());
 		levelStats.Defence = new FpValue(CalculateStatValue(LowestLevelCardStats.Defence, cardStats.Defence, lOutOfPositionPenaltyValue).ToString());
 		levelStats.Fitness = new FpValue(CalculateStatValue(LowestLevelCardStats.Fitness, cardStats.Fitness, lOutOfPositionPenaltyValue).ToString());
@@ -79,17 +79,16 @@ public class StatsManager
 
 	public float CalculateLinearDragFrictionValue(int lCardLevel, float lCurrentStamina, float lMaxStamina)
 	{
-		float num = Mathf.Clamp01(Mathf.InverseLerp(0f, lMaxStamina, lCurrentStamina));
+		float lStaminaFraction = Mathf.Clamp01(Mathf.InverseLerp(0f, lMaxStamina, lCurrentStamina));
 		if (m_PositionStats != null)
 		{
 			// Once deserialised, bucketed stamina replaces the linear fraction.
-			num = m_PositionStats.StaminaCalculator.NormaliseStamina(lCurrentStamina, lMaxStamina);
+			lStaminaFraction = m_PositionStats.StaminaCalculator.NormaliseStamina(lCurrentStamina, lMaxStamina);
 		}
-		FpValue fpValue = new FpValue(num.ToString());
+		FpValue lRoundedFraction = new FpValue(lStaminaFraction.ToString());
 		PuckStats puckStats = GetPuckStats(lCardLevel);
 		// Friction is interpolated from x to y of the level's range using the normalised stamina.
-		float result = Mathf.Lerp(puckStats.LinearDragFrictionRange.x, puckStats.LinearDragFrictionRange.y, (float)fpValue);
-		return result;
+		return Mathf.Lerp(puckStats.LinearDragFrictionRange.x, puckStats.LinearDragFrictionRange.y, (float)lRoundedFraction);
 	}
 
 	public PuckStats GetPuckStats(int lCardLevel)
@@ -100,8 +99,8 @@ public class StatsManager
 		}
 		// Bad levels only log; the index is then clamped, so level 0 reads level 1 and level 9
 		// reads level 5.
-		int num = Mathf.Clamp(lCardLevel - 1, 0, 4);
-		return m_PuckStats[num];
+		int lIndex = Mathf.Clamp(lCardLevel - 1, 0, 4);
+		return m_PuckStats[lIndex];
 	}
 
 	public CardStats GetCardStats(int lCardLevel)
@@ -110,8 +109,8 @@ public class StatsManager
 		{
 			UnityEngine.Debug.LogError(string.Format("GetCardStats out of Range lCardLevel={0} m_CardStats.Length={1}", lCardLevel, m_CardStats.Length));
 		}
-		int num = Mathf.Clamp(lCardLevel - 1, 0, 4);
-		return m_CardStats[num];
+		int lIndex = Mathf.Clamp(lCardLevel - 1, 0, 4);
+		return m_CardStats[lIndex];
 	}
 
 	public void OnPositionStatsDeserialized(PositionStats lPositionStats)

@@ -84,24 +84,24 @@ public class TauntController : MonoBehaviour
 	{
 		if (!Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled)
 		{
-			int num = -1;
+			int lTauntIndex = -1;
 			// The taunt index is the position of the pressed button in m_EmojiTaunts; a button not
 			// in the array gives -1.
-			GameObject gameObject = UIButton.current.gameObject;
+			GameObject lPressedButton = UIButton.current.gameObject;
 			for (int i = 0; i < m_EmojiTaunts.Length; i++)
 			{
-				if (m_EmojiTaunts[i] == gameObject)
+				if (m_EmojiTaunts[i] == lPressedButton)
 				{
-					num = i;
+					lTauntIndex = i;
 					break;
 				}
 			}
-			if (num >= 0)
+			if (lTauntIndex >= 0)
 			{
-				m_PlayerTaunt.ShowTaunt(num);
+				m_PlayerTaunt.ShowTaunt(lTauntIndex);
 			}
 			// The index is sent even when it is -1; the receiving side drops negative indices.
-			SendTaunt(0, num);
+			SendTaunt(TAUNT_TYPE_EMOJI, lTauntIndex);
 		}
 		if (m_SelectionMenuVisible)
 		{
@@ -113,23 +113,23 @@ public class TauntController : MonoBehaviour
 	{
 		if (!Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled)
 		{
-			int num = -1;
-			GameObject gameObject = UIButton.current.gameObject;
+			int lTauntIndex = -1;
+			GameObject lPressedButton = UIButton.current.gameObject;
 			for (int i = 0; i < m_TextTaunts.Length; i++)
 			{
-				if (m_TextTaunts[i] == gameObject)
+				if (m_TextTaunts[i] == lPressedButton)
 				{
-					num = i;
+					lTauntIndex = i;
 					break;
 				}
 			}
 			// Text taunts need a matching entry in m_TextTauntEnums, so both arrays must be kept
 			// the same length and order.
-			if (num >= 0 && num < m_TextTauntEnums.Length)
+			if (lTauntIndex >= 0 && lTauntIndex < m_TextTauntEnums.Length)
 			{
-				m_PlayerTaunt.ShowTaunt(m_TextTauntEnums[num]);
+				m_PlayerTaunt.ShowTaunt(m_TextTauntEnums[lTauntIndex]);
 			}
-			SendTaunt(1, num);
+			SendTaunt(TAUNT_TYPE_TEXT, lTauntIndex);
 		}
 		if (m_SelectionMenuVisible)
 		{
@@ -174,21 +174,21 @@ public class TauntController : MonoBehaviour
 
 	public void ToggleTauntsEnabledState(bool lPreventDrawerToggle = false)
 	{
-		// Despite its name, flag holds the new TauntingDisabled value: true means taunting has
+		// lTauntingDisabled holds the new TauntingDisabled value: true means taunting has
 		// just been turned off.
-		bool flag = !Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled;
-		Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled = flag;
+		bool lTauntingDisabled = !Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled;
+		Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled = lTauntingDisabled;
 		// Saved at once so the choice persists across sessions.
 		Singleton<ServerDataController>.Instance.Save(Singleton<ServerDataController>.Instance.PlayerData);
-		if (flag)
+		if (lTauntingDisabled)
 		{
-			m_TweenController.PlayTweenGroupForward(34, false, true);
+			m_TweenController.PlayTweenGroupForward(TAUNT_DISABLED_TWEEN_INDEX, false, true);
 		}
 		else
 		{
-			m_TweenController.PlayTweenGroupReverse(34, false, true);
+			m_TweenController.PlayTweenGroupReverse(TAUNT_DISABLED_TWEEN_INDEX, false, true);
 		}
-		m_EnableTauntsIndicator.SetActive(!flag);
+		m_EnableTauntsIndicator.SetActive(!lTauntingDisabled);
 		if (!lPreventDrawerToggle)
 		{
 			// Defaults to closing or opening the drawer along with the toggle; ToggleTauntMenu

@@ -11,13 +11,13 @@ public static class TeamManagementCommon
 	{
 		if (lActiveCards.Count > 0)
 		{
-			int num = 0;
+			int lTotalLevel = 0;
 			for (int i = 0; i < lActiveCards.Count; i++)
 			{
-				num += lActiveCards[i].Level;
+				lTotalLevel += lActiveCards[i].Level;
 			}
-			float num2 = (float)num / lActiveCards.Count;
-			return Mathf.CeilToInt(num2);
+			float lAverageLevel = (float)lTotalLevel / lActiveCards.Count;
+			return Mathf.CeilToInt(lAverageLevel);
 		}
 		return 0;
 	}
@@ -26,16 +26,16 @@ public static class TeamManagementCommon
 	{
 		if (lActiveCards.Count > 0)
 		{
-			int num = 0;
+			int lTotalTier = 0;
 			for (int i = 0; i < lActiveCards.Count; i++)
 			{
-				num += (int)lActiveCards[i].Tier;
+				lTotalTier += (int)lActiveCards[i].Tier;
 			}
-			float num2 = (float)num / lActiveCards.Count;
+			float lAverageTier = (float)lTotalTier / lActiveCards.Count;
 			// Average tier is rounded up, then clamped to 0 to 4; an empty list gives COMMON.
-			num2 = Mathf.CeilToInt(num2);
-			num2 = Mathf.Clamp(num2, 0f, 4f);
-			return (Card.eTier)(int)num2;
+			lAverageTier = Mathf.CeilToInt(lAverageTier);
+			lAverageTier = Mathf.Clamp(lAverageTier, 0f, 4f);
+			return (Card.eTier)(int)lAverageTier;
 		}
 		return Card.eTier.COMMON;
 	}
@@ -44,13 +44,13 @@ public static class TeamManagementCommon
 	{
 		if (lActiveCards.Length > 0)
 		{
-			int num = 0;
+			int lTotalLevel = 0;
 			for (int i = 0; i < lActiveCards.Length; i++)
 			{
-				num += lActiveCards[i].Level;
+				lTotalLevel += lActiveCards[i].Level;
 			}
-			float num2 = (float)num / lActiveCards.Length;
-			return Mathf.CeilToInt(num2);
+			float lAverageLevel = (float)lTotalLevel / lActiveCards.Length;
+			return Mathf.CeilToInt(lAverageLevel);
 		}
 		return 0;
 	}
@@ -59,15 +59,15 @@ public static class TeamManagementCommon
 	{
 		if (lActiveCards.Length > 0)
 		{
-			int num = 0;
+			int lTotalTier = 0;
 			for (int i = 0; i < lActiveCards.Length; i++)
 			{
-				num += (int)lActiveCards[i].Tier;
+				lTotalTier += (int)lActiveCards[i].Tier;
 			}
-			float num2 = (float)num / lActiveCards.Length;
-			num2 = Mathf.CeilToInt(num2);
-			num2 = Mathf.Clamp(num2, 0f, 4f);
-			return (Card.eTier)(int)num2;
+			float lAverageTier = (float)lTotalTier / lActiveCards.Length;
+			lAverageTier = Mathf.CeilToInt(lAverageTier);
+			lAverageTier = Mathf.Clamp(lAverageTier, 0f, 4f);
+			return (Card.eTier)(int)lAverageTier;
 		}
 		return Card.eTier.COMMON;
 	}

@@ -164,12 +164,12 @@ public class TeamPurchaseContentController : UIComponent
 
 	private void PurchasedTeam(ClubData lClubData)
 	{
-		GameObject gameObject = NGUITools.AddChild(m_TeamGrid.gameObject, m_UITeamPurchasedButtonPrefab);
+		GameObject buttonObject = NGUITools.AddChild(m_TeamGrid.gameObject, m_UITeamPurchasedButtonPrefab);
 
-		if (gameObject != null)
+		if (buttonObject != null)
 		{
-			gameObject.name = lClubData.FullName;
-			UITeamPurchasedButton button = gameObject.GetComponent<UITeamPurchasedButton>();
+			buttonObject.name = lClubData.FullName;
+			UITeamPurchasedButton button = buttonObject.GetComponent<UITeamPurchasedButton>();
 
 			if (button != null)
 			{
@@ -192,11 +192,11 @@ public class TeamPurchaseContentController : UIComponent
 
 			if(itemCount > 0)
 			{
-				GameObject gameObject = NGUITools.AddChild(m_CountryGrid.gameObject, m_UICountryPurchasedButtonPrefab);
+				GameObject buttonObject = NGUITools.AddChild(m_CountryGrid.gameObject, m_UICountryPurchasedButtonPrefab);
 
-				if (gameObject != null)
+				if (buttonObject != null)
 				{
-					UICountryButton button = gameObject.GetComponent<UICountryButton>();
+					UICountryButton button = buttonObject.GetComponent<UICountryButton>();
 
 					if(button)
 					{

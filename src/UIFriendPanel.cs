@@ -106,16 +106,16 @@ public class UIFriendPanel : MonoBehaviour
 		}
 	}
 
-	private void UpdateMatchStatus(bool lInMenu)
+	private void UpdateMatchStatus(bool lInMatch)
 	{
 		// True shows the in-match marker and hides the in-menu one.
 		if (m_InMatch != null)
 		{
-			m_InMatch.SetActive(lInMenu);
+			m_InMatch.SetActive(lInMatch);
 		}
 		if (m_InMenu != null)
 		{
-			m_InMenu.SetActive(!lInMenu);
+			m_InMenu.SetActive(!lInMatch);
 		}
 	}
 

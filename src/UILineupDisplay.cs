@@ -18,7 +18,7 @@ public class UILineupDisplay : MonoBehaviour
 
     /// <summary>
     /// Plays the intro tweens, sets the formation and tile, then fills each card slot from the
-    /// squad found by FindLocalPlayer.
+    /// squad found by FindOpponent.
     /// </summary>
     public void ShowLineup()
     {
@@ -27,19 +27,18 @@ public class UILineupDisplay : MonoBehaviour
 
         UIFormationDisplay formationDisplayParent = gameObject.GetComponent<UIFormationDisplay>();
 
-        PlayerBase localPlayer = null;
-        // FindLocalPlayer hands back the player who is not a PlayerLocal, so localPlayer holds the
-        // opponent here.
-        FindLocalPlayer(MatchController.Instance.ActiveGame, ref localPlayer);
-        formationDisplayParent.SetFormation(localPlayer.TeamFormation);
+        PlayerBase opponent = null;
+        // FindOpponent hands back the player who is not a PlayerLocal.
+        FindOpponent(MatchController.Instance.ActiveGame, ref opponent);
+        formationDisplayParent.SetFormation(opponent.TeamFormation);
 
-        MenuFunctionalCommon.SetMatchMakingTile(localPlayer, m_OpponentTile);
+        MenuFunctionalCommon.SetMatchMakingTile(opponent, m_OpponentTile);
 
         if (m_Players != null)
         {
             // Slot i shows squad card i; squad cards beyond the number of entries in m_Players are
             // not shown.
-            List<PlayerDataPack.CardDataPack> lClubSquad = localPlayer.DataPack.CardDataPackList;
+            List<PlayerDataPack.CardDataPack> lClubSquad = opponent.DataPack.CardDataPackList;
 
             for (int i = 0; i < lClubSquad.Count; i++)
             {
@@ -91,9 +90,9 @@ public class UILineupDisplay : MonoBehaviour
     #region Utilties
 
     /// <summary>
-    /// Despite the method name, the match side that is not a PlayerLocal is written to lOpponent.
+    /// The match side that is not a PlayerLocal is written to lOpponent.
     /// </summary>
-    void FindLocalPlayer(MatchBase lMatch, ref PlayerBase lOpponent)
+    void FindOpponent(MatchBase lMatch, ref PlayerBase lOpponent)
     {
         if (lMatch.PlayerOne is PlayerLocal)
         {

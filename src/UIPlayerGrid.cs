@@ -353,11 +353,11 @@ public class UIPlayerGrid : UISelectableCardDisplay {
             Vector3 cp = panel.worldCorners[0];
             cp.x = cp.x + 0.1f;
          
-            Vector3 cplocal = panel.transform.InverseTransformPoint(wp);
+            Vector3 firstCardLocal = panel.transform.InverseTransformPoint(wp);
             Vector3 constraintLocalXY = panel.transform.InverseTransformPoint(cp);
             // Only the horizontal offset is kept, so the spring scrolls along x and leaves y and z
             // unchanged.
-            Vector3 vec = cplocal - constraintLocalXY;
+            Vector3 vec = firstCardLocal - constraintLocalXY;
             vec.y = 0.0f;
             vec.z = 0.0f;
 
