@@ -376,17 +376,17 @@ namespace BriviRix
             m_BlockLevel = Mathf.Max(0, m_BlockLevel - 1);
         }
 
-        public bool IsTransformWithinView(Camera lCamera, Transform lTarget)
+        public bool IsTransformOutsideView(Camera lCamera, Transform lTarget)
         {
-            return IsPositionWithinView(lCamera, lTarget.position);
+            return IsPositionOutsideView(lCamera, lTarget.position);
         }
 
-        public bool IsTransformWithinView(Camera lCamera, Transform lTarget, out Vector3 lViewportPos)
+        public bool IsTransformOutsideView(Camera lCamera, Transform lTarget, out Vector3 lViewportPos)
         {
-            return IsPositionWithinView(lCamera, lTarget.position, out lViewportPos);
+            return IsPositionOutsideView(lCamera, lTarget.position, out lViewportPos);
         }
 
-        public bool IsPositionWithinView(Camera lCamera, Vector3 lPosition)
+        public bool IsPositionOutsideView(Camera lCamera, Vector3 lPosition)
         {
             var viewportPos = lCamera.WorldToViewportPoint(lPosition);
             // Returns true when the viewport point lies outside m_NormalizedView; callers read the
@@ -394,7 +394,7 @@ namespace BriviRix
             return !m_NormalizedView.Contains(viewportPos);
         }
 
-        public bool IsPositionWithinView(Camera lCamera, Vector3 lPosition, out Vector3 lViewportPos)
+        public bool IsPositionOutsideView(Camera lCamera, Vector3 lPosition, out Vector3 lViewportPos)
         {
             lViewportPos = lCamera.WorldToViewportPoint(lPosition);
             return !m_NormalizedView.Contains(lViewportPos);
@@ -415,16 +415,16 @@ namespace BriviRix
             // below; the lerp in InternalUpdate does the visible change.
             CameraController.Instance.Camera.orthographicSize = m_TargetOrthographicSize;
 
-            Vector3 position;
-            Vector3 position2 = Vector3.zero;
-            if (IsPositionWithinView(CameraController.Instance.Camera, lPositionA, out position) || IsPositionWithinView(CameraController.Instance.Camera, lPositionB, out position2))
+            Vector3 viewportPosA;
+            Vector3 viewportPosB = Vector3.zero;
+            if (IsPositionOutsideView(CameraController.Instance.Camera, lPositionA, out viewportPosA) || IsPositionOutsideView(CameraController.Instance.Camera, lPositionB, out viewportPosB))
             {
-                Vector3 a = Vector3.Lerp(lPositionA, lPositionB, 0.5f);
-                a.y = 0.0f;
+                Vector3 midpoint = Vector3.Lerp(lPositionA, lPositionB, 0.5f);
+                midpoint.y = 0.0f;
                 // The midpoint is flattened to the floor and shifted on X to allow for the camera
                 // angle.
-                a.x -= m_AutoEncompassOffset;
-                SetTargetPosition(a, lImmediate: false);
+                midpoint.x -= m_AutoEncompassOffset;
+                SetTargetPosition(midpoint, lImmediate: false);
             }
 
             m_PanVelocity = Vector3.zero;

@@ -304,9 +304,9 @@ namespace BriviRix
                 {
                     // The pucks are assumed to be ordered with team A's five first, then team B's.
                     // For example, puck 7 goes to entry 1 of player B.
-                    int _id = i % PUCKS_PER_TEAM;
+                    int lPuckIndex = i % PUCKS_PER_TEAM;
                     // Stamina is cut to an int for the report.
-                    lGameEndData[i / PUCKS_PER_TEAM].PuckStats[_id] = new PuckStat(lPucks[i].PuckId, (int)lPucks[i].Stamina);
+                    lGameEndData[i / PUCKS_PER_TEAM].PuckStats[lPuckIndex] = new PuckStat(lPucks[i].PuckId, (int)lPucks[i].Stamina);
                 }
 
                 Context.m_Socket.OP_GAME_END(new OP_GAME_END_DATA(Context.m_TurnIndex, Context.m_Simulation.GetPhysHash().ToString(), lGameEndData));
@@ -2416,10 +2416,10 @@ namespace BriviRix
                 }
 
                 // Advance to the next stage once the stage goal was met
-                FtuxController.FtuxStage lFtuxState = ZenveVio.Singleton<FtuxController>.Instance[Context.m_TurnIndex];
+                FtuxController.FtuxStage lFtuxStage = ZenveVio.Singleton<FtuxController>.Instance[Context.m_TurnIndex];
                 // The stage moves on when a shooting stage ends with a goal by A, or a defending
                 // stage ends with no goal. Otherwise the same stage is played again.
-                if ((lFtuxState.Shooting && Context.PlayerAScore > m_BeginScoreA) || (!lFtuxState.Shooting && !m_GoalScored))
+                if ((lFtuxStage.Shooting && Context.PlayerAScore > m_BeginScoreA) || (!lFtuxStage.Shooting && !m_GoalScored))
                 {
                     Context.m_TurnIndex++;
                     // Past the last stage, the tutorial step is completed and the match ends.

@@ -65,18 +65,18 @@ namespace BriviRix
                 // least as many anchors as pucks or the indexing throws.
                 foreach (Puck puck in lOpponentPucks)
                 {
-                    var pluck = Instantiate<UIPlayerCardClean>(m_PlayerCard);
+                    var playerCard = Instantiate<UIPlayerCardClean>(m_PlayerCard);
                     // A display-only card is built from puck data; it is marked not new and hides
                     // stamina and duplicates, so it carries no inventory state.
                     Card c = new Card(puck.TeamData.PlayerId, lOpponentData.Id, (Card.eTier)puck.CardTier);
                     c.Level = puck.CardLevel;
                     c.IsNew = false;
-                    pluck.Init(c);
-                    pluck.ShowStamina(false);
-                    pluck.ShowDuplicates(false);
-                    pluck.gameObject.SetActive(true);
-                    Generic.ObjectAttach(pluck.transform, m_PlayerAnchors[count].transform);
-                    pluck.transform.localScale = Vector3.one * m_PlayerCardScale;
+                    playerCard.Init(c);
+                    playerCard.ShowStamina(false);
+                    playerCard.ShowDuplicates(false);
+                    playerCard.gameObject.SetActive(true);
+                    Generic.ObjectAttach(playerCard.transform, m_PlayerAnchors[count].transform);
+                    playerCard.transform.localScale = Vector3.one * m_PlayerCardScale;
                     ++count;
                 }
             }

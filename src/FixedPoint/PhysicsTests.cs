@@ -143,8 +143,8 @@ namespace FixedPoint
 
             // Fixed-point dot products built from the same inputs as the Unity ones above, so both
             // pairs should agree.
-            var m_result = FpVector2.Dot(vec1, vec2);
-            var m_negResult = FpVector2.Dot(vec1, vec2*-1);
+            var fpResult = FpVector2.Dot(vec1, vec2);
+            var fpNegResult = FpVector2.Dot(vec1, vec2*-1);
         }
         #endregion
 

@@ -429,20 +429,19 @@ namespace BrivaRo.Physics2D
 			{
 				for (int l_prev_counter = 0; l_prev_counter < m_PrevTriggers.Count; ++l_prev_counter)
 				{
-					// The name says the opposite of its use: true means the body was not found
-					// this frame, so it has left.
-					bool l_was_triggered_again = true;
+					// True means the body was not found this frame, so it has left.
+					bool l_has_exited = true;
 
 					for (int l_current_counter = 0; l_current_counter < m_CurrentTriggers.Count; ++l_current_counter)
 					{
 						if (m_CurrentTriggers[l_current_counter] == m_PrevTriggers[l_prev_counter])
 						{
-							l_was_triggered_again = false;
+							l_has_exited = false;
 							break;
 						}
 					}
 
-					if (l_was_triggered_again)
+					if (l_has_exited)
 						BroadcastMessage("OnFuzzyPhysicsTriggerExit", m_PrevTriggers[l_prev_counter], SendMessageOptions.DontRequireReceiver);
 				}
 			}

@@ -55,12 +55,12 @@ namespace BriviRix.Editor
             // example, 4 segments give steps of pi/2 and draw a square.
             float deltaAngle = _2pi / lSegments;
 
-            float lczero = angle;
+            float startAngle = angle;
             float lradius = (float)lRadius;
 
             for (int i = 0; i < lSegments; i++)
             {
-                float radians = lczero + deltaAngle * i;
+                float radians = startAngle + deltaAngle * i;
                 vertices[i] = position + Quaternion.identity
                     * new Vector3(Mathf.Cos(radians), 0, Mathf.Sin(radians)) * lradius;
             }
@@ -72,7 +72,7 @@ namespace BriviRix.Editor
 
             Gizmos.DrawLine(vertices[vertices.Length - 1], vertices[0]);
             // This spoke from the centre marks the rotation angle on the drawn circle.
-            Gizmos.DrawLine(position, position + new Vector3(Mathf.Cos(lczero), 0, Mathf.Sin(lczero)) * lradius);
+            Gizmos.DrawLine(position, position + new Vector3(Mathf.Cos(startAngle), 0, Mathf.Sin(startAngle)) * lradius);
         }
     }
 }

@@ -124,30 +124,30 @@ namespace BriviRix.FixedMath
         /// </summary>
         public void SetInverse(FpMatrix3 m)
         {
-            // The determinant is worked out inline here, so that the products x0002 to x000c can
+            // The determinant is worked out inline here, so that the products m0m4 to m2m6 can
             // be reused for the cofactors below.
-            FpValue x0002 = m[0] * m[4];
-            FpValue x0004 = m[0] * m[5];
-            FpValue x0006 = m[1] * m[3];
-            FpValue x0008 = m[2] * m[3];
-            FpValue x000a = m[1] * m[6];
-            FpValue x000c = m[2] * m[6];
-            FpValue x0010 = x0002 * m[8] - x0004 * m[7] - x0006 * m[8] + x0008 * m[7] + x000a * m[5] - x000c * m[4];
+            FpValue m0m4 = m[0] * m[4];
+            FpValue m0m5 = m[0] * m[5];
+            FpValue m1m3 = m[1] * m[3];
+            FpValue m2m3 = m[2] * m[3];
+            FpValue m1m6 = m[1] * m[6];
+            FpValue m2m6 = m[2] * m[6];
+            FpValue determinant = m0m4 * m[8] - m0m5 * m[7] - m1m3 * m[8] + m2m3 * m[7] + m1m6 * m[5] - m2m6 * m[4];
             // Make sure the determinant is non-zero
-            if (x0010 == FpValue.zero) return;
+            if (determinant == FpValue.zero) return;
             // The reciprocal is taken once, so each entry then costs a single fixed-point multiply
             // instead of a divide.
-            FpValue x0011 = FpValue.one / x0010;
+            FpValue inverseDeterminant = FpValue.one / determinant;
 
-            this[0] = (m[4] * m[8] - m[5] * m[7]) * x0011;
-            this[1] = -(m[1] * m[8] - m[2] * m[7]) * x0011;
-            this[2] = (m[1] * m[5] - m[2] * m[4]) * x0011;
-            this[3] = -(m[3] * m[8] - m[5] * m[6]) * x0011;
-            this[4] = (m[0] * m[8] - x000c) * x0011;
-            this[5] = -(x0004 - x0008) * x0011;
-            this[6] = (m[3] * m[7] - m[4] * m[6]) * x0011;
-            this[7] = -(m[0] * m[7] - x000a) * x0011;
-            this[8] = (x0002 - x0006) * x0011;
+            this[0] = (m[4] * m[8] - m[5] * m[7]) * inverseDeterminant;
+            this[1] = -(m[1] * m[8] - m[2] * m[7]) * inverseDeterminant;
+            this[2] = (m[1] * m[5] - m[2] * m[4]) * inverseDeterminant;
+            this[3] = -(m[3] * m[8] - m[5] * m[6]) * inverseDeterminant;
+            this[4] = (m[0] * m[8] - m2m6) * inverseDeterminant;
+            this[5] = -(m0m5 - m2m3) * inverseDeterminant;
+            this[6] = (m[3] * m[7] - m[4] * m[6]) * inverseDeterminant;
+            this[7] = -(m[0] * m[7] - m1m6) * inverseDeterminant;
+            this[8] = (m0m4 - m1m3) * inverseDeterminant;
         }
 
         /// <summary>

@@ -143,24 +143,24 @@ namespace BriviRix.LocalServer
 				// class; it is cleared before confirming so the same turn is not confirmed twice.
 				if (Context.ReadyToConfirmShot)
 				{
-					ShotAggregate shotAggregateWithSnapshotBug = null;
+					ShotAggregate lShotAggregate = null;
 					// A submitted shot is confirmed only after MINIMUM_TURN_TIME has passed; until
 					// then it waits, even if the timeout has already expired.
 					if (m_Shot != null &&m_TurnTimer > MINIMUM_TURN_TIME)
 					{
-						shotAggregateWithSnapshotBug = new ShotAggregate(m_Shot, m_Nudges.ToArray());
+						lShotAggregate = new ShotAggregate(m_Shot, m_Nudges.ToArray());
 					}
 					else if (m_Timer <= 0)
 					{
-						shotAggregateWithSnapshotBug = new ShotAggregate(null, m_Nudges.ToArray());
+						lShotAggregate = new ShotAggregate(null, m_Nudges.ToArray());
 					}
 					
-					if (shotAggregateWithSnapshotBug != null)
+					if (lShotAggregate != null)
 					{
 						Context.ReadyToConfirmShot = false;
 						// The same aggregate is passed for both shot arguments, so both hold
 						// identical data.
-						Context.OP_SHOT_CONFIRM(new OP_SHOT_CONFIRM_DATA(Context.m_TurnIndex, shotAggregateWithSnapshotBug, shotAggregateWithSnapshotBug));
+						Context.OP_SHOT_CONFIRM(new OP_SHOT_CONFIRM_DATA(Context.m_TurnIndex, lShotAggregate, lShotAggregate));
 						// After confirming, the server waits for the client's outcome before the
 						// next turn can start.
 						Context.ChangeState(Context.m_StateWaitForSimulate);

@@ -71,10 +71,10 @@ namespace BriviRix.Physics2D
             {
                 // Half-extents are taken before moving, so the box keeps its size. For example,
                 // size (4,2) moved to (10,10) becomes (8,9) to (12,11).
-                FpVector2 originalSize = (Max - Min) * FpValue.half;
+                FpVector2 extents = (Max - Min) * FpValue.half;
                 m_Position = value;
-                Min = value - originalSize;
-                Max = value + originalSize;
+                Min = value - extents;
+                Max = value + extents;
             }
         }
 

@@ -84,10 +84,10 @@ namespace BriviRix.Physics2D
         /// <returns></returns>
         private AABB CalculateBounds()
         {
-            FpValue diameter = Radius;
+            FpValue radius = Radius;
 
-            FpVector2 min = new FpVector2(Position.x - diameter, Position.y - diameter);
-            FpVector2 max = new FpVector2(Position.x + diameter, Position.y + diameter);
+            FpVector2 min = new FpVector2(Position.x - radius, Position.y - radius);
+            FpVector2 max = new FpVector2(Position.x + radius, Position.y + radius);
 
             // The setters keep the box's cached position and size in step as Min and Max are
             // assigned.

@@ -30,9 +30,9 @@ namespace BriviRix.Multiplayer.Responses
         public OP_MATCH_DATA_DATA ConvertToMatchData()
         {
             OP_MATCH_DATA_DATA.MatchParticipant matchParticipantA = ConvertToMatchParticipant(Match.PlayerID.A);
-            OP_MATCH_DATA_DATA.MatchParticipant matchParticipantsB = ConvertToMatchParticipant(Match.PlayerID.B);
+            OP_MATCH_DATA_DATA.MatchParticipant matchParticipantB = ConvertToMatchParticipant(Match.PlayerID.B);
 
-            return new OP_MATCH_DATA_DATA(matchParticipantA, matchParticipantsB, Seed, 0, null);
+            return new OP_MATCH_DATA_DATA(matchParticipantA, matchParticipantB, Seed, 0, null);
         }
 
         private OP_MATCH_DATA_DATA.MatchParticipant ConvertToMatchParticipant(Match.PlayerID lPlayerId)
@@ -48,8 +48,8 @@ namespace BriviRix.Multiplayer.Responses
 
             foreach(MatchPuck puck in ParticipantDetails[participantIndex].Pucks)
             {
-                OP_MATCH_DATA_DATA.MatchPuck pluck = new OP_MATCH_DATA_DATA.MatchPuck(puck.CardId, puck.Position, puck.Tier, puck.Level, puck.Stamina, puck.IsPremium);
-                pucks.Add(pluck);
+                OP_MATCH_DATA_DATA.MatchPuck matchPuck = new OP_MATCH_DATA_DATA.MatchPuck(puck.CardId, puck.Position, puck.Tier, puck.Level, puck.Stamina, puck.IsPremium);
+                pucks.Add(matchPuck);
             }
 
             string playerId = ParticipantPlayerIds[participantIndex];
