@@ -660,7 +660,7 @@ public class BigDataController : SingletonMonoBehaviour<BigDataController>, IPos
 
     private void Event_OnItemDatabaseDownloadComplete()
     {
-        ItemDatabase newItemDatabase = m_ItemDatabaseController.GetData() as ItemDatabase;
+        ItemDatabase newItemDatabase = m_ItemDatabaseController.GetData();
         if (newItemDatabase != null)
         {
             m_ItemDatabase = newItemDatabase;

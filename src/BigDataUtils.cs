@@ -16,9 +16,7 @@ public static class BigDataUtils
             lSplitVersionStringArray[i] = lSplitVersion.ToString("000");
         }
 
-        int lVersionNumberAsInt = int.Parse(lSplitVersionStringArray[0].ToString() + lSplitVersionStringArray[1].ToString() + lSplitVersionStringArray[2].ToString());
-
-        return lVersionNumberAsInt;
+        return int.Parse(lSplitVersionStringArray[0].ToString() + lSplitVersionStringArray[1].ToString() + lSplitVersionStringArray[2].ToString());
     }
 
     public static string GetVersionNumberAsString(int lVersionNumberAsInt)
@@ -38,9 +36,7 @@ public static class BigDataUtils
     public static int CalculateRewardType()
     {
         int lRewardIndex = SingletonMonoBehaviour<BigDataController>.Instance.PlayerData.RewardIndex.Value;
-        int lRewardType = (int)SingletonMonoBehaviour<GameController>.Instance.GenericConfiguration.WinRewardCycle[lRewardIndex];
-
-        return lRewardType;
+        return (int)SingletonMonoBehaviour<GameController>.Instance.GenericConfiguration.WinRewardCycle[lRewardIndex];
     }
 
     public static string SerialiseItemDatabase(ItemDatabase lDatabase)
@@ -173,9 +169,7 @@ public static class BigDataUtils
 
         if (lClubDataStore.Exists(lClubID))
         {
-            ClubData lClubData = lClubDataStore.Retrieve(lClubID);
-
-            return lClubData;
+            return lClubDataStore.Retrieve(lClubID);
         }
         else
         {
@@ -188,8 +182,7 @@ public static class BigDataUtils
 		fsSerializer lSerializer = SerializerConstructor.GetSerializer ();
 		fsData lSerializedData;
 		lSerializer.TrySerialize<T>(lObject, out lSerializedData).AssertSuccessWithoutWarnings();
-		string lSerializedDataAsString = fsJsonPrinter.CompressedJson(lSerializedData);
-		return lSerializedDataAsString;
+		return fsJsonPrinter.CompressedJson(lSerializedData);
 	}
 
     public static void GetTeamUpgradeDetails(string lInternalTeamName, out ClubData lClubData, out string lCurrentTeamShortCode, out bool lUpgrade, out bool lPurchased)

@@ -85,8 +85,7 @@ public abstract class BoosterPack
                 float secondsElapsed = (float)(SingletonMonoBehaviour<GameController>.Instance.UtcNow - m_TimeOpened).TotalSeconds;
                 // The result goes negative once the wait has passed; AvailbleToOpen relies on that
                 // by testing for zero or less.
-                var timeRemaining = TimeSpan.FromSeconds(((float)m_TimeToOpen.TotalSeconds) - secondsElapsed);
-                return timeRemaining;
+                return TimeSpan.FromSeconds(((float)m_TimeToOpen.TotalSeconds) - secondsElapsed);
             }
             else
             {

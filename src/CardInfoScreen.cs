@@ -698,9 +698,7 @@ public class CardInfoScreen : UIScreen
 		// Time left is rounded up to whole minutes. Example: at a rate of 1, 30.2 minutes left
 		// costs 31.
 		int minutesRemaining =  Mathf.CeilToInt((float)lInjury.TimeLeft.TotalMinutes);
-		int healCost = Mathf.CeilToInt(healCostPerHour * minutesRemaining);
-		
-		return healCost;
+		return Mathf.CeilToInt(healCostPerHour * minutesRemaining);
 	}
 	
 	public void ToggleUpgradeLabels(bool lToggle, bool lFillCoroutine = false)
@@ -1319,9 +1317,7 @@ public class CardInfoScreen : UIScreen
 	{
 		float lOldRange = (lOldMax - lOldMin);
 		float lNewRange = (lNewMax - lNewMin);
-		float lScaledValue = (((lValue - lOldMin) * lNewRange) / lOldRange) + lNewMin;
-		
-		return lScaledValue;
+		return (((lValue - lOldMin) * lNewRange) / lOldRange) + lNewMin;
 	}
 	
 	/// <summary>

@@ -206,8 +206,7 @@ public sealed class ClubData : ItemData
 	/// </summary>
 	public static ClubData CreateDummyData()
 	{
-		ClubData club = new ClubData(ClubData.NULL_ID, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false, new JsonColor(Color.black), new List<string>(), 0);
-		return club;
+		return new ClubData(ClubData.NULL_ID, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, false, false, new JsonColor(Color.black), new List<string>(), 0);
 	}
 
 }

@@ -76,7 +76,7 @@ public abstract class FFBadgeHandlerBase : MonoBehaviour
     {
         if(m_BadgeGameObject == null)
         {
-            m_BadgeGameObject = GameObject.Instantiate(FFBadgeManager.Instance.BadgeGraphicPrefab) as GameObject;
+            m_BadgeGameObject = GameObject.Instantiate(FFBadgeManager.Instance.BadgeGraphicPrefab);
             Generic.ObjectAttach(m_BadgeGameObject.transform, transform);
         }
         Refresh();
