@@ -71,8 +71,7 @@ public class GSRealtimeChannel : MonoBehaviour
     {
         get
         {
-            TimeSpan span = DateTime.UtcNow - m_EpochReference;
-            return (long)span.TotalMilliseconds;
+            return (long)(DateTime.UtcNow - m_EpochReference).TotalMilliseconds;
         }
     }
 
@@ -311,8 +310,7 @@ public class GSRealtimeChannel : MonoBehaviour
         // Exponential smoothing: the average moves by the smooth value times the gap to the new
         // sample. From 0 with smooth value 0.75, a 40 ms ping gives 30. A second 40 ms ping gives
         // 37.5.
-        float lUpdatedAveragePing = lPreviousAveragePing + (lSmoothValue * (lLatestPing - lPreviousAveragePing));
-        return lUpdatedAveragePing;
+        return lPreviousAveragePing + (lSmoothValue * (lLatestPing - lPreviousAveragePing));
     }
 
     public void SendString(int lOpCode, string lValue, int[] lPeerIds = null)

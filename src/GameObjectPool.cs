@@ -65,7 +65,7 @@ public class GameObjectPool : MonoBehaviour
 	{
 		for (int i = 0; i < lCount; i++)
 		{
-			GameObject lObject = (GameObject)Instantiate(m_Definition.Object, transform);
+			GameObject lObject = Instantiate(m_Definition.Object, transform);
 			lObject.SetActive(false);
 			m_Free.Add(lObject);
 		}

@@ -58,8 +58,7 @@ public class ItemDatabase : IEnumerable<KeyValuePair<string, IDataStore> >
     {
         // This throws KeyNotFoundException for an unknown name and InvalidCastException when the
         // store holds a different item type.
-        ItemDataStore<I> retrieveStore = (ItemDataStore<I>)m_DataStores[lStoreName];
-        return retrieveStore;
+        return (ItemDataStore<I>)m_DataStores[lStoreName];
     }
 
     public IDataStore RetrieveDataStore(string lStoreName)

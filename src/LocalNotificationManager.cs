@@ -102,8 +102,7 @@ public class LocalNotificationManager : SingletonMonoBehaviour<LocalNotification
     private bool IsItTimeToAsk()
     {
         long lUtcNowTimestamp = GameController.Instance.UtcNowTimestamp;
-        bool lIsItTimeToAsk = lUtcNowTimestamp > User.Instance.NextLocalNotificationAskTime;
-        return lIsItTimeToAsk;
+        return lUtcNowTimestamp > User.Instance.NextLocalNotificationAskTime;
     }
 
     private void SetNextAskTimeAndSave()

@@ -53,8 +53,7 @@ public abstract class LootBox {
                 // Elapsed time passes through float seconds. The result goes negative once the
                 // time is up: a 4-hour box started 5 hours ago gives -1 hour.
                 float wSecondsPassedSinceUnlock = (float)(SingletonMonoBehaviour<GameController>.Instance.UtcNow - m_TimeOpened).TotalSeconds;
-                TimeSpan wRemaing = TimeSpan.FromSeconds((float)m_TimeToOpen.TotalSeconds - wSecondsPassedSinceUnlock);
-                return wRemaing;
+                return TimeSpan.FromSeconds((float)m_TimeToOpen.TotalSeconds - wSecondsPassedSinceUnlock);
             }
             return TimeToOpen;
         }

@@ -61,7 +61,6 @@ public static class MenuFunctionalCommon {
         // The consumable name must match a LocalisationEnum member, with case ignored; otherwise
         // Enum.Parse throws.
         LocalisationEnum lEnum = (LocalisationEnum)Enum.Parse(typeof(LocalisationEnum), lData.Name, true);
-        string lLocName = SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lEnum);
-        return lLocName;
+        return SingletonMonoBehaviour<LocalisationManager>.Instance.GetLocalisation(lEnum);
     }
 }

@@ -798,7 +798,7 @@ public class PackOpeningScreen : UIScreen
                 // going from 3 to 7 duplicates, at lTimer 0.25 the bar sits at (3 + 4 * 0.5) /
                 // needed = 5 / needed. If duplicatesNeeded is zero, this division produces
                 // infinity or NaN rather than throwing.
-                m_DuplicateProgressBar.value = (float)(lStartCount + (lDiff * (lTimer * 2f))) / (float)lUpgrade.duplicatesNeeded;
+                m_DuplicateProgressBar.value = (lStartCount + (lDiff * (lTimer * 2f))) / (float)lUpgrade.duplicatesNeeded;
                 lTimer += Time.deltaTime;
                 lCounter = (int)(lStartCount + (lDiff * (lTimer * 2f)));
 

@@ -503,28 +503,21 @@ public class PerformanceDetector : SingletonMonoBehaviour<PerformanceDetector>
 	public string fetchDeviceModel()
 	{
 		// Since we want to capture all Android devices, we use board name as it it tends to be the same across all regions.
-		var model = fetchBoardName();
-
-		return model;
+		return fetchBoardName();
 	}
 
 
 	public int androidApiVersion()//API level
 	{
-		int apiLevel = 0;
 		AndroidJavaClass clazz = new AndroidJavaClass("android.os.Build$VERSION");
-		apiLevel = clazz.GetStatic<int>("SDK_INT");
-
-		return apiLevel;
+		return clazz.GetStatic<int>("SDK_INT");
 
 	}
 
 	public string fetchBoardName()
 	{
 		AndroidJavaClass clazz = new AndroidJavaClass("android.os.Build");
-		string result = clazz.GetStatic<string>("BOARD");
-
-		return result;
+		return clazz.GetStatic<string>("BOARD");
 	}
 
 	public bool isLowRamDevice()
@@ -534,9 +527,7 @@ public class PerformanceDetector : SingletonMonoBehaviour<PerformanceDetector>
 		// "activity" returns the ActivityManager, which answers isLowRamDevice.
 		AndroidJavaObject service = unityActivity.Call<AndroidJavaObject>("getSystemService", "activity" );
 
-		var isLowRamDevice = service.Call<bool>("isLowRamDevice");
-
-		return isLowRamDevice;
+		return service.Call<bool>("isLowRamDevice");
 	}
 
 	//========================================================================//

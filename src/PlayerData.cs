@@ -452,8 +452,7 @@ public sealed class PlayerData
 
   private string GeneratePackFirstAppearanceKey(int lPackInventoryIndex)
   {
-    var key = string.Format("FirstPackAppearance{0}", lPackInventoryIndex);
-    return key;
+    return string.Format("FirstPackAppearance{0}", lPackInventoryIndex);
   }
 
   public void RemovePackFromInventory(BoosterPack lOpenedPack)

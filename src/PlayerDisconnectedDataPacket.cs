@@ -19,8 +19,7 @@ public class PlayerDisconnectedDataPacket : RTDataPacket<PlayerDisconnectDataPac
 	protected override bool Deserialise(RTData lRTData)
 	{
 		this.parameters = new PlayerDisconnectDataPacketParameters();
-		bool result = RTDataPacketUtil.GetString(1u, lRTData, ref this.parameters.playerId);
-		return result;
+		return RTDataPacketUtil.GetString(1u, lRTData, ref this.parameters.playerId);
 	}
 
 	protected override bool Serialise(RTData lRTData)

@@ -82,14 +82,12 @@ public class PositionStats : ScriptableObject
 	public StatsManager GetStatsManager(Card.eTier lCardTier)
 	{
 		// Tiers outside 0 to 4, including NUM_OF, are clamped onto the nearest valid table.
-		StatsManager result = m_CardTierStatsManagers[Mathf.Clamp((int)lCardTier, 0, 4)];
-		return result;
+		return m_CardTierStatsManagers[Mathf.Clamp((int)lCardTier, 0, 4)];
 	}
 
 	private void SetLowestStatsOnStatManagers()
 	{
-		StatsManager[] cardTierStatsManagers = m_CardTierStatsManagers;
-		foreach (StatsManager statsManager in cardTierStatsManagers)
+		foreach (StatsManager statsManager in m_CardTierStatsManagers)
 		{
 			// Every tier shares the level-1 stats of tier 0 as its floor.
 			statsManager.LowestLevelPuckStats = m_CardTierStatsManagers[0].GetPuckStats(1);
@@ -99,8 +97,7 @@ public class PositionStats : ScriptableObject
 
 	private void NotifyStatsManagersOnPositionStatsDeserialized()
 	{
-		StatsManager[] cardTierStatsManagers = m_CardTierStatsManagers;
-		foreach (StatsManager statsManager in cardTierStatsManagers)
+		foreach (StatsManager statsManager in m_CardTierStatsManagers)
 		{
 			statsManager.OnPositionStatsDeserialized(this);
 		}

@@ -8,6 +8,6 @@ public class PositionStatsJsonConverter : CustomCreationConverter<PositionStats>
 	public override PositionStats Create(Type objectType)
 	{
 		// Newtonsoft then fills in the fields of this instance.
-		return ScriptableObject.CreateInstance<PositionStats>() as PositionStats;
+		return ScriptableObject.CreateInstance<PositionStats>();
 	}
 }

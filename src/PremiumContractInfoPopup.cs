@@ -69,7 +69,7 @@ public class PremiumContractInfoPopup : UIPopup
 
         // A fresh card is spawned on each show; HideMenu and HideMenuWithoutCallback destroy it
         // through the anchor's children, so a show without a hide would stack cards.
-        UIPlayerCardClean lCardDisplay = (UIPlayerCardClean)Instantiate(m_PremiumCard);
+        UIPlayerCardClean lCardDisplay = Instantiate(m_PremiumCard);
         lCardDisplay.Init(m_Card);
         lCardDisplay.ShowPrice(true);
      

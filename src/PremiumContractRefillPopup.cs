@@ -46,7 +46,7 @@ public class PremiumContractRefillPopup : UIPopup
         {
             m_Callback = lCallback;
 
-            m_PremiumCard = (UIPlayerCardClean)Instantiate(m_PremiumCardPrefab);
+            m_PremiumCard = Instantiate(m_PremiumCardPrefab);
             Generic.ObjectAttach(m_PremiumCard.transform, m_CardAnchor.transform);
             m_Card = lPremiumCard;
 

@@ -31,8 +31,7 @@ public sealed class PuckPowerUpEffectController : MonoBehaviour
             // The curve result is clamped to 0 to 1, so the value never goes beyond the minimum or
             // maximum, whatever the curve does.
             float interpolated = Mathf.Clamp01(m_InterpolationCurve.Evaluate(step));
-            float value = Mathf.Lerp(m_MinimumValue, m_MaximumValue, interpolated);
-            return value;
+            return Mathf.Lerp(m_MinimumValue, m_MaximumValue, interpolated);
         }
     }
 
