@@ -27,7 +27,7 @@ public class RenderDebug : MonoBehaviour
     {
         // Passing -1 creates a new entry; the returned id is reused so later calls update the same
         // entry's label.
-        s_MoonbugID = (int) MoonBug.AddFunction(-1, "Rendering: "+s_Debug.ToString(), ToggleRender);
+        s_MoonbugID = MoonBug.AddFunction(-1, "Rendering: "+s_Debug.ToString(), ToggleRender);
     }
 
     static void ToggleRender()

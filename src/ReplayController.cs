@@ -265,7 +265,7 @@ public class ReplayController : SingletonMonoBehaviour<ReplayController>
         Time.timeScale = 1f;
 
         // Move camera off shot
-        ((CameraBehaviour_FollowCam)m_ReplayCamerBehaviour).SetTarget(null, false);
+        m_ReplayCamerBehaviour.SetTarget(null, false);
 		
         // Replay Finished!
         m_ReplayPlaying = false;
@@ -435,7 +435,7 @@ public class ReplayController : SingletonMonoBehaviour<ReplayController>
         m_ReplaysShown = 0;
 		m_PrevCamAnchor = null;
 
-        ((CameraBehaviour_FollowCam)m_ReplayCamerBehaviour).SetTarget(null, false);
+        m_ReplayCamerBehaviour.SetTarget(null, false);
 
         if(m_OnReplayComplete != null)
         {

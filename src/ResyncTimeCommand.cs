@@ -32,9 +32,7 @@ using UnityEngine;
             GSTime.OnServerTimeUpdated -= NotifySuccess;
             GSTime.OnServerTimeUpdated += NotifySuccess;
 
-            bool syncAccepted = SingletonMonoBehaviour<GameController>.Instance.GameSparksTime.TrySync();
-
-            return syncAccepted;
+            return SingletonMonoBehaviour<GameController>.Instance.GameSparksTime.TrySync();
         }
 
         public void Cancel()

@@ -68,8 +68,7 @@ public class ServerDataControllerRuntime<S, T> : ServerDataControllerBase<T> whe
             return null;
         }
 
-        string _preCacheText = _preCache.text;
-        return _preCacheText;               
+        return _preCache.text;
 
     }
 
@@ -169,8 +168,7 @@ public class ServerDataControllerRuntime<S, T> : ServerDataControllerBase<T> whe
             string _rawJson = lRawJson.Replace("<&dlr>", "$");
             // Unlike SetRuntimeData, this catches parse errors and returns null without touching
             // Data or HasLoaded.
-            DataRepresentation deserialisedData = DeserialiseJson(_rawJson);
-            return deserialisedData;
+            return DeserialiseJson(_rawJson);
         }
         catch (Exception e)
         {

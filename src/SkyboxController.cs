@@ -37,7 +37,7 @@ public class SkyboxController : SingletonMonoBehaviour<SkyboxController>
             }
             if(m_SkyPrefab != null)
             {
-                m_PrefabInstance = GameObject.Instantiate(m_SkyPrefab) as GameObject;
+                m_PrefabInstance = GameObject.Instantiate(m_SkyPrefab);
                 m_PrefabInstance.hideFlags = HideFlags.HideInHierarchy | HideFlags.HideInInspector;
                 m_PrefabInstance.transform.localPosition = Vector3.zero;
                 m_PrefabInstance.transform.localRotation = Quaternion.identity;

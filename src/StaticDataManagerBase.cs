@@ -323,8 +323,7 @@ public abstract class StaticDataManagerBase<T, REP> : ZenveVio.Singleton<T>, ISe
         TextAsset asset = Resources.Load<TextAsset>("PreCache/" + Collection);
         if (!asset)
             return null;
-        string preCache = asset.text;
-        return preCache;
+        return asset.text;
     }
     #endregion
 }

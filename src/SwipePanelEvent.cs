@@ -572,7 +572,7 @@ public class SwipePanelEvent : SwipePanelBase
 			float lerp = Mathf.Lerp(m_OldProgress, m_NewProgress, ((1f / m_ProgressTime) * m_ProgressTimer));
 			if (m_SliderCount != null)
 			{
-				m_SliderCount.text = Mathf.RoundToInt((float)lerp).ToString();
+				m_SliderCount.text = Mathf.RoundToInt(lerp).ToString();
 			}
 			m_Slider.value = (1f / m_ChallengeEventsData.GetPointGoal) * lerp;
 		}

@@ -276,9 +276,7 @@ public class SwipePanelMatch : SwipePanelBase
         if (lIndex >= 0 && lIndex < m_InventorySlots.Count)
         {
             // May also return null for an in-range slot that has no pack.
-            UILootItem aUILoot = m_InventorySlots[lIndex].GetComponentInChildren<UILootItem>();
-
-            return aUILoot;
+            return m_InventorySlots[lIndex].GetComponentInChildren<UILootItem>();
         }
         else
             return null;

@@ -260,7 +260,7 @@ public class SwipePanelSocial : SwipePanelBase, ISuspendable
             {
                 // A response with no "friends" object leaves the friends panel hidden, and
                 // challenge states are not fetched.
-                GSData friendslist = (GSData)lResponse.ScriptData.GetGSData("friends");
+                GSData friendslist = lResponse.ScriptData.GetGSData("friends");
                 if (friendslist != null)
                 {
                     ShowFriendsPanel(true);

@@ -355,9 +355,7 @@ public class SwipePanelTeam : SwipePanelBase
 
     private void DisplayContexMenu(UIPlayerCardClean lCard)
     {
-        PlayerCardContextMenu.eUseState useState = PlayerCardContextMenu.eUseState.Swap;
-
-        m_ContextMenu.ShowMenu(lCard, useState);
+        m_ContextMenu.ShowMenu(lCard, PlayerCardContextMenu.eUseState.Swap);
     }
 
     private void ShowDummyCardTooltip()
@@ -738,7 +736,7 @@ public class SwipePanelTeam : SwipePanelBase
     {
         for(int i = 0, lLength = m_PlayerGrid.CardCount; i < lLength; i++)
         {
-            UIPlayerCardClean lTempCard = m_PlayerGrid.GetCard(i) as UIPlayerCardClean;
+            UIPlayerCardClean lTempCard = m_PlayerGrid.GetCard(i);
             if(lTempCard.GetCard.Position.Equals("MF"))
             {
                 return lTempCard;

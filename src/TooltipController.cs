@@ -46,8 +46,7 @@ public class TooltipController : MonoBehaviour
 
     bool IsSpeechBubbleInState(SpeechBubble.StateEnum lStateToCheck)
     {
-        SpeechBubble.StateEnum lCurrectState = m_SpeechBubble.GetCurrentState();
-        return lCurrectState == lStateToCheck;
+        return m_SpeechBubble.GetCurrentState() == lStateToCheck;
     }
 
     void SetSpeechBubbleState(SpeechBubble.StateEnum lNewState)

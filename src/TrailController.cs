@@ -35,9 +35,7 @@ public sealed class TrailController : MonoBehaviour
 			// The curve output is clamped, so a curve overshooting 0 to 1 still gives a length
 			// within min and max.
 			float lClampedStep 		= Mathf.Clamp01(m_InterpolationCurve.Evaluate(step));
-			float lInterpolatedValue = Mathf.Lerp (m_MinimumLength, m_MaximumLength, lClampedStep);
-
-			return lInterpolatedValue;
+			return Mathf.Lerp (m_MinimumLength, m_MaximumLength, lClampedStep);
 		}
 	}
 

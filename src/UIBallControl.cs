@@ -122,8 +122,7 @@ public sealed class UIBallControl : UIComponent
     /// </summary>
     private float CalculateHeightFromPercentage(float lPercentage)
     {
-        float rawHeight = Mathf.Lerp(-m_HalfHeight, m_HalfHeight, lPercentage);
-        return rawHeight;
+        return Mathf.Lerp(-m_HalfHeight, m_HalfHeight, lPercentage);
     }
 
     private void TryUpdateSelectionBarPosition()

@@ -20,10 +20,9 @@ public class UIFreeCurrencyShield : UIAdvertShield
         {
             // Only the first item's first bundled good sets the label. An empty storefront item
             // list would throw here.
-            var results = ((GSStore.StoreItem)storefront.Items[0]).BundledGoods.GetEnumerator();
+            var results = storefront.Items[0].BundledGoods.GetEnumerator();
             if (results.MoveNext())
             {
-                var result = results.Current;
                 m_RewardQuantity.text = results.Current.Qty.Value.ToString();
             }
         }

@@ -404,8 +404,7 @@ public class UILootItem : MonoBehaviour, ISuspendable
                 CharacterPrompt.Hide();
             }
 
-            UI ui = UI.Instance;
-            PackContentsPopup lPackContentsScreen = ui.GetScreen<PackContentsPopup>();
+            PackContentsPopup lPackContentsScreen = UI.Instance.GetScreen<PackContentsPopup>();
             if (lPackContentsScreen == null)
             {
                 Debug.LogError("PackContentsPopup is null!");
