@@ -482,7 +482,7 @@ namespace BriviRix
                     Context.m_HasSkippedIntro_Replay = true;
                     // The mode is Attack when the local player owns the first turn, and Defend
                     // otherwise.
-                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
                     Context.m_Visualization.Event_IntroTimeout();
                 }
             }
@@ -556,7 +556,7 @@ namespace BriviRix
                         // skip button fire.
                         if (!Context.m_HasSkippedIntro_Replay && !m_Skipped)
                         {
-                            Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                            Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
                             Context.m_HasSkippedIntro_Replay = true;
                             m_Skipped = true;
                         }
@@ -742,7 +742,7 @@ namespace BriviRix
 
             public override void OP_SERVER_READY(OP_SERVER_READY_DATA lMessageData) 
             {
-                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
             }
 
             public override void OP_TURN_START(OP_TURN_START_DATA lMessageData)
@@ -1427,7 +1427,7 @@ namespace BriviRix
                     Context.ChangeState(Context.m_StateEnd);
                 } // if enough time hasn't elapsed then go take another shot
                 else {
-                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
                 }
             }
         }
@@ -1973,13 +1973,13 @@ namespace BriviRix
                     MoveOntoReadInput();
                 }
                 else {
-                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)((Context.m_LocalPlayer == Context.m_ActivePlayer) ? eShotMode.Attack : eShotMode.Defend)));
+                    Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((Context.m_LocalPlayer == Context.m_ActivePlayer) ? eShotMode.Attack : eShotMode.Defend));
                 }
             }
 
             public override void OP_SERVER_READY(OP_SERVER_READY_DATA lMessageData)
             {
-                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
             }
 
             public override void OP_TURN_START(OP_TURN_START_DATA lMessageData)
@@ -2525,7 +2525,7 @@ namespace BriviRix
 
             public override void BeginState()
             {
-                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
 
                 if (Context.Ev_OnReadyForKickoff != null)
                 {
@@ -2537,7 +2537,7 @@ namespace BriviRix
 
             public override void OP_SERVER_READY(OP_SERVER_READY_DATA lMessageData)
             {
-                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA((eShotMode)(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend)));
+                Context.m_Socket.OP_CLIENT_READY(new OP_CLIENT_READY_DATA(Context.m_LocalPlayer == Context.m_ActivePlayer ? eShotMode.Attack : eShotMode.Defend));
             }
 
             public override void OP_TURN_START(OP_TURN_START_DATA lMessageData)

@@ -612,7 +612,7 @@ public abstract class FuzzNetSerialisable
 				if (j > 0) {
 					output.Append (",");
 				}
-				ParseJSONValueElement (output, (object)array [j]);
+				ParseJSONValueElement (output, array [j]);
 			}
 			output.Append ("]");
 		} else if (value is EvneDorSerialisable) {

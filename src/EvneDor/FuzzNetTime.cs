@@ -90,8 +90,7 @@ namespace EvneDor {
 		/// <param name="pTime">P time.</param>
 		public static long Convert( DateTime pTime ) {
 			// The subtraction ignores Kind, so a Local DateTime is treated as if it were UTC.
-			long wResult = (long)pTime.Subtract(_epochZero).TotalMilliseconds;
-			return wResult;
+			return (long)pTime.Subtract(_epochZero).TotalMilliseconds;
 		}
 	}
 }

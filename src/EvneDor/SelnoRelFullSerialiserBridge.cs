@@ -60,9 +60,7 @@ namespace EvneDor {
 
 			string serializedState = Json.Serialize(miniJSONObject);
 
-			object result = Deserialise(type, serializedState);
-
-			return result;
+			return Deserialise(type, serializedState);
 		}
 		/// <summary>
 		/// Converts the provided JSON-String into a C# Object of the type specified.

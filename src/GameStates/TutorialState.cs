@@ -9,9 +9,7 @@ namespace GameStates
 		/// </summary>
 		internal static TutorialState CreateState(FFStates.StateStack lStateStack)
 		{
-			TutorialState state = FFStates.State.CreateState<TutorialState>(lStateStack, null);
-			
-			return state;
+			return FFStates.State.CreateState<TutorialState>(lStateStack, null);
 		}
 
 		public override void OnPop()

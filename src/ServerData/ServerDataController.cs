@@ -153,7 +153,7 @@ namespace ServerData
         /// </summary>
         public static string SerialiseObject(object lObject)
         {
-            string data = JsonConvert.SerializeObject(lObject, Formatting.None,
+            return JsonConvert.SerializeObject(lObject, Formatting.None,
             new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.None,
@@ -162,13 +162,11 @@ namespace ServerData
                 //This ensures that dictionaries on .JSON format converts string enums into the proper format.
                 Converters = new List<JsonConverter>() { new StringEnumConverter(), new LongTypeConverter() }
             });
-
-            return data;
         }
 
         public static T DeSerialiseObject<T>(string lSerialisedObject)
         {
-            T data = JsonConvert.DeserializeObject<T>(lSerialisedObject, new JsonSerializerSettings
+            return JsonConvert.DeserializeObject<T>(lSerialisedObject, new JsonSerializerSettings
             {
                 TypeNameHandling = TypeNameHandling.None,
                 DateTimeZoneHandling = DateTimeZoneHandling.Utc,
@@ -177,8 +175,6 @@ namespace ServerData
                 //This ensures that dictionaries on .JSON format converts string enums into the proper format.
                 Converters = new List<JsonConverter>() { new StringEnumConverter(), new LongTypeConverter() }
             });
-
-            return data;
         }
     }
 }

@@ -174,9 +174,7 @@ namespace BrivaRo.Physics2D
         {
             // The shapes are read from the pair itself, so a's shape picks the row and b's shape
             // picks the column.
-            Intersection intersection = RunFunctionAtInitIntersectionJumpTable(lContactPair.a.Shape, lContactPair.b.Shape, lContactPair.a, lContactPair.b);
-
-            return intersection;
+            return RunFunctionAtInitIntersectionJumpTable(lContactPair.a.Shape, lContactPair.b.Shape, lContactPair.a, lContactPair.b);
         }
 
         // ************************************************************

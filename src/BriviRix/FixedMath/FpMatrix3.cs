@@ -111,9 +111,7 @@ namespace BriviRix.FixedMath
                 FpValue w = m[2] * m[3];
                 FpValue u = m[1] * m[6];
                 FpValue t = m[2] * m[6];
-                FpValue d = ((((((x * m[8]) - (y * m[7])) - (z * m[8])) + (w * m[7])) + (u * m[5])) - (t * m[4]));
-
-                return d;
+                return ((((((x * m[8]) - (y * m[7])) - (z * m[8])) + (w * m[7])) + (u * m[5])) - (t * m[4]));
             }
 
         }

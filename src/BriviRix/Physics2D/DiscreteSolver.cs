@@ -136,10 +136,8 @@ namespace BriviRix.Physics2D
         {
             // Dispatches on the runtime shape of each body instead of the type tests that
             // ProcessCollision uses.
-            Intersection lData = RunFunctionAtInitIntersectionJumpTable(lContactPair.a.Shape, lContactPair.b.Shape,
+            return RunFunctionAtInitIntersectionJumpTable(lContactPair.a.Shape, lContactPair.b.Shape,
                 lContactPair.a, lContactPair.b);
-
-            return lData;
         }
 
         internal Intersection ProcessCollision(PhysicsBox lBox, PhysicsCircle lCircle)

@@ -61,14 +61,13 @@ namespace BriviRix.RTDataParsers
 		public OP_MATCH_DATA_DATA ToMatchSocketType()
 		{
 			// A null participant slot is passed on as null instead of being converted.
-			var data = new OP_MATCH_DATA_DATA(
+			return new OP_MATCH_DATA_DATA(
 				PlayerA == null ? null : PlayerA.ToMatchSocketType(),
 				PlayerB == null ? null : PlayerB.ToMatchSocketType(),
 				RandomSeed,
 				CurrentTurnCount,
 				FriendInstanceId
 			);
-			return data;
 		}
 	}
 }

@@ -167,7 +167,7 @@ namespace BriviRix.Visual
             StopAllCoroutines();
             if (m_allowBounceSound)
             {
-                sound.Play((AudioSource)null);
+                sound.Play(null);
             }
             StartCoroutine(TimeOutBounceSound());
         }
@@ -192,25 +192,25 @@ namespace BriviRix.Visual
 
         public void OnTriggerGoal()
         {
-            m_Goal.Play((AudioSource)null);
+            m_Goal.Play(null);
         }
 
 
         public void OnPass()
         {
-            m_Pass.Play((AudioSource)null);
+            m_Pass.Play(null);
         }
 
         public void OnIntercept()
         {
-            m_Intercept.Play((AudioSource)null);
+            m_Intercept.Play(null);
         }
 
         public void ReplayGoal(bool lActive)
         {
             if (lActive)
             {
-                m_ReplayGoal.Play((AudioSource)null);
+                m_ReplayGoal.Play(null);
                 // Guards against restarting a burst that is already playing when replay is
                 // triggered repeatedly.
                 if (!m_ReplayParticleBurst.isPlaying)

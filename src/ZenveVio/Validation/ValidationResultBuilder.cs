@@ -92,8 +92,7 @@ namespace ZenveVio.Validation
                 if ( m_Path.Count != 0 )
                 {
                     // The top entry is the complete joined path, not just the last segment.
-                    string result = m_Path.Peek();
-                    return result;
+                    return m_Path.Peek();
                 }
 
                 // otherwise, return empty.

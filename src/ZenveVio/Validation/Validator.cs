@@ -38,8 +38,7 @@ namespace ZenveVio.Validation
             // All errors are gathered into one builder before the immutable result is built.
             Validate(lInstance, resultBuilder);
             
-            var result = resultBuilder.Result;
-            return result;
+            return resultBuilder.Result;
         }
 
         /// <summary>

@@ -258,7 +258,7 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
                     // Anything else falls through to the parse-error log.
                     if (messageDictionary != null && messageDictionary.ContainsKey("$classname"))
                     {
-                        message = FuzzNetObjectCreator.CreateObject(messageDictionary["$classname"] as string) as FuzzNetObject;
+                        message = FuzzNetObjectCreator.CreateObject(messageDictionary["$classname"] as string);
                         if (message != null)
                         {
                             message.Deserialise(messageDictionary);
