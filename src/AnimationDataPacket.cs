@@ -6,7 +6,7 @@ public sealed class AnimationDataPacket : RTDataPacket<AnimationDataPacketParame
 	/// <summary>
 	/// Op code 204 must match OP_CODE and the value used by the other peer.
 	/// </summary>
-	public AnimationDataPacket() : base((int)204)
+	public AnimationDataPacket() : base(OP_CODE)
 	{
 		// Unreliable sequenced delivery means a dropped or late animation update is never resent,
 		// and older packets arriving after newer ones are discarded.

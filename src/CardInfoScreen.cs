@@ -446,7 +446,7 @@ public class CardInfoScreen : UIScreen
 		
 		// Level 5 is used as the top level here; with STAR_INCREMENT at 0.2, level 5 gives a full
 		// star bar (5 × 0.2 = 1.0).
-		m_MaxUpgradedCardStats = m_PositionStats.RetrievePuckStats(5);
+		m_MaxUpgradedCardStats = m_PositionStats.RetrievePuckStats(StatsManager.MAX_LEVEL);
 		
 		UpdateStaminaBar();
 		
@@ -527,7 +527,7 @@ public class CardInfoScreen : UIScreen
 		
         FootballerStats lCurrentCardStats = lCardTierData[SelectedCard.Level];
         
-        FootballerStats lMaximumCardStats = lCardTierData[5];
+        FootballerStats lMaximumCardStats = lCardTierData[StatsManager.MAX_LEVEL];
 
 		BriviRix.PuckStats lMinCardData = lMinCardStats.PuckStats;
 		
@@ -556,7 +556,7 @@ public class CardInfoScreen : UIScreen
 		
 		// At the top level the upgrade level is capped at 5, so the boost previews equal the
 		// current stats and their differences are zero.
-		int lUpgradedCardLevel = Mathf.Min(SelectedCard.Level + 1, 5);
+		int lUpgradedCardLevel = Mathf.Min(SelectedCard.Level + 1, StatsManager.MAX_LEVEL);
 		
 		FootballerStats lUpgradedCardStats = lCardTierData[lUpgradedCardLevel];
         

@@ -33,7 +33,7 @@ public class CardOfferUtility
         {
             // Level below 5 goes to the common pool, everything else to the vanguard pool;
             // uncommon and rare start empty.
-            if (currentCard.Level < 5)
+            if (currentCard.Level < StatsManager.MAX_LEVEL)
                 lCommonCards.Add(currentCard);
             else
                 lVanguardCards.Add(currentCard);

@@ -7,7 +7,7 @@ public class ForceControlDataPacket : RTDataPacket<ForceControlDataPacketParamet
 	/// Op code 205. Sent unreliable sequenced, so only the newest force update matters to the
 	/// receiver.
 	/// </summary>
-	public ForceControlDataPacket() : base((int)205)
+	public ForceControlDataPacket() : base(OP_CODE)
 	{
 		base.DeliveryIntent = GameSparksRT.DeliveryIntent.UNRELIABLE_SEQUENCED;
 	}
