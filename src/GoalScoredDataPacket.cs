@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class GoalScoredDataPacket : RTDataPacket<GoalScoredDataPacketParameters>
 {
-	public GoalScoredDataPacket() : base((int)211)
+	public GoalScoredDataPacket() : base(OP_CODE)
 	{
 	}
 

@@ -238,10 +238,10 @@ public class LoadingTask_Connection : LoadingTask
 			FenmevoMetrics.Instance.LogGameSparksAuthFailure(json, 0);
 			// Up to five retries, two seconds apart, so at most six sign-in attempts before the
 			// task fails.
-			if (m_RetryCount < 5)
+			if (m_RetryCount < MAXIMUM_RETRIES)
 			{
 				m_RetryCount++;
-				m_LoginWait = 2f;
+				m_LoginWait = RETRY_WAIT_SECONDS;
 			}
 			else
 			{
@@ -283,7 +283,7 @@ public class LoadingTask_Connection : LoadingTask
 			{
 				screen.ShowMenu();
 				m_Message.HideMenu();
-				m_LoginWait = 600f;
+				m_LoginWait = MAINTENANCE_POLL_SECONDS;
 			}
 			else
 			{

@@ -20,10 +20,10 @@ public class LoadingTask_TimedDelay : LoadingTask
 
 	public override void Update()
 	{
-		if ((m_Timer += Time.deltaTime) >= 1f)
+		if ((m_Timer += Time.deltaTime) >= TIMEOUT)
 		{
 			// The ratio is clamped since the timer can pass one on the last frame.
-			ProgressCallback(Mathf.Clamp01(m_Timer / 1f));
+			ProgressCallback(Mathf.Clamp01(m_Timer / TIMEOUT));
 			TaskComplete();
 		}
 	}

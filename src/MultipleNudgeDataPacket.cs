@@ -2,7 +2,7 @@ using GameSparks.RT;
 
 public class MultipleNudgeDataPacket : RTDataPacket<MultipleNudgeDataPacketParameters>
 {
-	public MultipleNudgeDataPacket() : base((int)209)
+	public MultipleNudgeDataPacket() : base(OP_CODE)
 	{
 	}
 

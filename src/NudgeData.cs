@@ -12,7 +12,7 @@ public sealed class NudgeData
 	/// </summary>
 	public bool HasChanged()
 	{
-		return this.puckIndex != -1;
+		return this.puckIndex != NO_CHANGE_CODE;
 	}
 
 	public const int NO_CHANGE_CODE = -1;

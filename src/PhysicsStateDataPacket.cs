@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PhysicsStateDataPacket : RTDataPacket<PhysicsStateDataPacketParameters>
 {
-	public PhysicsStateDataPacket() : base((int)210)
+	public PhysicsStateDataPacket() : base(OP_CODE)
 	{
 	}
 

@@ -627,7 +627,7 @@ public sealed class PlayerData
     {
       var accountsCount = accounts.Count;
       // Fewer than 5 saved entries counts as invalid, as for a new user, and the team is rebuilt.
-      if (accountsCount < 5)
+      if (accountsCount < ActiveTeamData.MAX_ACTIVE_PLAYERS)
       {
         //this could be the case for first time users.
         return false;
@@ -663,7 +663,7 @@ public sealed class PlayerData
     if (currentUsersDeck != null)
     {
       //just apply cards 1 to 5
-      for (var i = 0; i < 5; i++)
+      for (var i = 0; i < ActiveTeamData.MAX_ACTIVE_PLAYERS; i++)
       {
         this.m_ActiveTeamCards.Add(currentUsersDeck.RetrieveByIndex(i));
       }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class PlayerDataPacket : RTDataPacket<PlayerDataPacketParameters>
 {
-	public PlayerDataPacket() : base((int)207)
+	public PlayerDataPacket() : base(OP_CODE)
 	{
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PlayerDisconnectedDataPacket : RTDataPacket<PlayerDisconnectDataPacketParameters>
 {
-	public PlayerDisconnectedDataPacket() : base((int)997)
+	public PlayerDisconnectedDataPacket() : base(OP_CODE)
 	{
 	}
 
