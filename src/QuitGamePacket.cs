@@ -1,6 +1,6 @@
 public sealed class QuitGamePacket : RTDataPacket
 {
-	public QuitGamePacket() : base((int)202)
+	public QuitGamePacket() : base(OP_CODE)
 	{
 	}
 

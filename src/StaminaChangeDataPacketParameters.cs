@@ -32,7 +32,7 @@ public sealed class StaminaChangeDataPacketParameters : IRTDataParameters
 
 		public bool HasChanged()
 		{
-			return this.puckIndex != -1;
+			return this.puckIndex != NO_CHANGE_CODE;
 		}
 
 		public int puckIndex;

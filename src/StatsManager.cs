@@ -19,11 +19,11 @@ public class StatsManager
 
 	[SerializeField]
 	[JsonProperty]
-	private PuckStats[] m_PuckStats = new PuckStats[5];
+	private PuckStats[] m_PuckStats = new PuckStats[MAX_LEVEL];
 
 	[SerializeField]
 	[JsonProperty]
-	private CardStats[] m_CardStats = new CardStats[5];
+	private CardStats[] m_CardStats = new CardStats[MAX_LEVEL];
 
 	[JsonIgnore]
 	private PositionStats m_PositionStats;

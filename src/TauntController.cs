@@ -69,7 +69,7 @@ public class TauntController : MonoBehaviour
 			bool tauntingDisabled = Singleton<ServerDataController>.Instance.PlayerData.Data.TauntingDisabled;
 			// Tween group 34 is sampled at its end state (1) when taunting is disabled and at its
 			// start state (0) when enabled, so the panel appears without animating.
-			m_TweenController.Sample(34, (!tauntingDisabled) ? 0f : 1f);
+			m_TweenController.Sample(TAUNT_DISABLED_TWEEN_INDEX, (!tauntingDisabled) ? 0f : 1f);
 			m_EnableTauntsIndicator.SetActive(!tauntingDisabled);
 			// The whole taunt panel stays hidden until the training camp is completed.
 			m_TauntsRoot.SetActive(Singleton<ServerDataController>.Instance.PlayerData.Data.TrainingCampCompleted);
@@ -77,7 +77,7 @@ public class TauntController : MonoBehaviour
 		m_SelectionMenuVisible = false;
 		// The selection drawer always starts closed, so the visible flag and tween group 35 stay
 		// in step.
-		m_TweenController.Sample(35, 0f);
+		m_TweenController.Sample(TAUNT_SELECTION_SLIDER_TWEEN_INDEX, 0f);
 	}
 
 	public void OnEmojiTauntSelected()
@@ -157,7 +157,7 @@ public class TauntController : MonoBehaviour
 	{
 		if (m_SelectionMenuVisible)
 		{
-			m_TweenController.PlayTweenGroupReverse(35, false, true);
+			m_TweenController.PlayTweenGroupReverse(TAUNT_SELECTION_SLIDER_TWEEN_INDEX, false, true);
 		}
 		else
 		{
@@ -167,7 +167,7 @@ public class TauntController : MonoBehaviour
 			{
 				ToggleTauntsEnabledState(true);
 			}
-			m_TweenController.PlayTweenGroupForward(35, false, true);
+			m_TweenController.PlayTweenGroupForward(TAUNT_SELECTION_SLIDER_TWEEN_INDEX, false, true);
 		}
 		m_SelectionMenuVisible = !m_SelectionMenuVisible;
 	}
@@ -217,7 +217,7 @@ public class TauntController : MonoBehaviour
 	private void OnTauntReceived(int lTauntType, int lTauntIndex)
 	{
 		// Type 0 is emoji; any other value is handled as text.
-		if (lTauntType == 0)
+		if (lTauntType == TAUNT_TYPE_EMOJI)
 		{
 			OnEmojiTauntReceived(lTauntIndex);
 		}

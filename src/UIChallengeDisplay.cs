@@ -194,7 +194,7 @@ public class UIChallengeDisplay : UIComponent, ISuspendable
 		{
 			int lOldProgress = SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals - SingletonMonoBehaviour<ChallengeController>.Instance.GoalsToBeAddedToChallenge;
 			// The fill is 0.1 per goal, so the bar is full at 10 goals.
-			m_BarTweenFill.from = (float)lOldProgress * 0.1f;
+			m_BarTweenFill.from = (float)lOldProgress * NORMALISED_NOTCH;
 			m_GoalCountLabel.text = string.Format("{0}/{1}", lOldProgress, SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoalsToScore);
 			m_BallSprite.SetActive(true);
 			// Resetting the group before playing restarts the ball tween from its start for every
@@ -207,9 +207,9 @@ public class UIChallengeDisplay : UIComponent, ISuspendable
 		else
 		{
 			m_GoalCountLabel.text = string.Format("{0}/{1}", SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals, SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoalsToScore);
-			m_BarTweenFill.from = (float)SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals * 0.1f;
+			m_BarTweenFill.from = (float)SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals * NORMALISED_NOTCH;
 		}
-		m_BarTweenFill.to = (float)SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals * 0.1f;
+		m_BarTweenFill.to = (float)SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals * NORMALISED_NOTCH;
 		m_BarTweenFill.PlayForward();
 	}
 
@@ -223,8 +223,8 @@ public class UIChallengeDisplay : UIComponent, ISuspendable
 		m_GoalCountLabel.text = string.Format("{0}/{1}", m_GoalCounter, SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoalsToScore);
 		int lValue = Mathf.Clamp(SingletonMonoBehaviour<ChallengeController>.Instance.GoalsToBeAddedToChallenge + m_GoalCounter, 0, 10);
 		int lValue2 = Mathf.Clamp(SingletonMonoBehaviour<ChallengeController>.Instance.ChallengeGoals - SingletonMonoBehaviour<ChallengeController>.Instance.GoalsToBeAddedToChallenge, 0, 10);
-		m_BarTweenFill.to = (float)lValue2 * 0.1f;
-		m_BarTweenFill.from = (float)lValue * 0.1f;
+		m_BarTweenFill.to = (float)lValue2 * NORMALISED_NOTCH;
+		m_BarTweenFill.from = (float)lValue * NORMALISED_NOTCH;
 		m_BarTweenFill.PlayForward();
 		// Keeps chaining FireBallTween while goals are still pending.
 		if (SingletonMonoBehaviour<ChallengeController>.Instance.GoalsToBeAddedToChallenge > 0)

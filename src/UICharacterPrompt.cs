@@ -38,11 +38,11 @@ public class UICharacterPrompt : MonoBehaviour
 		float lMessageYHeight = 0f;
 		if (!lCentre)
 		{
-			lMessageYHeight = ((!lTop) ? (-312f) : 312f);
+			lMessageYHeight = ((!lTop) ? (-m_TOP_YPOS) : m_TOP_YPOS);
 		}
 		else
 		{
-			lMessageYHeight = 95f;
+			lMessageYHeight = m_CENTRE_YPOS;
 		}
 		ShowPromptMessage(lHeading, lMessage, lMessageYHeight, lBlockingCallback);
 	}
