@@ -10,23 +10,23 @@ namespace BriviRix.RTDataParsers {
 		public int PuckId {
 			get {
 				// A missing key reads as 0, so an absent PuckId cannot be told apart from puck 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.PuckId).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.PuckId, value);
 			}
 		}
 
 		public RTData_FpVector2 NormalisedDirection {
 			get {
-				var lData = m_Data.GetData(2);
+				var lData = m_Data.GetData((uint)eParameters.NormalisedDirection);
 				// Returns null when key 2 is absent; ToMatchSocketType then throws on the null
 				// vector.
 				return (null == lData) ? null : new RTData_FpVector2(lData);
 			}
 			set {
 				// Assigning null throws, as ToRTData is called on the value.
-				m_Data.SetData(2, value.ToRTData());
+				m_Data.SetData((uint)eParameters.NormalisedDirection, value.ToRTData());
 			}
 		}
 
@@ -34,10 +34,10 @@ namespace BriviRix.RTDataParsers {
 			get {
 				// Only a stored 1 reads as true; 0, any other number and a missing key read as
 				// false.
-				return m_Data.GetInt(3).GetValueOrDefault() == 1;
+				return m_Data.GetInt((uint)eParameters.IsBotInput).GetValueOrDefault() == 1;
 			}
 			set {
-				m_Data.SetInt(3, (value) ? 1 : 0);
+				m_Data.SetInt((uint)eParameters.IsBotInput, (value) ? 1 : 0);
 			}
 		}
 

@@ -9,22 +9,22 @@ namespace BriviRix.RTDataParsers {
 		public int PingId {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.PingId).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.PingId, value);
 			}
 		}
 
 		public RTData_DebugStatusData DebugStatusData {
 			get {
-				var lData = m_Data.GetData(2);
+				var lData = m_Data.GetData((uint)eParameters.DebugStatusData);
 				// Returns null when key 2 is absent.
 				return (null == lData) ? null : new RTData_DebugStatusData(lData);
 			}
 			set {
 				// Assigning null throws, as ToRTData is called on the value.
-				m_Data.SetData(2, value.ToRTData());
+				m_Data.SetData((uint)eParameters.DebugStatusData, value.ToRTData());
 			}
 		}
 

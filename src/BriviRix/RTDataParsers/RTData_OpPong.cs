@@ -8,10 +8,10 @@ namespace BriviRix.RTDataParsers {
 		public int PingId {
 			get {
 				// A missing key reads as 0, so a pong can be matched to a ping by this id.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.PingId).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.PingId, value);
 			}
 		}
 

@@ -12,15 +12,15 @@ namespace BriviRix.RTDataParsers {
 		public RTData_OpShotConfirmData(global::GameSparks.RT.RTData lData) : base(lData) {
 			// Key 2 is unpacked once here and cached; later edits to m_Data key 2 are not seen by
 			// the turn properties.
-			m_TurnData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData(2), lObjectData => new RTData_ShotAggregate(lObjectData)); 
+			m_TurnData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData((uint)eParameters.TurnData), lObjectData => new RTData_ShotAggregate(lObjectData)); 
 		}
 
 		public int TurnIndex {
 			get {
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.TurnIndex).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.TurnIndex, value);
 			}
 		}
 
@@ -48,7 +48,7 @@ namespace BriviRix.RTDataParsers {
 		public override global::GameSparks.RT.RTData ToRTData() {
 			// The cached array is packed back into key 2 on every call, so changes made through
 			// the turn properties are sent.
-			m_Data.SetData(2, BrivaRo.GSRTParser.PackArrayOfObjects(m_TurnData));
+			m_Data.SetData((uint)eParameters.TurnData, BrivaRo.GSRTParser.PackArrayOfObjects(m_TurnData));
 			return m_Data;
 		}
 

@@ -10,33 +10,33 @@ namespace BriviRix.RTDataParsers {
 		public int PuckId {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.PuckId).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.PuckId, value);
 			}
 		}
 
 		public RTData_FpVector2 Force {
 			get {
-				var lData = m_Data.GetData(2);
+				var lData = m_Data.GetData((uint)eParameters.Force);
 				// Returns null when key 2 is absent; ToMatchSocketType then throws on the null
 				// force.
 				return (null == lData) ? null : new RTData_FpVector2(lData);
 			}
 			set {
 				// Assigning null throws, as ToRTData is called on the value.
-				m_Data.SetData(2, value.ToRTData());
+				m_Data.SetData((uint)eParameters.Force, value.ToRTData());
 			}
 		}
 
 		public bool IsBotInput {
 			get {
 				// Only a stored 1 reads as true.
-				return m_Data.GetInt(3).GetValueOrDefault() == 1;
+				return m_Data.GetInt((uint)eParameters.IsBotInput).GetValueOrDefault() == 1;
 			}
 			set {
-				m_Data.SetInt(3, (value) ? 1 : 0);
+				m_Data.SetInt((uint)eParameters.IsBotInput, (value) ? 1 : 0);
 			}
 		}
 

@@ -9,10 +9,10 @@ namespace BriviRix.RTDataParsers {
 		public int TurnIndex {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.TurnIndex).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.TurnIndex, value);
 			}
 		}
 
@@ -20,10 +20,10 @@ namespace BriviRix.RTDataParsers {
 			get {
 				// Returns the raw string from key 2, as GameSparks gives it back for a missing
 				// key.
-				return m_Data.GetString(2);
+				return m_Data.GetString((uint)eParameters.StateData);
 			}
 			set {
-				m_Data.SetString(2, value);
+				m_Data.SetString((uint)eParameters.StateData, value);
 			}
 		}
 

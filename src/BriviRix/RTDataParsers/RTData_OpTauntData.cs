@@ -9,20 +9,20 @@ namespace BriviRix.RTDataParsers {
 		public int TauntType {
 			get {
 				// A missing key reads as 0, the same as type 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.TauntType).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.TauntType, value);
 			}
 		}
 
 		public int TauntIndex {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(2).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.TauntIndex).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(2, value);
+				m_Data.SetInt((uint)eParameters.TauntIndex, value);
 			}
 		}
 

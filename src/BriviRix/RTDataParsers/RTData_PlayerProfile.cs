@@ -12,46 +12,46 @@ namespace BriviRix.RTDataParsers {
 		public string ManagerName {
 			get {
 				// The five strings are read straight from keys 1 to 5 with no fallback.
-				return m_Data.GetString(1);
+				return m_Data.GetString((uint)eParameters.ManagerName);
 			}
 			set {
-				m_Data.SetString(1, value);
+				m_Data.SetString((uint)eParameters.ManagerName, value);
 			}
 		}
 
 		public string TeamName {
 			get {
-				return m_Data.GetString(2);
+				return m_Data.GetString((uint)eParameters.TeamName);
 			}
 			set {
-				m_Data.SetString(2, value);
+				m_Data.SetString((uint)eParameters.TeamName, value);
 			}
 		}
 
 		public string BadgeType {
 			get {
-				return m_Data.GetString(3);
+				return m_Data.GetString((uint)eParameters.BadgeType);
 			}
 			set {
-				m_Data.SetString(3, value);
+				m_Data.SetString((uint)eParameters.BadgeType, value);
 			}
 		}
 
 		public string BadgeColour {
 			get {
-				return m_Data.GetString(4);
+				return m_Data.GetString((uint)eParameters.BadgeColour);
 			}
 			set {
-				m_Data.SetString(4, value);
+				m_Data.SetString((uint)eParameters.BadgeColour, value);
 			}
 		}
 
 		public string BadgeSymbol {
 			get {
-				return m_Data.GetString(5);
+				return m_Data.GetString((uint)eParameters.BadgeSymbol);
 			}
 			set {
-				m_Data.SetString(5, value);
+				m_Data.SetString((uint)eParameters.BadgeSymbol, value);
 			}
 		}
 

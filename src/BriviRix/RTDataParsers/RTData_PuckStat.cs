@@ -17,20 +17,20 @@ namespace BriviRix.RTDataParsers {
 		public int Index {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(1).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.Index).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(1, value);
+				m_Data.SetInt((uint)eParameters.Index, value);
 			}
 		}
 
 		public int Stamina {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(2).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.Stamina).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(2, value);
+				m_Data.SetInt((uint)eParameters.Stamina, value);
 			}
 		}
 

@@ -6,11 +6,11 @@ namespace BriviRix.RTDataParsers {
 		}
 		public RTData_OpShotData ShotData {
 			get {
-				var lData = m_Data.GetData(1);
+				var lData = m_Data.GetData((uint)eParameters.ShotData);
 				return (null == lData) ? null : new RTData_OpShotData(lData);
 			}
 			set {
-				m_Data.SetData(1, value.ToRTData());
+				m_Data.SetData((uint)eParameters.ShotData, value.ToRTData());
 			}
 		}
 
@@ -22,11 +22,11 @@ namespace BriviRix.RTDataParsers {
 		public RTData_ShotAggregate() { }
 		public RTData_ShotAggregate(global::GameSparks.RT.RTData lData) : base(lData) { 
 				// Nudges are unpacked once; ToRTData packs this field back into key 2.
-				this.NudgeData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData(2), lObjectData => new RTData_OpNudgeData(lObjectData)); 
+				this.NudgeData = BrivaRo.GSRTParser.UnpackArrayOfObjects(lData.GetData((uint)eParameters.NudgeData), lObjectData => new RTData_OpNudgeData(lObjectData)); 
 		}
 
 		public override global::GameSparks.RT.RTData ToRTData() {
-			m_Data.SetData(2, BrivaRo.GSRTParser.PackArrayOfObjects(this.NudgeData));
+			m_Data.SetData((uint)eParameters.NudgeData, BrivaRo.GSRTParser.PackArrayOfObjects(this.NudgeData));
 			return m_Data;
 		}
 

@@ -9,29 +9,29 @@ namespace BriviRix.RTDataParsers {
 		public RTData_VirtualGoodChange(global::GameSparks.RT.RTData lData) : base(lData) { }
 		public string ShortCode {
 			get {
-				return m_Data.GetString(1);
+				return m_Data.GetString((uint)eParameters.ShortCode);
 			}
 			set {
-				m_Data.SetString(1, value);
+				m_Data.SetString((uint)eParameters.ShortCode, value);
 			}
 		}
 
 		public int Delta {
 			get {
 				// A missing key reads as 0.
-				return m_Data.GetInt(2).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.Delta).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(2, value);
+				m_Data.SetInt((uint)eParameters.Delta, value);
 			}
 		}
 
 		public int Quantity {
 			get {
-				return m_Data.GetInt(3).GetValueOrDefault();
+				return m_Data.GetInt((uint)eParameters.Quantity).GetValueOrDefault();
 			}
 			set {
-				m_Data.SetInt(3, value);
+				m_Data.SetInt((uint)eParameters.Quantity, value);
 			}
 		}
 
