@@ -4,7 +4,7 @@
 public class CardTierLootBox : LootBox
 {
 	/// <summary>
-	/// The ID -1 equals ItemData.NULL_ID, so IsNullID treats this box as having no real item.
+	/// The -1 is the box's hours to open, below zero, so AvailbleToOpen is true without StartUnlock.
 	/// </summary>
 	public CardTierLootBox(int lMaxRolls, CardPackData lCardPackData) : base(-1)
 	{
