@@ -70,7 +70,7 @@ public class CardPackTests
 	[Fact]
 	public void PackBoughtWithCoinsIsRefusedWhenTooFew()
 	{
-		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 160));
+		MainSceneBoot.ToMainMenu(null, lPlayer => lPlayer.Wallet.AddNumber("Coin", 150));
 		PackContentsPopup lPopup = UI.Instance.GetScreen<PackContentsPopup>();
 		PackOpeningScreen lOpening = UI.Instance.GetScreen<PackOpeningScreen>();
 		System.Action lBuy = () =>
@@ -84,7 +84,7 @@ public class CardPackTests
 		Assert.True(lOpening.IsScreenActive);
 		TapThrough(lOpening);
 		int lLeft = Coins;
-		Assert.InRange(lLeft, 80, 100);
+		Assert.InRange(lLeft, 70, 90);
 		lBuy();
 
 		Assert.False(lOpening.IsScreenActive);
