@@ -45,7 +45,7 @@ namespace BriviRix.Physics2D
 
         protected override FpValue CalculateInertia(FpValue mass)
         {
-            // Solid disc inertia, 2mr²/5: mass 5 and radius 2 give 8.
+            // Solid-sphere inertia, 2mr²/5, as for the ball: mass 5 and radius 2 give 8.
             FpValue inertia = FpValue.two * mass * m_Radius * m_Radius / (FpValue)5;
 
             return inertia;
