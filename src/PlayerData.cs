@@ -280,23 +280,11 @@ public sealed class PlayerData
   public void SetActiveClub(int lClubDataID, string lKit)
   {
     // Each club has its own lookup entry, which is created the first time that club is selected.
-    if (lClubDataID == 1)
+    m_CurrentActiveTeamData = m_ActiveTeamLookup.Find((activeTeamData) => { return activeTeamData.ClubDataID == lClubDataID; });
+    if (m_CurrentActiveTeamData == null)
     {
-      m_CurrentActiveTeamData = m_ActiveTeamLookup.Find((activeTeamData) => { return activeTeamData.ClubDataID == lClubDataID; });
-      if (m_CurrentActiveTeamData == null)
-      {
-        m_CurrentActiveTeamData = new ActiveTeamData(lClubDataID);
-        m_ActiveTeamLookup.Add(m_CurrentActiveTeamData);
-      }
-    }
-    else
-    {
-      m_CurrentActiveTeamData = m_ActiveTeamLookup.Find((activeTeamData) => { return activeTeamData.ClubDataID == lClubDataID; });
-      if (m_CurrentActiveTeamData == null)
-      {
-        m_CurrentActiveTeamData = new ActiveTeamData(lClubDataID);
-        m_ActiveTeamLookup.Add(m_CurrentActiveTeamData);
-      }
+      m_CurrentActiveTeamData = new ActiveTeamData(lClubDataID);
+      m_ActiveTeamLookup.Add(m_CurrentActiveTeamData);
     }
 
     m_CurrentActiveTeamData.SetKitSelection(lKit);
