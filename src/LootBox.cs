@@ -152,7 +152,6 @@ public abstract class LootBox {
     /// </summary>
     public LootItem RollForUpgradePlayer(int lPlayerIndex) {
         if(CanRoll()) {
-            int wTotalWeight = GetTotalWeight();
             int wWeightToMatch = 0;
             LootItem wItem = null;
             List<Card> wUserClubCards = SingletonMonoBehaviour<TeamManagementController>.Instance.ActiveCards;
@@ -175,7 +174,6 @@ public abstract class LootBox {
                 wWeightToMatch = UnityEngine.Random.Range(0, wPositionSpecificItems.Count);
                 wItem = wPositionSpecificItems[wWeightToMatch];
             } else {
-                wWeightToMatch = UnityEngine.Random.Range(0, wTotalWeight);
                 //Remove all old cards from the list where the current player already has that card.
                 List<LootItem> wAllLootableRemainingItems = new List<LootItem>(m_Items);
                 LeagueConfig wCurrentLeague = LeagueConfigUtility.GetCurrentLeague();
@@ -188,11 +186,7 @@ public abstract class LootBox {
                         }
                     }
                 }
-                int wRemainingWeight = 0;
-                foreach(LootItem wLootItem in wAllLootableRemainingItems) {
-                    wRemainingWeight += wLootItem.Weight;
-                }
-                wWeightToMatch = UnityEngine.Random.Range(0, wRemainingWeight);
+                wWeightToMatch = UnityEngine.Random.Range(0, GetTotalWeight(wAllLootableRemainingItems));
                 for(int i = 0; i < wAllLootableRemainingItems.Count; i++) {
                     CardData wCurrentLootItemAsCard = wAllLootableRemainingItems[i].ItemData as CardData;
                     // If the roll lands on an item that fails the league or ID check, its weight
@@ -229,8 +223,12 @@ public abstract class LootBox {
     }
 
     protected int GetTotalWeight() {
+        return GetTotalWeight(m_Items);
+    }
+
+    private static int GetTotalWeight(List<LootItem> lItems) {
         int wTotalWeight = 0;
-        foreach(LootItem wLootItem in m_Items) {
+        foreach(LootItem wLootItem in lItems) {
             wTotalWeight += wLootItem.Weight;
         }
         return wTotalWeight;
