@@ -68,18 +68,23 @@ public class MatchFlowTests
 	/// away from the ball as far as a full-force shot takes, let go.</summary>
 	internal static void Shoot(int lPuckId)
 	{
-		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform;
-		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
-		Vector3 lBack = (lPuck.position - lBall).normalized * 3f;
-		Vector3 lFrom = Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f);
-		Vector3 lTo = Camera.main.WorldToScreenPoint(lPuck.position + lBack);
-		Input.SetMousePosition(lFrom);
-		Input.SetMouseButton(0, true);
-		Engine.RunFrames(2);
-		Input.SetMousePosition(lTo);
-		Engine.RunFrames(5);
+		Pull(lPuckId, 3f);
 		Input.SetMouseButton(0, false);
 		Engine.RunFrames(2);
+	}
+
+	/// <summary>Presses on the puck a little off its centre and pulls back away from the ball until the pointer is the
+	/// given distance from the puck, holding it there.</summary>
+	static void Pull(int lPuckId, float lLength)
+	{
+		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == lPuckId).transform;
+		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
+		Vector3 lBack = (lPuck.position - lBall).normalized;
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.3f));
+		Input.SetMouseButton(0, true);
+		Engine.RunFrames(2);
+		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * lLength));
+		Engine.RunFrames(5);
 	}
 
 	static string ScoreCard(string lField)
@@ -147,14 +152,7 @@ public class MatchFlowTests
 	{
 		StartFromTheMatchPanel();
 		Engine.RunFrames(10);
-		Transform lPuck = System.Array.Find(Object.FindObjectsOfType<BriviRix.Visual.Puck>(), p => p.PuckId == 4).transform;
-		Vector3 lBall = new Vector3((float)CurrentMatch.Simulation.Ball.Position.x, 0f, (float)CurrentMatch.Simulation.Ball.Position.y);
-		Vector3 lBack = (lPuck.position - lBall).normalized;
-		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * 0.1f));
-		Input.SetMouseButton(0, true);
-		Engine.RunFrames(2);
-		Input.SetMousePosition(Camera.main.WorldToScreenPoint(lPuck.position + lBack * 1.75f));
-		Engine.RunFrames(5);
+		Pull(4, 1.75f);
 		Assert.InRange(CurrentMatch.Input.ForcePercentage, 0.45f, 0.55f);
 		Input.SetMouseButton(0, false);
 		Engine.RunFrames(2);
