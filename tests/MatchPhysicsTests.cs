@@ -105,6 +105,16 @@ public class MatchPhysicsTests
 	}
 
 	[Fact]
+	public void TorqueStartsAStillCircleSpinning()
+	{
+		PhysicsManager lManager = NewManager(out int[] lHits);
+		PhysicsCircle c = Circle(lManager, 0, 0, 0, 0);
+		c.ApplyTorque(F(100));
+		Run(lManager, 1);
+		Assert.True(c.AngularVelocity > FpValue.zero && c.Rotation > FpValue.zero);
+	}
+
+	[Fact]
 	public void IgnoredLayersPassThroughEachOther()
 	{
 		UnityEngine.Physics.IgnoreLayerCollision(8, 9, true);

@@ -433,9 +433,9 @@ namespace BriviRix.Physics2D
             }
 
             // Update Angular Position/Velocity
+            lBody.AngularVelocity += lBody.InverseInertia * lBody.TorqueAccum * lDt;
             if (FpMath.Abs(lBody.AngularVelocity) > ROTATION_EPSILON)
             {
-                lBody.AngularVelocity += lBody.InverseInertia * lBody.TorqueAccum * lDt;
                 lBody.Rotation += lBody.AngularVelocity * lDt;
                 lBody.IsSleeping = false;
                 SimulationStillMoving = true;
