@@ -128,7 +128,7 @@ public class FuzzNetMatchmaker : IMatchmaker
 
 /// <summary>
 /// Wraps a realtime channel and keeps the list of client ids from the initial list and later
-/// connect events.
+/// connect and disconnect events.
 /// </summary>
 public class FuzzNetRealtimeMatch : IMultiplayerMatch
 {
@@ -168,6 +168,7 @@ public class FuzzNetRealtimeMatch : IMultiplayerMatch
         Channel = lChannel;
         Channel.OnReceiveInitialClientList += OnReceiveInitialClientList;
         Channel.OnOtherClientConnect += OnClientConnected;
+        Channel.OnOtherClientDisconnect += OnClientDisconnected;
         Channel.OnMessageReceived += OnChannelMessageReceived;
         Channel.OnErrorReceived += OnErrorReceived;
     }

@@ -29,6 +29,7 @@ public class RealtimeChannelTests : FuzzNetTestBase
 		bool lJoined = false;
 		lFirst.OnReceiveInitialClientList += l => lOthers = l;
 		lFirst.OnOtherClientConnect += c => lJoined = true;
+		FuzzNetRealtimeMatch lMatch = new FuzzNetRealtimeMatch(lFirst);
 		Assert.True(Wait(() => lOthers != null));
 		Assert.Empty(lOthers);
 
@@ -37,6 +38,7 @@ public class RealtimeChannelTests : FuzzNetTestBase
 		lSecond.OnMessageReceived += m => lReceived = m;
 		Assert.True(Wait(() => lJoined));
 		Assert.Equal(2, m_Server.Channels.Members("lobby").Length);
+		Assert.Single(lMatch.ConnectedClientIDs);
 
 		lFirst.SendData(new SimpleMessage { Sender = "first", Message = "hello" });
 		Assert.True(Wait(() => lReceived != null));
@@ -44,6 +46,12 @@ public class RealtimeChannelTests : FuzzNetTestBase
 		Assert.Equal("first", lMessage.Sender);
 		Assert.Equal("hello", lMessage.Message);
 		Assert.True(lReceived.SentTimestamp > 0);
+
+		// The lobby match forgets a client that leaves the channel (a closed channel lets its socket
+		// go once its pending read ends, here at the next message).
+		lManager.CloseChannel(lSecond);
+		lFirst.SendData(new SimpleMessage { Sender = "first", Message = "bye" });
+		Assert.True(Wait(() => lMatch.ConnectedClientIDs.Count == 0));
 	}
 }
 

@@ -50,6 +50,15 @@ namespace EvneDor.RealtimeChannel.RealtimeChannel
             }
             remove { m_OnOtherClientConnect -= value; }
         }
+        public event ClientChangeCallback OnOtherClientDisconnect
+        {
+            add
+            {
+                m_OnOtherClientDisconnect -= value;
+                m_OnOtherClientDisconnect += value;
+            }
+            remove { m_OnOtherClientDisconnect -= value; }
+        }
         private event ClientListCallback m_OnReceiveInitialClientList;
         public event ClientListCallback OnReceiveInitialClientList
         {
