@@ -165,11 +165,32 @@ public static class RTDataPacketUtil {
     }
 
     public static bool DeserialisePhysicsState<P>( RTData lInitialPhysicsStateRTData, ref P lParameters ) where P : PhysicsStateDataPacketParameters {
-        return true;
+        long lBallX = 0, lBallY = 0, lBallRotation = 0;
+        bool lSuccess = GetLong( 1, lInitialPhysicsStateRTData, ref lBallX );
+        lSuccess &= GetLong( 2, lInitialPhysicsStateRTData, ref lBallY );
+        lSuccess &= GetLong( 3, lInitialPhysicsStateRTData, ref lBallRotation );
+        lParameters.physicsState.positionBall = new FpVector2( FpValue.Create( lBallX, false ), FpValue.Create( lBallY, false ) );
+        lParameters.physicsState.rotationBall = FpValue.Create( lBallRotation, false );
+
+        lSuccess &= DeserialiseTeamState( 4, lInitialPhysicsStateRTData, ref lParameters.physicsState.positionsTeamA,
+            ref lParameters.physicsState.rotationsTeamA );
+        lSuccess &= DeserialiseTeamState( 19, lInitialPhysicsStateRTData, ref lParameters.physicsState.positionsTeamB,
+            ref lParameters.physicsState.rotationsTeamB );
+        return lSuccess;
     }
 
     public static bool DeserialiseTeamState( uint lStartIndex, RTData lPhysicsStateRTData, ref FpVector2[] lTeamPositions, ref FpValue[] lTeamRotations ) {
-        return true;
+        bool lSuccess = true;
+        // The same layout as SerialiseTeamState: x values, then y values, then rotations.
+        for ( uint i = 0; i < 5; i++ ) {
+            long lPositionX = 0, lPositionY = 0, lRotation = 0;
+            lSuccess &= GetLong( lStartIndex + i, lPhysicsStateRTData, ref lPositionX );
+            lSuccess &= GetLong( lStartIndex + i + 5, lPhysicsStateRTData, ref lPositionY );
+            lSuccess &= GetLong( lStartIndex + i + 10, lPhysicsStateRTData, ref lRotation );
+            lTeamPositions[ i ] = new FpVector2( FpValue.Create( lPositionX, false ), FpValue.Create( lPositionY, false ) );
+            lTeamRotations[ i ] = FpValue.Create( lRotation, false );
+        }
+        return lSuccess;
     }
 
     private static void SerialiseTeamState( uint lStartIndex, RTData lPhysicsStateRTData, FpVector2[] lTeamPositions, FpValue[] lTeamRotations ) {
@@ -197,6 +218,12 @@ public static class RTDataPacketUtil {
 
     public static bool DeserialiseNudgeData( RTData lNudgeRTData, ref int lPuckIndex, ref int lTeamIndex, ref FpVector2 lForce, ref bool lJump ) {
         bool lSuccess = GetInt( 1, lNudgeRTData, ref lPuckIndex );
+        lSuccess &= GetInt( 2, lNudgeRTData, ref lTeamIndex );
+        lSuccess &= GetBool( 3, lNudgeRTData, ref lJump );
+        long lForceX = 0, lForceY = 0;
+        lSuccess &= GetLong( 4, lNudgeRTData, ref lForceX );
+        lSuccess &= GetLong( 5, lNudgeRTData, ref lForceY );
+        lForce = new FpVector2( FpValue.Create( lForceX, false ), FpValue.Create( lForceY, false ) );
 
         return lSuccess;
     }

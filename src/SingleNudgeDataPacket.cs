@@ -14,7 +14,6 @@ public class SingleNudgeDataPacket : RTDataPacket<SingleNudgeDataPacketParameter
         int lTeamIndex = -1;
         BriviRix.FixedMath.FpVector2 lForce = BriviRix.FixedMath.FpVector2.zero;
         bool lJump = false;
-        // Only the puck index is read back, so team, force and jump keep the defaults set above.
         bool lSuccess = RTDataPacketUtil.DeserialiseNudgeData( lRTData, ref lPuckIndex, ref lTeamIndex, ref lForce, ref lJump );
 
         // Parameters stay unset on failure, so a failed read leaves nothing from this packet

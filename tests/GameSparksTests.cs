@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BriviRix.FixedMath;
 using BriviRix.RTDataParsers;
 using Fenmevo.Authentication;
 using Fenmevo.GameSparks.Authentication;
@@ -228,5 +229,36 @@ public class GameSparksTests
 
 		Assert.True(Engine.RunUntil(() => lReceived != null, 10));
 		Assert.Equal(new[] { 2, 5 }, Array.ConvertAll(lReceived, lTaunt => lTaunt.TauntIndex));
+	}
+
+	[Fact]
+	public void NudgeAndPhysicsStatePacketsAreReadBackWhole()
+	{
+		FpVector2 lForce = new FpVector2((FpValue)0.5, (FpValue)(-2));
+		MultipleNudgeDataPacketParameters lNudges = new MultipleNudgeDataPacketParameters();
+		lNudges.AddNudge(1, 3, lForce, true);
+		GameSparks.RT.RTData lNudgeData = new GameSparks.RT.RTData();
+		GameSparks.RT.RTData[] lEntries = null;
+		RTDataPacketUtil.SerialiseMultipleNudgeData(lNudgeData, lNudges, ref lEntries);
+		MultipleNudgeDataPacket lNudgePacket = new MultipleNudgeDataPacket();
+
+		Assert.True(lNudgePacket.TryReceive(lNudgeData));
+		NudgeData lNudge = Assert.Single(lNudgePacket.parameters.nudges);
+		Assert.Equal((1, 3, true, lForce), (lNudge.teamIndex, lNudge.puckIndex, lNudge.jump, lNudge.force));
+
+		PhysicsStateDataPacketParameters lState = new PhysicsStateDataPacketParameters();
+		lState.physicsState.positionBall = lForce;
+		lState.physicsState.rotationBall = (FpValue)1.5;
+		lState.physicsState.positionsTeamB[4] = new FpVector2((FpValue)3, (FpValue)4);
+		lState.physicsState.rotationsTeamA[2] = (FpValue)0.25;
+		GameSparks.RT.RTData lStateData = new GameSparks.RT.RTData();
+		RTDataPacketUtil.SerialisePhysicsState(1, lStateData, lState, new GameSparks.RT.RTData());
+		PhysicsStateDataPacket lStatePacket = new PhysicsStateDataPacket();
+
+		Assert.True(lStatePacket.TryReceive(lStateData));
+		PhysicsStateData lRead = lStatePacket.parameters.physicsState;
+		Assert.Equal((lForce, (FpValue)1.5), (lRead.positionBall, lRead.rotationBall));
+		Assert.Equal(new FpVector2((FpValue)3, (FpValue)4), lRead.positionsTeamB[4]);
+		Assert.Equal((FpValue)0.25, lRead.rotationsTeamA[2]);
 	}
 }
