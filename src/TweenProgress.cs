@@ -84,11 +84,10 @@ public class TweenProgress : UITweener
     /// Start the tweening operation.
     /// </summary>
 
-    static public TweenFill Begin(GameObject go, float duration, float alpha)
+    static public TweenProgress Begin(GameObject go, float duration, float alpha)
     {
-        TweenFill comp = UITweener.Begin<TweenFill>(go, duration);
-        // This factory builds a TweenFill, not this class, and starts it from that component's
-        // current value.
+        TweenProgress comp = UITweener.Begin<TweenProgress>(go, duration);
+        // Starts from the bar's current value.
         comp.from = comp.value;
         comp.to = alpha;
 

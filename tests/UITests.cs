@@ -99,4 +99,15 @@ public class UITests
 		Assert.Same(lPanel, lMenu.FocusedPanel);
 		Assert.Equal(-1000f, lView.transform.localPosition.x, 1);
 	}
+
+	[Fact]
+	public void ProgressTweenMovesTheBarFromItsValueToTheTarget()
+	{
+		UIProgressBar lBar = new GameObject("Bar").AddComponent<UIProgressBar>();
+		lBar.value = 0.2f;
+
+		TweenProgress.Begin(lBar.gameObject, 0.5f, 0.8f);
+		Assert.True(Engine.RunUntil(() => lBar.value > 0.2f, 300));
+		Assert.True(Engine.RunUntil(() => lBar.value >= 0.8f, 300));
+	}
 }
