@@ -77,10 +77,15 @@ public class SwipePanelMatch : SwipePanelBase
 
     protected override void Awake()
     {
-        // Subscribes in Awake with no matching unsubscribe. Every instance that wakes stays
-        // attached to the static event for as long as the handler holds it.
+        // The static events are released in OnDestroy, so a destroyed panel is not called.
         ProfilePicHandler.OnProfilePicUpdated += SetLocalProfilePicture;
         RegisterForLocalPlayerName();
+    }
+
+    private void OnDestroy()
+    {
+        ProfilePicHandler.OnProfilePicUpdated -= SetLocalProfilePicture;
+        ProfilePicHandler.OnPlayerNameUpdated -= RefreshProfileDisplay;
     }
 
     public void SetLocalProfilePicture(Texture lProfileTexture)

@@ -48,6 +48,32 @@ public class ProfileTests
 	}
 
 	[Fact]
+	public void AMatchPanelThatIsDestroyedIsNoLongerUpdated()
+	{
+		SwipePanelMatch lPanel = Object.FindObjectOfType<SwipePanelMatch>();
+		UILabel lName = (UILabel)MainSceneBoot.Get(lPanel, "m_ProfileName");
+		UITexture lPicture = (UITexture)MainSceneBoot.Get(lPanel, "m_ProfilePicture");
+		Object.Destroy(lPanel.gameObject);
+		Engine.RunFrames(1);
+		lName.text = "Gone";
+		lPicture.mainTexture = null;
+		// The platform user's picture, which the handler shows while Facebook is signed out.
+		UnityEngine.SocialPlatforms.LocalUser lUser = (UnityEngine.SocialPlatforms.LocalUser)Social.localUser;
+		lUser.image = new Texture2D(1, 1) { name = "Platform" };
+		try
+		{
+			ProfilePicHandler.Instance.RefreshPlayerName();
+		}
+		finally
+		{
+			lUser.image = null;
+		}
+
+		Assert.Equal("Gone", lName.text);
+		Assert.Null(lPicture.mainTexture);
+	}
+
+	[Fact]
 	public void ARefusedNameShowsTheWarningAndIsSentAgain()
 	{
 		Submit("Damn it");
