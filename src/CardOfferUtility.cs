@@ -117,11 +117,11 @@ public class CardOfferUtility
         else
         {
             //If same deck is used and just restarted, update the cards with the latest level
+            Deck lDeck = BigDataController.Instance.PlayerInventory.CardInventory.RetrieveDeck(BigDataController.Instance.PlayerData.ActiveClub);
             for (int i = 0; i < lOffers.Cards.Count; i++)
             {
-                // Restored offers get a fresh COMMON card numbered by slot position, not the
-                // stored card id.
-                Card card = new Card(i+1, BigDataController.Instance.PlayerData.ActiveClub.ID, Card.eTier.COMMON);
+                // Each restored offer takes the deck's card with its stored id.
+                Card card = System.Linq.Enumerable.FirstOrDefault(lDeck, lCard => lCard.ID == lOffers.Cards[i].CardID);
                 lOffers.Cards[i].SetRealCard(card);
             }
         }

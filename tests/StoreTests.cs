@@ -91,4 +91,17 @@ public class StoreTests
 		Assert.Equal(new[] { GSStore.eStoreStatus.InsufficentFunds }, m_Results);
 		Assert.Equal(20, GSServer.Player.Wallet.GetLong("Cash"));
 	}
+
+	[Fact]
+	public void StoredCardOffersShowTheDeckCardsTheyWereMadeFrom()
+	{
+		MainSceneBoot.GiveDeck();
+		Card lCard = BigDataController.Instance.PlayerInventory.CardInventory.RetrieveDeck(BigDataController.Instance.PlayerData.ActiveClub).RetrieveByIndex(2);
+		lCard.Level = 3;
+		BigDataController.Instance.PlayerData.SetCardOffers(new CardOfferGroup(lCard.ClubDataID, long.MaxValue, new List<CardOffer> { new CardOffer(lCard.ID, 0, 1) }));
+
+		CardOfferGroup lOffers = new CardOfferUtility().GetOrGenerateCurrentOffers();
+
+		Assert.Same(lCard, lOffers.Cards[0].Card);
+	}
 }
