@@ -178,6 +178,20 @@ public class FuzzNetTests : FuzzNetTestBase
 	}
 
 	[Fact]
+	public void RequestsGoOutAfterAReauthenticationThatFailsAtOnce()
+	{
+		ConnectivityMonitor.FuzzNetterLink lLink = new ConnectivityMonitor.FuzzNetterLink();
+		lLink.OnSessionRequiresReauthentication += (lFuzzNetter, lComplete) => lComplete(false);
+		bool? lReauthenticated = null;
+		lLink.FireOnSessionRequiresReauthentication(null, lSuccess => lReauthenticated = lSuccess);
+		bool lSent = false;
+		lLink.OnRequestPreSendCallback(new FuzzNetRequest[0], lRequests => lSent = true);
+
+		Assert.False(lReauthenticated);
+		Assert.True(lSent);
+	}
+
+	[Fact]
 	public void ReceiptVerificationRefusesReplyThatIsNotSigned()
 	{
 		AuthenticatedFuzzNetter lFuzzNetter = FuzzNetterManager.Instance.GetFuzzNetter();

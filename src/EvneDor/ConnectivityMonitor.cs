@@ -201,13 +201,14 @@ namespace EvneDor {
             {
                 // The caller's completion runs before the held pre-send requests are released. So
                 // the resend of the failed requests is issued before any request that was held
-                // while waiting.
+                // while waiting. The flag is raised first, so a handler that completes at once
+                // clears it again.
+                _waitingForSession = true;
+
                 OnSessionRequiresReauthentication(fuzzNetter, (bool success) => {
                     sessionReauthenticationComplete(success);
                     ProcessSessionPendingQueue();
                 });
-
-                _waitingForSession = true;
             }
         }
 
