@@ -45,6 +45,14 @@ public class StaticDataTests : FuzzNetTestBase
 		Assert.Equal("Gems", Assert.IsType<StoreFront>(lCache.GetDocumentSync()["Main"]).Items[0].Name);
 	}
 
+	[Fact]
+	public void AnEncryptedTagRewardStillReadsItsTag()
+	{
+		ObjectTagRewardPackage lReward = new ObjectTagRewardPackage { Tag = "gold_kit" };
+		lReward.Encrypt();
+		Assert.Equal("gold_kit", lReward.decryptedTag);
+	}
+
 	/// <summary>A server that never answers: the fetch times out and the callback gets the error and the cached document.</summary>
 	[Fact]
 	public void AFetchThatTimesOutHandsBackTheCachedDocument()

@@ -32,6 +32,7 @@ namespace EvneDor.Store.Core
 
         public string decryptedTag
         {
+            get { return StoreDataEncrypter.Decrypt(Tag, pKey); }
             set
             {
                 Tag = StoreDataEncrypter.Encrypt(value, pKey);
