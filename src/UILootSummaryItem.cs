@@ -34,7 +34,7 @@ public class UILootSummaryItem : MonoBehaviour {
             m_ItemSprite.gameObject.SetActive(false);
 
             m_Badge.color = Color.white;
-            
+            UI.Instance.SetSpriteWithAspect(m_ItemTexture, lData.PortraitSpriteAssetName, UI.eSpriteAspectMode.PreserveHeight);
 
             m_NameLabel.text = lData.DisplayName;
             m_AdditionalLabel.text = lData.Position;
