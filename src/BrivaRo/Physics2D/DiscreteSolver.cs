@@ -54,8 +54,8 @@ namespace BrivaRo.Physics2D
 					Intersection intersection = null;
 
 
-					// This branch covers only circles and boxes. Polygon bodies produce no
-					// intersection here; they are reached only through the jump table.
+					// Polygons meet circles here too; a polygon with a box or another polygon has
+					// no test and produces no intersection.
 					if(lBody is PhysicsCircle)
 					{
 						if(m_Neighbours[i] is PhysicsCircle)
@@ -66,6 +66,14 @@ namespace BrivaRo.Physics2D
 						{
 							intersection = ProcessCollision(lBody as PhysicsCircle,m_Neighbours[i] as PhysicsBox);
 						}
+						else if(m_Neighbours[i] is PhysicsPolygon)
+						{
+							intersection = ProcessCollision(lBody as PhysicsCircle,m_Neighbours[i] as PhysicsPolygon);
+						}
+					}
+					else if(lBody is PhysicsPolygon && m_Neighbours[i] is PhysicsCircle)
+					{
+						intersection = ProcessCollision(lBody as PhysicsPolygon,m_Neighbours[i] as PhysicsCircle);
 					}
 					else if(lBody is PhysicsBox)
 					{

@@ -59,6 +59,14 @@ namespace BriviRix.Physics2D
                         {
                             lData = ProcessCollision(lBody as PhysicsCircle, m_Neighbours[i] as PhysicsBox);
                         }
+                        else if (m_Neighbours[i] is PhysicsPolygon)
+                        {
+                            lData = ProcessCollision(lBody as PhysicsCircle, m_Neighbours[i] as PhysicsPolygon);
+                        }
+                    }
+                    else if (lBody is PhysicsPolygon && m_Neighbours[i] is PhysicsCircle)
+                    {
+                        lData = ProcessCollision(lBody as PhysicsPolygon, m_Neighbours[i] as PhysicsCircle);
                     }
                     else if (lBody is PhysicsBox)
                     {
