@@ -27,20 +27,26 @@ namespace BrivaRo.Physics2D
 
         public void FindPairs(BroadPhaseDelegate lOnPairFound)
         {
-            // Each unordered pair is reported twice, once as (a,b) and once as (b,a), and more
-            // often if bodies share several leaves. Layer ignores are not applied here.
+            // Each unordered pair is reported once: a body already walked in the outer loop is not
+            // reported again as a neighbour, nor one found in a second shared leaf. Layer ignores
+            // are applied as in SimpleBroadPhase.
+            HashSet<PhysicsBody> l_walked = new HashSet<PhysicsBody>();
+            HashSet<PhysicsBody> l_reported = new HashSet<PhysicsBody>();
             for (int i = 0; i < m_AllBodies.Count; ++i)
             {
                 if (!m_AllBodies[i].gameObject.activeInHierarchy || !m_AllBodies[i].enabled)
                     continue;
 
+                l_walked.Add(m_AllBodies[i]);
+                l_reported.Clear();
                 Tree.GetItems(
                     m_AllBodies[i].Bounds,
                     (PhysicsBody lBody) =>
                     {
                         // Inactive or disabled bodies stay in the tree but are filtered out here
                         // and in the outer loop.
-                        if (lBody.gameObject.activeInHierarchy && lBody.enabled && m_AllBodies[i] != lBody)
+                        if (lBody.gameObject.activeInHierarchy && lBody.enabled && !l_walked.Contains(lBody) && l_reported.Add(lBody)
+                            && !UnityEngine.Physics.GetIgnoreLayerCollision(m_AllBodies[i].Layer, lBody.Layer))
                             lOnPairFound.Invoke(new ContactPair { a = m_AllBodies[i], b = lBody });
                     }
                 );
