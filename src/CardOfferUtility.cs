@@ -1,5 +1,6 @@
 using GameSparks.Core;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class CardOfferUtility
@@ -121,7 +122,7 @@ public class CardOfferUtility
             for (int i = 0; i < lOffers.Cards.Count; i++)
             {
                 // Each restored offer takes the deck's card with its stored id.
-                Card card = System.Linq.Enumerable.FirstOrDefault(lDeck, lCard => lCard.ID == lOffers.Cards[i].CardID);
+                Card card = lDeck.FirstOrDefault(lCard => lCard.ID == lOffers.Cards[i].CardID);
                 lOffers.Cards[i].SetRealCard(card);
             }
         }
